@@ -1,0 +1,40 @@
+namespace Brushes.Framework
+{
+	/// <summary>
+	/// Row list owned by a worksheet; the indexer casts entries to Row.
+	/// </summary>
+	internal class RowCollection : ElementCollection
+	{
+		public RowCollection(v worksheet) : base(worksheet)
+		{
+		}
+
+		public v GetWorksheet()
+		{
+			return (v)this.Owner();
+		}
+
+		public new Row this[int index]
+		{
+			get
+			{
+				return (Row)base[index];
+			}
+			set
+			{
+				base[index] = value;
+			}
+		}
+
+		public int AddRow(Row row)
+		{
+			return base.Add(row);
+		}
+
+		public int AddNewRow()
+		{
+			// The new row starts with no cells and no spans.
+			return this.AddRow(new Row());
+		}
+	}
+}

@@ -1,0 +1,220 @@
+using Brushes.Framework;
+using System;
+using System.Drawing;
+using System.Security.Permissions;
+using System.Windows.Forms;
+
+namespace C1.Win.C1InputPanel2
+{
+  /// <summary>
+  /// Hosts the MaskedTextBox in the element tree. The box starts hidden, borderless and out of the
+  /// tab order, with auto-size off so that the element sets its bounds.
+  /// </summary>
+  internal class MaskedTextBoxElement : ControlHost
+  {
+    private MaskedTextBoxItem ownerItem;
+    /// <summary>
+    /// Sample whose measured size defines the fixed size: eight characters.
+    /// </summary>
+    private static readonly string measureText = "00000000";
+
+    public MaskedTextBoxElement(MaskedTextBoxItem A_0)
+      : base((TextStyle) null, (Control) new MaskedTextBoxElement.MaskHostTextBox())
+    {
+      this.ownerItem = A_0;
+      this.SetHitTestable(true);
+      this.GetTextBox().Visible = false;
+      this.GetTextBox().AcceptsTab = false;
+      this.GetTextBox().AutoSize = false;
+      this.GetTextBox().BorderStyle = BorderStyle.None;
+      this.GetTextBox().Margin = Padding.Empty;
+      this.GetTextBox().TabStop = false;
+    }
+
+    internal MaskedTextBoxItem GetOwnerItem()
+    {
+      return this.ownerItem;
+    }
+
+    internal MaskedTextBox GetTextBox()
+    {
+      return (MaskedTextBox) this.GetControl();
+    }
+
+    internal void SelectAllText()
+    {
+      this.GetTextBox().SelectAll();
+    }
+
+    internal void NotifyViewInvalidated()
+    {
+      this.GetTextBox().Focus();
+      this.GetTextBox().SelectAll();
+    }
+
+    public override void OnRender(Graphics A_0)
+    {
+      if (this.NeedsLayout())
+      {
+        // The fixed size is the style's measure of the sample, inflated by the style's bounds.
+        if (this.IsFixedSize())
+        {
+          TextStyle style = this.EffectiveStyle();
+          Rectangle rectangle = new Rectangle();
+          rectangle.Size = style.Measure((Element2) this, A_0, (object) MaskedTextBoxElement.measureText, -1);
+          Rectangle bounds = style.InflateBounds(rectangle);
+          this.SetFixedSizeFromSize(bounds.Size);
+        }
+        this.MarkLayoutRequired(false);
+      }
+      this.HostControl();
+    }
+
+    public override void UpdateControlBounds()
+    {
+      // Focus moves to the control only when it has just gained a parent and the owner item has
+      // focus.
+      bool flag = this.GetControl().Parent != null;
+      base.UpdateControlBounds();
+      if (!this.ownerItem.HasFocus() || flag || this.GetControl().Parent == null)
+        return;
+      this.GetControl().Focus();
+    }
+
+    public override void HostControl()
+    {
+      if (this.GetTextBox() == null)
+        return;
+      // Alpha is forced to 255 because Windows Forms text boxes reject transparent background
+      // colours.
+      this.GetTextBox().ForeColor = Color.FromArgb((int) byte.MaxValue, TextStyle.GetForeColor((Element2) this));
+      TextStyle resolvedStyle = this.ResolveStyle();
+      if (resolvedStyle != null)
+        this.GetTextBox().BackColor = Color.FromArgb((int) byte.MaxValue, resolvedStyle.FillColor());
+      this.GetTextBox().Font = TextStyle.GetFont((Element2) this);
+      // Dashed maps to Center and Dotted to Right. Every other value maps to Left.
+      switch (this.EffectiveStyle().HorizontalAlign())
+      {
+        case BorderStyle2.Dashed:
+          this.GetTextBox().TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+          break;
+        case BorderStyle2.Dotted:
+          this.GetTextBox().TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+          break;
+        default:
+          this.GetTextBox().TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
+          break;
+      }
+    }
+
+    public override void OnGotFocus2(EventArgs A_0)
+    {
+      // Redraws only when Hovered was newly set and a top style exists to show it.
+      if (!this.IsHovered() && this.SetState(Element2.ElementState.Hovered, true) && (this.Style() != null && this.Style().TopStyle() != null))
+        this.RequestRedraw();
+      base.OnGotFocus2(A_0);
+    }
+
+    public override void OnLostFocus(EventArgs A_0)
+    {
+      bool flag;
+      this.SetPressed(flag = false);
+      this.SetHovered(flag);
+    }
+
+    public override void OnActivated(EventArgs A_0)
+    {
+      this.SetHovered(true);
+    }
+
+    public override void OnDeactivated(EventArgs A_0)
+    {
+      this.SetHovered(false);
+    }
+
+    protected override void OnStateChanged(Element2.ElementState A_0)
+    {
+      base.OnStateChanged(A_0);
+      // The owner restyles only when the Hovered flag actually changed.
+      if (this.IsHovered() ^ (A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
+        this.ownerItem.UpdateLayout();
+    }
+
+    /// <summary>
+    /// Text box that passes key events to its element through Tag, and lets the panel show its own
+    /// context menu.
+    /// </summary>
+    private class MaskHostTextBox : MaskedTextBox
+    {
+      protected override bool IsInputKey(Keys A_0)
+      {
+        // When the parent view handles element focus, that view decides whether Tab, Shift+Tab,
+        // Return and Escape count as input keys.
+        if (this.Parent is XView parent && parent.HandleElementFocus)
+        {
+          switch (A_0)
+          {
+            case Keys.Tab:
+            case Keys.Return:
+            case Keys.Escape:
+            case Keys.Tab | Keys.Shift:
+              return parent.IsInputKey((Control) this, A_0);
+          }
+        }
+        return base.IsInputKey(A_0);
+      }
+
+      protected override void OnKeyDown(KeyEventArgs A_0)
+      {
+        if (this.Tag is MaskedTextBoxElement owner)
+          owner.OnKeyDown2(A_0);
+        // Tab and Shift+Tab are never typed into the mask.
+        if (A_0.KeyData == Keys.Tab || A_0.KeyData == (Keys.Tab | Keys.Shift))
+          A_0.SuppressKeyPress = true;
+        base.OnKeyDown(A_0);
+      }
+
+      protected override void OnKeyPress(KeyPressEventArgs A_0)
+      {
+        if (this.Tag is MaskedTextBoxElement owner)
+          owner.OnKeyPress2(A_0);
+        base.OnKeyPress(A_0);
+      }
+
+      protected override void OnKeyUp(KeyEventArgs A_0)
+      {
+        if (this.Tag is MaskedTextBoxElement owner)
+          owner.OnKeyUp2(A_0);
+        base.OnKeyUp(A_0);
+      }
+
+      [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
+      protected override void WndProc(ref Message A_0)
+      {
+        // When the panel shows its menu, base processing is skipped, so the text box's default
+        // menu does not appear.
+        if (A_0.Msg == 123 && this.TryShowContextMenu((uint) A_0.LParam.ToInt64()))
+          return;
+        base.WndProc(ref A_0);
+      }
+
+      private bool TryShowContextMenu(uint A_0)
+      {
+        if (this.Tag is MaskedTextBoxElement owner)
+        {
+          InputComponent component = owner.GetOwnerItem().cb();
+          C1InputPanel inputPanel = component.InputPanel;
+          if (inputPanel != null)
+          {
+            // Both halves are cast through short so negative coordinates stay negative. For
+            // example, 0xFFFF0010 gives x 16 and y -1.
+            int num1 = (int) (short) (A_0 & (uint) ushort.MaxValue);
+            int num2 = (int) (short) (A_0 >> 16);
+            return inputPanel.ShowContextMenu(component, num1, num2);
+          }
+        }
+        return false;
+      }
+    }
+  }
+}

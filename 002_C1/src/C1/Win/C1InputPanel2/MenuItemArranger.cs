@@ -1,0 +1,24 @@
+namespace C1.Win.C1InputPanel2
+{
+  internal class MenuItemArranger : InputPanelButtonState
+  {
+    internal MenuItemArranger(InputMenuElement A_0)
+      : base(A_0)
+    {
+    }
+
+    internal InputMenuElement GetOwner()
+    {
+      return (InputMenuElement) this.Owner;
+    }
+
+    /// <summary>
+    /// After the base step, the submenu's first entry is selected.
+    /// </summary>
+    internal override void e()
+    {
+      base.e();
+      this.GetOwner().GetSubmenu().SelectFirst();
+    }
+  }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Windows.Forms;
+using Brushes.Framework;
+
+namespace C1.Win.C1InputPanel2
+{
+	internal class PanelButton : OrientedPanelBase
+	{
+		private SplitButtonElement owner;
+
+		internal PanelButton(SplitButtonElement parent)
+		{
+			owner = parent;
+		}
+
+		internal SplitButtonElement Owner
+		{
+			get { return owner; }
+		}
+
+		public override void OnClick3(EventArgs e)
+		{
+			if (!owner.HasFocus())
+			{
+				SetHovered(false);
+				owner.SetHighlight(owner.IsPopupVisible());
+			}
+		}
+
+		public override void OnMouseDown(MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left && (owner.IsDroppedDown() || IsPressed()))
+			{
+				owner.ToggleDropDown(true);
+				RefreshState();
+			}
+		}
+
+		protected override void RefreshState()
+		{
+			if (owner.IsDroppedDown() || owner.CanFocusElement() == false || owner.HasFocus())
+			{
+				SetPressed(false);
+
+				if (owner.IsDroppedDown() == false)
+				{
+					SetHovered(false);
+				}
+
+				owner.OnFocusEntered();
+
+				// Hover is restored only while closed and with the panel not disposed; it follows
+				// focus or the pointer still over the arrow.
+				if (owner.IsDroppedDown() == false && owner.GetInputPanel().IsDisposed == false)
+				{
+					SetHovered(owner.HasFocus() || InputUtil.IsElementHot(this));
+				}
+			}
+		}
+
+		protected override void OnStateChanged(Element2.ElementState A_0)
+		{
+			// The owner is updated only when the current pressed or hovered flag differs from the
+			// one in A_0, so other state changes cause no refresh or relayout.
+			if (owner != null)
+			{
+				// capture has changed
+				if (IsPressed() ^ (((A_0 & Element2.ElementState.Pressed) == Element2.ElementState.Pressed)))
+				{
+					owner.SetPressed(IsPressed());
+					owner.RefreshButtons();
+				}
+
+				// hot has changed
+				if (IsHovered() ^ (((A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
+				{
+					owner.SetHovered(IsHovered());
+					owner.UpdateLayout();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,304 @@
+using Brushes.Framework;
+using System;
+using System.Drawing;
+
+namespace C1.Win.C1InputPanel2
+{
+  /// <summary>
+  /// Arranges the panel's input elements into rows, columns and group sections, then centres the
+  /// items of each row vertically. It also paints the error frames around fields.
+  /// </summary>
+  internal class PanelLayoutRenderer : ElementContainer
+  {
+    private PanelElement panelElement;
+
+    internal PanelLayoutRenderer(PanelElement A_0)
+    {
+      this.panelElement = A_0;
+      this.SetHitTestable(true);
+    }
+
+    /// <summary>
+    /// Layout runs only when flagged. The order matters: items are positioned first, AlignRowItems
+    /// then reads those positions, and only then is the flag cleared.
+    /// </summary>
+    public override void OnRender(Graphics A_0)
+    {
+      if (!this.NeedsLayout())
+        return;
+      this.PaintChildren(A_0);
+      this.AlignRowItems();
+      this.MarkLayoutRequired(false);
+    }
+
+    public override void PaintSelf(Graphics A_0, Rectangle A_1)
+    {
+      base.PaintSelf(A_0, A_1);
+      C1InputPanel controller = this.panelElement.Panel();
+      int frameThickness = controller.errorFrameThicknessValue;
+      if (!controller.Visible || controller.InDesignMode || frameThickness == 0)
+        return;
+      TextStyle frameStyle = this.panelElement.Style().GetCoreStyle(CoreStyles.ErrorFrame).Clone();
+      frameStyle.FillColor(controller.errorFrameColorValue);
+      frameStyle.TextPadding(new Corners(frameThickness));
+      // Only visible InputElements whose bi() is non-empty get a frame. The frame is the field's
+      // bounds grown by the thickness on every side, so thickness 2 turns 100x20 into 104x24.
+      foreach (Element2 child in this.Children())
+      {
+        if (child is InputElement element && element.IsVisible() && element.bi().Length > 0)
+        {
+          Rectangle rectangle = element.GetElement().GetBoundsIn((Element2) null);
+          rectangle.Inflate(frameThickness, frameThickness);
+          frameStyle.Draw(A_0, (Element2) null, (object) null, rectangle);
+        }
+      }
+    }
+
+    protected override void PaintChildren(Graphics A_0)
+    {
+      // The style's minimum size doubles as spacing. Its width separates items in a row, and its
+      // height separates rows.
+      Size spacing = this.EffectiveStyle().MinimumSize();
+      C1InputPanel panel = this.panelElement.Panel();
+      int groupIndent = panel.GroupIndent;
+      bool inDesignMode = panel.InDesignMode;
+      Rectangle clientBounds = this.ClientBounds();
+      // point is where the next item goes. Non-header items start GroupIndent to the right of the
+      // current column's left edge.
+      Point point = new Point(clientBounds.X + groupIndent, clientBounds.Y);
+      int columnX = clientBounds.X;
+      int columnRight = columnX;
+      int columnTop = clientBounds.Y;
+      int maxBottom = columnTop;
+      int rowBottom = columnTop;
+      bool first = true;
+      bool hideItems = false;
+      ElementCollection children = this.Children();
+      for (int index = 0; index < children.Count; ++index)
+      {
+        InputElement item = (InputElement) children.a(index);
+        Visibility visibility = Visibility.Visible;
+        // In design mode every item counts as Visible, so collapsed items still take space.
+        if (!inDesignMode)
+          visibility = item.cb().Visibility;
+        // Collapsed items take no space at all. Hidden items are still positioned but not shown.
+        if (visibility != Visibility.Collapsed)
+        {
+          bool isHeader = false;
+          if (item is GroupHeaderElement header)
+          {
+            isHeader = true;
+            // A header gets automatic width and opens a new section at the client's left edge,
+            // below everything placed so far. Unless it is the first placed item, it also gets
+            // half the indent as a gap: GroupIndent 10 and maxBottom 80 put it at Y 85.
+            item.SetWidth(-1);
+            point.X = clientBounds.X;
+            point.Y = maxBottom;
+            if (!first)
+              point.Y += groupIndent / 2;
+            columnTop = maxBottom = point.Y;
+            rowBottom = columnTop;
+            columnX = clientBounds.X;
+            columnRight = columnX;
+            hideItems = header.Expanded();
+          }
+          else
+          {
+            // Items hidden here do not move point.
+            if (hideItems)
+            {
+              item.SetVisible(false);
+              continue;
+            }
+            item.SetVisible(visibility == Visibility.Visible);
+          }
+          first = false;
+          if (item.NeedsLayout())
+            item.OnRender(A_0);
+          item.SetLocation(point);
+          maxBottom = Math.Max(maxBottom, point.Y + item.Height());
+          rowBottom = Math.Max(rowBottom, point.Y + item.Height());
+          BreakType breakType = item.bg();
+          if (!isHeader)
+          {
+            columnRight = Math.Max(columnRight, point.X + item.Width());
+            // An item followed by a visible group header always ends its row, so the header starts
+            // on a new line.
+            if (PanelLayoutRenderer.IsNextVisibleGroupHeader(children, index, inDesignMode))
+              breakType = BreakType.Row;
+          }
+          switch (breakType)
+          {
+            // Places the next item to the right, one spacing width away.
+            case BreakType.None:
+              point.X += item.Width() + spacing.Width;
+              break;
+            // Returns to the current column's indented left edge, below the tallest item of this
+            // row.
+            case BreakType.Row:
+              if (!isHeader)
+                columnRight = Math.Max(columnRight, point.X + item.Width());
+              point.X = columnX + groupIndent;
+              point.Y = rowBottom + spacing.Height;
+              maxBottom = Math.Max(maxBottom, point.Y);
+              break;
+            // Starts a new column right of the widest item so far, back at the column top. For
+            // example, columnRight 200 with spacing 4 gives columnX 204.
+            case BreakType.Column:
+              columnX = columnRight + spacing.Width;
+              point = new Point(columnX + groupIndent, columnTop);
+              rowBottom = point.Y;
+              break;
+            // Returns to the client's left edge below all content, and that line becomes the new
+            // column top.
+            case BreakType.Group:
+              columnX = clientBounds.X;
+              columnRight = columnX;
+              point.X = columnX + groupIndent;
+              point.Y = maxBottom;
+              columnTop = maxBottom;
+              rowBottom = point.Y;
+              break;
+          }
+          // Columns in a header's section start below the header rather than level with it.
+          if (isHeader)
+            columnTop = point.Y;
+        }
+      }
+      // The content is measured before headers are widened, so the items alone decide the content
+      // width.
+      this.MeasureChildren();
+      Rectangle bounds = this.ClientBounds();
+      int availableWidth = this.panelElement.EffectiveStyle().DeflateBounds(panel.ClientRectangle).Width;
+      int contentWidth = bounds.Width;
+      if (this.panelElement.GetVerticalBar().IsVisible())
+      {
+        // A visible vertical bar takes its width plus 2 px from the visible width, and 2 px from
+        // the content width.
+        availableWidth -= this.panelElement.GetVerticalBar().Width() + 2;
+        contentWidth -= 2;
+      }
+      // Headers span the larger of the content width and the visible width. For example, content
+      // 300 in a 420 px area with a 17 px bar gives 401. Every header gets this same width.
+      bounds.Width = Math.Max(contentWidth, availableWidth);
+      int headerWidth = -1;
+      foreach (InputElement element in children)
+      {
+        if (element is GroupHeaderElement && (inDesignMode || element.cb().Visibility != Visibility.Collapsed))
+        {
+          if (headerWidth < 0)
+            headerWidth = bounds.Width;
+          element.SetWidth(headerWidth);
+          element.OnRender(A_0);
+        }
+      }
+      // Widening the headers can change the content size, so it is measured again before the final
+      // render of every child.
+      this.MeasureChildren();
+      foreach (Element2 child in this.Children())
+        child.OnRender(A_0);
+    }
+
+    /// <summary>
+    /// The content size is the farthest right and bottom edge of the visible or Hidden children,
+    /// taken relative to the client origin. With no such child it stays empty.
+    /// </summary>
+    protected override void MeasureChildren()
+    {
+      if (!this.IsFixedSize())
+        return;
+      Size size1 = Size.Empty;
+      bool flag = false;
+      foreach (InputElement element in this.Children())
+      {
+        if (element.IsVisible() || element.cb().Visibility == Visibility.Hidden)
+        {
+          Rectangle elementBounds = element.BoundsRect();
+          size1.Width = Math.Max(size1.Width, elementBounds.Right);
+          size1.Height = Math.Max(size1.Height, elementBounds.Bottom);
+          flag = true;
+        }
+      }
+      if (flag)
+      {
+        Rectangle clientBounds = this.ClientBounds();
+        size1.Width -= clientBounds.X;
+        size1.Height -= clientBounds.Y;
+      }
+      Size size2 = size1;
+      this.SetContentSize(size2);
+    }
+
+    /// <summary>
+    /// Each run of items joined by BreakType.None forms a row, and every member is centred in the
+    /// row's vertical span. For example, a span of 10 to 40 puts a 20 px item at top 15.
+    /// </summary>
+    private void AlignRowItems()
+    {
+      bool inDesignMode = this.panelElement.Panel().InDesignMode;
+      ElementCollection children = this.Children();
+      for (int index1 = 0; index1 < children.Count - 1; ++index1)
+      {
+        InputElement element = (InputElement) children.a(index1);
+        if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+        {
+          BreakType breakType = element.bg();
+          if (breakType != BreakType.Row && PanelLayoutRenderer.IsNextVisibleGroupHeader(children, index1, inDesignMode))
+            breakType = BreakType.Row;
+          if (breakType == BreakType.None)
+          {
+            int index2;
+            // A row ends at its first member whose effective break is not None. If no such member
+            // is found, the row runs to the last child.
+            for (index2 = index1 + 1; index2 < children.Count - 1; ++index2)
+            {
+              element = (InputElement) children.a(index2);
+              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+              {
+                breakType = element.bg();
+                if (breakType != BreakType.Row && PanelLayoutRenderer.IsNextVisibleGroupHeader(children, index2, inDesignMode))
+                  breakType = BreakType.Row;
+                if (breakType != BreakType.None)
+                  break;
+              }
+            }
+            int top = children.a(index1).Y();
+            int bottom = top + children.a(index1).Height();
+            for (int index3 = index1 + 1; index3 <= index2; ++index3)
+            {
+              element = (InputElement) children.a(index3);
+              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+              {
+                top = Math.Min(top, element.Y());
+                bottom = Math.Max(bottom, element.Y() + element.Height());
+              }
+            }
+            for (int index3 = index1; index3 <= index2; ++index3)
+            {
+              element = (InputElement) children.a(index3);
+              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+                element.SetY(top + (bottom - top - element.Height()) / 2);
+            }
+            // Continues the scan after the row that was just aligned.
+            index1 = index2;
+          }
+        }
+      }
+    }
+
+    /// <summary>
+    /// True when the first child after A_1 that is not collapsed (any child in design mode) is a
+    /// group header. False when no such child exists.
+    /// </summary>
+    private static bool IsNextVisibleGroupHeader(ElementCollection A_0, int A_1, bool A_2)
+    {
+      for (int index = A_1 + 1; index < A_0.Count; ++index)
+      {
+        InputElement element = (InputElement) A_0.a(index);
+        if (A_2 || element.cb().Visibility != Visibility.Collapsed)
+          return element is GroupHeaderElement;
+      }
+      return false;
+    }
+  }
+}
