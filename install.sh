@@ -11,5 +11,7 @@ mono InstallerHost.exe CSVFilter.dll CSVFilter.dll
 if ls *.driverinfo >/dev/null 2>&1; then
     cp *.driverinfo "$DRV"/
     [ -d PlateTypes ] && cp -r PlateTypes "$DRV"/
+    # The installer searches Drivers/ beside the driver for an old copy; Mono needs it to exist.
+    mkdir -p Drivers
     mono InstallerHost.exe BusinessLayer.dll SimulatedDriver.dll
 fi
