@@ -3,10 +3,12 @@ using System.Windows.Forms;
 
 namespace Brushes.Framework
 {
+	using ContentNode = TextRun;
+
 	/// <summary>
 	/// Represents a clickable button item.
 	/// </summary>
-	internal class ButtonItem : InputImageElement, INamedElement
+	internal class ButtonItem : ImageContentElement, INamedElement
 	{
 		EventHandler _activated;
 		/// <summary>
@@ -49,7 +51,7 @@ namespace Brushes.Framework
 						element = new ContentNode(item.ToString());
 
 					if (element != null)
-						Children.Add(element);
+						Children().Add(element);
 				}
 		}
 
@@ -138,7 +140,7 @@ namespace Brushes.Framework
 		{
 			// Only the first ContentNode child counts as the text part; any later ones are not
 			// reached.
-			foreach (Element2 child in Children)
+			foreach (Element2 child in Children())
 			{
 				ContentNode elm = child as ContentNode;
 				if (elm != null)
@@ -148,7 +150,7 @@ namespace Brushes.Framework
 			if (create)
 			{
 				ContentNode res = new ContentNode();
-				Children.Add(res);
+				Children().Add(res);
 				return res;
 			}
 			return null;
@@ -171,7 +173,7 @@ namespace Brushes.Framework
 		/// <returns>A <see cref="ImageItem"/> object.</returns>
 		public ImageItem FindImagePart(bool create)
 		{
-			foreach (Element2 child in Children)
+			foreach (Element2 child in Children())
 			{
 				ImageItem elm = child as ImageItem;
 				if (elm != null)
@@ -183,7 +185,7 @@ namespace Brushes.Framework
 				ImageItem res = new ImageItem();
 				// A new image part is inserted first, so the image comes before the text in the
 				// horizontal layout.
-				Children.Insert(0, res);
+				Children().Insert(0, res);
 				return res;
 			}
 			return null;

@@ -4,15 +4,15 @@ namespace Brushes.Framework
 
 	internal class CellRef
 	{
-		public CellRef(v worksheet, int rowIndex, int columnIndex)
+		public CellRef(TableLayout worksheet, int rowIndex, int columnIndex)
 		{
-			// Rows come from worksheet.i() and columns from worksheet.k(); the column index is
+			// Rows come from worksheet.Rows and columns from worksheet.Columns; the column index is
 			// checked against k() but only the row object is kept.
-			if (rowIndex < 0 || rowIndex >= worksheet.i().Count || columnIndex < 0 || columnIndex >= worksheet.k().Count)
+			if (rowIndex < 0 || rowIndex >= worksheet.Rows.Count || columnIndex < 0 || columnIndex >= worksheet.Columns.Count)
 			{
 				throw new ArgumentOutOfRangeException("Invalid cell coordinates.");
 			}
-			this.row = worksheet.i()[rowIndex];
+			this.row = worksheet.Rows[rowIndex];
 			this.column = columnIndex;
 		}
 

@@ -81,7 +81,7 @@ namespace Brushes.Framework {
     public int FindMarkerIndex() {
       if (this.HasChildren()) {
         for (int i = 0; (i < this.Children().Count); i = (i + 1)) {
-          if ((this.Children().a(i) is CheckBoxItem.CheckBoxPainter)) {
+          if ((this.Children().GetAt(i) is CheckBoxItem.CheckBoxPainter)) {
             return i;
           }
         }
@@ -215,7 +215,7 @@ namespace Brushes.Framework {
     private void RefreshMarker() {
       int markerIndex = this.FindMarkerIndex();
       if ((markerIndex > -1)) {
-        this.Children().a(markerIndex).RequestRedraw();
+        this.Children().GetAt(markerIndex).RequestRedraw();
       }
     }
     

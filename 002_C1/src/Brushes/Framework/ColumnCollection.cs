@@ -5,13 +5,13 @@ namespace Brushes.Framework
 	/// </summary>
 	internal class ColumnCollection : ElementCollection
 	{
-		public ColumnCollection(v worksheet) : base(worksheet)
+		public ColumnCollection(TableLayout worksheet) : base(worksheet)
 		{
 		}
 
-		public v GetWorksheet()
+		public TableLayout GetWorksheet()
 		{
-			return (v)this.Owner();
+			return (TableLayout)this.Owner;
 		}
 
 		/// <summary>

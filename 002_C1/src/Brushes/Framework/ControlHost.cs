@@ -69,11 +69,11 @@ namespace Brushes.Framework
                     hostedControl.TextChanged += new EventHandler(this.ControlTextChanged);
                     // With a fixed size, the element is resized to fit the control plus the
                     // style's padding and borders.
-                    if (IsFixedSize())
+                    if (IsFixedSize)
                     {
-                        Rectangle r = ClientBounds();
+                        Rectangle r = ClientBounds;
                         r.Size = hostedControl.Size;
-                        r = EffectiveStyle().InflateBounds(r);
+                        r = EffectiveStyle.InflateBounds(r);
                         this.SetFixedSizeFromSize(r.Size);
                     }
                 }
@@ -95,7 +95,7 @@ namespace Brushes.Framework
         /// </summary>
         private void ControlEnter(object sender, EventArgs e)
         {
-            if (ContainsFocus())
+            if (ContainsFocus)
                 this.OnGotFocus2(e);
             else
                 IsInView();
@@ -136,7 +136,7 @@ namespace Brushes.Framework
         {
             if ((this.GetControl() != null))
             {
-                this.GetControl().Enabled = this.IsEnabledInTree();
+                this.GetControl().Enabled = this.IsEnabledInTree;
                 this.GetControl().ForeColor = System.Drawing.Color.FromArgb(0xFF, TextStyle.GetForeColor(this));
                 this.GetControl().BackColor = System.Drawing.Color.FromArgb(0xFF, TextStyle.GetBackColor(this));
                 this.GetControl().Font = TextStyle.GetFont(this);
@@ -155,7 +155,7 @@ namespace Brushes.Framework
                 return;
             }
             if (((view == null) 
-                        || (this.IsVisibleInTree() == false)))
+                        || (this.IsVisibleInTree == false)))
             {
                 ctl.Parent = null;
                 return;

@@ -606,17 +606,15 @@ namespace Brushes.Framework {
                         + (style.OuterMargin.Bottom + TextStyle.GetFontHeight(this))));
         }
         
-        public virtual ElementKind GetElementKind() {
-            return ElementKind.None;
+        public virtual ElementKind GetElementKind {
+            get { return ElementKind.None; }
         }
         
         /// <summary>
         /// Gets the element's child collection.
         /// </summary>
-        public virtual ElementCollection Children {
-            get {
+        public virtual ElementCollection Children() {
                 return null;
-            }
         }
         
         /// <summary>
@@ -632,7 +630,7 @@ namespace Brushes.Framework {
         public bool HasChildren {
             get {
                 return ((this.Children != null) 
-                            && (this.Children.Count > 0));
+                            && (this.Children().Count > 0));
             }
         }
         
@@ -645,8 +643,8 @@ namespace Brushes.Framework {
             clone.ParentElement = null;
             if ((this.Children != null)) {
                 clone.SetChildren(new ElementCollection(clone));
-                foreach (Element2 child in this.Children) {
-                    clone.Children.Add((child == null) ? null : child.Clone());
+                foreach (Element2 child in this.Children()) {
+                    clone.Children().Add((child == null) ? null : child.Clone());
                 }
             }
             clone.MarkLayoutRequired(false);
@@ -698,8 +696,8 @@ namespace Brushes.Framework {
                 if (this.EffectiveStyle.Clip) {
                     graphics.IntersectClip(this.EffectiveStyle.DeflateBounds(clippingBounds));
                 }
-                for (int i = 0; (i < this.Children.Count); i = (i + 1)) {
-                    Element2 child = this.Children.GetAt(i);
+                for (int i = 0; (i < this.Children().Count); i = (i + 1)) {
+                    Element2 child = this.Children().GetAt(i);
                     if (child.IsVisible) {
                         Rectangle childRenderBounds = child.BoundsRect;
                         childRenderBounds.Offset(clippingBounds.Location);
@@ -730,8 +728,8 @@ namespace Brushes.Framework {
             if (this.HasChildren) {
                 Rectangle ownBounds = this.BoundsRect;
                 p.Offset(-ownBounds.X, -this.BoundsRect.Y);
-                for (int i = (this.Children.Count - 1); (i >= 0); i = (i - 1)) {
-                    Element2 child = this.Children.GetAt(i);
+                for (int i = (this.Children().Count - 1); (i >= 0); i = (i - 1)) {
+                    Element2 child = this.Children().GetAt(i);
                     if ((child != null)) {
                         Element2 elementAt = child.HitTest(p);
                         if ((elementAt != null)) {
@@ -932,7 +930,7 @@ namespace Brushes.Framework {
         
         private void MarkChildrenDirty(bool skipContent) {
             if (this.HasChildren) {
-                foreach (Element2 child in this.Children) {
+                foreach (Element2 child in this.Children()) {
                     if (((child != null) 
                                 && !child.NeedsLayout)) {
                         if ((!skipContent || !(child is ContentElement))) {
@@ -1091,7 +1089,7 @@ namespace Brushes.Framework {
                 }
             }
             if (element.HasChildren) {
-                foreach (Element2 child in element.Children) {
+                foreach (Element2 child in element.Children()) {
                     IFlagged found = FindMnemonicTarget(child, mnemonic);
                     if ((found != null)) {
                         return found;

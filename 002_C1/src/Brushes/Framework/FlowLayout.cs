@@ -47,7 +47,7 @@ namespace Brushes.Framework
 				bool horz = HasState(ElementState.Reserved4096);
 				Size spacing = EffectiveStyle.MinimumSize;
 				int max_on_line = 0, max_width = 0, max_height = 0;
-				foreach(Element2 node in Children)
+				foreach(Element2 node in Children())
 				{
 					if(node.IsVisible)
 					{
@@ -105,9 +105,9 @@ namespace Brushes.Framework
 			int i = 0;
 			// Alignment groups start at the first visible child. If no child is visible, nothing
 			// is aligned.
-			while(i < Children.Count && !Children[i].IsVisible)
+			while(i < Children().Count && !Children()[i].IsVisible)
 				++i;
-			if(i < Children.Count)
+			if(i < Children().Count)
 			{
 				if(HasState(ElementState.Reserved4096))
 				{
@@ -118,17 +118,17 @@ namespace Brushes.Framework
 						// Lines are told apart by the Y set during layout. A visible child with a
 						// larger Y starts the next line. Each run handed on may include invisible
 						// children that sit between lines.
-						int row = Children[i].Y;
-						for(int j = i + 1; j < Children.Count; ++j)
+						int row = Children()[i].Y;
+						for(int j = i + 1; j < Children().Count; ++j)
 						{
-							if(Children[j].IsVisible && Children[j].Y > row)
+							if(Children()[j].IsVisible && Children()[j].Y > row)
 							{
 								ArrangeChildrenHorizontally(rect, align, i, j - i);
 								i = j;
-								row = Children[j].Y;
+								row = Children()[j].Y;
 							}
 						}
-						ArrangeChildrenHorizontally(rect, align, i, Children.Count - i);
+						ArrangeChildrenHorizontally(rect, align, i, Children().Count - i);
 					}
 				}
 				else
@@ -136,17 +136,17 @@ namespace Brushes.Framework
 					BorderStyle2 align = style.VerticalAlign;
 					if(align != BorderStyle2.None && align != BorderStyle2.Solid)
 					{
-						int col = Children[i].X;
-						for(int j = i + 1; j < Children.Count; ++j)
+						int col = Children()[i].X;
+						for(int j = i + 1; j < Children().Count; ++j)
 						{
-							if(Children[j].IsVisible && Children[j].X > col)
+							if(Children()[j].IsVisible && Children()[j].X > col)
 							{
 								ArrangeChildrenVertically(rect, align, i, j - i);
 								i = j;
-								col = Children[j].X;
+								col = Children()[j].X;
 							}
 						}
-						ArrangeChildrenVertically(rect, align, i, Children.Count - i);
+						ArrangeChildrenVertically(rect, align, i, Children().Count - i);
 					}
 				}
 			}

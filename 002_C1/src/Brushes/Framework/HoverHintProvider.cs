@@ -858,7 +858,7 @@ namespace Brushes.Framework
                             // handler changes to the position take effect.
                             this.popup.AnchorPoint = e.GetRawLocation();
                             this.popup.Text = e.Content;
-                            this.popup.ShowPopup = true;
+                            this.popup.ShowPopup(true);
                             // Showing counts as activity, so the auto-hide interval starts from
                             // this moment.
                             this.lastActivity = DateTime.Now;
@@ -980,7 +980,7 @@ namespace Brushes.Framework
             // hidden. These feed the delay choice and the no-move suppression on the next entry.
             if ((this.popup != null) && this.popup.IsShowing)
             {
-                this.popup.ShowPopup = false;
+                this.popup.ShowPopup(false);
                 this.lastHide = DateTime.Now;
                 this.lastHidePosition = Control.MousePosition;
             }

@@ -475,7 +475,7 @@ namespace Brushes.Framework {
 				// is considered. If that element is not a link, nothing is reported.
 				Element2 hit = _repaint.HitTest(new Point(e.X, e.Y));
 				if (hit != null && hit.Parent != null) {
-					ElementCollection siblings = hit.Parent.Children;
+					ElementCollection siblings = hit.Parent.Children();
 					for (int i = siblings.IndexOf(hit); i >= 0; i--) {
 						LinkElement link = siblings[i] as LinkElement;
 						if (link != null) {
@@ -522,7 +522,7 @@ namespace Brushes.Framework {
 					// applied.
 					eng.SetHeight(-1);
 					eng.SetWidth(-1);
-					eng.ImageSource = _owner.Images.Source;
+					eng.ImageSource = _owner.Images.ToHashtable();
 					// When HideMnemonics is set, every "&amp;" is removed from the text before it
 					// is parsed.
 					eng.Html = this.HideMnemonics ? Text.Replace("&amp;", string.Empty) : Text;
@@ -937,7 +937,7 @@ namespace Brushes.Framework {
 		}
 
 		public void AddDocked(Element2 element, DockStyle dockStyle) {
-			this.Children.Add(element);
+			this.Children().Add(element);
 			this.SetDockStyle(element, dockStyle);
 		}
 
@@ -976,9 +976,9 @@ namespace Brushes.Framework {
 		public override Element2 Clone() {
 			DockPanel clone = (DockPanel)base.Clone();
 			clone.dockStyles = new Hashtable();
-			for (int i = 0; i < this.Children.Count; i++) {
-				DockStyle previousDock = this.GetDockStyle(this.Children[i]);
-				clone.SetDockStyle(clone.Children[i], previousDock);
+			for (int i = 0; i < this.Children().Count; i++) {
+				DockStyle previousDock = this.GetDockStyle(this.Children()[i]);
+				clone.SetDockStyle(clone.Children()[i], previousDock);
 			}
 
 			return clone;
@@ -997,8 +997,8 @@ namespace Brushes.Framework {
 			Element2 element;
 			// The first pass measures in reverse order. Top and bottom heights add up, left and
 			// right widths add up, and Fill only widens the maximum.
-			for (n = this.Children.Count - 1; n >= 0; n--) {
-				element = this.Children[n];
+			for (n = this.Children().Count - 1; n >= 0; n--) {
+				element = this.Children()[n];
 
 				if (!element.IsVisible)
 					continue;
@@ -1038,7 +1038,7 @@ namespace Brushes.Framework {
 
 			// The second pass runs in order. Each docked child takes a slice from an edge of the
 			// remaining bounds, clamped to what is left.
-			foreach (Element2 child in this.Children)
+			foreach (Element2 child in this.Children())
 				if (child.IsVisible) {
 
 					sub = bounds;
@@ -1072,7 +1072,7 @@ namespace Brushes.Framework {
 				}
 
 			// Every Fill child gets the same leftover rectangle, so several Fill children overlap.
-			foreach (Element2 child in this.Children)
+			foreach (Element2 child in this.Children())
 				if (child.IsVisible && this.GetDockStyle(child) == DockStyle.Fill) {
 
 					child.Arrange(graphics, bounds);
@@ -1113,6 +1113,10 @@ namespace Brushes.Framework {
 
 		protected virtual void OnChanged() {
 			_element.RequestLayout();
+		}
+
+		public Element2 GetAt(int index) {
+			return this[index];
 		}
 
 		public new Element2 this[int index] {

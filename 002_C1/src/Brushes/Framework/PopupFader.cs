@@ -26,7 +26,7 @@ namespace Brushes.Framework
 
 		internal void SyncElement(Element2 element)
 		{
-			if (element != null && element.Style != null && element.Style.HoverStyle != null && element.GetHostControl() == this.view)
+			if (element != null && element.Style != null && element.Style.TopStyle != null && element.GetHostControl() == this.view)
 			{
 				if (this.forms == null)
 				{
@@ -127,9 +127,9 @@ namespace Brushes.Framework
 
 				Rectangle absRc = new Rectangle(Point.Empty, element.Size);
 
-				absRc = element.EffectiveStyle.Margin.Deflate(absRc);
+				absRc = element.EffectiveStyle.OuterMargin.Deflate(absRc);
 
-				using (System.Drawing.Drawing2D.GraphicsPath gp = element.EffectiveStyle.GetBorderPath(absRc))
+				using (System.Drawing.Drawing2D.GraphicsPath gp = element.EffectiveStyle.CreateOuterPath(absRc))
 				{
 					// Child controls hosted inside the element are added to the region so the
 					// overlay also covers them.
@@ -180,7 +180,7 @@ namespace Brushes.Framework
 					ApplyOpacity(0);
 				}
 
-				if (element.IsPressed && element.Style != null && element.Style.PressedStyle != null)
+				if (element.IsPressed && element.Style != null && element.Style.LeftStyle != null)
 				{
 					ApplyOpacity(0);
 				}

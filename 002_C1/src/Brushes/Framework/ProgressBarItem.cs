@@ -88,9 +88,9 @@ namespace Brushes.Framework {
     /// Called to render the view.
     /// </summary>
     public override void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle bounds) {
-      if ((this.Style() != null)) {
-        this.Style().Draw(graphics, this, null, bounds);
-        bounds = this.Style().DeflateBounds(bounds);
+      if ((this.Style != null)) {
+        this.Style.Draw(graphics, this, null, bounds);
+        bounds = this.Style.DeflateBounds(bounds);
       }
       else {
         if (System.Windows.Forms.Application.RenderWithVisualStyles) {

@@ -6,9 +6,9 @@ namespace Brushes.Framework
 
 	internal class Row : ElementContainer
 	{
-		public v GetWorksheet()
+		public TableLayout GetWorksheet()
 		{
-			return (v)this.Parent();
+			return (TableLayout)this.Parent;
 		}
 
 		public CellRef this[int column]
@@ -23,10 +23,10 @@ namespace Brushes.Framework
 		{
 			// The cached index is rebuilt for every sibling whenever it is out of range or points
 			// at another row, so one rescan serves later calls.
-			if (this.index < 0 || this.index >= this.Parent().Children().Count || this.Parent().Children()[this.index] != this)
+			if (this.index < 0 || this.index >= this.Parent.Children().Count || this.Parent.Children()[this.index] != this)
 			{
 				int num = 0;
-				foreach (Row row in this.Parent().Children())
+				foreach (Row row in this.Parent.Children())
 				{
 					row.index = num++;
 				}
@@ -95,7 +95,7 @@ namespace Brushes.Framework
 
 		public override void Paint(Graphics graphics, Rectangle bounds)
 		{
-			Rectangle visibleBounds = this.EffectiveStyle().DeflateBounds(bounds);
+			Rectangle visibleBounds = this.EffectiveStyle.DeflateBounds(bounds);
 			// A height of -1 or less leaves the deflated height unchanged.
 			if (this.GetHeight() > -1)
 			{
@@ -107,13 +107,13 @@ namespace Brushes.Framework
 			}
 			this.PaintSelf(graphics, bounds);
 			// Only columns that exist both in the row and in the worksheet are painted.
-			int num = Math.Min(this.GetWorksheet().k().Count, this.Children().Count);
+			int num = Math.Min(this.GetWorksheet().Columns.Count, this.Children().Count);
 			for (int i = 0; i < num; i++)
 			{
 				Element2 cell = this.Children()[i];
-				if (cell != null && cell.IsVisible() && this.GetWorksheet().k()[i].IsVisible())
+				if (cell != null && cell.IsVisible && this.GetWorksheet().Columns[i].IsVisible)
 				{
-					Rectangle cellBounds = cell.BoundsRect();
+					Rectangle cellBounds = cell.BoundsRect;
 					cellBounds.Offset(bounds.Location);
 					// Cells are clipped to the row so spanning cells do not paint outside it.
 					cellBounds.Intersect(visibleBounds);

@@ -5,13 +5,13 @@ namespace Brushes.Framework
 	/// </summary>
 	internal class RowCollection : ElementCollection
 	{
-		public RowCollection(v worksheet) : base(worksheet)
+		public RowCollection(TableLayout worksheet) : base(worksheet)
 		{
 		}
 
-		public v GetWorksheet()
+		public TableLayout GetWorksheet()
 		{
-			return (v)this.Owner();
+			return (TableLayout)this.Owner;
 		}
 
 		public new Row this[int index]

@@ -27,21 +27,21 @@ namespace Brushes.Framework {
     /// Called to render the view.
     /// </summary>
     public override void OnRender(System.Drawing.Graphics graphics) {
-      if (this.NeedsLayout()) {
+      if (this.NeedsLayout) {
         this.PaintChildren(graphics);
-        if (this.IsFixedSize()) {
-          this.SetContentSize(this.GetFirstItem().Size());
+        if (this.IsFixedSize) {
+          this.SetContentSize(this.GetFirstItem().Size);
         }
         System.Drawing.Point maxOffset = new System.Drawing.Point(0, 0);
-        System.Drawing.Rectangle rect = this.ClientBounds();
+        System.Drawing.Rectangle rect = this.ClientBounds;
         System.Drawing.Point pos = rect.Location;
         pos.Offset(this.GetScrollOffset());
         foreach (Element2 child in this.Children()) {
           child.SetLocation(pos);
           // The most negative allowed offset is viewport minus child size, capped at 0. For
           // example, a 100-high viewport over a 300-high child allows Y down to -200.
-          maxOffset.X = Math.Min(maxOffset.X, (rect.Width - child.Width()));
-          maxOffset.Y = Math.Min(maxOffset.Y, (rect.Height - child.Height()));
+          maxOffset.X = Math.Min(maxOffset.X, (rect.Width - child.Width));
+          maxOffset.Y = Math.Min(maxOffset.Y, (rect.Height - child.Height));
         }
         this.minScrollOffset = maxOffset;
         // ** keep the scroll offset valid
@@ -110,7 +110,7 @@ namespace Brushes.Framework {
       if ((this.Children().Count <= 0)) {
         return null;
       }
-      return this.Children().a(0);
+      return this.Children().GetAt(0);
     }
     
     /// <summary>
@@ -138,7 +138,7 @@ namespace Brushes.Framework {
     /// is larger than the viewport.
     /// </summary>
     public void EnsureVisible(System.Drawing.Rectangle rect) {
-      System.Drawing.Rectangle bounds = this.ClientBounds();
+      System.Drawing.Rectangle bounds = this.ClientBounds;
       System.Drawing.Point upperBound = System.Drawing.Point.Empty;
       if ((rect.Bottom > bounds.Bottom)) {
         upperBound.Y = (bounds.Bottom - rect.Bottom);
@@ -165,7 +165,7 @@ namespace Brushes.Framework {
       if ((view == null)) {
         return false;
       }
-      return view.GetVerticalBar().p();
+      return view.GetVerticalBar().GetAutoScroll();
     }
     
     /// <summary>
@@ -176,8 +176,8 @@ namespace Brushes.Framework {
       ScrollView view = ((ScrollView)(this.FindAncestor(typeof(ScrollView))));
       if ((view != null)) {
         ScrollBarItem vertBar = view.GetVerticalBar();
-        view.GetHorizontalBar().b(value);
-        vertBar.b(value);
+        view.GetHorizontalBar().SetAutoScroll(value);
+        vertBar.SetAutoScroll(value);
       }
     }
     

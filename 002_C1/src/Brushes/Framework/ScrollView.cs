@@ -23,8 +23,8 @@ namespace Brushes.Framework {
       // Two-way link: content scrolling moves the bars, and the bars move the content. The bars
       // hold positive positions, the content negative offsets.
       this.GetContent().AddScrollChanged(new EventHandler(this.HandleShiftChanged));
-      this.GetVerticalBar().c(new EventHandler(this.HandleScrollbarChanged));
-      this.GetHorizontalBar().c(new EventHandler(this.HandleScrollbarChanged));
+      this.GetVerticalBar().AddValueChanged(new EventHandler(this.HandleScrollbarChanged));
+      this.GetHorizontalBar().AddValueChanged(new EventHandler(this.HandleScrollbarChanged));
     }
     
     public ScrollView() : 
@@ -70,7 +70,7 @@ namespace Brushes.Framework {
     /// Gets the scrollable content of this view.
     /// </summary>
     public ScrollContent GetContent() {
-      return (this.Children().a(0) as ScrollContent);
+      return (this.Children().GetAt(0) as ScrollContent);
     }
     
     public Element2 GetContentItem() {
@@ -85,44 +85,44 @@ namespace Brushes.Framework {
     /// Gets the right scrollbar.
     /// </summary>
     public ScrollBarItem GetVerticalBar() {
-      return (this.Children().a(1) as ScrollBarItem);
+      return (this.Children().GetAt(1) as ScrollBarItem);
     }
     
     /// <summary>
     /// Gets the bottom scrollbar.
     /// </summary>
     public ScrollBarItem GetHorizontalBar() {
-      return (this.Children().a(2) as ScrollBarItem);
+      return (this.Children().GetAt(2) as ScrollBarItem);
     }
     
     /// <summary>
     /// Called to render the view.
     /// </summary>
     public override void OnRender(System.Drawing.Graphics graphics) {
-      if (this.NeedsLayout()) {
+      if (this.NeedsLayout) {
         ScrollContent viewSource = this.GetContent();
         ScrollBarItem horzBar = this.GetHorizontalBar();
         ScrollBarItem vertBar = this.GetVerticalBar();
         int index = this.GetSelectedIndex();
-        vertBar.d(index);
-        horzBar.d(index);
+        vertBar.SetSelectedIndex(index);
+        horzBar.SetSelectedIndex(index);
         // Starts at 200x200, replaced by the content size plus style padding when fixed-size.
         this.SetFixedSize(200, 200);
         viewSource.OnRender(graphics);
         System.Drawing.Size sourceSize = System.Drawing.Size.Empty;
         if ((this.GetContentItem() != null)) {
           // get source size
-          sourceSize = this.GetContentItem().Size();
-          if (this.IsFixedSize()) {
+          sourceSize = this.GetContentItem().Size;
+          if (this.IsFixedSize) {
             // adjust my size from my site
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(System.Drawing.Point.Empty, sourceSize);
-            rect = this.EffectiveStyle().InflateBounds(rect);
+            rect = this.EffectiveStyle.InflateBounds(rect);
             this.SetFixedSizeFromSize(rect.Size);
           }
         }
         vertBar.SetFixedWidth(System.Windows.Forms.SystemInformation.VerticalScrollBarWidth);
         horzBar.SetFixedHeight(System.Windows.Forms.SystemInformation.HorizontalScrollBarHeight);
-        System.Drawing.Rectangle sourceSite = this.ClientBounds();
+        System.Drawing.Rectangle sourceSite = this.ClientBounds;
         // hide scrollbars by default
         bool showVert = false;
         // The vertical bar is decided first and narrows the width, so the horizontal test sees the
@@ -136,7 +136,7 @@ namespace Brushes.Framework {
         }
         // make room for vert scrollbar
         if ((showVert == true)) {
-          sourceSite.Width = (sourceSite.Width - vertBar.Width());
+          sourceSite.Width = (sourceSite.Width - vertBar.Width);
         }
         vertBar.SetVisible(showVert);
         vertBar.SetEnabled((sourceSize.Height > sourceSite.Height));
@@ -149,7 +149,7 @@ namespace Brushes.Framework {
         }
         if ((showHorz == true)) {
           // make room for horz scrollbar
-          sourceSite.Height = (sourceSite.Height - horzBar.Height());
+          sourceSite.Height = (sourceSite.Height - horzBar.Height);
         }
         horzBar.SetVisible(showHorz);
         horzBar.SetEnabled((sourceSize.Width > sourceSite.Width));
@@ -163,8 +163,8 @@ namespace Brushes.Framework {
         horzBar.SetWidth(sourceSite.Width);
         horzBar.SetLocation(new System.Drawing.Point(sourceSite.X, sourceSite.Bottom));
         // set scroll range
-        vertBar.c(Math.Max(0, (sourceSize.Height - sourceSite.Height)));
-        horzBar.c(Math.Max(0, (sourceSize.Width - sourceSite.Width)));
+        vertBar.SetMaximum(Math.Max(0, (sourceSize.Height - sourceSite.Height)));
+        horzBar.SetMaximum(Math.Max(0, (sourceSize.Width - sourceSite.Width)));
         // get scrollbar rendered
         foreach (Element2 child in this.Children()) {
           child.OnRender(graphics);
@@ -181,23 +181,23 @@ namespace Brushes.Framework {
       // own so the two views do not drive each other.
       ScrollView agent = ((ScrollView)(base.Clone()));
       agent.GetContent().RemoveScrollChanged(new EventHandler(this.HandleShiftChanged));
-      agent.GetVerticalBar().d(new EventHandler(this.HandleScrollbarChanged));
-      agent.GetHorizontalBar().d(new EventHandler(this.HandleScrollbarChanged));
+      agent.GetVerticalBar().RemoveValueChanged(new EventHandler(this.HandleScrollbarChanged));
+      agent.GetHorizontalBar().RemoveValueChanged(new EventHandler(this.HandleScrollbarChanged));
       agent.GetContent().AddScrollChanged(new EventHandler(agent.HandleShiftChanged));
-      agent.GetVerticalBar().c(new EventHandler(agent.HandleScrollbarChanged));
-      agent.GetHorizontalBar().c(new EventHandler(agent.HandleScrollbarChanged));
+      agent.GetVerticalBar().AddValueChanged(new EventHandler(agent.HandleScrollbarChanged));
+      agent.GetHorizontalBar().AddValueChanged(new EventHandler(agent.HandleScrollbarChanged));
       return agent;
     }
     
     private void HandleShiftChanged(object sender, EventArgs e) {
       System.Drawing.Point offset = this.GetContent().GetScrollOffset();
       // Negates the content offset into bar positions, e.g. offset -40 gives bar value 40.
-      this.GetHorizontalBar().g(-offset.X);
-      this.GetVerticalBar().g(-offset.Y);
+      this.GetHorizontalBar().SetValue(-offset.X);
+      this.GetVerticalBar().SetValue(-offset.Y);
     }
     
     private void HandleScrollbarChanged(object sender, EventArgs e) {
-      this.GetContent().SetScrollOffset(new System.Drawing.Point(-this.GetHorizontalBar().n(), -this.GetVerticalBar().n()));
+      this.GetContent().SetScrollOffset(new System.Drawing.Point(-this.GetHorizontalBar().GetValue(), -this.GetVerticalBar().GetValue()));
     }
   }
 }

@@ -125,9 +125,9 @@ namespace Brushes.Framework
 				{
 					Row row = Rows[i];
 					row.SetHeight2(-1);
-					for(int j = 0; j < row.Children.Count; ++j)
+					for(int j = 0; j < row.Children().Count; ++j)
 					{
-						Element2 child = row.Children[j];
+						Element2 child = row.Children()[j];
 						if(child != null)
 						{
 							Column col = Columns[j];
@@ -153,7 +153,7 @@ namespace Brushes.Framework
 								childRect.Width = Columns[lastCol].BoundsRect.Right - col.X;
 								hasSpans = true;
 							}
-							if(IsRightToLeft)
+							if(IsRightToLeft())
 							{
 								// Mirrors the cell within the table width. For width 300, X 20 and
 								// cell width 100, offset = 300 - 100 - 40 = 160. The cell moves to
@@ -221,9 +221,9 @@ namespace Brushes.Framework
 		Element2 GetNode(int row, int col)
 		{
 			Row rowLayout = Rows[row];
-			if(col >= rowLayout.Children.Count)
+			if(col >= rowLayout.Children().Count)
 				return null;
-			return rowLayout.Children[col];
+			return rowLayout.Children()[col];
 		}
 		void BalanceRows()
 		{
@@ -232,7 +232,7 @@ namespace Brushes.Framework
 			for(int i = 0; i < Rows.Count; ++i)
 			{
 				// Every cell is shown again first, so cells no longer covered by a span reappear.
-				foreach(Element2 node in Rows[i].Children)
+				foreach(Element2 node in Rows[i].Children())
 				{
 					if(node != null)
 						node.SetVisible(true);
@@ -241,7 +241,7 @@ namespace Brushes.Framework
 			for(int row = 0; row < Rows.Count; ++row)
 			{
 				Row rowLayout = Rows[row];
-				if(!rowLayout.HasSpans)
+				if(!rowLayout.HasSpans())
 					continue;
 				for(int col = 0; col < Columns.Count; ++col)
 				{
@@ -255,7 +255,7 @@ namespace Brushes.Framework
 						{
 							for(int i = row; i <= lastRow; ++i)
 							{
-								ElementCollection arr = Rows[i].Children;
+								ElementCollection arr = Rows[i].Children();
 								for(int j = col; j <= lastCol && j < arr.Count; ++j)
 								{
 									// The anchor cell of a span stays visible. Every other cell it
@@ -366,7 +366,7 @@ namespace Brushes.Framework
 					Rectangle parentRect = Parent.ClientBounds;
 					int width = parentRect.Width;
 					width -= (Columns.Count + 1) * Spacing;
-					width -= EffectiveStyle.Border.Horizontal;
+					width -= EffectiveStyle.Border.HorizontalTotal;
 					// Columns.Count is at least one here, because only an existing column triggers
 					// this call.
 					int minWidth = width / Columns.Count;

@@ -36,6 +36,7 @@ namespace Brushes.Framework
     private Image image;
     private ImageAlignment imageAlign;
     private ImageLayout2 imageLayout;
+    private int fadeDuration;
     private Size minimumSize;
     private int widthLimit;
     private bool hasShadow;
@@ -611,6 +612,15 @@ namespace Brushes.Framework
         this.indent = value;
         this.Refresh();
       }
+    }
+
+    /// <summary>
+    /// Time in milliseconds over which the hover overlay of an element fades out; 0 ends it at once.
+    /// </summary>
+    public int FadeDuration
+    {
+      get { return this.fadeDuration; }
+      set { this.fadeDuration = value; }
     }
 
     /// <summary>

@@ -90,7 +90,7 @@ namespace Brushes.Framework
 		/// <param name="text">The segment text.</param>
 		protected virtual void AddSegment(TextStyle style, string text)
 		{
-			Children.Add(new TextRun(style, text));
+			Children().Add(new TextRun(style, text));
 		}
 
 		private int FindBreakingSpace(string text, int start)
@@ -209,9 +209,9 @@ namespace Brushes.Framework
 			lineStarts.Add(0);
 			Element2 previous = null;
 			bool lineEnded = false;
-			for (int i = 0; i < Children.Count; i++)
+			for (int i = 0; i < Children().Count; i++)
 			{
-				Element2 ui = Children.GetAt(i);
+				Element2 ui = Children().GetAt(i);
 				if (!ui.IsVisible)
 				{
 					continue;
@@ -232,7 +232,7 @@ namespace Brushes.Framework
 					{
 						// Children.GetAt(i - 1) is the element just before i in Children, whether
 						// or not it is visible.
-						previous = Children.GetAt(i - 1);
+						previous = Children().GetAt(i - 1);
 					}
 					pt.Y += GetSpacing(previous, ui);
 					lineItemCount = 0;
@@ -264,7 +264,7 @@ namespace Brushes.Framework
 			// Mirroring runs last so it works on the aligned positions.
 			SetContentSize(sz);
 			AlignLines(lineStarts);
-			if (IsRightToLeft)
+			if (IsRightToLeft())
 			{
 				MirrorLines(g, lineStarts);
 			}
@@ -281,7 +281,7 @@ namespace Brushes.Framework
 			for (int count = lineStarts.Count, n = 0; n < count; n++)
 			{
 				int start = (int)lineStarts[n];
-				int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children.Count;
+				int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children().Count;
 				MirrorLine(g, start, end);
 			}
 		}
@@ -298,7 +298,7 @@ namespace Brushes.Framework
 			Rectangle rec = ClientBounds;
 			for (int i = start; i < end; i++)
 			{
-				Element2 ui = Children.GetAt(i);
+				Element2 ui = Children().GetAt(i);
 				// Mirrors about the client width: the new X is rec.Width - X - Width - trailing.
 				// For example, with width 100, an element at X 10 and 20 wide moves by 60 to X 70.
 				int dx = rec.Width - 2 * ui.X - ui.Width - trailing;
@@ -334,11 +334,11 @@ namespace Brushes.Framework
 				for (int n = 0; n < lineCount; n++)
 				{
 					int start = (int)lineStarts[n];
-					int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children.Count;
+					int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children().Count;
 					// Lines ending in a newline run (Inline) are also left unjustified under
 					// Double.
 					if (style.HorizontalAlign != BorderStyle2.Double ||
-						(Children.GetAt(end - 1).GetElementKind & Element2.ElementKind.Inline) == 0)
+						(Children().GetAt(end - 1).GetElementKind & Element2.ElementKind.Inline) == 0)
 					{
 						ArrangeChildrenHorizontally(rec, style.HorizontalAlign, start, end - start);
 					}
@@ -347,7 +347,7 @@ namespace Brushes.Framework
 			for (int n = 0; n < lineStarts.Count; n++)
 			{
 				int start = (int)lineStarts[n];
-				int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children.Count;
+				int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children().Count;
 				AlignBaselines(start, end - start);
 			}
 			if (style.VerticalAlign != BorderStyle2.None &&
@@ -367,14 +367,14 @@ namespace Brushes.Framework
 			int nMaxScanLine = 0;
 			for (int i = nItemIndex; i < nItemIndex + nCount; i++)
 			{
-				Element2 vitem = Children.GetAt(i);
+				Element2 vitem = Children().GetAt(i);
 				// The baseline is the largest ascent (Height - extra). An element with ascent 12
 				// in a line whose largest is 16 moves down 4.
 				nMaxScanLine = System.Math.Max(nMaxScanLine, vitem.Height - vitem.GetExtraWidth());
 			}
 			for (int i = nItemIndex; i < nItemIndex + nCount; i++)
 			{
-				Element2 vitem = Children.GetAt(i);
+				Element2 vitem = Children().GetAt(i);
 				int nOffsetLine = vitem.Height - vitem.GetExtraWidth();
 				vitem.Offset(0, nMaxScanLine - nOffsetLine);
 			}
@@ -396,9 +396,9 @@ namespace Brushes.Framework
 			int maxScanLine = 0;
 			// Only the elements of the last line are scanned, since it lies lowest after layout.
 			int n = (int)lineStarts[lineStarts.Count - 1];
-			for (; n < Children.Count; n++)
+			for (; n < Children().Count; n++)
 			{
-				maxScanLine = System.Math.Max(maxScanLine, Children.GetAt(n).BoundsRect.Bottom);
+				maxScanLine = System.Math.Max(maxScanLine, Children().GetAt(n).BoundsRect.Bottom);
 			}
 			// This is the free space below the content. If there is none or it is negative, the
 			// lines stay where they are.
@@ -411,21 +411,21 @@ namespace Brushes.Framework
 			{
 				// Bottom
 				case BorderStyle2.Dotted:
-					Children.Offset(0, count);
+					Children().MoveAll(0, count);
 					break;
 				// Middle
 				case BorderStyle2.Dashed:
-					Children.Offset(0, count / 2);
+					Children().MoveAll(0, count / 2);
 					break;
 				// Distribute lines
 				case BorderStyle2.Double:
 					for (n = 0; n < lineStarts.Count; n++)
 					{
 						int start = (int)lineStarts[n];
-						int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children.Count;
+						int end = (n + 1 < lineStarts.Count) ? (int)lineStarts[n + 1] : Children().Count;
 						for (int i = start; i < end; i++)
 						{
-							Element2 vitem = Children.GetAt(i);
+							Element2 vitem = Children().GetAt(i);
 							// Line n moves down by count * n / (lines - 1). With 30 free pixels
 							// and 4 lines, the offsets are 0, 10, 20 and 30: the first line stays
 							// and the last reaches the bottom. A single line never moves.
@@ -526,7 +526,7 @@ namespace Brushes.Framework
 				!horz && settings.HorizontalAlign == BorderStyle2.Double)
 			{
 				// stretch, fixed size children must be laid out again.
-				foreach (Element2 ui in Children)
+				foreach (Element2 ui in Children())
 				{
 					if (ui.IsFixedSize)
 					{
@@ -535,7 +535,7 @@ namespace Brushes.Framework
 				}
 			}
 			int nItemCount = 0;
-			foreach (Element2 ui in Children)
+			foreach (Element2 ui in Children())
 			{
 				if (ui.IsVisible)
 				{
@@ -616,7 +616,7 @@ namespace Brushes.Framework
 					{
 						this.Offset(g, false);
 					}
-					for (int n = 0; n < Children.Count; n++)
+					for (int n = 0; n < Children().Count; n++)
 					{
 						// In a row, each child is aligned on the cross axis on its own; the main
 						// axis is arranged as one group.
@@ -628,12 +628,12 @@ namespace Brushes.Framework
 				{
 					// With a single child, stretching it to the full width is the whole
 					// arrangement.
-					if (align == BorderStyle2.Double && Children.Count == 1)
+					if (align == BorderStyle2.Double && Children().Count == 1)
 					{
 						this.Offset(g, true);
 						return;
 					}
-					this.ArrangeChildrenHorizontally(rec, align, 0, Children.Count);
+					this.ArrangeChildrenHorizontally(rec, align, 0, Children().Count);
 				}
 			}
 			else
@@ -649,7 +649,7 @@ namespace Brushes.Framework
 					}
 					else
 					{
-						for (int n = 0; n < Children.Count; n++)
+						for (int n = 0; n < Children().Count; n++)
 						{
 							this.ArrangeChildrenHorizontally(rec, align, n, 1);
 						}
@@ -658,12 +658,12 @@ namespace Brushes.Framework
 				align = settings.VerticalAlign;
 				if (align != BorderStyle2.None && align != BorderStyle2.Solid)
 				{
-					if (align == BorderStyle2.Double && Children.Count == 1)
+					if (align == BorderStyle2.Double && Children().Count == 1)
 					{
 						this.Offset(g, false);
 						return;
 					}
-					this.ArrangeChildrenVertically(rec, align, 0, Children.Count);
+					this.ArrangeChildrenVertically(rec, align, 0, Children().Count);
 				}
 			}
 		}
@@ -675,7 +675,7 @@ namespace Brushes.Framework
 		private void Offset(Graphics g, bool horz)
 		{
 			System.Drawing.Size size = ClientBounds.Size;
-			foreach (Element2 ui in Children)
+			foreach (Element2 ui in Children())
 			{
 				if (ui.IsVisible)
 				{

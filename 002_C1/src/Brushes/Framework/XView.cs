@@ -51,7 +51,7 @@ namespace Brushes.Framework
 				{
                     m_element.SetWidth(-1);
 					m_element.SetElement(value);
-					if (m_hoveredElement != null && m_hoveredElement.IsHovered())
+					if (m_hoveredElement != null && m_hoveredElement.IsHovered)
 						m_hoveredElement.SetHovered(false);
 
 					m_capturedElement = null;
@@ -151,7 +151,7 @@ namespace Brushes.Framework
 			{
                 // An element waiting for layout may move or resize, so its old bounds are not
                 // reliable and the whole control is repainted.
-                if (element.NeedsLayout())
+                if (element.NeedsLayout)
 				{
 					this.Invalidate();
 					return;
@@ -161,7 +161,7 @@ namespace Brushes.Framework
                 // the element bounds, so 4 extra pixels to the right and bottom are invalidated as
                 // well.
                 Rectangle rcAbs = this.GetElementBounds(element);
-                if (element.EffectiveStyle().HasShadowInHierarchy())
+                if (element.EffectiveStyle.HasShadowInHierarchy())
 				{
 					// invalidate an extra area
 					rcAbs.Width += 4;
@@ -249,12 +249,12 @@ namespace Brushes.Framework
             // for non-focusable elements, focus the first focusable ancestor
             if (element != null)
             {
-                if (!element.CanReceiveFocus())
+                if (!element.CanReceiveFocus)
                     return false;
                 // Walk up to the nearest visible, enabled, focusable element so that a click on a
                 // label-like child focuses its focusable container.
-                while (element != null && (!element.IsVisibleInTree() || !element.IsEnabledInTree() || !element.IsFocusable()))
-                    element = element.Parent();
+                while (element != null && (!element.IsVisibleInTree || !element.IsEnabledInTree || !element.IsFocusable))
+                    element = element.Parent;
                 if (element == null)
                     return false;
             }
@@ -460,8 +460,8 @@ namespace Brushes.Framework
                 if (m_toolTip == null)
 				{
                     m_toolTip = new HoverHintProvider();
-                    m_toolTip.Transparent(true);
-                    m_toolTip.ColorScheme(ItemState.Hover);
+                    m_toolTip.Transparent = true;
+                    m_toolTip.ColorScheme = ItemState.Hover;
 				}
                 return m_toolTip;
             }
@@ -518,7 +518,7 @@ namespace Brushes.Framework
             if (ShowToolTips)
             {
                 string s = string.Empty;
-                for (Element2 element = m_hoveredElement; element != null; element = element.Parent())
+                for (Element2 element = m_hoveredElement; element != null; element = element.Parent)
                 {
                     INamedElement elem = element as INamedElement;
                     if (elem != null)
@@ -551,7 +551,7 @@ namespace Brushes.Framework
                 Element2 elem = ctl.Tag as Element2;
                 if (elem != null)
                 {
-                    if (!elem.IsVisibleInTree() || elem.GetHostControl() != this)
+                    if (!elem.IsVisibleInTree || elem.GetHostControl() != this)
                     {
                         // Step back after RemoveAt so that the control which shifted into this
                         // slot is still checked.
@@ -585,7 +585,7 @@ namespace Brushes.Framework
                 Element2 elem = Controls[i].Tag as Element2;
                 if (elem != null)
                 {
-                    if (!elem.IsVisible() || elem.GetHostControl() != this)
+                    if (!elem.IsVisible || elem.GetHostControl() != this)
                     {
                         Controls.RemoveAt(i);
                         i--;
@@ -657,16 +657,16 @@ namespace Brushes.Framework
 		{
 			Element2 next = null;
 
-            if (e == null || e.Parent() == null || !e.Parent().HasChildren())
+            if (e == null || e.Parent == null || !e.Parent.HasChildren)
                 return next;
 
 			// get list of elements
-			ElementCollection list = e.Parent().Children();
+			ElementCollection list = e.Parent.Children();
             int index = list.IndexOf(e);
 
 			if (forward)
 			{
-        		if (nested && e.HasChildren())
+        		if (nested && e.HasChildren)
                     next = ScanForwardForElements(e.Children(), 0, e.Children().Count - 1, tabStopOnly, nested);
 				if (next == null)
                     next = ScanForwardForElements(list, index + 1, list.Count - 1, tabStopOnly, nested);
@@ -678,7 +678,7 @@ namespace Brushes.Framework
 			}
 			else
 			{
-				if (nested && e.HasChildren())
+				if (nested && e.HasChildren)
                     next = ScanBackwardForElements(e.Children(), e.Children().Count - 1, 0, tabStopOnly, nested);
 				if (next == null)
                     next = ScanBackwardForElements(list, index - 1, 0, tabStopOnly, nested);
@@ -698,7 +698,7 @@ namespace Brushes.Framework
                 Element2 elem = list[i];
 				if (elem != null)
 				{
-                    if (elem.IsVisible() && elem.IsEnabled() && elem.IsFocusable())
+                    if (elem.IsVisible && elem.IsEnabled && elem.IsFocusable)
 					{
                         // With tabStopOnly set, only elements that have the Reserved256 state
                         // qualify.
@@ -710,7 +710,7 @@ namespace Brushes.Framework
 
                     // A container that is not itself a stop is searched depth-first before moving
                     // on to the next sibling.
-                    if (nested && elem.HasChildren())
+                    if (nested && elem.HasChildren)
                     {
                         elem = ScanForwardForElements(elem.Children(), 0, elem.Children().Count - 1, tabStopOnly, true);
                         if (elem != null)
@@ -728,12 +728,12 @@ namespace Brushes.Framework
                 Element2 elem = list[i];
 				if (elem != null)
 				{
-                    if (elem.IsVisible() && elem.IsEnabled() && elem.IsFocusable())
+                    if (elem.IsVisible && elem.IsEnabled && elem.IsFocusable)
 					{
                         if (!tabStopOnly || elem.HasState(Element2.ElementState.Reserved256))
 							return elem;
 					}
-                    if (nested && elem.HasChildren())
+                    if (nested && elem.HasChildren)
                     {
                         elem = ScanBackwardForElements(elem.Children(), elem.Children().Count - 1, 0,
                             tabStopOnly, true);
@@ -785,7 +785,7 @@ namespace Brushes.Framework
 		{
             if (HandleElementFocus)
             {
-                if (FocusedElement == null && Element != null && Element.HasChildren())
+                if (FocusedElement == null && Element != null && Element.HasChildren)
                 {
                     // Holding Shift while focus enters starts at the last child, so reverse
                     // tabbing begins at the end.
@@ -836,7 +836,7 @@ namespace Brushes.Framework
                 m_focusedElement.OnKeyDown2(e);
                 // Key handlers can change layout; a repaint is requested so the new layout is
                 // shown.
-                if (Element.NeedsLayout())
+                if (Element.NeedsLayout)
                     this.Invalidate();
             }
             if (!e.Handled)
@@ -848,7 +848,7 @@ namespace Brushes.Framework
             if (m_focusedElement != null)
             {
                 m_focusedElement.OnKeyUp2(e);
-                if (Element.NeedsLayout())
+                if (Element.NeedsLayout)
                     this.Invalidate();
             }
             if (!e.Handled)
@@ -860,7 +860,7 @@ namespace Brushes.Framework
             if (m_focusedElement != null)
             {
                 m_focusedElement.OnKeyPress2(e);
-                if (Element.NeedsLayout())
+                if (Element.NeedsLayout)
                     this.Invalidate();
             }
             if (!e.Handled)
@@ -873,13 +873,13 @@ namespace Brushes.Framework
             Element2 elem = this.GetElementUnderMouse();
             // The wheel goes to the element under the mouse and bubbles up through its ancestors
             // until an enabled one handles it; otherwise the base control scrolls.
-            if (elem != null && elem.IsEnabledInTree())
+            if (elem != null && elem.IsEnabledInTree)
             {
                 while (elem != null)
                 {
-                    if (elem.IsEnabled() && elem.OnPreviewMouse(e))
+                    if (elem.IsEnabled && elem.OnPreviewMouse(e))
                         return;
-                    elem = elem.Parent();
+                    elem = elem.Parent;
                 }
             }
 
@@ -890,11 +890,11 @@ namespace Brushes.Framework
 		{
             // While an element holds capture it gets every move, even outside its bounds.
             Element2 elem = (m_capturedElement != null) ? m_capturedElement : this.GetElementUnderMouse();
-            if (elem != null && elem.IsEnabledInTree())
+            if (elem != null && elem.IsEnabledInTree)
             {
 				// process message
                 elem.OnMouseMove2(e);
-                if (Element.NeedsLayout())
+                if (Element.NeedsLayout)
                     this.Invalidate();
             }
 
@@ -911,10 +911,10 @@ namespace Brushes.Framework
                 Element2 elem = this.GetElementUnderMouse();
                 // Clicks reach the captured element only when the mouse is released over that same
                 // element.
-                if (object.ReferenceEquals(elem, m_capturedElement) && elem.IsEnabledInTree())
+                if (object.ReferenceEquals(elem, m_capturedElement) && elem.IsEnabledInTree)
                 {
                     elem.OnClick2(e);
-                    if (Element.NeedsLayout())
+                    if (Element.NeedsLayout)
                         this.Invalidate();
                 }
             }
@@ -925,10 +925,10 @@ namespace Brushes.Framework
         protected override void OnDoubleClick(EventArgs e)
 		{
             Element2 elem = this.GetElementUnderMouse();
-            if (elem != null && elem.IsEnabledInTree())
+            if (elem != null && elem.IsEnabledInTree)
             {
                 elem.OnDoubleClick2(e);
-                if (Element.NeedsLayout())
+                if (Element.NeedsLayout)
                     this.Invalidate();
             }
 
@@ -940,7 +940,7 @@ namespace Brushes.Framework
             Element2 elem = this.GetElementUnderMouse();
             if (elem != null)
             {
-                if (elem.IsEnabledInTree())
+                if (elem.IsEnabledInTree)
                 {
                     // Elements take focus only if the control itself is selectable; otherwise
                     // capture is set and element focus is cleared.
@@ -955,7 +955,7 @@ namespace Brushes.Framework
                     if (m_capturedElement != null)
                     {
                         m_capturedElement.OnMouseDown2(e);
-                        if (Element.NeedsLayout())
+                        if (Element.NeedsLayout)
                             this.Invalidate();
                     }
                 }
@@ -973,14 +973,14 @@ namespace Brushes.Framework
             Element2 elem = (m_capturedElement != null) ? m_capturedElement : this.GetElementUnderMouse();
             if (elem != null)
             {
-                if (elem.IsEnabledInTree())
+                if (elem.IsEnabledInTree)
                 {
                     elem.OnMouseUp2(e);
                     // The element's mouse-up handler can close the form and dispose this control;
                     // stop before touching it further.
                     if (this.IsDisposed)
                         return;
-                    if (Element.NeedsLayout())
+                    if (Element.NeedsLayout)
                         this.Invalidate();
                 }
                 else if (m_capturedElement == null && e.Button == MouseButtons.Right)
@@ -1054,9 +1054,9 @@ namespace Brushes.Framework
             Element2 activeElem = m_capturedElement;
             if (activeElem == null)
             {
-                for (Element2 elem = hoveredElem; elem != null; elem = elem.Parent())
+                for (Element2 elem = hoveredElem; elem != null; elem = elem.Parent)
                 {
-                    if (elem.IsEnabledInTree())
+                    if (elem.IsEnabledInTree)
                     {
                         activeElem = elem;
                         break;
@@ -1067,13 +1067,13 @@ namespace Brushes.Framework
             if (hoveredElem != m_hoveredElement)
             {
                 // fire Leave
-                if (m_hoveredElement != null && m_hoveredElement.IsEnabledInTree())
+                if (m_hoveredElement != null && m_hoveredElement.IsEnabledInTree)
                     m_hoveredElement.OnMouseLeave2(EventArgs.Empty);
 
                 m_hoveredElement = hoveredElem;
 
                 // fire Enter
-                if (m_hoveredElement != null && m_hoveredElement.IsEnabledInTree())
+                if (m_hoveredElement != null && m_hoveredElement.IsEnabledInTree)
                     m_hoveredElement.OnMouseEnter2(EventArgs.Empty);
 
                 this.UpdateToolTip();
@@ -1082,13 +1082,13 @@ namespace Brushes.Framework
             if (activeElem != m_activeElement)
             {
                 // fire Leave
-                if (m_activeElement != null && m_activeElement.IsEnabledInTree())
+                if (m_activeElement != null && m_activeElement.IsEnabledInTree)
                     m_activeElement.OnDeactivated(EventArgs.Empty);
 
                 m_activeElement = activeElem;
 
                 // fire Enter
-                if (m_activeElement != null && m_activeElement.IsEnabledInTree())
+                if (m_activeElement != null && m_activeElement.IsEnabledInTree)
                     m_activeElement.OnActivated(EventArgs.Empty);
 
                 this.UpdateCursor();
@@ -1102,9 +1102,9 @@ namespace Brushes.Framework
         private void UpdateCursor()
         {
             Cursor cursor = null;
-            for (Element2 elem = m_activeElement; elem != null; elem = elem.Parent())
+            for (Element2 elem = m_activeElement; elem != null; elem = elem.Parent)
             {
-                Cursor elemCursor = elem.EffectiveStyle().Cursor();
+                Cursor elemCursor = elem.EffectiveStyle.Cursor;
                 if (elemCursor != null)
                 {
                     cursor = elemCursor;
@@ -1134,7 +1134,7 @@ namespace Brushes.Framework
 				this.UpdateHoverState();
 
                 // Draw element tree
-                Rectangle r = Element.BoundsRect();
+                Rectangle r = Element.BoundsRect;
                 r.Location = Point.Empty;
                 ScrollSize = r.Size;
 
@@ -1217,12 +1217,12 @@ namespace Brushes.Framework
                 }
 
                 if (Element != null)
-                    Element.NeedsLayout();
+                    _ = Element.NeedsLayout;
 
                 // draw focus rectangle
                 if (ShowFocusRectangle && Focused && m_focusedElement != null)
                 {
-                    if (m_focusedElement.IsHighlighted())
+                    if (m_focusedElement.IsHighlighted)
                     {
                         r = this.GetElementBoundsInView(m_focusedElement, false, true);
                         if (g.IsVisible(r))
@@ -1240,7 +1240,7 @@ namespace Brushes.Framework
             // Drop focus from an element that has been hidden or detached from any host, so
             // keyboard input is not routed to something no longer shown.
             if (m_focusedElement != null &&
-                (!m_focusedElement.IsVisibleInTree() || m_focusedElement.GetHostControl() == null))
+                (!m_focusedElement.IsVisibleInTree || m_focusedElement.GetHostControl() == null))
             {
                 m_focusedElement = null;
                 this.TrySetFocus(null);
@@ -1308,7 +1308,7 @@ namespace Brushes.Framework
             /// </summary>
             public Element2 GetElement()
             {
-                return this.HasChildren() ? this.Children()[0] : null;
+                return this.HasChildren ? this.Children()[0] : null;
             }
 
             public void SetElement(Element2 element)
@@ -1379,7 +1379,7 @@ namespace Brushes.Framework
 			{
 				if (elements == null)
 					throw new ArgumentException("ElementList cannot be null.");
-                else if (elements.Owner() != this)
+                else if (elements.Owner != this)
 					throw new ArgumentException("ElementList has invalid owner Element.");
                 elementList = elements;
 				this.RequestLayout();
@@ -1389,7 +1389,7 @@ namespace Brushes.Framework
 		// Layout
         public override void OnRender(Graphics g)
         {
-            if (this.NeedsLayout())
+            if (this.NeedsLayout)
             {
                 this.PaintChildren(g);
                 this.MeasureChildren();
@@ -1400,12 +1400,12 @@ namespace Brushes.Framework
 
         protected virtual void SyncSizeToParent()
         {
-            if (this.IsFixedSize() && this.Parent() != null)
+            if (this.IsFixedSize && this.Parent != null)
             {
-                Rectangle r = this.Parent().ClientBounds();
-                if (this.IsWidthFixed())
+                Rectangle r = this.Parent.ClientBounds;
+                if (this.IsWidthFixed)
                     Bounds.Width = r.Width;
-                if (this.IsHeightFixed())
+                if (this.IsHeightFixed)
                     Bounds.Height = r.Height;
             }
         }
@@ -1415,7 +1415,7 @@ namespace Brushes.Framework
         {
             foreach (Element2 elem in this.Children())
             {
-                if (elem.IsVisible())
+                if (elem.IsVisible)
                     elem.OnRender(g);
             }
         }
@@ -1423,7 +1423,7 @@ namespace Brushes.Framework
 		// stage 2 - adjust bounds to conform children (relative positions exactly)
         protected virtual void MeasureChildren()
         {
-            if (this.IsFixedSize())
+            if (this.IsFixedSize)
             {
 				Size size = Size.Empty;
                 if (this.Children() != null)
@@ -1431,9 +1431,9 @@ namespace Brushes.Framework
                     bool hasElements = false;
                     foreach (Element2 elem in this.Children())
 				    {
-                        if (elem.IsVisible())
+                        if (elem.IsVisible)
 					    {
-						    Rectangle rc = elem.BoundsRect();
+						    Rectangle rc = elem.BoundsRect;
                             size.Width = Math.Max(size.Width, rc.Right);
                             size.Height = Math.Max(size.Height, rc.Bottom);
                             hasElements = true;
@@ -1441,7 +1441,7 @@ namespace Brushes.Framework
 				    }
 				    if (hasElements)
 				    {
-                        Rectangle r = ClientBounds();
+                        Rectangle r = ClientBounds;
                         size.Width -= r.X;
                         size.Height -= r.Y;
 				    }
@@ -1453,10 +1453,10 @@ namespace Brushes.Framework
 
         protected void SetContentSize(Size size)
 		{
-            if (this.IsFixedSize())
+            if (this.IsFixedSize)
 			{
                 Rectangle rc = new Rectangle(Point.Empty, size);
-                rc = EffectiveStyle().InflateBounds(rc);
+                rc = EffectiveStyle.InflateBounds(rc);
                 SetFixedSizeFromSize(rc.Size);
             }
         }
@@ -1476,7 +1476,7 @@ namespace Brushes.Framework
         {
             if (this.Children().Count > 0)
             {
-                while (count > 0 && !this.Children()[start].IsVisible())
+                while (count > 0 && !this.Children()[start].IsVisible)
                 {
                     start++;
                     count--;
@@ -1484,20 +1484,20 @@ namespace Brushes.Framework
 
                 if (count > 0)
                 {
-                    while (!this.Children()[start + count - 1].IsVisible())
+                    while (!this.Children()[start + count - 1].IsVisible)
                         count--;
 
                     int nVisibleCount = 1;
                     for (int i = 1; i < count; i++)
                     {
-                        if (this.Children()[start + i].IsVisible())
+                        if (this.Children()[start + i].IsVisible)
                             nVisibleCount++;
                     }
 
                     Element2 first = this.Children()[start];
                     Element2 last = this.Children()[start + count - 1];
 
-                    Rectangle rcAll = Rectangle.Union(first.BoundsRect(), last.BoundsRect());
+                    Rectangle rcAll = Rectangle.Union(first.BoundsRect, last.BoundsRect);
                     int x = Math.Max(0, rect.Width - rcAll.Width);
 
                     switch (align)
@@ -1512,7 +1512,7 @@ namespace Brushes.Framework
                             for (int i = 1; i < count; i++)
                             {
                                 Element2 elem = this.Children()[start + i];
-                                if (elem.IsVisible())
+                                if (elem.IsVisible)
                                     elem.Offset(x * i / (nVisibleCount - 1), 0);
                             }
                             break;
@@ -1529,7 +1529,7 @@ namespace Brushes.Framework
 		{
             if (this.Children().Count > 0)
 			{
-                while (count > 0 && !this.Children()[start].IsVisible())
+                while (count > 0 && !this.Children()[start].IsVisible)
 				{
 					++start;
 					--count;
@@ -1537,20 +1537,20 @@ namespace Brushes.Framework
 
 				if (count > 0)
 				{
-                    while (!this.Children()[start + count - 1].IsVisible())
+                    while (!this.Children()[start + count - 1].IsVisible)
 						--count;
 
                     int nVisibleCount = 1;
 					for (int i = 1; i < count; i++)
 					{
-                        if (this.Children()[start + i].IsVisible())
+                        if (this.Children()[start + i].IsVisible)
                             nVisibleCount++;
 					}
 
                     Element2 first = this.Children()[start];
                     Element2 last = this.Children()[start + count - 1];
 
-                    Rectangle rcAll = Rectangle.Union(first.BoundsRect(), last.BoundsRect());
+                    Rectangle rcAll = Rectangle.Union(first.BoundsRect, last.BoundsRect);
                     int y = Math.Max(0, rect.Height - rcAll.Height);
 
                     switch (align)
@@ -1565,7 +1565,7 @@ namespace Brushes.Framework
                             for (int i = 1; i < count; i++)
                             {
                                 Element2 elem = this.Children()[start + i];
-                                if (elem.IsVisible())
+                                if (elem.IsVisible)
                                     elem.Offset(0, y * i / (nVisibleCount - 1));
                             }
                             break;
@@ -1580,9 +1580,9 @@ namespace Brushes.Framework
         /// </summary>
         protected bool IsRightToLeft()
         {
-            for (Element2 elem = this; elem != null; elem = elem.Parent())
+            for (Element2 elem = this; elem != null; elem = elem.Parent)
             {
-				switch (elem.EffectiveStyle().RightToLeft())
+				switch (elem.EffectiveStyle.RightToLeft)
 				{
                     case System.Windows.Forms.RightToLeft.Yes:
 						return true;

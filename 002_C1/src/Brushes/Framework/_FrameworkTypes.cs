@@ -8,7 +8,7 @@ namespace Brushes.Framework
     /// </summary>
     internal interface INamedElement
     {
-        string Name { get; }
+        string Name();
     }
 
     internal enum Placement : byte
@@ -99,7 +99,7 @@ namespace Brushes.Framework
     /// </summary>
     internal interface IControlHost
     {
-        Control HostControl { get; }
+        Control HostControl();
         void Invalidate();
     }
 
@@ -115,5 +115,82 @@ namespace Brushes.Framework
     {
         internal int Row;
         internal int Column;
+    }
+}
+
+namespace Brushes.Framework
+{
+    using System;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Where an image sits in its bounds (TextStyle.AlignRectangle). The first nine follow the
+    /// order of InputImageAlignment; TopLeft and MiddleCenter are other names for LeftTop and
+    /// CenterCenter.
+    /// </summary>
+    internal enum ImageAlignment
+    {
+        LeftTop,
+        CenterTop,
+        RightTop,
+        LeftCenter,
+        CenterCenter,
+        RightCenter,
+        LeftBottom,
+        CenterBottom,
+        RightBottom,
+        TopLeft = LeftTop,
+        MiddleCenter = CenterCenter
+    }
+
+    /// <summary>
+    /// How an image fills its bounds (TextStyle.DrawImage). The first seven values are cast from
+    /// InputImageScaling.
+    /// </summary>
+    internal enum ImageLayout2
+    {
+        Clip,
+        Stretch,
+        Scale,
+        Tile,
+        Slice,
+        SliceHorizontal,
+        SliceVertical,
+        TileHorizontal,
+        TileVertical,
+        Zoom,
+        None
+    }
+
+    /// <summary>
+    /// Data of a link clicked in a hint popup.
+    /// </summary>
+    internal class HintChangedEventArgs : EventArgs
+    {
+        private MouseButtons button;
+        private string target;
+        private string text;
+
+        public HintChangedEventArgs(MouseButtons button, string target, string text)
+        {
+            this.button = button;
+            this.target = target;
+            this.text = text;
+        }
+
+        public MouseButtons Button
+        {
+            get { return this.button; }
+        }
+
+        public string Target
+        {
+            get { return this.target; }
+        }
+
+        public string Text
+        {
+            get { return this.text; }
+        }
     }
 }

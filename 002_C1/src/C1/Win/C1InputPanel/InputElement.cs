@@ -143,7 +143,7 @@ namespace C1.Win.C1InputPanel
 							{
 								designerTransaction =
 									host.CreateTransaction(
-									String.Format(Localizer.a("Populate {0} with bound components"), site.Name));
+									String.Format(Localizer.Translate("Populate {0} with bound components"), site.Name));
 							}
 						}
 					}
@@ -660,28 +660,5 @@ namespace C1.Win.C1InputPanel
 
 		// image height and width:
 		const int imageHW = 90;
-	}
-
-	/// <summary>
-	/// Hidden base class for <see cref="C1InputPanel"/>.
-	/// </summary>
-    [ToolboxItem(false)]
-	[EditorBrowsable(EditorBrowsableState.Never)]
-    public class C1InputPanelBase : global::Brushes.Framework.XView
-    {
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public override System.Drawing.Point ScrollPosition
-		{
-			get
-			{
-				return base.ScrollPosition;
-			}
-			// Writes are ignored so that setting this property, as the designer does, never
-			// scrolls the view.
-			set
-			{
-				// don't let the designer change it by setting ScrollPosition
-			}
-		}
 	}
 }

@@ -88,10 +88,10 @@ namespace C1.Win.C1InputPanel
             DefaultPadding = new Padding(2);
             // Each message keeps its {0}, {1}, {2} placeholders for string.Format with the
             // offending value and bounds.
-            InvalidValueMessage = Localizer.a("The value '{0}' doesn't match any of the available options");
-            InvalidPositionMessage = Localizer.a("'{0}' is incorrect position number");
-            OutOfBoundsMessage = Localizer.a("'{0}' is outside the allowable bounds: [{1}, {2}]");
-            DefaultOptionText = Localizer.a("(default)");
+            InvalidValueMessage = Localizer.Translate("The value '{0}' doesn't match any of the available options");
+            InvalidPositionMessage = Localizer.Translate("'{0}' is incorrect position number");
+            OutOfBoundsMessage = Localizer.Translate("'{0}' is outside the allowable bounds: [{1}, {2}]");
+            DefaultOptionText = Localizer.Translate("(default)");
             // All-ones 96-bit mantissa with scale 0 gives decimal.MinValue and decimal.MaxValue,
             // about ±7.9e28; converting to double or float rounds, so these are approximate limits
             // for range checks.

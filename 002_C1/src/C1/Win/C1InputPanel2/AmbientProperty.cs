@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// A setting taken from the nearest ancestor control with a public property of the same name,

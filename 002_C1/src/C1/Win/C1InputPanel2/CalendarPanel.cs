@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Brushes.Framework;
 using Util.Localization;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
     /// <summary>
     /// A 9x7 table. Row 0 holds the header and navigation buttons, row 1 the weekday names, rows 2
@@ -135,7 +135,7 @@ namespace C1.Win.C1InputPanel2
                 for (int j = 0; j < 7; j++)
                 {
                     HorizontalStack tempCell = (HorizontalStack)this.GetCell(i, j).Content;
-                    DayCell tempDay = (DayCell)tempCell.Children.ItemAt(0);
+                    DayCell tempDay = (DayCell)tempCell.Children().GetAt(0);
                     tempDay.SetDate(headerText);
                     headerText = headerText.AddDays(1);
                 }
@@ -169,7 +169,7 @@ namespace C1.Win.C1InputPanel2
                 for (int j = 0; j < 7; j++)
                 {
                     HorizontalStack tempCell = (HorizontalStack)this.GetCell(i, j).Content;
-                    DayCell tempDay = (DayCell)tempCell.Children.ItemAt(0);
+                    DayCell tempDay = (DayCell)tempCell.Children().GetAt(0);
                     System.DateTime day = tempDay.GetDate();
                     // Days outside the shown month use the trail style, and today is highlighted
                     // only when the editor accepts input. The selected day styles the outer cell

@@ -5,7 +5,7 @@ using Brushes.Framework.Design;
 using Brushes.Framework;
 using System.Windows.Forms.VisualStyles;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class CheckBoxElement : OrientedPanelBase
 	{

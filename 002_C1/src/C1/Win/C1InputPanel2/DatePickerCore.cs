@@ -7,7 +7,7 @@ using Brushes.Framework;
 using System.Collections.Specialized;
 using System.ComponentModel;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class DatePickerCore : DropDownHost
 	{

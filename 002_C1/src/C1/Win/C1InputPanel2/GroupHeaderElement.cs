@@ -2,7 +2,7 @@ using System;
 using System.Drawing.Design;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class GroupHeaderElement : InputElement, IImageLayoutProvider
 	{

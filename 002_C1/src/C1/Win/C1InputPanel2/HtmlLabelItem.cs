@@ -1,6 +1,6 @@
 using System;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	using Brushes.Framework;
 	using Framework.Html;

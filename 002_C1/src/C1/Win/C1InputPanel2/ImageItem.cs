@@ -2,7 +2,7 @@ using System;
 using Brushes.Framework;
 using System.Drawing;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class ImageItem : InputElement
 	{

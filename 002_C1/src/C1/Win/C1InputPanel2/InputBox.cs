@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Security.Permissions;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	#region PressTrackingElement
 	//----------------------------------------

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using Common = Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
     #region InputOption
 

@@ -3,7 +3,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
   /// <summary>
   /// Menu item made of a dock panel with an image cell on the left, an arrow cell on the right and

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Keyboard and mouse navigation for a popup menu: tracks one highlighted item among the menu's

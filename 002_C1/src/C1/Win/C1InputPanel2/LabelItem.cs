@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	using Brushes.Framework;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Security.Permissions;
 using System.Windows.Forms;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
   /// <summary>
   /// Hosts the MaskedTextBox in the element tree. The box starts hidden, borderless and out of the

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
   /// <summary>
   /// Panel item around a hosted MaskedTextBox. It keeps the last committed text so that Escape can

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Integer constants for native window calls, named as they stand.

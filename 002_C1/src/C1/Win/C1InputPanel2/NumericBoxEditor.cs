@@ -8,7 +8,7 @@ using System.Globalization;
 
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class NumericBoxEditor : InputElement
 	{

@@ -1,7 +1,7 @@
 using System;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
     /// <summary>
     /// A hit-testable horizontal stack. CloseMenu only calls RefreshState, and a click marks the

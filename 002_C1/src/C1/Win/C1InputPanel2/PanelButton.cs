@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class PanelButton : OrientedPanelBase
 	{

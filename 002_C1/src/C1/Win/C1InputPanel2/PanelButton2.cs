@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
     internal class PanelButton2 : InputElement, IImageLayoutProvider
     {

@@ -2,7 +2,7 @@ using Brushes.Framework;
 using System;
 using System.Drawing;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
   /// <summary>
   /// Arranges the panel's input elements into rows, columns and group sections, then centres the

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 #pragma warning disable 1591
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Supplies the cached theme images used to draw panel items in a visual style.

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Edits a time of day as a row of fields built from a format pattern. timeValue and

@@ -16,7 +16,7 @@ using C1.Win.C1InputPanel.Design;
 
 #pragma warning disable 1591
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Represents the tooltips' settings and appearance.

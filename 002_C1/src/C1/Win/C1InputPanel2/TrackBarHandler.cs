@@ -3,7 +3,7 @@ using Brushes.Framework;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Track bar element: a dock panel holding the minus button, the slider with its thumb, and the

@@ -1,6 +1,6 @@
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	/// <summary>
 	/// Plain holder of three strings, a position and three flags.

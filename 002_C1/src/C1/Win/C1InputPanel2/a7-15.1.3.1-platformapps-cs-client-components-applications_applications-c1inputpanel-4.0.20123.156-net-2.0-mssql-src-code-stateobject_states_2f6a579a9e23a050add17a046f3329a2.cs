@@ -3,7 +3,7 @@ using System;
 using System.Windows.Forms.VisualStyles;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class ButtonBehavior:OrientedPanelBase
 	{

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using Brushes.Framework;
 
-namespace C1.Win.C1InputPanel2
+namespace C1.Win.C1InputPanel
 {
 	internal class RadioButtonBehavior:OrientedPanelBase
 	{
