@@ -146,6 +146,10 @@ namespace Brushes.Framework
 		[DllImport("user32.dll")]
 		internal static extern int ReleaseDC(IntPtr hWnd, IntPtr hDc);
 
+		// Mono has no user32 scroll-bar functions; there the native bars are left alone and the
+		// view is repainted instead of scrolled in place.
+		private static readonly bool NoNativeScrollBars = Type.GetType("Mono.Runtime") != null;
+
 		#endregion
 
 		#region Ctors and Dtors
@@ -750,6 +754,7 @@ namespace Brushes.Framework
 		private static int GetTrackingPos(IntPtr hWnd, int nBar) 
 		{
 			ScrollInfo si = new ScrollInfo((uint)(SifTrackPos | SifPos));
+			if (NoNativeScrollBars) return 0;
 			GetScrollInfo( hWnd, nBar, ref si);
 			return si.nTrackPos;
 		}
@@ -757,6 +762,7 @@ namespace Brushes.Framework
 		private static int GetPosition(IntPtr hWnd, int nBar) 
 		{
 			ScrollInfo si = new ScrollInfo((uint)(SifTrackPos | SifPos));
+			if (NoNativeScrollBars) return 0;
 			GetScrollInfo( hWnd, nBar, ref si);
 			return si.nPos;
 		}
@@ -764,6 +770,7 @@ namespace Brushes.Framework
 		private static int GetScrollMax(IntPtr hWnd, int nBar) 
 		{
 			ScrollInfo si = new ScrollInfo((uint)SifRange);
+			if (NoNativeScrollBars) return 0;
 			GetScrollInfo( hWnd, nBar, ref si);
 			// The extent is nMax minus nMin, the same range that SetScrollInfo writes.
 			return si.nMax - si.nMin;
@@ -773,6 +780,7 @@ namespace Brushes.Framework
 		{
 			ScrollInfo si = new ScrollInfo((uint)SifPos);
 			si.nPos = pos;
+			if (NoNativeScrollBars) return 0;
 			return SetScrollInfo(hWnd, nBar, ref si, 1);
 		}
 
@@ -781,6 +789,7 @@ namespace Brushes.Framework
 			ScrollInfo si = new ScrollInfo((uint)(SifRange | SifPage));
 			si.nMax = scrollMax;
 			si.nPage = (uint)pageSize;
+			if (NoNativeScrollBars) return 0;
 			return SetScrollInfo(hWnd, nBar, ref si, 1);
 		}
 
@@ -880,7 +889,7 @@ namespace Brushes.Framework
 
 			// ScrollWindowEx moves the existing pixels and child controls and invalidates only the
 			// exposed strip; the full Invalidate path covers a background image and large moves.
-			if (_useSW_SCROLLCHILDREN)
+			if (_useSW_SCROLLCHILDREN && !NoNativeScrollBars)
 				ScrollWindowEx(this.Handle, ref rectScroll, deltaX, deltaY);
 			else
 				Invalidate();
