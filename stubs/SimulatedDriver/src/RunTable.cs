@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using CoreMain.InterfaceDefinitions;
 
@@ -125,9 +126,10 @@ namespace SimulatedDriver
 
             public string ValidateValue(string value)
             {
-                string item = items().Find(i => string.Equals(i, (value ?? string.Empty).Trim(), StringComparison.OrdinalIgnoreCase));
+                List<string> list = items();
+                string item = list.Find(i => string.Equals(i, (value ?? string.Empty).Trim(), StringComparison.OrdinalIgnoreCase));
                 if (item == null)
-                    throw new ArgumentException(string.Format("'{0}' is not a valid {1}; allowed are {2}.", value, name.ToLowerInvariant(), string.Join(", ", items())));
+                    throw new ArgumentException(string.Format("'{0}' is not a valid {1}; allowed are {2} to {3}.", value, name.ToLowerInvariant(), list.FirstOrDefault(), list.LastOrDefault()));
                 return item;
             }
         }

@@ -19,7 +19,9 @@ namespace SimulatedDriver
         public SettingsPanel(Settings settings)
         {
             ColumnCount = 2;
+            RowCount = settings.Fields.Length;
             AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
             foreach (Field field in settings.Fields)
             {
                 Control editor;
@@ -37,8 +39,8 @@ namespace SimulatedDriver
                 }
                 editor.Name = field.Name;
                 editors.Add(field.Name, editor);
-                Controls.Add(new Label { Text = field.Label, AutoSize = true, Anchor = AnchorStyles.Left });
-                Controls.Add(editor);
+                Controls.Add(new Label { Text = field.Label, AutoSize = true, Anchor = AnchorStyles.Left }, 0, editors.Count - 1);
+                Controls.Add(editor, 1, editors.Count - 1);
             }
             Display(settings);
         }

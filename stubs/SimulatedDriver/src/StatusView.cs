@@ -43,6 +43,7 @@ namespace SimulatedDriver
                     details.Append(node.Name).Append(": ").AppendLine(node.InnerText);
             }
             txtDetails.Text = details.ToString();
+            txtDetails.Select(0, 0);
         }
     }
 
