@@ -2,7 +2,6 @@
 
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using C1.Win.C1InputPanel.Util;
 
 #endregion
 

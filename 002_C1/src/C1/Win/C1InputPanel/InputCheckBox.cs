@@ -25,7 +25,7 @@ namespace C1.Win.C1InputPanel
 
     internal override void CreateElement()
     {
-      XInputElement = new XInputCheckBox(this);
+      XInputElement = new CheckBoxHost(this);
     }
 
     internal override void InitializeNewItem(InputComponentCollection collection)
@@ -328,9 +328,9 @@ namespace C1.Win.C1InputPanel
       get { return false; }
     }
 
-    internal XInputCheckBox XInputCheckBox
+    internal CheckBoxHost XInputCheckBox
     {
-      get { return (XInputCheckBox)XInputElement; }
+      get { return (CheckBoxHost)XInputElement; }
     }
   }
 }

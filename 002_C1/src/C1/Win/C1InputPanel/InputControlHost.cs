@@ -47,7 +47,7 @@ namespace C1.Win.C1InputPanel {
 		{
 			// Every host uses a HostedControlElement. XInputControlHost relies on this, and the
 			// cast there throws if XInputElement is any other type.
-			XInputElement = new HostedControlElement(this);
+			XInputElement = new PanelControlElement(this);
 		}
 
 		#endregion
@@ -1103,11 +1103,11 @@ namespace C1.Win.C1InputPanel {
 			OnUnsubscribeControlEvents(control);
 		}
 
-		private HostedControlElement XInputControlHost
+		private PanelControlElement XInputControlHost
 		{
 			// Throws InvalidCastException if XInputElement is not a HostedControlElement. When it
 			// is null, the result is also null.
-			get { return (HostedControlElement)XInputElement; }
+			get { return (PanelControlElement)XInputElement; }
 		}
 
 		#endregion

@@ -33,7 +33,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The element must be an InputDatePickerElement, because XInputDatePicker casts to
 			// that type. The widths of 100 match DefaultElementWidth and DefaultWidth.
-			XInputElement = new InputDatePickerElement(this);
+			XInputElement = new DatePickerCore(this);
 			XInputElement.SetContentWidth(100);
 			((Element2)XInputElement).SetWidth(100);
 		}
@@ -574,12 +574,12 @@ namespace C1.Win.C1InputPanel
 		#endregion //** internal methods
 
 		#region ** private
-		internal InputDatePickerElement XInputDatePicker
+		internal DatePickerCore XInputDatePicker
 		{
 			get
 			{
 				// This cast relies on CreateElement having created an InputDatePickerElement.
-				return (InputDatePickerElement)this.XInputElement;
+				return (DatePickerCore)this.XInputElement;
 			}
 		}
 		#endregion

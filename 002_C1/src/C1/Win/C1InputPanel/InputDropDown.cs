@@ -93,9 +93,9 @@ namespace C1.Win.C1InputPanel
 
     #endregion
 
-    private XInputDropDown XInputDropDown
+    private DropDownHost XInputDropDown
     {
-      get { return (XInputDropDown)XInputElement; }
+      get { return (DropDownHost)XInputElement; }
     }
   }
 }

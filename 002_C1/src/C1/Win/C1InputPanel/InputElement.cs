@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using C1.Win.C1InputPanel.Design;
 using System.Collections.Generic;
 
-using C1.Win.C1Input.Internal;
-using C1.Util.Win;
 using Util.Localization;
 
 namespace C1.Win.C1InputPanel

@@ -34,7 +34,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The label's state lives in this element; XInputHtmlLabel casts it back, so it must
 			// stay an Input_HtmlLabel.
-			XInputElement = new Input_HtmlLabel(this);
+			XInputElement = new HtmlLabelItem(this);
 			XInputElement.SetHostForChild(false);
 		}
 		
@@ -291,9 +291,9 @@ namespace C1.Win.C1InputPanel
 		/// Valid only after CreateElement has run; before that, or with a different element type,
 		/// the cast fails.
 		/// </summary>
-		private Input_HtmlLabel XInputHtmlLabel
+		private HtmlLabelItem XInputHtmlLabel
 		{
-			get{return (Input_HtmlLabel)XInputElement;}
+			get{return (HtmlLabelItem)XInputElement;}
 		}
 
 		#endregion

@@ -18,7 +18,7 @@ namespace C1.Win.C1InputPanel
 
         internal override void CreateElement()
         {
-            this.XInputElement = new Element.Element_InputLabel( this );
+            this.XInputElement = new LabelItem( this );
 
             // The label is created without width expansion, so it takes only the width it needs on
             // the panel.
@@ -293,11 +293,11 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// This cast assumes XInputElement is always the Element_InputLabel set in CreateElement.
         /// </summary>
-        private Element.Element_InputLabel XInputLabel
+        private LabelItem XInputLabel
 		{
 			get
 			{
-                return (Element.Element_InputLabel)this.XInputElement;
+                return (LabelItem)this.XInputElement;
 			}
 		}
         #endregion

@@ -25,7 +25,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override void CreateElement()
 		{
-			base.XInputElement = new MaskedTextBoxElement(this);
+			base.XInputElement = new MaskedTextBoxItem(this);
 			// The content height and width are both 100, which matches DefaultElementWidth and
 			// DefaultWidth below.
 			base.XInputElement.MinContentHeight = 100;
@@ -632,9 +632,9 @@ namespace C1.Win.C1InputPanel
 		/// This cast throws InvalidCastException if XInputElement is ever set to anything other
 		/// than a MaskedTextBoxElement. CreateElement is what guarantees the type.
 		/// </summary>
-		private MaskedTextBoxElement XInputMaskedTextBox
+		private MaskedTextBoxItem XInputMaskedTextBox
 		{
-			get { return (MaskedTextBoxElement)base.XInputElement; }
+			get { return (MaskedTextBoxItem)base.XInputElement; }
 		}
 	}
 }

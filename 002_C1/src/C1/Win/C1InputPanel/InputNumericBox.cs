@@ -22,7 +22,7 @@ namespace C1.Win.C1InputPanel {
 
 		internal override void CreateElement() {
 			// The host element backs every property of this class through NumericInputElement.
-			XInputElement = new NumberFormatHost( this);
+			XInputElement = new NumericBoxEditor( this);
 			// The preferred and actual widths both start at 100, matching DefaultElementWidth.
 			XInputElement.SetPreferredWidth( 100);
 			XInputElement.SetWidth( 100);
@@ -1079,10 +1079,10 @@ namespace C1.Win.C1InputPanel {
 			NumericInputElement.ControlText.ReadOnly = IsReadOnly;
 		}
 
-		private NumberFormatHost NumericInputElement {
+		private NumericBoxEditor NumericInputElement {
 			get {
 				// This cast assumes CreateElement has created a NumberFormatHost.
-				return (NumberFormatHost) XInputElement;
+				return (NumericBoxEditor) XInputElement;
 			}
 		}
 	}

@@ -58,7 +58,7 @@ namespace C1.Win.C1InputPanel
 			// The element size set here must match DefaultElementHeight, DefaultHeight and
 			// DefaultWidth below, or the designer would treat the starting size as changed and
 			// serialize it.
-			this.XInputElement = new ImageAlignment(this);
+			this.XInputElement = new ProgressBarElement(this);
 			this.XInputElement.SetElementHeight(15);
 			((Element2)this.XInputElement).SetHeight(21);
 			((Element2)this.XInputElement).SetWidth(102);
@@ -505,10 +505,10 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal ImageAlignment XInputProgressBar
+		internal ProgressBarElement XInputProgressBar
 		{
 			// The cast holds only because CreateElement always makes an ImageAlignment.
-			get { return (ImageAlignment)this.XInputElement; }
+			get { return (ProgressBarElement)this.XInputElement; }
 		}
 
 		#endregion

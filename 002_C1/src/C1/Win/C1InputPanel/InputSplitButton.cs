@@ -31,7 +31,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override void CreateElement()
 		{
-			XInputElement = new XInputSplitButton( this );
+			XInputElement = new SplitButtonElement( this );
 		}
 
 		internal override void InitializeNewItem( InputComponentCollection collection  )
@@ -104,11 +104,11 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal XInputSplitButton XInputSplitButton
+		internal SplitButtonElement XInputSplitButton
 		{
 			get
 			{
-				return (XInputSplitButton)XInputElement;
+				return (SplitButtonElement)XInputElement;
 			}
 		}
 

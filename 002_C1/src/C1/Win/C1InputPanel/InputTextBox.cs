@@ -28,7 +28,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override void CreateElement()
 		{
-            XInputElement = new XInputTextBox( this );
+            XInputElement = new InputTextBoxElement( this );
             XInputElement.SetPreferredWidth( 100 );
             ((Element2)XInputElement).SetWidth( 100 );
 		}
@@ -453,11 +453,11 @@ namespace C1.Win.C1InputPanel
 			XInputTextBox.XGetTextBox().ReadOnly = IsReadOnly;
 		}
 
-		private XInputTextBox XInputTextBox
+		private InputTextBoxElement XInputTextBox
 		{
 			get
 			{
-				return (XInputTextBox)XInputElement;
+				return (InputTextBoxElement)XInputElement;
 			}
 		}
 	}

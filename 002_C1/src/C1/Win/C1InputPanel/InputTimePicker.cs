@@ -32,7 +32,7 @@ namespace C1.Win.C1InputPanel
 
     internal override void CreateElement()
     {
-			XInputElement = new XInputTimePicker( this );
+			XInputElement = new TimePickerEditor( this );
 			XInputElement.SetPreferredWidth( 100 );
 			((Element2)XInputElement).SetWidth( 100 );
     }
@@ -770,12 +770,12 @@ namespace C1.Win.C1InputPanel
 			XInputTimePicker.XGetTextBox().ReadOnly = IsReadOnly;
 		}
 		#endregion
-    internal XInputTimePicker XInputTimePicker
+    internal TimePickerEditor XInputTimePicker
     {
       get
       {
         // The cast holds because CreateElement always assigns an XInputTimePicker.
-        return ( XInputTimePicker ) XInputElement;
+        return ( TimePickerEditor ) XInputElement;
       }
     }
   }

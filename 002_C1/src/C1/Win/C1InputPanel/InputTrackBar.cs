@@ -34,7 +34,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override void CreateElement()
 		{
-			XInputElement = new TrackBarElement(this);
+			XInputElement = new TrackBarHandler(this);
 
 			XInputElement.SetHeight(22);
 			XInputElement.SetWidth(120);
@@ -503,9 +503,9 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// The cast holds because CreateElement always creates a TrackBarElement.
 		/// </summary>
-		internal TrackBarElement XInputTrackBar
+		internal TrackBarHandler XInputTrackBar
 		{
-			get { return (TrackBarElement)XInputElement; }
+			get { return (TrackBarHandler)XInputElement; }
 		}
 		#endregion
 	}

@@ -4,9 +4,9 @@ namespace C1.Win.C1InputPanel
 
 	abstract class ItemsPanelBase : FrameworkBase
 	{
-		private ai owner;
+		private DropDownHost owner;
 
-		internal ItemsPanelBase(ai owner)
+		internal ItemsPanelBase(DropDownHost owner)
 		{
 			this.owner = owner;
 		}
@@ -26,7 +26,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal ai Owner()
+		internal DropDownHost Owner()
 		{
 			return this.owner;
 		}

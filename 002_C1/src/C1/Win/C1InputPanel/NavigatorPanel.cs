@@ -20,7 +20,7 @@ namespace C1.Win.C1InputPanel
 		/// A themed gap between button groups that collapses to zero width when it is not between
 		/// two visible neighbours.
 		/// </summary>
-		internal class NavigatorSpacer : Brushes.Framework.c, IStyleApplier
+		internal class NavigatorSpacer : Brushes.Framework.HorizontalStack, IStyleApplier
 		{
 			private NavigatorPanel owner;
 			internal NavigatorSpacer(NavigatorPanel owner)
@@ -100,7 +100,7 @@ namespace C1.Win.C1InputPanel
 				this.SetHovered(true);
 			}
 		}
-		internal class NavigatorMoveButton : ag, INamedElement, IStyleApplier
+		internal class NavigatorMoveButton : RepeatButtonItem, INamedElement, IStyleApplier
 		{
 			private NavigatorPanel owner;
 			private InputNavigatorButton button;
@@ -147,15 +147,15 @@ namespace C1.Win.C1InputPanel
 		{
 		}
 		private DockPanel dockPanel;
-		private Brushes.Framework.c buttonPanel;
-		private Brushes.Framework.c centerPanel;
-		private Brushes.Framework.c fillPanel;
+		private Brushes.Framework.HorizontalStack buttonPanel;
+		private Brushes.Framework.HorizontalStack centerPanel;
+		private Brushes.Framework.HorizontalStack fillPanel;
 		private NavigatorButton moveFirstButton;
 		private NavigatorMoveButton movePreviousButton;
 		private NavigatorSpacer positionLeftSpacer;
 		private PositionTextBox positionBox;
 		private NavigatorSpacer positionSpacer;
-		private Brushes.Framework.a5 countLabel;
+		private Brushes.Framework.TextRun countLabel;
 		private NavigatorSpacer positionRightSpacer;
 		private NavigatorMoveButton moveNextButton;
 		private NavigatorButton moveLastButton;
@@ -194,18 +194,18 @@ namespace C1.Win.C1InputPanel
 		protected override void b()
 		{
 			base.b();
-			((Brushes.Framework.aw)this).b(Orientation.Horizontal);
+			((Brushes.Framework.OrientedStack)this).Orientation = Orientation.Horizontal;
 			this.SetFocusable(false);
 			this.dockPanel = new DockPanel();
-			this.buttonPanel = new Brushes.Framework.c();
-			this.centerPanel = new Brushes.Framework.c();
-			this.fillPanel = new Brushes.Framework.c();
+			this.buttonPanel = new Brushes.Framework.HorizontalStack();
+			this.centerPanel = new Brushes.Framework.HorizontalStack();
+			this.fillPanel = new Brushes.Framework.HorizontalStack();
 			this.moveFirstButton = new NavigatorButton(this, InputNavigatorButton.MoveFirst);
 			this.movePreviousButton = new NavigatorMoveButton(this, InputNavigatorButton.MovePrevious);
 			this.positionLeftSpacer = new NavigatorSpacer(this);
 			this.positionBox = new PositionTextBox(this);
 			this.positionSpacer = new NavigatorSpacer(this);
-			this.countLabel = new Brushes.Framework.a5();
+			this.countLabel = new Brushes.Framework.TextRun();
 			this.positionRightSpacer = new NavigatorSpacer(this);
 			this.moveNextButton = new NavigatorMoveButton(this, InputNavigatorButton.MoveNext);
 			this.moveLastButton = new NavigatorButton(this, InputNavigatorButton.MoveLast);
@@ -908,13 +908,13 @@ namespace C1.Win.C1InputPanel
 			if (this.cd())
 			{
 				// In this state the format string is shown as it is, without formatting.
-				this.countLabel.a(this.GetNavigator().CountLabelFormat);
+				this.countLabel.Text = this.GetNavigator().CountLabelFormat;
 				return;
 			}
 			CurrencyManager currencyManager = this.GetNavigator().CurrencyManager;
 			// The count fills argument {0} of CountLabelFormat and is 0 without a currency
 			// manager.
-			this.countLabel.a(string.Format(this.GetNavigator().CountLabelFormat, (currencyManager != null) ? currencyManager.Count : 0));
+			this.countLabel.Text = string.Format(this.GetNavigator().CountLabelFormat, (currencyManager != null) ? currencyManager.Count : 0);
 		}
 		/// <summary>
 		/// Raises the navigator's error event and rethrows the original exception unless a handler

@@ -23,7 +23,7 @@ namespace C1.Win.C1InputPanel
 		internal const char DecimalMarker = '\x0002';
 		internal const char ExponentMarker = '\x0003';
 
-		private NumberFormatHost formatHost;
+		private NumericBoxEditor formatHost;
 		private bool isEditing;
 		private NumberFormatInfo info;
 		private StringBuilder mask;
@@ -61,7 +61,7 @@ namespace C1.Win.C1InputPanel
 
 		#region Constructors
 
-		internal NumberFormatter(NumberFormatHost formatHost, bool isEditing)
+		internal NumberFormatter(NumericBoxEditor formatHost, bool isEditing)
 		{
 			this.formatHost = formatHost;
 			this.isEditing = isEditing;

@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using C1.Win.C1InputPanel.Util;
 
 #endregion
 

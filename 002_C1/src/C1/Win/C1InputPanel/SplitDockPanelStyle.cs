@@ -1,7 +1,6 @@
 #region
 
 using System.Windows.Forms;
-using C1.Win.C1InputPanel.Util;
 
 #endregion
 

@@ -1,6 +1,5 @@
 #region
 
-using C1.Win.C1InputPanel.Util;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
-using C1.Win.C1InputPanel.Util;
 using Brushes.Framework;
 #if WINFX
 using ContentAlignment = System.Windows.ContentAlignment;

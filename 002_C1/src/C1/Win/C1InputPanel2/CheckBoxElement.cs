@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Brushes.Framework.Design;
 using Brushes.Framework;
 using System.Windows.Forms.VisualStyles;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace C1.Win.C1InputPanel
 {
-	internal class ImageItem : InputElement
+	internal class InputImageElement : InputElement
 	{
 		private Brushes.Framework.ImageItem _hitArea;
 		private InputImageAlignment _imgAlignment;
@@ -13,7 +13,7 @@ namespace C1.Win.C1InputPanel
 		private InputImageScaling _scaling = InputImageScaling.Scale;
 
 
-		internal ImageItem(InputImage owner) : base(owner)
+		internal InputImageElement(InputImage owner) : base(owner)
 		{
 		}
 
@@ -211,8 +211,8 @@ namespace C1.Win.C1InputPanel
 		
 		private class AnimationCell : Brushes.Framework.ImageItem
 		{
-			private ImageItem _owner;
-			internal AnimationCell(ImageItem owner)
+			private InputImageElement _owner;
+			internal AnimationCell(InputImageElement owner)
 			{
 				_owner = owner;
 				SetHitTestable(true);

@@ -182,7 +182,7 @@ namespace C1.Win.C1InputPanel
             _verticalButtonPreviousButton = new Common.ImageItem();
             _verticalButtonNextButton = new Common.ImageItem();
 
-            Common.ScrollBarElement scrollBar = GetVerticalBar();
+            Common.ScrollBarItem scrollBar = GetVerticalBar();
             scrollBar.PreviousButton().Children().Add(_verticalButtonPreviousButton);
             scrollBar.NextButton().Children().Add(_verticalButtonNextButton);
 
@@ -410,7 +410,7 @@ namespace C1.Win.C1InputPanel
 
             SetStyle(inputPanelElement);
 
-            Common.ScrollBarElement scrollBar;
+            Common.ScrollBarItem scrollBar;
             scrollBar = GetVerticalBar();
             scrollBar.SetThemed(true);
             _verticalButtonPreviousButton.SetStyle(style.GetScrollBarStyle(ScrollBarStyles.ArrowUp));
@@ -450,7 +450,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         private void _verticalScrollBar_DisplayStateChanged(object sender, EventArgs e)
         {
-            Common.ScrollBarElement scrollBar = GetVerticalBar();
+            Common.ScrollBarItem scrollBar = GetVerticalBar();
             Common.TextStyle dimension1 = scrollBar.PreviousButton().Style();
             Common.TextStyle dimension2 = scrollBar.NextButton().Style();
             Common.TextStyle dimension3 = scrollBar.Thumb().Style();
@@ -475,7 +475,7 @@ namespace C1.Win.C1InputPanel
 
         private void _horizontalScrollBar_DisplayStateChanged(object sender, EventArgs e)
         {
-            Common.ScrollBarElement scrollbar = GetHorizontalBar();
+            Common.ScrollBarItem scrollbar = GetHorizontalBar();
             Common.TextStyle rectangle1 = scrollbar.PreviousButton().Style();
             Common.TextStyle rectangle2 = scrollbar.NextButton().Style();
             Common.TextStyle rectangle3 = scrollbar.Thumb().Style();
@@ -506,10 +506,10 @@ namespace C1.Win.C1InputPanel
         {
             base.OnRender(graphics);
 
-            Common.ScrollBarElement vsb = GetVerticalBar();
+            Common.ScrollBarItem vsb = GetVerticalBar();
             _verticalButtonPreviousButton.SetSize(vsb.PreviousButton().Size());
             _verticalButtonNextButton.SetSize(vsb.NextButton().Size());
-            Common.ScrollBarElement.ThumbElement page = vsb.Thumb();
+            Common.ScrollBarItem.ThumbElement page = vsb.Thumb();
             // The gripper is drawn only on an enabled bar whose thumb is at least 14 px long.
             // Otherwise it is cleared, so a short or disabled thumb shows no gripper.
             if (vsb.IsEnabledInTree() && page.Height() >= 14)
@@ -521,7 +521,7 @@ namespace C1.Win.C1InputPanel
                 page.SetGripperImage(null);
             }
 
-            Common.ScrollBarElement hsb = GetHorizontalBar();
+            Common.ScrollBarItem hsb = GetHorizontalBar();
             _horizontalButtonPreviousButton.SetSize(hsb.PreviousButton().Size());
             _horizontalButtonNextButton.SetSize(hsb.NextButton().Size());
             page = hsb.Thumb();
