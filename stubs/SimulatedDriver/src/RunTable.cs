@@ -150,10 +150,10 @@ namespace SimulatedDriver
             public List<string> GetListItems { get { return new List<string>(); } }
             public string GetDefaultValue { get { return table.Data["DefaultInjectionVolume"]; } }
 
-            /// <summary>True, so that the column can be edited; a fill-down repeats the volume.</summary>
+            /// <summary>A volume does not step: a fill-down repeats it, and new rows keep the volume already given.</summary>
             public bool CanIncrement()
             {
-                return true;
+                return false;
             }
 
             public string DoIncrement(string current, bool first)
