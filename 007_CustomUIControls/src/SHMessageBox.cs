@@ -113,6 +113,11 @@ namespace CustomUIControls
         }
 
 
+        public static DialogResult Show(string text, string title)
+        {
+            return Show(text, title, MessageBoxButtons.OK);
+        }
+
         public static DialogResult Show(string text, string title, MessageBoxButtons buttons)
         {
             SHMessageBox theSHMessageBox = null;
@@ -583,7 +588,8 @@ namespace CustomUIControls
             /// <summary>
             /// This set shows the same single "&amp;Ok" button as OK and returns OK.
             /// </summary>
-            Iunderstand
+            Iunderstand,
+            YesNoCancelDefaultCancel = YesNoCancel
         }
 
         /// <summary>
@@ -603,7 +609,10 @@ namespace CustomUIControls
             None,
             Question,
             Stop,
-            Warning
+            Warning,
+            ERROR = Error, Critical = Error, Huh = Error, WARNING = Warning, ExclamationWarning = Warning,
+            Info = Information, InformationInformation = Information, InformationRes = Information,
+            QuestionQuestion = Question, ExclamationExclamation = Exclamation
         }
         #endregion
 
