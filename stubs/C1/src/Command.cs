@@ -252,6 +252,12 @@ namespace C1.Win.C1Command
         public int TabsSpacing { get; set; }
         public TabStyleEnum TabStyle { get; set; }
         public bool TabAreaBorder { get; set; }
+
+        public bool MultiLine
+        {
+            get { return Multiline; }
+            set { Multiline = value; }
+        }
         public VisualStyle VisualStyle { get; set; }
         public VisualStyle VisualStyleBase { get; set; }
 
