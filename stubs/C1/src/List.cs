@@ -277,9 +277,14 @@ namespace C1.Win.C1List
             {
                 string first = model.Bind(value);
                 if (string.IsNullOrEmpty(DisplayMember) && first != null) DisplayMember = first;
-                base.DataSource = value;
+                // Binding positions the list without a row change of the user's.
+                binding = true;
+                try { base.DataSource = value; }
+                finally { binding = false; }
             }
         }
+
+        private bool binding;
 
         /// <summary>The number of rows shown.</summary>
         public int ListCount { get { return Items.Count; } }
@@ -395,9 +400,14 @@ namespace C1.Win.C1List
             {
                 string first = model.Bind(value);
                 if (string.IsNullOrEmpty(DisplayMember) && first != null) DisplayMember = first;
-                base.DataSource = value;
+                // Binding positions the list without a row change of the user's.
+                binding = true;
+                try { base.DataSource = value; }
+                finally { binding = false; }
             }
         }
+
+        private bool binding;
 
         public int ListCount { get { return Items.Count; } }
 
@@ -420,7 +430,7 @@ namespace C1.Win.C1List
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
-            RowChange?.Invoke(this, e);
+            if (!binding) RowChange?.Invoke(this, e);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
