@@ -208,6 +208,13 @@ namespace C1.Win.C1Command
     /// <summary>The area a docking tab docks in.</summary>
     public class C1CommandDock : Panel, ISupportInitialize
     {
+        /// <summary>A docking tab put in the dock fills it.</summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (e.Control is C1DockingTab) e.Control.Dock = DockStyle.Fill;
+        }
+
         public int Id { get; set; }
         public bool AutoDockLeft { get; set; }
         public bool AutoDockRight { get; set; }

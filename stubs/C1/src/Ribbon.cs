@@ -175,7 +175,18 @@ namespace C1.Win.C1Ribbon
 
     public class RibbonTabCollection : RibbonCollection<RibbonTab>
     {
-        internal RibbonTabCollection(Action changed) : base(null, changed) { }
+        private readonly C1Ribbon ribbon;
+
+        internal RibbonTabCollection(C1Ribbon ribbon, Action changed) : base(null, changed)
+        {
+            this.ribbon = ribbon;
+        }
+
+        protected override void InsertItem(int index, RibbonTab item)
+        {
+            if (item != null) item.Ribbon = ribbon;
+            base.InsertItem(index, item);
+        }
     }
 
     /// <summary>An item of a group, menu, toolbar or status-bar pane, shown as one WinForms control.</summary>
@@ -264,10 +275,10 @@ namespace C1.Win.C1Ribbon
 
         internal virtual Control CreateControl(bool large)
         {
-            var button = new Button { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, FlatStyle = FlatStyle.Flat };
+            var button = new ItemButton { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, FlatStyle = FlatStyle.Flat };
             button.FlatAppearance.BorderSize = 0;
             button.Click += (s, e) => OnClick(e);
-            button.MouseDoubleClick += (s, e) => OnDoubleClick(e);
+            button.DoubleClicked += (s, e) => OnDoubleClick(e);
             button.Tag = large;
             return button;
         }
@@ -298,6 +309,27 @@ namespace C1.Win.C1Ribbon
         {
             if (disposing && ItemControl != null) { ItemControl.Dispose(); ItemControl = null; }
             base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>A button that reports a second click within the double-click time as DoubleClicked.</summary>
+    internal sealed class ItemButton : Button
+    {
+        private DateTime lastClick = DateTime.MinValue;
+
+        public event EventHandler DoubleClicked;
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (e.Button != MouseButtons.Left) return;
+            DateTime now = DateTime.Now;
+            if ((now - lastClick).TotalMilliseconds <= SystemInformation.DoubleClickTime)
+            {
+                lastClick = DateTime.MinValue;
+                DoubleClicked?.Invoke(this, EventArgs.Empty);
+            }
+            else lastClick = now;
         }
     }
 
@@ -567,7 +599,7 @@ namespace C1.Win.C1Ribbon
 
         public C1Ribbon()
         {
-            Tabs = new RibbonTabCollection(ModelChanged);
+            Tabs = new RibbonTabCollection(this, ModelChanged);
             tabStrip = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 26, WrapContents = false };
             body = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
             Controls.Add(body);
