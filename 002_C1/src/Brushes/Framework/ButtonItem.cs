@@ -249,7 +249,7 @@ namespace Brushes.Framework
 		{
 			// Space activates only if it pressed this item, so a key up without a matching key
 			// down does nothing.
-			if (e.KeyCode == Keys.Space && !e.Handled && IsPressed)
+			if (e.KeyCode == Keys.Space && !e.Handled && IsPressed())
 			{
 				OnActivated();
 				SetPressed(false);
@@ -274,7 +274,7 @@ namespace Brushes.Framework
 		{
 			// Activation requires a press that was begun and still held. The base handler is not
 			// called here, so pressed-state tracking depends on other handlers.
-			if (IsPressed && e.Button == MouseButtons.Left)
+			if (IsPressed() && e.Button == MouseButtons.Left)
 			{
 				OnActivated();
 				SetPressed(false);

@@ -160,13 +160,13 @@ namespace Brushes.Framework {
                 if ((!this.IsEnabledInTree && (this.StyleSource.BottomStyle != null))) {
                     return this.StyleSource.BottomStyle;
                 }
-                if (((this.IsHovered && this.IsPressed) && (this.StyleSource.RightStyle != null))) {
+                if (((this.IsHovered() && this.IsPressed()) && (this.StyleSource.RightStyle != null))) {
                     return this.StyleSource.RightStyle;
                 }
-                if ((this.IsPressed && (this.StyleSource.LeftStyle != null))) {
+                if ((this.IsPressed() && (this.StyleSource.LeftStyle != null))) {
                     return this.StyleSource.LeftStyle;
                 }
-                if ((this.IsHovered && (this.StyleSource.TopStyle != null))) {
+                if ((this.IsHovered() && (this.StyleSource.TopStyle != null))) {
                     return this.StyleSource.TopStyle;
                 }
                 return this.StyleSource;
@@ -214,10 +214,8 @@ namespace Brushes.Framework {
         /// <summary>
         /// Gets whether the element is enabled.
         /// </summary>
-        public bool IsEnabled {
-            get {
+        public bool IsEnabled() {
                 return this.HasState(ElementState.Enabled);
-            }
         }
         
         /// <summary>
@@ -225,7 +223,7 @@ namespace Brushes.Framework {
         /// </summary>
         public void SetEnabled(bool value) {
             if (this.SetState(ElementState.Enabled, value)) {
-                if (!this.IsEnabled) {
+                if (!this.IsEnabled()) {
                     this.SetState(ElementState.Hovered, false);
                 }
                 this.RequestRedraw();
@@ -237,7 +235,7 @@ namespace Brushes.Framework {
         /// </summary>
         public virtual bool IsEnabledInTree {
             get {
-                return (this.IsEnabled && ((this.Parent == null) || this.Parent.IsEnabledInTree));
+                return (this.IsEnabled() && ((this.Parent == null) || this.Parent.IsEnabledInTree));
             }
         }
         
@@ -277,7 +275,7 @@ namespace Brushes.Framework {
                 }
                 Element2 current = this;
                 while ((current != null)) {
-                    if ((!current.IsEnabled || !current.IsVisible)) {
+                    if ((!current.IsEnabled() || !current.IsVisible)) {
                         return false;
                     }
                     current = current.Parent;
@@ -307,14 +305,12 @@ namespace Brushes.Framework {
         /// <summary>
         /// Gets whether the element is the focused element of a focused view.
         /// </summary>
-        public bool HasFocus {
-            get {
+        public bool HasFocus() {
                 XView view = (this.GetHostControl() as XView);
                 if (((view == null) || !view.Focused)) {
                     return false;
                 }
                 return (view.FocusedElement == this);
-            }
         }
         
         /// <summary>
@@ -339,17 +335,15 @@ namespace Brushes.Framework {
         /// <summary>
         /// Gets whether the mouse is over the element.
         /// </summary>
-        public bool IsHovered {
-            get {
+        public bool IsHovered() {
                 return this.HasState(ElementState.Hovered);
-            }
         }
         
         /// <summary>
         /// Sets the hover state of the element and its ancestors, redrawing those with a hover style.
         /// </summary>
         public void SetHovered(bool value) {
-            if ((value != this.IsHovered)) {
+            if ((value != this.IsHovered())) {
                 Element2 current = this;
                 while ((current != null)) {
                     if (((current.SetState(ElementState.Hovered, value) && (current.Style != null)) 
@@ -376,10 +370,8 @@ namespace Brushes.Framework {
         /// <summary>
         /// Gets whether the element is pressed.
         /// </summary>
-        public bool IsPressed {
-            get {
+        public bool IsPressed() {
                 return this.HasState(ElementState.Pressed);
-            }
         }
         
         public void SetPressed(bool value) {
@@ -849,7 +841,7 @@ namespace Brushes.Framework {
         /// Called when the mouse enters the element's area.
         /// </summary>
         public virtual void OnMouseEnter2(EventArgs e) {
-            if ((this.IsHovered 
+            if ((this.IsHovered() 
                         && ((Control.MouseButtons & MouseButtons.Left) 
                         != MouseButtons.None))) {
                 this.SetPressed(true);

@@ -180,7 +180,7 @@ namespace Brushes.Framework
 					ApplyOpacity(0);
 				}
 
-				if (element.IsPressed && element.Style != null && element.Style.LeftStyle != null)
+				if (element.IsPressed() && element.Style != null && element.Style.LeftStyle != null)
 				{
 					ApplyOpacity(0);
 				}

@@ -152,7 +152,7 @@ namespace Brushes.Framework {
         this.Place(g, this.thumb, r, button + thumbStart, thumbLength, thickness);
         this.Place(g, this.nextPage, r, button + thumbStart + thumbLength, track - thumbStart - thumbLength, thickness);
         this.Place(g, this.nextButton, r, length - button, button, thickness);
-        this.thumb.SetVisible(this.IsEnabled && this.maximum > 0);
+        this.thumb.SetVisible(this.IsEnabled() && this.maximum > 0);
         this.MarkLayoutRequired(false);
       }
     }
@@ -204,7 +204,7 @@ namespace Brushes.Framework {
 
       public override void OnMouseMove2(MouseEventArgs e) {
         base.OnMouseMove2(e);
-        if (this.IsPressed) {
+        if (this.IsPressed()) {
           this.owner.DragThumb(this.owner.horizontal ? e.X - this.dragStart.X : e.Y - this.dragStart.Y);
         }
       }

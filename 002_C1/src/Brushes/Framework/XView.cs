@@ -51,7 +51,7 @@ namespace Brushes.Framework
 				{
                     m_element.SetWidth(-1);
 					m_element.SetElement(value);
-					if (m_hoveredElement != null && m_hoveredElement.IsHovered)
+					if (m_hoveredElement != null && m_hoveredElement.IsHovered())
 						m_hoveredElement.SetHovered(false);
 
 					m_capturedElement = null;
@@ -698,7 +698,7 @@ namespace Brushes.Framework
                 Element2 elem = list[i];
 				if (elem != null)
 				{
-                    if (elem.IsVisible && elem.IsEnabled && elem.IsFocusable)
+                    if (elem.IsVisible && elem.IsEnabled() && elem.IsFocusable)
 					{
                         // With tabStopOnly set, only elements that have the Reserved256 state
                         // qualify.
@@ -728,7 +728,7 @@ namespace Brushes.Framework
                 Element2 elem = list[i];
 				if (elem != null)
 				{
-                    if (elem.IsVisible && elem.IsEnabled && elem.IsFocusable)
+                    if (elem.IsVisible && elem.IsEnabled() && elem.IsFocusable)
 					{
                         if (!tabStopOnly || elem.HasState(Element2.ElementState.Reserved256))
 							return elem;
@@ -877,7 +877,7 @@ namespace Brushes.Framework
             {
                 while (elem != null)
                 {
-                    if (elem.IsEnabled && elem.OnPreviewMouse(e))
+                    if (elem.IsEnabled() && elem.OnPreviewMouse(e))
                         return;
                     elem = elem.Parent;
                 }

@@ -49,9 +49,9 @@ namespace C1.Win.C1InputPanel
 
 			// These startup values must match what ResetBorderColor and ResetFont restore, so that
 			// a fresh instance reports nothing to serialize for border colour and font.
-			hintProvider.ColorScheme(ItemState.Normal);
-			hintProvider.BorderColor(Color.Gray);
-			hintProvider.Font(font);
+			hintProvider.ColorScheme = ItemState.Normal;
+			hintProvider.BorderColor = Color.Gray;
+			hintProvider.Font = font;
 		}
 
 		#endregion
@@ -260,7 +260,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.Active", "Gets or sets a value indicating whether the tooltip is currently active.")]
 		public bool Active
 		{
-			get { return hintProvider.Enabled(); }
+			get { return hintProvider.Enabled; }
 			set { hintProvider.Enabled(value); }
 		}
 
@@ -272,14 +272,14 @@ namespace C1.Win.C1InputPanel
 		[RefreshProperties(RefreshProperties.Repaint)]
 		public int AutomaticDelay
 		{
-			get { return hintProvider.ShowDelay(); }
+			get { return hintProvider.ShowDelay; }
 			set
 			{
 				// A negative value is replaced by 500, the declared default, instead of being
 				// rejected.
 				if (value < 0)
 					value = 500;
-				hintProvider.ShowDelay(value);
+				hintProvider.ShowDelay = value;
 			}
 		}
 
@@ -289,13 +289,13 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.AutoPopDelay", "The period of time (in milliseconds) the tooltip remains visible if the mouse pointer is stationary within a control.")]
 		public int AutoPopDelay
 		{
-			get { return hintProvider.AutoHideDelay(); }
+			get { return hintProvider.AutoHideDelay; }
 			set
 			{
 				// A negative value resets to the derived default instead of being stored. The same
 				// rule applies to InitialDelay and ReshowDelay.
 				if (value >= 0)
-					hintProvider.AutoHideDelay(value);
+					hintProvider.AutoHideDelay = value;
 				else
 					ResetAutoPopDelay();
 			}
@@ -326,7 +326,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.ShowAlways", "Indicates whether a tooltip window is displayed even when its parent control is not active.")]
 		public bool ShowAlways
 		{
-			get { return hintProvider.ShowWithoutFocus(); }
+			get { return hintProvider.ShowWithoutFocus; }
 			set { hintProvider.ShowWithoutFocus(value); }
 		}
 
@@ -336,11 +336,11 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.InitialDelay", "The time that passes before the tooltip appears.")]
 		public int InitialDelay
 		{
-			get { return hintProvider.ReshowDelay(); }
+			get { return hintProvider.ReshowDelay; }
 			set
 			{
 				if (value >= 0)
-					hintProvider.ReshowDelay(value);
+					hintProvider.ReshowDelay = value;
 				else
 					ResetInitialDelay();
 			}
@@ -364,11 +364,11 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.ReshowDelay", "The length of time that must transpire before subsequent tooltip windows appear as the mouse pointer moves from one control to another.")]
 		public int ReshowDelay
 		{
-			get { return hintProvider.TrackingDelay(); }
+			get { return hintProvider.TrackingDelay; }
 			set
 			{
 				if (value >= 0)
-					hintProvider.TrackingDelay(value);
+					hintProvider.TrackingDelay = value;
 				else
 					ResetReshowDelay();
 			}
@@ -396,7 +396,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.BackColor", "The background color of the tooltip window.")]
 		public Color BackColor
 		{
-			get { return hintProvider.BackColor(); }
+			get { return hintProvider.BackColor; }
 			set { hintProvider.BackColor(value); }
 		}
 
@@ -418,7 +418,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.ForeColor", "The foreground color of the tooltip window.")]
 		public Color ForeColor
 		{
-			get { return hintProvider.ForeColor(); }
+			get { return hintProvider.ForeColor; }
 			set { hintProvider.ForeColor(value); }
 		}
 
@@ -440,7 +440,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.Font", "The default font used to display the tooltip.")]
 		public Font Font
 		{
-			get { return hintProvider.Font(); }
+			get { return hintProvider.Font; }
 			set { hintProvider.Font(value); }
 		}
 
@@ -465,7 +465,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.Shadow", "Indicates whether the tooltip window should display a shadow.")]
 		public bool Shadow
 		{
-			get { return hintProvider.RoundedCorners(); }
+			get { return hintProvider.RoundedCorners; }
 			set { hintProvider.RoundedCorners(value); }
 		}
 
@@ -476,7 +476,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.Border", "Indicates whether the tooltip window should display a solid border.")]
 		public bool Border
 		{
-			get { return hintProvider.ShowShadow(); }
+			get { return hintProvider.ShowShadow; }
 			set { hintProvider.ShowShadow(value); }
 		}
 
@@ -486,7 +486,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.BorderColor", "The color of the border drawn around the tooltip when the Border property is set to true.")]
 		public Color BorderColor
 		{
-			get { return hintProvider.BorderColor(); }
+			get { return hintProvider.BorderColor; }
 			set { hintProvider.BorderColor(value); }
 		}
 
@@ -509,7 +509,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.BackgroundImage", "The background image displayed in tooltip window.")]
 		public Image BackgroundImage
 		{
-			get { return hintProvider.PopupImage(); }
+			get { return hintProvider.PopupImage; }
 			set { hintProvider.PopupImage(value); }
 		}
 
@@ -522,7 +522,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The cast keeps the underlying number, so each InputImageLayout value stands for the
 			// ViewMode with the same integer.
-			get { return (InputImageLayout)hintProvider.AnimationStyle(); }
+			get { return (InputImageLayout)hintProvider.AnimationStyle; }
 			set { hintProvider.AnimationStyle((ViewMode)value); }
 		}
 
@@ -533,7 +533,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.IsBalloon", "Indicates whether the tooltip is shown in a balloon shape.")]
 		public bool IsBalloon
 		{
-			get { return hintProvider.IsShowing(); }
+			get { return hintProvider.IsShowing; }
 			set { hintProvider.IsShowing(value); }
 		}
 
@@ -544,7 +544,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.RoundedCorners", "Indicates whether the tooltip window has rounded corners.")]
 		public bool RoundedCorners
 		{
-			get { return hintProvider.Transparent(); }
+			get { return hintProvider.Transparent; }
 			set { hintProvider.Transparent(value); }
 		}
 
@@ -555,7 +555,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.StripAmpersands", "Indicates whether ampersands in the text should be hidden.")]
 		public bool StripAmpersands
 		{
-			get { return hintProvider.ShowArrow(); }
+			get { return hintProvider.ShowArrow; }
 			set { hintProvider.ShowArrow(value); }
 		}
 
@@ -566,7 +566,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Appearance"), LocalizedDescription("ToolTipSettings.UseFading", "Indicates whether a fade effect should be used when displaying the tooltip.")]
 		public bool UseFading
 		{
-			get { return hintProvider.Modal(); }
+			get { return hintProvider.Modal; }
 			set { hintProvider.Modal(value); }
 		}
 
@@ -578,7 +578,7 @@ namespace C1.Win.C1InputPanel
 		[TypeConverter(typeof(OpacityConverter))]
 		public double Opacity
 		{
-			get { return hintProvider.Opacity(); }
+			get { return hintProvider.Opacity; }
 			set { hintProvider.Opacity(value); }
 		}
 
@@ -589,7 +589,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.HitTestVisible", "Specifies whether the tooltip is visible to the mouse.")]
 		public bool HitTestVisible
 		{
-			get { return hintProvider.AutoSize(); }
+			get { return hintProvider.AutoSize; }
 			set { hintProvider.AutoSize(value); }
 		}
 
@@ -600,7 +600,7 @@ namespace C1.Win.C1InputPanel
 		[LocalizedCategory("Behavior"), LocalizedDescription("ToolTipSettings.MaximumWidth", "The maximum width of the tooltips.")]
 		public int MaximumWidth
 		{
-			get { return hintProvider.BorderWidth(); }
+			get { return hintProvider.BorderWidth; }
 			set { hintProvider.BorderWidth(value); }
 		}
 
@@ -613,7 +613,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// No setter. The designer serializes the collection's contents in place through
 			// DesignerSerializationVisibility.Content.
-			get { return hintProvider.Images(); }
+			get { return hintProvider.Images; }
 		}
 
 		protected
