@@ -68,7 +68,10 @@ namespace BusinessLayer
         private static void AddChild(XmlElement parent, string name, string value)
         {
             XmlElement child = parent.OwnerDocument.CreateElement(name);
-            child.InnerText = value ?? string.Empty;
+            if (string.IsNullOrEmpty(value))
+                child.IsEmpty = true;
+            else
+                child.InnerText = value;
             parent.AppendChild(child);
         }
     }

@@ -4,6 +4,7 @@ using BusinessLayer;
 using System.IO;
 using C1.Win.C1List;
 using CoreConfig.Controls;
+using SHForms = CoreConfig.Controls.SHForms;
 using CoreMain.InterfaceDefinitions;
 using CustomUIControls;
 using System.Xml;
@@ -636,7 +637,7 @@ namespace CoreConfig
                     // can show which instance it edits.
                     DialogResult res = m_objConfig.ShowDialog(iSelectedInstance.ToString("0"));
 
-                    if (res == DialogResult.OK)
+                    if (res == CoreMain.InterfaceDefinitions.DialogResult.OK)
                     {
                         string strNewData = m_objConfig.GetConfigData();
                         if (string.IsNullOrEmpty(strNewData))

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using BusinessLayer;
 using CoreConfig.Controls;
+using SHForms = CoreConfig.Controls.SHForms;
 using CustomUIControls;
 using C1.Win.C1FlexGrid;
 

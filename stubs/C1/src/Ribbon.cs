@@ -19,6 +19,13 @@ namespace C1.Win.C1Ribbon
             get { return BackColor; }
             set { BackColor = value; }
         }
+
+        /// <summary>An MDI child that gets the focus becomes the active child, as on Windows.</summary>
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            if (IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
+        }
     }
 
     /// <summary>Common part of tabs, groups and items: a named component that tells its host when it changes.</summary>
