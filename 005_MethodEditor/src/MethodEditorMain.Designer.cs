@@ -373,6 +373,7 @@ namespace MethodEditor
             // imgListProject
             // 
             this.imgListProject.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgListProject.ImageStream")));
+            this.imgListProject.Images.Add(new System.Drawing.Bitmap(1, 1)); // the plain resx holds no image stream: a blank placeholder for image 0
             this.imgListProject.TransparentColor = System.Drawing.Color.Transparent;
             this.imgListProject.Images.SetKeyName(0, "218.png");
             // 

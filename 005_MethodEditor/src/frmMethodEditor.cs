@@ -23,7 +23,7 @@ namespace MethodEditor
     /// <summary>
     ///     This class used to handle method editor configurations.
     /// </summary>
-    public partial class frmMethodEditor : SHForms
+    public partial class frmMethodEditor : MethodEditor.Controls.SHForms
     {
         /// <summary>
         ///     Devices list.
