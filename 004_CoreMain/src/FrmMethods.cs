@@ -17,7 +17,7 @@ namespace CoreMain
     /// <summary>
     /// FormFrmMethods
     /// </summary>
-    public class FrmMethods : SHForms
+    public class FrmMethods : Controls.SHForms
     {
         #region Constants
         /// <summary>

@@ -11,6 +11,7 @@ using System.Xml;
 using BusinessLayer;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1InputPanel;
+using ContentAlignment = System.Drawing.ContentAlignment;
 using CustomUIControls;
 using CoreMain.InterfaceDefinitions;
 

@@ -17,16 +17,9 @@ using SplashScreenSpace;
 
 namespace CoreMain
 {
-    public partial class frmCoreMain : SHForms
+    public partial class frmCoreMain : Controls.SHForms
     {
         #region Variables
-
-        /// <summary>
-        /// Properties
-        /// </summary>
-        public string NewProjectName { get; set; }
-
-        public bool FlgIsQueueRunning { get; set; }
 
         #endregion
         #region Form Events

@@ -18,7 +18,7 @@ using System.Globalization;
 
 namespace CoreMain
 {
-    public partial class frmCoreMain : SHForms
+    public partial class frmCoreMain : Controls.SHForms
     {
         #region Status Tab Functions
         private void LoadStatusForDevices()       // Running Status group in the Status Tab.

@@ -16,7 +16,7 @@ using ListBox = System.Windows.Forms.ListBox;
 
 
 namespace CoreMain {
-	public partial class frmCoreMain : SHForms {
+	public partial class frmCoreMain : Controls.SHForms {
 		#region Event Handlers
 
 		private void TrvErrorAfterSelect(object sender, TreeViewEventArgs e) {

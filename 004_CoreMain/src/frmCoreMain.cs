@@ -40,42 +40,15 @@ namespace CoreMain
 
         #region Project Page
 
-        public delegate void DelCreateNewProjectEvent();
-        public delegate void DelOpenProjectEvent();
-        public delegate void DelSaveAsProjectEvent();
-        public delegate void DelEditProjectEvent();
-        public delegate void DelDeleteProjectEvent();
-        public delegate void DelCopyMethodFromProjectEvent();
-        public delegate void DelPasteMethodToProjectEvent();
-        public delegate void DelProjectnodeMouseClick(MouseEventArgs e);
-        public delegate void DelProjectAfterClick(TreeNode eArgs);
         #endregion
 
         #region Runtable Page
 
-        public delegate void DelSubmitRuntable();
-        public delegate void DelSelectVialEvent();
-        public delegate void DelAddSamplesEventInRuntable();
-        public delegate void DelSaveEventRunTable();
-        public delegate void DelEditEventRunTable();
-        public delegate void DelSaveAsEventRunTable();
-        public delegate void DelDeleteEventRunTable();
-        public delegate void DelPrintRunTable(bool showDialog);
-        public delegate void DelPreviewRunTableEvent();
-        public delegate void DelImportRunTableEvent();
-        public delegate void DelExportRunTableEvent();
-        public delegate void DelDeviceRunTableEvent();
 
         #endregion
 
         #region Queue Page
 
-        public delegate void DelStartQueueEvent();
-        public delegate void DelStopQueueEvent();
-        public delegate void DelPauseQueueEvent();
-        public delegate void DelAbortQueueEvent();
-        public delegate void DelUpEventQueue();
-        public delegate void DelDownEventQueue();
 
         #endregion
 

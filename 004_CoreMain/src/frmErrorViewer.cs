@@ -13,7 +13,7 @@ namespace CoreMain
     /// <summary>
     /// Shows the errors recorded in the error log.
     /// </summary>
-    public class frmErrorViewer : SHForms
+    public class frmErrorViewer : Controls.SHForms
     {
         #region Class Member
 

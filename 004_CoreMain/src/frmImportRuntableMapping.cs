@@ -11,10 +11,11 @@ using CoreMain.Controls;
 using System.Xml;
 using FilterInterface;
 using System.Reflection;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace CoreMain
 {
-    public partial class frmImportRuntableMapping : SHForms
+    public partial class frmImportRuntableMapping : Controls.SHForms
     {
         private readonly Dictionary<string,string> columnCaptionToName; 
         private List<List<string>> theFileDataCollection;

@@ -13,7 +13,7 @@ namespace CoreMain
 	/// <summary>
 	/// CoreMain to implement PerformanceCounter Form
 	/// </summary>
-    public partial class frmPerformanceCounter : SHForms
+    public partial class frmPerformanceCounter : Controls.SHForms
     {
 
         #region Constants

@@ -23,7 +23,7 @@ namespace CoreMain
     /// <summary>
     /// Queue for Acquisition
     /// </summary>
-    public class frmQueue : SHForms
+    public class frmQueue : Controls.SHForms
     {
         #region Constants
 

@@ -18,6 +18,7 @@ namespace CoreMain
     using CustomUIControls;
     using CoreMain.InterfaceDefinitions;
     using ArgumentException = System.ArgumentException;
+    using DialogResult = System.Windows.Forms.DialogResult;
     using DataRow = System.Data.DataRow;
     using Path = System.IO.Path;
 

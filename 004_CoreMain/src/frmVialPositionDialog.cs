@@ -19,6 +19,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace CoreMain
 {

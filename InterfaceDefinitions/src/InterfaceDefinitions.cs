@@ -13,7 +13,8 @@ namespace CoreMain.InterfaceDefinitions
     public enum ColumnType
     {
         ColumnTypeString,
-        ColumnTypeList
+        ColumnTypeList,
+        SBP_COLUMN_TYPE_LIST = ColumnTypeList
     }
 
     /// <summary>Drives one device instance; called from the queue's worker threads.</summary>
