@@ -690,7 +690,8 @@ namespace C1.Win.C1Ribbon
                     if (!group.Visible) continue;
                     var box = new GroupBox { Text = group.Text, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Font = group.Font ?? Font };
                     if (group.ForeColorOuter != Color.Empty) box.ForeColor = group.ForeColorOuter;
-                    var items = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
+                    // Placed, not docked: a group box sizes itself to a docked child only on Windows.
+                    var items = new FlowLayoutPanel { Location = box.DisplayRectangle.Location, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
                     foreach (RibbonItem item in group.Items)
                         if (item.Visible) items.Controls.Add(item.GetControl(Tips, true));
                     box.Controls.Add(items);
