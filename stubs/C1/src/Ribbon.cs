@@ -26,6 +26,13 @@ namespace C1.Win.C1Ribbon
             base.OnGotFocus(e);
             if (IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
         }
+
+        /// <summary>The same when Mono hands the form's focus straight on to its active control (no OnGotFocus).</summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == 0x0007 && IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
+            base.WndProc(ref m);
+        }
     }
 
     /// <summary>Common part of tabs, groups and items: a named component that tells its host when it changes.</summary>
