@@ -33,6 +33,19 @@ namespace C1.Win.C1Ribbon
             if (m.Msg == 0x0007 && IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
             base.WndProc(ref m);
         }
+
+        /// <summary>
+        /// Mono re-enables the forms a dialog's ShowDialog disabled in Form.OnFormClosed, which the
+        /// programs' own SHForms override without calling base; so that is done here, just before.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            var disabled = typeof(Form).GetField("disabled_by_showdialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(this) as System.Collections.ArrayList;
+            if (disabled == null) return;
+            foreach (Form form in disabled) form.Enabled = true;
+            disabled.Clear();
+        }
     }
 
     /// <summary>Common part of tabs, groups and items: a named component that tells its host when it changes.</summary>
