@@ -15,7 +15,10 @@ namespace MethodEditor
         public frmPreviewHTML()
         {
             webBrowser = new WebBrowser { Dock = DockStyle.Fill, Name = "webBrowser" };
+            var butClose = new Button { Dock = DockStyle.Bottom, Name = "butClose", Text = "&Close", DialogResult = DialogResult.Cancel };
             Controls.Add(webBrowser);
+            Controls.Add(butClose);
+            CancelButton = butClose;
             ClientSize = new Size(700, 600);
             MinimizeBox = false;
             ShowInTaskbar = false;
