@@ -41,9 +41,20 @@ namespace C1.Win.C1Ribbon
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
+            if (IsMdiChild)
+            {
+                // On Windows the MDI child that comes to the front when one closes is activated;
+                // Mono brings it forward without raising its Activated.
+                Form parent = MdiParent;
+                parent.BeginInvoke((MethodInvoker)delegate
+                {
+                    var next = parent.IsDisposed ? null : parent.ActiveMdiChild as C1RibbonForm;
+                    if (next != null && next != this && !next.IsDisposed) next.OnActivated(EventArgs.Empty);
+                });
+            }
             var disabled = typeof(Form).GetField("disabled_by_showdialog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(this) as System.Collections.ArrayList;
             if (disabled == null) return;
-            foreach (Form form in disabled) form.Enabled = true;
+            foreach (Form form in disabled) if (!form.IsDisposed) form.Enabled = true;
             disabled.Clear();
         }
     }
