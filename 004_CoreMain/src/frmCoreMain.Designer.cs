@@ -278,12 +278,14 @@ namespace CoreMain
             // imgListProject
             // 
             this.imgListProject.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgListProject.ImageStream")));
+            this.imgListProject.Images.AddStrip(new System.Drawing.Bitmap(16, 16)); // the plain resx holds no image stream: blank placeholders for the 1 images named below
             this.imgListProject.TransparentColor = System.Drawing.Color.Transparent;
             this.imgListProject.Images.SetKeyName(0, "218.png");
             // 
             // imageList1
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddStrip(new System.Drawing.Bitmap(64, 16)); // the plain resx holds no image stream: blank placeholders for the 4 images named below
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "218.png");
             this.imageList1.Images.SetKeyName(1, "method.png");

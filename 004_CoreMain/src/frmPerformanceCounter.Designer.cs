@@ -77,6 +77,7 @@ namespace CoreMain
 			// images
 			// 
 			this.images.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("images.ImageStream")));
+this.images.Images.AddStrip(new System.Drawing.Bitmap(48, 16)); // the plain resx holds no image stream: blank placeholders for the 3 images named below
 			this.images.TransparentColor = System.Drawing.Color.Transparent;
 			this.images.Images.SetKeyName(0, "check.png");
 			this.images.Images.SetKeyName(1, "warning.png");

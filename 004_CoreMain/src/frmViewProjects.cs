@@ -1867,6 +1867,7 @@ namespace CoreMain
             // imgListProject
             // 
             this.imgListProject.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgListProject.ImageStream")));
+            this.imgListProject.Images.AddStrip(new System.Drawing.Bitmap(64, 16)); // the plain resx holds no image stream: blank placeholders for the 4 images named below
             this.imgListProject.TransparentColor = System.Drawing.Color.Transparent;
             this.imgListProject.Images.SetKeyName(0, "218.png");
             this.imgListProject.Images.SetKeyName(1, "method.png");
