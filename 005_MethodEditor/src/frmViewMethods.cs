@@ -12,8 +12,8 @@ namespace MethodEditor
     /// <summary>
     /// Lists the methods of a project's subfolder (ProjectRoot\ProjectName\ProjectSubfolder) and
     /// opens (double click, context menu, ribbon Open) or deletes (context menu, ribbon Delete)
-    /// the selected one. While it is the active child the ribbon offers Delete only; while
-    /// another child is active it offers that child's jobs.
+    /// the selected one. While it is the active child the ribbon offers Delete only; when it is
+    /// left for the editor the ribbon offers the editor's jobs.
     /// </summary>
     public class frmViewMethods : MethodEditor.Controls.SHForms
     {
@@ -137,7 +137,6 @@ namespace MethodEditor
                 mainForm = (MethodEditorMain)MdiParent;
                 mainForm.EditEvent += FrmViewMethodsEditEvent;
                 mainForm.DeleteEvent += FrmViewMethodsDeleteEvent;
-                mainForm.MdiChildActivate += MainFormMdiChildActivate;
             }
             catch (Exception ex)
             {
@@ -152,13 +151,16 @@ namespace MethodEditor
             if (mainForm == null) return;
             mainForm.EditEvent -= FrmViewMethodsEditEvent;
             mainForm.DeleteEvent -= FrmViewMethodsDeleteEvent;
-            mainForm.MdiChildActivate -= MainFormMdiChildActivate;
         }
 
-        private void MainFormMdiChildActivate(object sender, EventArgs e)
+        private void FrmViewMethodsActivated(object sender, EventArgs e)
         {
-            if (mainForm.ActiveMdiChild != null)
-                LockViewControls(mainForm, mainForm.ActiveMdiChild != this, false);
+            if (mainForm != null) LockViewControls(mainForm, false, false);
+        }
+
+        private void FrmViewMethodsDeactivate(object sender, EventArgs e)
+        {
+            if (mainForm != null) LockViewControls(mainForm, true, false);
         }
 
         private void FrmViewMethodsEditEvent(object sender, EventArgs e)
@@ -203,6 +205,8 @@ namespace MethodEditor
             Name = "frmViewMethods";
             Text = "View Methods";
             Load += FrmViewMethodsLoad;
+            Activated += FrmViewMethodsActivated;
+            Deactivate += FrmViewMethodsDeactivate;
             Disposed += FrmViewMethodsDisposed;
             ((System.ComponentModel.ISupportInitialize)flxGrdMethods).EndInit();
             ResumeLayout(false);
