@@ -137,6 +137,7 @@ namespace MethodEditor
                 mainForm = (MethodEditorMain)MdiParent;
                 mainForm.EditEvent += FrmViewMethodsEditEvent;
                 mainForm.DeleteEvent += FrmViewMethodsDeleteEvent;
+                mainForm.MdiChildActivate += MainFormMdiChildActivate;
             }
             catch (Exception ex)
             {
@@ -151,6 +152,7 @@ namespace MethodEditor
             if (mainForm == null) return;
             mainForm.EditEvent -= FrmViewMethodsEditEvent;
             mainForm.DeleteEvent -= FrmViewMethodsDeleteEvent;
+            mainForm.MdiChildActivate -= MainFormMdiChildActivate;
         }
 
         private void FrmViewMethodsActivated(object sender, EventArgs e)
@@ -161,6 +163,13 @@ namespace MethodEditor
         private void FrmViewMethodsDeactivate(object sender, EventArgs e)
         {
             if (mainForm != null) LockViewControls(mainForm, true, false);
+        }
+
+        private void MainFormMdiChildActivate(object sender, EventArgs e)
+        {
+            // A newly shown child takes the ribbon even when this form gets no Deactivate.
+            if (mainForm.ActiveMdiChild != null)
+                LockViewControls(mainForm, mainForm.ActiveMdiChild != this, false);
         }
 
         private void FrmViewMethodsEditEvent(object sender, EventArgs e)
