@@ -106,7 +106,7 @@ namespace CoreSuite.Tests
         [Fact]
         public void ErrorLogEntryIsReadByTheErrorViewerLayout()
         {
-            using (var folders = new InstalledFolders())
+            using (var folders = new InstalledFolders(emptyData: true))
             {
                 ErrorLog.WriteErrorToFile(new InvalidOperationException("first failure"));
                 ErrorLog.WriteErrorToFile("Could not log error", "SparkLink", "ErrorLog");
@@ -132,10 +132,9 @@ namespace CoreSuite.Tests
         [Fact]
         public void ApplicationSettingCreatesDefaultsSavesAndLoads()
         {
-            using (new InstalledFolders())
+            using (new InstalledFolders(emptyData: true))
             {
                 string path = Utils.GetAppSettingFilePath();
-                File.Delete(path);
                 var settings = new ApplicationSetting(path);
                 settings.CreateAndGivePermissionsToAppSetting();
 
@@ -151,7 +150,7 @@ namespace CoreSuite.Tests
         [Fact]
         public void UtilsReadsTheActiveConfigurationAndEachDeviceConfiguration()
         {
-            using (var folders = new InstalledFolders())
+            using (var folders = new InstalledFolders(emptyData: true))
             {
                 File.WriteAllText(Path.Combine(folders.DataFolder, "System.active"), "<?xml version=\"1.0\"?><Active>Lab1</Active>");
                 File.WriteAllText(Path.Combine(folders.DataFolder, "Lab1.sysconf"),
@@ -174,7 +173,7 @@ namespace CoreSuite.Tests
         [Fact]
         public void PerformanceLogWritesTheSampleAndCountsSuccessfulRuns()
         {
-            using (var folders = new InstalledFolders())
+            using (var folders = new InstalledFolders(emptyData: true))
             {
                 var table = new DataTable("Runtable1");
                 table.Columns.Add("Sample ID");

@@ -1161,7 +1161,7 @@ namespace CoreConfig
                 SHMessageBox.Show(this, "No system configuration has been activated.", "Configuration not saved", SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Question);
                 e.Cancel = true;
             }
-            else if (ConfigUtils.GetActivatedConfig() != ConfigUtils.LastSavedConfig)
+            else if (ConfigUtils.LastSavedConfig != null && ConfigUtils.GetActivatedConfig() != ConfigUtils.LastSavedConfig)
             {
                 var result = SHMessageBox.Show("You have edited '" + ConfigUtils.LastSavedConfig + "' but you did not activate it. Are you sure you want to quit?", "Configuration activation", SHMessageBox.MessageBoxButtons.YesNo, SHMessageBox.MessageBoxIcons.Warning);
                 if (result == DialogResult.No)

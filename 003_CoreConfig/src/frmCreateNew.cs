@@ -477,9 +477,9 @@ namespace CoreConfig
                         instanceAttr.InnerText = iCntr.ToString("0");
                     }
                     deviceConfigElement.Attributes.Append(instanceAttr);
-                    var listBoxDataObj = new ListBoxData(theDeviceInfo,
+                    var listBoxDataObj = theListBoxDataCollection.FirstOrDefault(d => d.Info == theDeviceInfo && d.DeviceInstance == iCntr) ?? new ListBoxData(theDeviceInfo,
                                                          theSelectedDeviceTable.Rows[tableCntr]["Text"].ToString(), iCntr);
-                    // A fresh ListBoxData is built for each row, so when it carries no data the
+                    // The row's configured data is used; when it carries no data the
                     // device's plug-in supplies its defaults; an empty answer aborts the whole
                     // build with an exception.
                     if (listBoxDataObj.ConfigData == null)

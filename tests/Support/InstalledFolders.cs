@@ -16,11 +16,14 @@ namespace CoreSuite.Tests.Support
         private readonly string backup = Path.Combine(Path.GetTempPath(), "coresuite-backup-" + Guid.NewGuid().ToString("N"));
         private readonly string[] folders = { Utils.DataBaseLocation(), Utils.DriverInfoLocation() };
 
-        public InstalledFolders()
+        /// <param name="emptyData">Start with an empty data folder.</param>
+        public InstalledFolders(bool emptyData = false)
         {
             for (int i = 0; i < folders.Length; i++)
                 if (Directory.Exists(folders[i]))
                     Copy(folders[i], Path.Combine(backup, i.ToString()));
+            if (emptyData && Directory.Exists(DataFolder))
+                Directory.Delete(DataFolder, true);
             foreach (string folder in folders)
                 Directory.CreateDirectory(folder);
         }
