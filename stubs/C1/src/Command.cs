@@ -277,6 +277,22 @@ namespace C1.Win.C1Command
         public void BeginInit() { }
         public void EndInit() { }
 
+        /// <summary>Adding a page that is already in the tab again leaves it as it is (Mono would hide it).</summary>
+        protected override Control.ControlCollection CreateControlsInstance()
+        {
+            return new PageCollection(this);
+        }
+
+        private class PageCollection : ControlCollection
+        {
+            public PageCollection(TabControl owner) : base(owner) { }
+
+            public override void Add(Control value)
+            {
+                if (!Contains(value)) base.Add(value);
+            }
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
