@@ -227,7 +227,7 @@ namespace MethodEditor
             {
                 // The process name has no extension. If the configuration tool is running, startup
                 // is refused.
-                Process[] runningProcesses = Process.GetProcessesByName("CoreConfig");
+                Process[] runningProcesses = RunningProcesses.GetProcessesByName("CoreConfig"); // Mono names every managed process after the runtime
                 if (runningProcesses.Length > 0)
                 {
                     SHMessageBox.Show("Method editor cannot be started if system configuration is already running.", FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Error);
@@ -489,6 +489,7 @@ namespace MethodEditor
                 // This check can close the form, but loading goes on afterwards, because only
                 // bApplicationExit records that it happened.
                 CheckCoreSystemConfigurationRunning();
+                if (bApplicationExit) return; // the form is closed: loading on would use a disposed form
 
                 ApplicationSetting appSetting = new ApplicationSetting(Utils.GetAppSettingFilePath());
                 // The settings file is created and given permissions before the configuration
