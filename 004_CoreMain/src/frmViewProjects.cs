@@ -140,6 +140,8 @@ namespace CoreMain
                 // form never creates a tree of its own, so every node change made here shows in
                 // the main window.
                 this.trvProject = frmCoreMain.Instance.trvError;
+                // Paths in this view are joined with the platform separator, the tree's FullPath too (Mono on Linux takes a backslash as part of a name).
+                this.trvProject.PathSeparator = Path.DirectorySeparatorChar.ToString();
                 this.TheProjectTreePopulation = frmCoreMain.Instance.theProjectTreePopulation;
                 this.projectNewPath = this.projectPath;
 
@@ -271,7 +273,7 @@ namespace CoreMain
         {   
             // Files are deleted from the Runtables folder of the project stored in the settings.
             // The check below allows this only when the selected folder belongs to activeProject.
-            string theProject = @BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + @"\" + @"Runtables" + @"\";
+            string theProject = @BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + Path.DirectorySeparatorChar + @"Runtables" + Path.DirectorySeparatorChar;
             string strGetSelNodeProject;
 
             if (this.trvProject.SelectedNode == null)
@@ -349,7 +351,7 @@ namespace CoreMain
         {   
             // Files are deleted from the Methods folder of the project stored in the settings. The
             // check below allows this only when the selected folder belongs to activeProject.
-            string theProject = @BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + @"\" + @"Methods" + @"\";            
+            string theProject = @BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + Path.DirectorySeparatorChar + @"Methods" + Path.DirectorySeparatorChar;            
             string strGetSelNodeProject;
 
             if (this.trvProject.SelectedNode == null)
@@ -499,7 +501,7 @@ namespace CoreMain
 
             // The method file is taken from activeProject's Methods folder, with no existence
             // check here.
-            string methodPath = @BusinessLayer.Utils.ProjectLocation() + this.activeProject + @"\" + @"Methods" + @"\" + this.flxGrdProjectDetails.Rows[this.flxGrdProjectDetails.RowSel]["Name"] + ".method";
+            string methodPath = @BusinessLayer.Utils.ProjectLocation() + this.activeProject + Path.DirectorySeparatorChar + @"Methods" + Path.DirectorySeparatorChar + this.flxGrdProjectDetails.Rows[this.flxGrdProjectDetails.RowSel]["Name"] + ".method";
             BusinessLayer.Utils.StartMethodEditor(methodPath);
         }
         #endregion
@@ -680,7 +682,7 @@ namespace CoreMain
             DataTable detailsTable = CreateTable();
             // projName is a path relative to projectPath: either a project name or a node FullPath
             // such as "ProjA\Methods", which gives "<projectPath>\ProjA\Methods".
-            this.projectNewPath = this.projectPath + @"\" + projName;
+            this.projectNewPath = this.projectPath + Path.DirectorySeparatorChar + projName;
             DirectoryInfo theDirectory = new DirectoryInfo(this.projectNewPath);
             string extentionToFilter;
             FileInfo[] fi;
@@ -918,16 +920,17 @@ namespace CoreMain
         /// </summary>
         private string GetExtension(string folderName)
         {
+            // Lower case, as the files are named: names on Linux are case-sensitive, so "A.METHOD" finds no "A.method".
             switch (folderName)
             {
                 case "Methods": 
-                    return ".METHOD";
+                    return ".method";
                 case "Runtables":
-                    return ".RUNTABLE";
+                    return ".runtable";
                 case "Results":
-                    return ".RESULT";
+                    return ".result";
                 default:
-                    return ".RESULT";
+                    return ".result";
             }
         }
 
@@ -1093,7 +1096,7 @@ namespace CoreMain
         private void DeleteResultFiles()
         {
             // Built from the current project setting, not from the selected tree node.
-            string selectedGridFolder = BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + @"\" + @"Results" + @"\";
+            string selectedGridFolder = BusinessLayer.Utils.ProjectLocation() + BusinessLayer.Utils.GetCurrentProject() + Path.DirectorySeparatorChar + @"Results" + Path.DirectorySeparatorChar;
 
             try
             {
@@ -1171,7 +1174,7 @@ namespace CoreMain
                 if (this.trvProject.SelectedNode.FullPath.Contains("Camera"))
                 {
                     string gridCellValue = this.flxGrdProjectDetails.Rows[this.flxGrdProjectDetails.RowSel]["Name"].ToString();
-                    var imagePath = projectPath + @"\" + trvProject.SelectedNode.FullPath + @"\";
+                    var imagePath = projectPath + Path.DirectorySeparatorChar + trvProject.SelectedNode.FullPath + Path.DirectorySeparatorChar;
                     // Only names without an extension are opened. The grid strips just the final
                     // extension, so "a.b.jpg" lists as "a.b", gets ".b" as its extension here and
                     // is not opened.
@@ -1219,7 +1222,7 @@ namespace CoreMain
                     theFrmResultsView.LstResultFileName = selectedResult;
                     // The results form gets the folder with a trailing backslash, for example
                     // "<projectPath>\ProjA\Results\".
-                    theFrmResultsView.ResultsXMLFilePath = this.projectPath + @"\" + this.trvProject.SelectedNode.FullPath + @"\";
+                    theFrmResultsView.ResultsXMLFilePath = this.projectPath + Path.DirectorySeparatorChar + this.trvProject.SelectedNode.FullPath + Path.DirectorySeparatorChar;
                     theFrmResultsView.ResultFileName = sName;
                   
                     theFrmResultsView.ShowDialog();
