@@ -221,8 +221,16 @@ namespace CoreMain
         /// This suspends painting of one window while many controls are added, and IntPtr.Zero
         /// releases it.
         /// </summary>
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        public static extern bool LockWindowUpdate(IntPtr hWndLock); 
+        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "LockWindowUpdate")]
+        private static extern bool NativeLockWindowUpdate(IntPtr hWndLock);
+
+        // Without user32 (Mono on Linux) the window is drawn unlocked.
+        public static bool LockWindowUpdate(IntPtr hWndLock)
+        {
+            try { return NativeLockWindowUpdate(hWndLock); }
+            catch (DllNotFoundException) { return false; }
+            catch (EntryPointNotFoundException) { return false; }
+        }
         #region Public methods
         /// <summary>
         /// Constructor
@@ -1594,7 +1602,8 @@ namespace CoreMain
                 // The panel sits at (4, 24), below the 24-pixel top bar, and the form takes the
                 // panel's size.
                 panVialPosition.Location = new Point(4, 24);
-                Width = panVialPosition.Width;
+                // At least as wide as the bottom bar, so that Apply and Cancel stay in view.
+                Width = Math.Max(panVialPosition.Width, butCancel.Right + 8);
                 Height = panVialPosition.Height;
                 double h = Screen.PrimaryScreen.WorkingArea.Height;
                 double w = Screen.PrimaryScreen.WorkingArea.Width - 20;
