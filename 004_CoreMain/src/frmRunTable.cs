@@ -1624,7 +1624,7 @@ namespace CoreMain
                 ResetControls();
                 // Directory and extension are stripped: a file Batch.runtable in the Runtables
                 // folder gives the label Batch.
-                string fileNameWithExtension = fileLocation.Replace((Directory.GetParent(fileLocation).FullName + "\\"), String.Empty);
+                string fileNameWithExtension = fileLocation.Replace((Directory.GetParent(fileLocation).FullName + Path.DirectorySeparatorChar), String.Empty);
                 lblRuntableName.Text = fileNameWithExtension.Replace(".runtable", String.Empty);
                 var theDataSet = new DataSet();
                 theDataSet.ReadXml(fileLocation);
