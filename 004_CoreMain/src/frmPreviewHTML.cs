@@ -9,11 +9,15 @@ namespace CoreMain
     public class frmPreviewHTML : Form
     {
         private readonly WebBrowser webBrowser;
+        private string runTableToHTML;
 
         public frmPreviewHTML()
         {
             webBrowser = new WebBrowser { Name = "webBrowser", Dock = DockStyle.Fill, AllowWebBrowserDrop = false };
+            var butClose = new Button { Dock = DockStyle.Bottom, Name = "butClose", Text = "&Close", DialogResult = DialogResult.Cancel };
             Controls.Add(webBrowser);
+            Controls.Add(butClose);
+            CancelButton = butClose;
             ClientSize = new Size(800, 600);
             MinimizeBox = false;
             ShowInTaskbar = false;
@@ -25,8 +29,12 @@ namespace CoreMain
         /// <summary>The HTML shown.</summary>
         public string RunTableToHTML
         {
-            get { return webBrowser.DocumentText; }
-            set { webBrowser.DocumentText = value; }
+            get { return runTableToHTML; }
+            set
+            {
+                runTableToHTML = value;
+                webBrowser.DocumentText = value;
+            }
         }
     }
 }

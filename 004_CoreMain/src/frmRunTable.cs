@@ -720,7 +720,7 @@ namespace CoreMain
         {
             StringBuilder sbRunTableHTML = new StringBuilder();
             sbRunTableHTML.Append("<br>" + Environment.NewLine);
-            sbRunTableHTML.Append("<table" + Environment.NewLine);
+            sbRunTableHTML.Append("<table>" + Environment.NewLine);
             // Both the caption row and the trailing new-row line are written. Column 0 (RowNum) is
             // left out.
             for (int index = 0; index < flxgrdRuntable.Rows.Count; index++)
