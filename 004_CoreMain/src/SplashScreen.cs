@@ -20,6 +20,7 @@ namespace SplashScreenSpace
         private static Label lblStatus;
         private static bool closeRequested;
         private static string statusText = string.Empty;
+        private static readonly System.Threading.ManualResetEvent closed = new System.Threading.ManualResetEvent(false);
 
         public static void ShowSplashScreen()
         {
@@ -60,6 +61,7 @@ namespace SplashScreenSpace
                 splashForm = null;
                 lblStatus = null;
             }
+            closed.Set();
         }
 
         public static void UdpateStatusText(string text)
@@ -72,6 +74,10 @@ namespace SplashScreenSpace
             }
         }
 
+        /// <summary>
+        /// Closes the window and waits (at most two seconds) until its thread is done with it, so
+        /// that no two threads draw at the same time afterwards.
+        /// </summary>
         public static void CloseSplashScreen()
         {
             lock (syncObj)
@@ -85,6 +91,7 @@ namespace SplashScreenSpace
                 else
                     form.Load += delegate { form.Close(); };
             }
+            closed.WaitOne(2000);
         }
     }
 }
