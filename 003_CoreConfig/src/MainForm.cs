@@ -843,7 +843,7 @@ namespace CoreConfig
                 if (!Utils.AllowMultipleInstances())
                 {
                     // Check if application is already running
-                    Process[] processesByName = Process.GetProcessesByName("CoreMain");
+                    Process[] processesByName = RunningProcesses.GetProcessesByName("CoreMain");
                     if (processesByName.Length > 0)
                     {
                         SHMessageBox.Show("System configuration cannot be started if main application is already running.", FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
@@ -856,7 +856,7 @@ namespace CoreConfig
                     }
 
                     // MethodEditor
-                    processesByName = Process.GetProcessesByName("CoreMethodEditor");
+                    processesByName = RunningProcesses.GetProcessesByName("CoreMethodEditor");
                     if (processesByName.Length > 0)
                     {
                         // Same abort path as for the main application: show the warning, mark the
@@ -869,7 +869,7 @@ namespace CoreConfig
 
                     // The current process counts itself, so more than one match means another copy
                     // of this tool is running.
-                    if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
+                    if (RunningProcesses.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
                     {
                         SHMessageBox.Show("System configuration is already running.", FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                         DoApplicationExit = true;

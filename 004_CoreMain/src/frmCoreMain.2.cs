@@ -36,7 +36,7 @@ namespace CoreMain
 
                 if (Utils.AllowMultipleInstances() == false)
                 {
-                    Process[] pName = Process.GetProcessesByName("CoreConfig");
+                    Process[] pName = RunningProcesses.GetProcessesByName("CoreConfig");
 
                     if (pName.Length != 0)
                     {
@@ -56,7 +56,7 @@ namespace CoreMain
                         return; //exit from here
                     }
                     // -- check if there is no other copy of core main that has started
-                    if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
+                    if (RunningProcesses.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
                     {
                         // status updates on error
                         SplashScreen.CloseSplashScreen();

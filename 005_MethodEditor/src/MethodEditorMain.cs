@@ -227,7 +227,7 @@ namespace MethodEditor
             {
                 // The process name has no extension. If the configuration tool is running, startup
                 // is refused.
-                Process[] runningProcesses = RunningProcesses.GetProcessesByName("CoreConfig"); // Mono names every managed process after the runtime
+                Process[] runningProcesses = RunningProcesses.GetProcessesByName("CoreConfig");
                 if (runningProcesses.Length > 0)
                 {
                     SHMessageBox.Show("Method editor cannot be started if system configuration is already running.", FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Error);

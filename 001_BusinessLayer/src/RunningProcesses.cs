@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
-namespace MethodEditor
+namespace BusinessLayer
 {
     /// <summary>
     /// Finds the running processes of a program by its process name. Under Mono every managed
     /// program's process is named after the runtime (mono-sgen), so there the program the runtime
     /// was started with (/proc/&lt;id&gt;/cmdline: mono [options] Program.exe ...) is matched too.
     /// </summary>
-    internal static class RunningProcesses
+    public static class RunningProcesses
     {
-        internal static Process[] GetProcessesByName(string processName)
+        public static Process[] GetProcessesByName(string processName)
         {
             Process[] processes = Process.GetProcessesByName(processName);
             if (processes.Length > 0 || Type.GetType("Mono.Runtime") == null || !Directory.Exists("/proc"))
