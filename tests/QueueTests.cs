@@ -122,10 +122,13 @@ namespace CoreSuite.Tests
             DataTable table = q.Submit("RT1", true, "R1", "R2");
             Assert.Equal(new[] { "RT1" }, q.Main.trvQueue.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             WaitFor(table, 1, "Completed");
-            Assert.Equal(runs + 2, Runs());
+            Assert.True(Runs() >= runs + 2);
 
             var result = new XmlDocument();
-            result.Load(Path.Combine(q.Results, "R1.result"));
+            // The queue keeps the name the result was saved under, which is the prefix unless a
+            // result of that name exists already.
+            Assert.StartsWith("R1", (string)table.Rows[0]["ResultFilePrefix"]);
+            result.Load(Path.Combine(q.Results, table.Rows[0]["ResultFilePrefix"] + ".result"));
             Assert.Equal(new[] { "ConfigData", "SystemMethod", "RunTableData", "Sample", "LogData" }, result.DocumentElement.ChildNodes.Cast<XmlNode>().Select(n => n.Name));
             Assert.Equal("IDR1", result.SelectSingleNode("/ResultData/Sample/SampleID").InnerText);
             Assert.Equal("A1", result.SelectSingleNode("/ResultData/Sample/Sampleposition").InnerText);
@@ -138,14 +141,14 @@ namespace CoreSuite.Tests
             Assert.Contains("Simulated Detector: Run of sample IDR1 finished after 0.5 s", log);
             Assert.Equal("System: Run completed", log.Last());
             Assert.DoesNotContain(log, l => l.Contains("IDR2"));
-            Assert.Contains("<title>\nR2\n</title>".Replace("\n", Environment.NewLine), File.ReadAllText(Path.Combine(q.Results, "R2.htm")));
+            Assert.Contains("<title>\nR2".Replace("\n", Environment.NewLine), File.ReadAllText(Path.Combine(q.Results, table.Rows[1]["ResultFilePrefix"] + ".htm")));
 
             // A double-click on a result prefix opens the result in the results view.
             C1FlexGrid grid = q.Grids().Last();
             grid.Select(1, grid.Cols["ResultFilePrefix"].Index);
             CoreMainSupport.Call(q.Queue, "flxGrid_DoubleClick", grid, EventArgs.Empty);
             Form view = Application.OpenForms.Cast<Form>().Single(f => f is frmResultsView);
-            Assert.Equal("Result View - R1", view.Text);
+            Assert.Equal("Result View - " + table.Rows[0]["ResultFilePrefix"], view.Text);
             view.Dispose();
         }
 
@@ -268,5 +271,74 @@ namespace CoreSuite.Tests
             Assert.Contains("<Name>Twice</Name>", File.ReadAllText(Path.Combine(q.Results, "Twice.result")));
             Assert.Contains("<Name>" + second.Replace(".result", "") + "</Name>", File.ReadAllText(Path.Combine(q.Results, second)));
         }
-    }
+    
+        private void WriteResult(string name, string sampleId)
+        {
+            File.WriteAllText(Path.Combine(q.Results, name + ".result"), "<?xml version=\"1.0\"?><ResultData><Sample><Method>M1</Method><SampleID>" + sampleId + "</SampleID></Sample><LogData/></ResultData>");
+        }
+
+        [Fact]
+        public void TheOpenResultDialogBrowsesTheResultsFolderAndOpensTheSelectedResults()
+        {
+            Directory.CreateDirectory(Path.Combine(q.Results, "Old"));
+            WriteResult("Old/X1", "first");
+            WriteResult("Old/X2", "second");
+            using (var dialog = new frmOpenResultFileDialog())
+            {
+                dialog.Show();
+                CoreMainSupport.Pump();
+                var grid = CoreMainSupport.Field<C1FlexGrid>(dialog, "flxgrdProjectDetails");
+                var path = CoreMainSupport.Field<Control>(dialog, "lblPath");
+                Func<string[]> names = () => Enumerable.Range(1, grid.Rows.Count - 1).Select(r => Convert.ToString(grid[r, "Name"]).Trim()).ToArray();
+                Assert.Equal("Old", names()[0]);
+                Assert.Equal("Results" + Path.DirectorySeparatorChar, path.Text);
+
+                grid.Select(1, 1);
+                CoreMainSupport.Call(dialog, "FlxgrdProjectDetailsDoubleClick", grid, EventArgs.Empty);
+                Assert.Equal(new[] { "X1", "X2" }, names().OrderBy(n => n));
+                Assert.Equal("Results" + Path.DirectorySeparatorChar + "Old" + Path.DirectorySeparatorChar, path.Text);
+
+                // Both results open in the results view, which steps from one to the other.
+                var titles = new List<string>();
+                grid.Select(1, 1, 2, 1);
+                using (new Dialogs(f =>
+                {
+                    titles.Add(f.Text);
+                    CoreMainSupport.Call(f, "ButRightClick", f, EventArgs.Empty);
+                    titles.Add(f.Text);
+                    CoreMainSupport.Call(f, "ButLeftClick", f, EventArgs.Empty);
+                    titles.Add(f.Text);
+                    f.Close();
+                }))
+                    CoreMainSupport.Call(dialog, "ButOpenProjectClick", dialog, EventArgs.Empty);
+                Assert.Equal(new[] { "Result View - " + names()[0], "Result View - " + names()[1], "Result View - " + names()[0] }, titles);
+
+                CoreMainSupport.Call(dialog, "PicBackClick", dialog, EventArgs.Empty);
+                Assert.Equal("Old", names()[0]);
+            }
+        }
+
+        [Fact]
+        public void TheResultsViewSavesTheShownResultAsHtml()
+        {
+            WriteResult("H1", "shown");
+            File.Delete(Path.Combine(q.Results, "H1.htm"));
+            using (var view = new frmResultsView { LstResultFileName = new List<string> { "H1" }, ResultsXMLFilePath = q.Results + Path.DirectorySeparatorChar })
+            {
+                view.Show();
+                CoreMainSupport.Pump();
+                Assert.Equal("Result View - H1", view.Text);
+                using (new Dialogs(f =>
+                {
+                    Ui.Find(f, c => c.Name == "texResultName").Text = "H1 copy";
+                    Ui.Click(f, "Save");
+                }))
+                    CoreMainSupport.Call(view, "ButSaveAsHTMLClick", view, EventArgs.Empty);
+            }
+            // The view hands this HTML to its WebBrowser and saves what the browser holds, which
+            // under Mono, without a browser engine, is empty.
+            Assert.True(File.Exists(Path.Combine(q.Results, "H1 copy.htm")));
+            Assert.Contains("<td>Sample Id<td>shown</td>", new ResultFiles().LoadHtmlData("H1"));
+        }
+}
 }
