@@ -332,7 +332,9 @@ namespace C1.Win.C1Ribbon
             ItemControl.Text = Text;
             ItemControl.Enabled = Enabled;
             if (Font != null) ItemControl.Font = Font;
-            if (foreColorInner != Color.Empty) ItemControl.ForeColor = foreColorInner;
+            // A transparent colour stands for the item's own colour (CoreMain's status timer sets it
+            // on every tick that reports no error); Empty makes the control inherit it again.
+            if (foreColorInner != Color.Empty) ItemControl.ForeColor = foreColorInner.A == 0 ? Color.Empty : foreColorInner;
             var button = ItemControl as ButtonBase;
             if (button != null)
             {
