@@ -1,0 +1,272 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using C1.Win.C1FlexGrid;
+using CoreMain;
+using Xunit;
+
+namespace CoreSuite.Tests
+{
+    /// <summary>
+    /// CoreMain's run tables on the simulated devices, driven through the Runtable ribbon tab:
+    /// new, edit, save, open, the run-table list, preview, the device dialog, sample selection,
+    /// import and export.
+    /// </summary>
+    public class RunTableTests : IClassFixture<CoreMainWindow>
+    {
+        private readonly CoreMainWindow window;
+
+        public RunTableTests(CoreMainWindow window)
+        {
+            this.window = window;
+            using (new Modals())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f is frmRunTable || f is frmViewRunTable).ToList())
+                    form.Dispose();
+            CoreMainSupport.Pump();
+            foreach (string file in Directory.GetFiles(Runtables))
+                File.Delete(file);
+        }
+
+        private string Runtables => Path.Combine(window.ProjectRoot, "P1", "Runtables");
+
+        private frmRunTable RunTable => Application.OpenForms.OfType<frmRunTable>().Single();
+
+        private C1FlexGrid Grid => CoreMainSupport.Field<C1FlexGrid>(RunTable, "flxgrdRuntable");
+
+        private string[] Column(string name) => Enumerable.Range(1, Grid.Rows.Count - 2).Select(r => Convert.ToString(Grid[r, name])).ToArray();
+
+        /// <summary>Presses a ribbon button of the main window with the given child active.</summary>
+        private void Press(string handler, Form active = null)
+        {
+            if (active != null) active.Activate();
+            CoreMainSupport.Call(window.Main, handler, window.Main, EventArgs.Empty);
+            CoreMainSupport.Pump();
+        }
+
+        private static Control Named(Form form, string name) => CoreMainSupport.All(form).First(c => c.Name == name);
+
+        /// <summary>New: the create dialog makes <paramref name="samples"/> rows of method M1.</summary>
+        private void NewTable(int samples, string volume = "10")
+        {
+            using (new Modals().On("frmRunTableCreateDialog", f =>
+            {
+                ((NumericUpDown)Named(f, "nudNumberOfSamples")).Value = samples;
+                Named(f, "texInjectVolume").Text = volume;
+                CoreMainSupport.Click(f, "OK");
+                return true;
+            }))
+                Press("ButNewRunTableClick");
+        }
+
+        /// <summary>Save (or Save As) answered with <paramref name="name"/> in the save-as dialog.</summary>
+        private Modals SaveAs(string handler, string name)
+        {
+            var modals = new Modals().On("frmSaveAsRunTableDailog", f =>
+            {
+                Named(f, "txtRunTableName").Text = name;
+                CoreMainSupport.Click(f, "Save");
+                return true;
+            });
+            using (modals)
+                Press(handler, RunTable);
+            return modals;
+        }
+
+        private XmlDocument Saved(string name)
+        {
+            var document = new XmlDocument();
+            document.Load(Path.Combine(Runtables, name + ".runtable"));
+            return document;
+        }
+
+        [Fact]
+        public void NewMakesTheRowsOfTheCreateDialogAndTheTemporaryRunTable()
+        {
+            NewTable(3);
+            Assert.Equal(new[] { "M1", "M1", "M1" }, Column("Method"));
+            Assert.Equal(new[] { "A1", "A2", "A3" }, Column("Sample position"));
+            Assert.Equal(new[] { "Data001", "Data002", "Data003" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "10", "10", "10" }, Column("Injection volume (ul)"));
+            var temporary = new XmlDocument();
+            temporary.Load(Path.Combine(Runtables, "TemporaryRuntable.xml"));
+            Assert.Equal(CoreMainSupport.Sampler, temporary.SelectSingleNode("/RunTable/RunTableData/DeviceData/@Guid").Value);
+            Assert.NotNull(temporary.SelectSingleNode("/RunTable/Samples"));
+        }
+
+        [Fact]
+        public void SaveAndSaveAsWriteTheGridAndTheDevicesRunTableData()
+        {
+            NewTable(2);
+            SaveAs("ButSaveRunTableClick", "Batch");
+            XmlDocument saved = Saved("Batch");
+            Assert.Equal(new[] { "Data001", "Data002" }, saved.SelectNodes("/RunTable/Samples/Sample/ResultFilePrefix").Cast<XmlNode>().Select(n => n.InnerText));
+            Assert.Equal("A2", saved.SelectSingleNode("/RunTable/Samples/Sample[2]/Sample_x0020_position").InnerText);
+            Assert.Equal("96 well plate", saved.SelectSingleNode("//DeviceData/AutosamplerRunTable/plateType").InnerText);
+            Assert.StartsWith("Batch - ", window.Main.Text);
+
+            Grid[1, "Sample ID"] = "Changed";
+            SaveAs("ButSaveAsRunTableClick", "Copy");
+            Assert.Equal("Changed", Saved("Copy").SelectSingleNode("//Sample/Sample_x0020_ID").InnerText);
+            Assert.NotEqual("Changed", Saved("Batch").SelectSingleNode("//Sample/Sample_x0020_ID").InnerText);
+        }
+
+        [Fact]
+        public void OpenLoadsASavedRunTable()
+        {
+            NewTable(4);
+            SaveAs("ButSaveRunTableClick", "Four");
+            RunTable.Close();
+            CoreMainSupport.Pump();
+            using (new Modals().On("frmOpenRuntableDialog", f =>
+            {
+                ((ListBox)Named(f, "lstRunTables")).SelectedItem = "Four";
+                CoreMainSupport.Click(f, "Open");
+                return true;
+            }))
+                Press("ButOpenClick");
+            Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, Column("Sample position"));
+            Assert.Equal("Four", CoreMainSupport.Field<Label>(RunTable, "lblRuntableName").Text);
+        }
+
+        [Fact]
+        public void TheRunTableListOpensAndDeletesRunTables()
+        {
+            NewTable(2);
+            SaveAs("ButSaveRunTableClick", "Listed");
+            RunTable.Close();
+            CoreMainSupport.Pump();
+            var tree = CoreMainSupport.Field<TreeView>(window.Main, "tvRuntable");
+            TreeNode runtables = tree.Nodes["P1"].Nodes[0];
+            CoreMainSupport.Call(window.Main, "TvRuntableNodeMouseClick", tree, new TreeNodeMouseClickEventArgs(runtables, MouseButtons.Left, 1, 0, 0));
+            var list = Application.OpenForms.OfType<frmViewRunTable>().Single();
+            Assert.Equal("P1", list.ProjectName);
+            list.SetFocusOnGridRow("Listed");
+            Assert.Equal("Listed", list.flxgrdProjectDetails[list.flxgrdProjectDetails.RowSel, "Name"]);
+
+            Press("ButEditRunTableClick", list);
+            Assert.Equal(new[] { "Data001", "Data002" }, Column("ResultFilePrefix"));
+            using (var modals = new Modals())
+            {
+                Press("ButDeleteRunTableClick", list);
+                Assert.Equal(new[] { "Are you sure you want to delete Listed?" }, modals.Messages);
+            }
+            Assert.False(File.Exists(Path.Combine(Runtables, "Listed.runtable")));
+            Assert.Equal(1, list.flxgrdProjectDetails.Rows.Count);
+        }
+
+        [Fact]
+        public void PreviewHandsTheDevicesAndTheGridsHtmlToThePreview()
+        {
+            NewTable(2);
+            string html = null;
+            using (new Modals().On("frmPreviewHTML", f =>
+            {
+                html = ((frmPreviewHTML)f).RunTableToHTML;
+                f.Close();
+                return true;
+            }))
+                Press("ButPreviewRunTableClick", RunTable);
+            Assert.Contains("96 well plate", html);
+            Assert.Contains("<table>", html);
+            Assert.Contains("Data002", html);
+        }
+
+        [Fact]
+        public void TheDeviceButtonOpensTheDevicesRunTableDialog()
+        {
+            NewTable(1);
+            var button = new C1.Win.C1Ribbon.RibbonButton { Tag = CoreMainSupport.Sampler.ToLower() };
+            using (new Modals().On("Form", f =>
+            {
+                Named(f, "DefaultInjectionVolume").Text = "20";
+                CoreMainSupport.Click(f, "OK");
+                return true;
+            }))
+            {
+                RunTable.Activate();
+                CoreMainSupport.Call(window.Main, "ButDirectControlClick", button, EventArgs.Empty);
+            }
+            SaveAs("ButSaveRunTableClick", "Device");
+            Assert.Equal("20", Saved("Device").SelectSingleNode("//AutosamplerRunTable/DefaultInjectionVolume").InnerText);
+        }
+
+        [Fact]
+        public void SelectSamplesAssignsTheChosenVialsToTheRows()
+        {
+            NewTable(2);
+            SHVialControl a1 = null, b1 = null;
+            int vials = 0;
+            using (new Modals().On("frmVialPositionDialog", f =>
+            {
+                SHVialControl[] all = CoreMainSupport.All(f).OfType<SHVialControl>().ToArray();
+                vials = all.Length;
+                a1 = all.Single(v => v.Tag.ToString().EndsWith("A1"));
+                b1 = all.Single(v => v.Tag.ToString().EndsWith("B1"));
+                a1.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "1").PerformClick();
+                b1.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "1").PerformClick();
+                CoreMainSupport.Click(f, "Apply");
+                return true;
+            }))
+                Press("ButSelectVialClick", RunTable);
+            Assert.Equal(96, vials);
+            Assert.Equal(VialSelection.None, a1.Selected);
+            Assert.Equal(VialSelection.Single, b1.Selected);
+            Assert.Equal(new[] { "B1", "A2" }, Column("Sample position"));
+        }
+
+        /// <summary>
+        /// Answers the next file dialog with the path and the button. It opens from inside another
+        /// dialog's answer, where that answer's timer does not tick, so it has its own.
+        /// </summary>
+        private static void FileDialog(string path, string button)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.GetType().Name == "DialogForm");
+                if (dialog == null) return;
+                timer.Dispose();
+                CoreMainSupport.All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                CoreMainSupport.Click(dialog, button);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Imports the file through the mapping dialog into the open run table (or a new one).</summary>
+        private void Import(string path)
+        {
+            using (new Modals().On("frmImportRuntableMapping", f =>
+            {
+                FileDialog(path, "Open");
+                CoreMainSupport.Click(f, "Open");
+                CoreMainSupport.Click(f, "Import");
+                return true;
+            }))
+                Press("ButRuntableImportClick", Application.OpenForms.OfType<frmRunTable>().FirstOrDefault());
+        }
+
+        [Fact]
+        public void ImportAddsTheFilesRowsAndExportWritesTheCheckedColumns()
+        {
+            string csv = Path.Combine(window.Folders.DataFolder, "in.csv"), exported = Path.Combine(window.Folders.DataFolder, "out.csv");
+            File.WriteAllText(csv, "Sample ID,Method,Result file,Sample position,Plate position,Injection volume (ul)\nS1,M1,Imp1,A3,1,7\nS2,M1,Imp2,A4,1,8\n");
+            Import(csv);
+            Assert.Equal(new[] { "Imp1", "Imp2" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "S1", "S2" }, Column("Sample ID"));
+            Assert.Equal(new[] { "7", "8" }, Column("Injection volume (ul)"));
+
+            using (new Modals().On("frmExportRuntableMapping", f =>
+            {
+                ((CheckBox)Named(f, "Sample ID")).Checked = false;
+                FileDialog(exported, "Save");
+                CoreMainSupport.Click(f, "Export");
+                return true;
+            }))
+                Press("ButRuntableExportClick", RunTable);
+            Assert.Equal(new[] { "Method,Result file,Injection volume (ul),Sample position,Plate position", "M1,Imp1,7,A3,1", "M1,Imp2,8,A4,1" },
+                File.ReadAllLines(exported));
+        }
+    }
+}
