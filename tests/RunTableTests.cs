@@ -29,6 +29,16 @@ namespace CoreSuite.Tests
                 File.Delete(file);
         }
 
+        private Exception failed;
+
+        /// <summary>Answers the modal window of that type once; what the answer throws is thrown by the next Press.</summary>
+        private Modals Answer(string type, Action<Form> answer) => new Modals().On(type, f =>
+        {
+            try { answer(f); }
+            catch (Exception ex) { failed = ex; f.Close(); }
+            return true;
+        });
+
         private string Runtables => Path.Combine(window.ProjectRoot, "P1", "Runtables");
 
         private frmRunTable RunTable => Application.OpenForms.OfType<frmRunTable>().Single();
@@ -43,6 +53,7 @@ namespace CoreSuite.Tests
             if (active != null) active.Activate();
             CoreMainSupport.Call(window.Main, handler, window.Main, EventArgs.Empty);
             CoreMainSupport.Pump();
+            if (failed != null) throw failed;
         }
 
         private static Control Named(Form form, string name) => CoreMainSupport.All(form).First(c => c.Name == name);
@@ -50,12 +61,11 @@ namespace CoreSuite.Tests
         /// <summary>New: the create dialog makes <paramref name="samples"/> rows of method M1.</summary>
         private void NewTable(int samples, string volume = "10")
         {
-            using (new Modals().On("frmRunTableCreateDialog", f =>
+            using (Answer("frmRunTableCreateDialog", f =>
             {
                 ((NumericUpDown)Named(f, "nudNumberOfSamples")).Value = samples;
                 Named(f, "texInjectVolume").Text = volume;
                 CoreMainSupport.Click(f, "OK");
-                return true;
             }))
                 Press("ButNewRunTableClick");
         }
@@ -63,11 +73,10 @@ namespace CoreSuite.Tests
         /// <summary>Save (or Save As) answered with <paramref name="name"/> in the save-as dialog.</summary>
         private Modals SaveAs(string handler, string name)
         {
-            var modals = new Modals().On("frmSaveAsRunTableDailog", f =>
+            var modals = Answer("frmSaveAsRunTableDailog", f =>
             {
                 Named(f, "txtRunTableName").Text = name;
                 CoreMainSupport.Click(f, "Save");
-                return true;
             });
             using (modals)
                 Press(handler, RunTable);
@@ -119,11 +128,10 @@ namespace CoreSuite.Tests
             SaveAs("ButSaveRunTableClick", "Four");
             RunTable.Close();
             CoreMainSupport.Pump();
-            using (new Modals().On("frmOpenRuntableDialog", f =>
+            using (Answer("frmOpenRuntableDialog", f =>
             {
                 ((ListBox)Named(f, "lstRunTables")).SelectedItem = "Four";
                 CoreMainSupport.Click(f, "Open");
-                return true;
             }))
                 Press("ButOpenClick");
             Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, Column("Sample position"));
@@ -161,11 +169,10 @@ namespace CoreSuite.Tests
         {
             NewTable(2);
             string html = null;
-            using (new Modals().On("frmPreviewHTML", f =>
+            using (Answer("frmPreviewHTML", f =>
             {
                 html = ((frmPreviewHTML)f).RunTableToHTML;
                 f.Close();
-                return true;
             }))
                 Press("ButPreviewRunTableClick", RunTable);
             Assert.Contains("96 well plate", html);
@@ -178,11 +185,10 @@ namespace CoreSuite.Tests
         {
             NewTable(1);
             var button = new C1.Win.C1Ribbon.RibbonButton { Tag = CoreMainSupport.Sampler.ToLower() };
-            using (new Modals().On("Form", f =>
+            using (Answer("Form", f =>
             {
                 Named(f, "DefaultInjectionVolume").Text = "20";
                 CoreMainSupport.Click(f, "OK");
-                return true;
             }))
             {
                 RunTable.Activate();
@@ -198,7 +204,7 @@ namespace CoreSuite.Tests
             NewTable(2);
             SHVialControl a1 = null, b1 = null;
             int vials = 0;
-            using (new Modals().On("frmVialPositionDialog", f =>
+            using (Answer("frmVialPositionDialog", f =>
             {
                 SHVialControl[] all = CoreMainSupport.All(f).OfType<SHVialControl>().ToArray();
                 vials = all.Length;
@@ -207,7 +213,6 @@ namespace CoreSuite.Tests
                 a1.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "1").PerformClick();
                 b1.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "1").PerformClick();
                 CoreMainSupport.Click(f, "Apply");
-                return true;
             }))
                 Press("ButSelectVialClick", RunTable);
             Assert.Equal(96, vials);
@@ -239,12 +244,11 @@ namespace CoreSuite.Tests
         /// <summary>Imports the file through the mapping dialog into the open run table (or a new one).</summary>
         private void Import(string path)
         {
-            using (new Modals().On("frmImportRuntableMapping", f =>
+            using (Answer("frmImportRuntableMapping", f =>
             {
                 FileDialog(path, "Open");
                 CoreMainSupport.Click(f, "Open");
                 CoreMainSupport.Click(f, "Import");
-                return true;
             }))
                 Press("ButRuntableImportClick", Application.OpenForms.OfType<frmRunTable>().FirstOrDefault());
         }
@@ -259,16 +263,108 @@ namespace CoreSuite.Tests
             Assert.Equal(new[] { "S1", "S2" }, Column("Sample ID"));
             Assert.Equal(new[] { "7", "8" }, Column("Injection volume (ul)"));
 
-            using (new Modals().On("frmExportRuntableMapping", f =>
+            using (Answer("frmExportRuntableMapping", f =>
             {
                 ((CheckBox)Named(f, "Sample ID")).Checked = false;
                 FileDialog(exported, "Save");
                 CoreMainSupport.Click(f, "Export");
-                return true;
             }))
                 Press("ButRuntableExportClick", RunTable);
             Assert.Equal(new[] { "Method,Result file,Injection volume (ul),Sample position,Plate position", "M1,Imp1,7,A3,1", "M1,Imp2,8,A4,1" },
                 File.ReadAllLines(exported));
+        }
+
+        [Theory]
+        [InlineData("Method", "Gone", "Please select a method for each row in runtable.")]
+        [InlineData("ResultFilePrefix", "", "Please set a result file name for each row in runtable.")]
+        [InlineData("ResultFilePrefix", "a/b", "The result file column contains illegal characters.")]
+        [InlineData("Sample position", "Z9", "'Z9' is not a valid sample position")]
+        [InlineData("Injection volume (ul)", "9999", "The injection volume 9999 ul is more than the syringe holds")]
+        public void SaveRefusesARowThatDoesNotValidate(string column, string value, string message)
+        {
+            NewTable(2);
+            Grid[2, column] = value;
+            using (var modals = SaveAs("ButSaveRunTableClick", "Refused"))
+                Assert.StartsWith(message, modals.Messages.Single());
+            Assert.False(File.Exists(Path.Combine(Runtables, "Refused.runtable")));
+        }
+
+        [Fact]
+        public void AnEditedCellIsValidatedByItsDevicesColumn()
+        {
+            NewTable(1);
+            int volume = Grid.Cols["Injection volume (ul)"].Index;
+            Grid[1, volume] = "0";
+            using (var modals = new Modals())
+            {
+                CoreMainSupport.Call(RunTable, "FlxgrdRuntableAfterEdit", Grid, new RowColEventArgs(1, volume));
+                Assert.Contains("injection volume", modals.Messages.Single());
+            }
+            Grid[1, volume] = "25";
+            using (var modals = new Modals())
+            {
+                CoreMainSupport.Call(RunTable, "FlxgrdRuntableAfterEdit", Grid, new RowColEventArgs(1, volume));
+                Assert.Empty(modals.Messages);
+            }
+        }
+
+        [Fact]
+        public void FillDownIncrementsWhatItsDeviceColumnCanAndStartsOverAtTheLimit()
+        {
+            NewTable(4);
+            Grid[1, "Sample position"] = "H11";
+            Grid[1, "Injection volume (ul)"] = "7";
+            Grid.Select(1, Grid.Cols["ResultFilePrefix"].Index, 4, Grid.Cols["Sample position"].Index);
+            using (var modals = new Modals())
+            {
+                CoreMainSupport.Call(RunTable, "TheFillDownClick", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Maximum limit is H12. No further increments are possible in Sample position." }, modals.Messages);
+            }
+            Assert.Equal(new[] { "H11", "H12", "A1", "A1" }, Column("Sample position"));
+            Assert.Equal(new[] { "7", "7", "7", "7" }, Column("Injection volume (ul)"));
+            Assert.Equal(new[] { "Data001", "Data001", "Data001", "Data001" }, Column("ResultFilePrefix"));
+        }
+
+        [Fact]
+        public void InsertRemoveAndCopyDownEditTheRows()
+        {
+            NewTable(3);
+            Grid.Select(2, 1);
+            CoreMainSupport.Call(RunTable, "TheInsertRowClick", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Data001", "", "Data002", "Data003" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "1", "2", "3", "4" }, Column("RowNum"));
+            Grid.Select(2, 1, 2, 1);
+            CoreMainSupport.Call(RunTable, "TheRemoveRowClick", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Data001", "Data002", "Data003" }, Column("ResultFilePrefix"));
+            Grid.Select(1, Grid.Cols["Sample ID"].Index, 3, Grid.Cols["Sample ID"].Index);
+            CoreMainSupport.Call(RunTable, "TheCopyDownClick", null, EventArgs.Empty);
+            Assert.Equal(new[] { "001", "001", "001" }, Column("Sample ID"));
+        }
+
+        [Fact]
+        public void ImportMapsFileColumnsByCaptionOrAsChosen()
+        {
+            string csv = Path.Combine(window.Folders.DataFolder, "mapped.csv");
+            File.WriteAllText(csv, "ID,Method,Result file,Vial\nS1,M1,Imp1,C3\n");
+            object resultFile = null, samplePosition = "";
+            using (Answer("frmImportRuntableMapping", f =>
+            {
+                FileDialog(csv, "Open");
+                CoreMainSupport.Click(f, "Open");
+                var mapping = (C1FlexGrid)Named(f, "flxgrdColumnsCollection");
+                int row = Enumerable.Range(1, mapping.Rows.Count - 1).First(r => (string)mapping[r, "GridColumns"] == "Sample position");
+                resultFile = mapping[2, "FileColumns"];
+                samplePosition = mapping[row, "FileColumns"];
+                mapping[row, "FileColumns"] = "Vial";
+                CoreMainSupport.Click(f, "Import");
+            }))
+                Press("ButRuntableImportClick");
+            Assert.Equal("Result file", resultFile);
+            Assert.Null(samplePosition);
+            Assert.Equal(new[] { "C3" }, Column("Sample position"));
+            Assert.Equal(new[] { "Imp1" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "" }, Column("Sample ID"));
+            Assert.True(RunTable.FromImport);
         }
     }
 }
