@@ -34,6 +34,22 @@ namespace C1.Win.C1Ribbon
             base.WndProc(ref m);
         }
 
+        private FormWindowState lastWindowState = FormWindowState.Normal;
+
+        /// <summary>
+        /// An MDI child restored from minimized becomes the active child, as on Windows. Mono
+        /// leaves it drawn as an icon when another child was minimized just before (CoreMain's
+        /// tab switch), and activating it shows it.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            FormWindowState was = lastWindowState;
+            lastWindowState = WindowState;
+            if (IsMdiChild && was == FormWindowState.Minimized && WindowState != FormWindowState.Minimized && MdiParent.ActiveMdiChild != this)
+                BeginInvoke((MethodInvoker)Activate);
+        }
+
         /// <summary>
         /// Mono re-enables the forms a dialog's ShowDialog disabled in Form.OnFormClosed, which the
         /// programs' own SHForms override without calling base; so that is done here, just before.
@@ -631,7 +647,7 @@ namespace C1.Win.C1Ribbon
     }
 
     /// <summary>The ribbon: a strip of tab buttons over the groups of the selected tab.</summary>
-    public class C1Ribbon : RibbonHost
+    public class C1Ribbon : RibbonHost, ISupportInitialize
     {
         private readonly FlowLayoutPanel tabStrip;
         private readonly FlowLayoutPanel body;
@@ -672,6 +688,15 @@ namespace C1.Win.C1Ribbon
                 SelectedTabChanged?.Invoke(this, EventArgs.Empty);
                 value.RaiseSelect();
             }
+        }
+
+        /// <summary>Ends initialisation by selecting the first tab, with its SelectedTabChanged (frmCoreMain expects that first selection).</summary>
+        public new void EndInit()
+        {
+            base.EndInit();
+            if (selectedTab != null || SelectedTab == null) return;
+            selectedTab = SelectedTab;
+            SelectedTabChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public int SelectedTabIndex
