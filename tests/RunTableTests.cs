@@ -274,6 +274,22 @@ namespace CoreSuite.Tests
                 File.ReadAllLines(exported));
         }
 
+        [Fact]
+        public void TheMethodColumnListsTheProjectsMethods()
+        {
+            File.WriteAllText(Path.Combine(window.ProjectRoot, "P1", "Methods", "M2.method"), File.ReadAllText(Path.Combine(window.ProjectRoot, "P1", "Methods", "M1.method")));
+            try
+            {
+                NewTable(1);
+                var methods = (ComboBox)Grid.Cols["Method"].Editor;
+                Assert.Equal(new[] { "M1", "M2" }, ((System.Data.DataTable)methods.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => r["Name"]).OrderBy(n => n));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(window.ProjectRoot, "P1", "Methods", "M2.method"));
+            }
+        }
+
         [Theory]
         [InlineData("Method", "Gone", "Please select a method for each row in runtable.")]
         [InlineData("ResultFilePrefix", "", "Please set a result file name for each row in runtable.")]
