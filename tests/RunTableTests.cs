@@ -105,6 +105,14 @@ namespace CoreSuite.Tests
         }
 
         [Fact]
+        public void CancellingTheCreateDialogMakesNoRunTable()
+        {
+            using (Answer("frmRunTableCreateDialog", f => CoreMainSupport.Click(f, "Cancel")))
+                Press("ButNewRunTableClick");
+            Assert.Empty(Application.OpenForms.OfType<frmRunTable>().Where(f => f.Visible));
+        }
+
+        [Fact]
         public void SaveAndSaveAsWriteTheGridAndTheDevicesRunTableData()
         {
             NewTable(2);
