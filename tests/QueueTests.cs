@@ -141,6 +141,8 @@ namespace CoreSuite.Tests
             Assert.Contains("Simulated Detector: Run of sample IDR1 finished after 0.5 s", log);
             Assert.Equal("System: Run completed", log.Last());
             Assert.DoesNotContain(log, l => l.Contains("IDR2"));
+            lock (q.Main.ResultFileLogSync)
+                Assert.Contains(q.Main.dtResultFileLog.Rows.Cast<DataRow>(), r => (string)r["Log"] == "Started sample IDR2: Injecting 5 ul from plate 1, position A2");
             Assert.Contains("<title>\nR2".Replace("\n", Environment.NewLine), File.ReadAllText(Path.Combine(q.Results, table.Rows[1]["ResultFilePrefix"] + ".htm")));
 
             // A double-click on a result prefix opens the result in the results view.
