@@ -321,7 +321,7 @@ namespace CoreSuite.Tests
         }
 
         [Fact]
-        public void TheResultsViewSavesTheShownResultAsHtml()
+        public void TheResultsViewSavesTheShownResultAsHtmlAndCancelSavesNothing()
         {
             WriteResult("H1", "shown");
             File.Delete(Path.Combine(q.Results, "H1.htm"));
@@ -330,6 +330,9 @@ namespace CoreSuite.Tests
                 view.Show();
                 CoreMainSupport.Pump();
                 Assert.Equal("Result View - H1", view.Text);
+                using (new Dialogs(Dialogs.Press("Cancel")))
+                    CoreMainSupport.Call(view, "ButSaveAsHTMLClick", view, EventArgs.Empty);
+                Assert.False(File.Exists(Path.Combine(q.Results, "H1.htm")));
                 using (new Dialogs(f =>
                 {
                     Ui.Find(f, c => c.Name == "texResultName").Text = "H1 copy";

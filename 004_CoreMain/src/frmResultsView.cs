@@ -187,7 +187,8 @@ namespace CoreMain
 
                 using (frmSaveAsResults fmSaveAsHTMLResults = saveAsHTMLResults)
                 {
-                    fmSaveAsHTMLResults.ShowDialog();
+                    // Cancel writes nothing (it wrote the result's own .htm over with the browser's text).
+                    if (fmSaveAsHTMLResults.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
                     // The chosen name is read after the dialog closes and saved in the Results
                     // folder, so LoadData will later prefer this .htm over the .result.
                     strSaveFilePath = strResultsXMLFilePath + fmSaveAsHTMLResults.ResultName + ".htm";
