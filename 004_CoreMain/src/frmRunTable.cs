@@ -2821,7 +2821,8 @@ namespace CoreMain
                             // decides which one is used. new Guid normalises the text before it is
                             // upper-cased, and a missing or malformed Guid throws FormatException.
                             var deviceGuid = new Guid(strDeviceGuid);
-                            iRunTableInfoforThisGuid = TheRunTableCommonFunctions.GetIRunTableInfoFromHashTable(deviceGuid.ToString().ToUpper());
+                            // A later device without run-table info (a detector) keeps the one found.
+                            iRunTableInfoforThisGuid = TheRunTableCommonFunctions.GetIRunTableInfoFromHashTable(deviceGuid.ToString().ToUpper()) ?? iRunTableInfoforThisGuid;
                         }
                     }
                 }
