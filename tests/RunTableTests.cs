@@ -283,6 +283,19 @@ namespace CoreSuite.Tests
         }
 
         [Fact]
+        public void AMethodPickedInTheNewRowLineMakesASampleWithTheSamplersDefaults()
+        {
+            NewTable(2);
+            Grid.Select(3, Grid.Cols["Method"].Index);
+            Grid.Cols["Method"].Editor.Text = "M1";
+            CoreMainSupport.Call(RunTable, "TheComboBoxMethodsDropDownClosed", Grid.Cols["Method"].Editor, EventArgs.Empty);
+            Assert.Equal(new[] { "Data001", "Data002", "Data003" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "A1", "A2", "A2" }, Column("Sample position"));
+            Assert.Equal(new[] { "10", "10", "10" }, Column("Injection volume (ul)"));
+            Assert.Equal(new[] { "1", "2", "3" }, Column("RowNum"));
+        }
+
+        [Fact]
         public void TheMethodColumnListsTheProjectsMethods()
         {
             File.WriteAllText(Path.Combine(window.ProjectRoot, "P1", "Methods", "M2.method"), File.ReadAllText(Path.Combine(window.ProjectRoot, "P1", "Methods", "M1.method")));
