@@ -105,6 +105,24 @@ namespace CoreSuite.Tests
         }
 
         [Fact]
+        public void AddSamplesAppendsRowsThroughTheSameDialog()
+        {
+            NewTable(2);
+            string title = null;
+            using (Answer("frmRunTableCreateDialog", f =>
+            {
+                title = f.Text;
+                ((NumericUpDown)Named(f, "nudNumberOfSamples")).Value = 2;
+                ((ComboBox)Named(f, "cbxSamplePosition")).SelectedItem = "B1";
+                CoreMainSupport.Click(f, "OK");
+            }))
+                Press("ButAddSamplesClick", RunTable);
+            Assert.Equal("Add samples", title);
+            Assert.Equal(new[] { "A1", "A2", "B1", "B2" }, Column("Sample position"));
+            Assert.Equal(new[] { "001", "002", "003", "004" }, Column("Sample ID"));
+        }
+
+        [Fact]
         public void CancellingTheCreateDialogMakesNoRunTable()
         {
             using (Answer("frmRunTableCreateDialog", f => CoreMainSupport.Click(f, "Cancel")))
