@@ -396,6 +396,26 @@ namespace CoreSuite.Tests
             Assert.Equal(new[] { "001", "001", "001" }, Column("Sample ID"));
         }
 
+        [Theory]
+        [InlineData("xls")]
+        [InlineData("txt")]
+        public void AnExportedFileImportsBackThroughItsFilter(string extension)
+        {
+            string file = Path.Combine(window.Folders.DataFolder, "round." + extension);
+            NewTable(2);
+            using (Answer("frmExportRuntableMapping", f =>
+            {
+                FileDialog(file, "Save");
+                CoreMainSupport.Click(f, "Export");
+            }))
+                Press("ButRuntableExportClick", RunTable);
+            RunTable.Dispose();
+            CoreMainSupport.Pump();
+            Import(file);
+            Assert.Equal(new[] { "Data001", "Data002" }, Column("ResultFilePrefix"));
+            Assert.Equal(new[] { "A1", "A2" }, Column("Sample position"));
+        }
+
         [Fact]
         public void ImportMapsFileColumnsByCaptionOrAsChosen()
         {
