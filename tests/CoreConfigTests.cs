@@ -124,11 +124,17 @@ namespace CoreSuite.Tests
                 frmCreateNew form = OpenNew(main);
                 Add(form, "Simulated Detector");
                 Add(form, "Simulated Detector");
-                Ui.Field<C1List>(form, "lbxSelectedDevices").SelectedIndex = 0;
+                var selected = Ui.Field<C1List>(form, "lbxSelectedDevices");
+                selected.SelectedIndex = 1;
+                using (new Dialogs(f => { Ui.Find(f, c => c.Name == "DataRate").Text = "20"; Ui.Click(f, "OK"); }))
+                    Ui.Call(form, "BtnConfigureClick", null, EventArgs.Empty);
+                selected.SelectedIndex = 0;
                 Ui.Call(form, "btnLeftShift_Click", null, EventArgs.Empty);
 
+                // The remaining detector is instance 1 and keeps the data it was configured with.
                 Assert.Equal(new[] { "1" }, Rows(form, "lbxSelectedDevices").Rows.Cast<DataRow>().Select(r => r["Instance"].ToString()));
                 Assert.Contains("Simulated Detector", Rows(form, "lbxAvailableDevices").Rows.Cast<DataRow>().Select(r => r["Text"]));
+                Assert.Contains("<DataRate>20</DataRate>", form.SystemXml);
             }
         }
 

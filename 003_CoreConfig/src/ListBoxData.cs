@@ -9,7 +9,7 @@ namespace CoreConfig
     public class ListBoxData
     {
         private readonly DeviceDriverInfo info;
-        private readonly int deviceInstance;
+        private int deviceInstance;
 
         public ListBoxData(DeviceDriverInfo info, string deviceName, int instance)
         {
@@ -25,6 +25,7 @@ namespace CoreConfig
         public int DeviceInstance
         {
             get { return deviceInstance; }
+            set { deviceInstance = value; }
         }
 
         public string ConfigData { get; set; }

@@ -837,6 +837,7 @@ namespace CoreConfig
             var availableDeviceTable = (DataTable)(lbxAvailableDevices.DataSource);
             var selectedDeviceTable = (DataTable)(lbxSelectedDevices.DataSource);
             var deviceName = selectedDeviceTable.Rows[iSelectedIndex]["Text"].ToString();
+            int removedInstance = Convert.ToInt32(selectedDeviceTable.Rows[iSelectedIndex]["Instance"]);
             DataRow[] foundAvailableRow = availableDeviceTable.Select("Text = '" + deviceName.Replace("'", "''") + "'");
             string strDeviceType = GetDeviceType(deviceName);
             int iInstance;
@@ -859,14 +860,15 @@ namespace CoreConfig
                 }
                 deviceName = selectedDeviceTable.Rows[iSelectedIndex]["Text"].ToString();
 
-                // The search runs from the end and stops at the first match, so exactly one entry
-                // is removed for this device, the last one added with that name.
+                // Exactly one entry is removed, the selected instance's; the later instances of
+                // the device move down by one, as their rows are renumbered below.
                 for (int iIndex = theListBoxDataCollection.Count - 1; iIndex >= 0; iIndex--)
                 {
                     var theListBoxData = theListBoxDataCollection[iIndex];
-                    if (theListBoxData.Info.General.DeviceName.Equals(deviceName))
+                    if (theListBoxData.Info.General.DeviceName.Equals(deviceName) && theListBoxData.DeviceInstance == removedInstance)
                     {
                         theListBoxDataCollection.RemoveAt(iIndex);
+                        theListBoxDataCollection.ForEach(d => { if (d.Info.General.DeviceName.Equals(deviceName) && d.DeviceInstance > removedInstance) d.DeviceInstance--; });
                         break;
                     }
                 }
@@ -892,9 +894,10 @@ namespace CoreConfig
                 for (int iIndex = theListBoxDataCollection.Count - 1; iIndex >= 0; iIndex--)
                 {
                     var theListBoxData = theListBoxDataCollection[iIndex];
-                    if (theListBoxData.Info.General.DeviceName.Equals(deviceName))
+                    if (theListBoxData.Info.General.DeviceName.Equals(deviceName) && theListBoxData.DeviceInstance == removedInstance)
                     {
                         theListBoxDataCollection.RemoveAt(iIndex);
+                        theListBoxDataCollection.ForEach(d => { if (d.Info.General.DeviceName.Equals(deviceName) && d.DeviceInstance > removedInstance) d.DeviceInstance--; });
                         break;
                     }
                 }
