@@ -109,7 +109,7 @@ namespace CoreSuite.Tests
             using (var folders = new InstalledFolders(emptyData: true))
             {
                 ErrorLog.WriteErrorToFile(new InvalidOperationException("first failure"));
-                ErrorLog.WriteErrorToFile("Could not log error", "SparkLink", "ErrorLog");
+                ErrorLog.WriteErrorToFile("Could not log error", "Suite", "ErrorLog");
 
                 // The reading steps of 004 frmErrorViewer.SetXMLIntoTable.
                 var dataSet = new DataSet();
@@ -124,7 +124,7 @@ namespace CoreSuite.Tests
                 Assert.Equal(DateTime.Today, (DateTime)viewer.Rows[0]["Date"]);
                 Assert.Equal("first failure", viewer.Rows[0]["Message"]);
                 Assert.Equal(2, viewer.Rows[1]["ID"]);
-                Assert.Equal("SparkLink", viewer.Rows[1]["Application"]);
+                Assert.Equal("Suite", viewer.Rows[1]["Application"]);
                 Assert.Equal("ErrorLog", viewer.Rows[1]["Method"]);
             }
         }
