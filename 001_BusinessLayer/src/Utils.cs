@@ -340,9 +340,8 @@ namespace BusinessLayer
                 if (ar.StartsWith(ARGUMENT_SELECT_CONFIG, true, CultureInfo.InvariantCulture))
                 {
                     string strSelectedConfig = ar;
-                    // Replace is case-sensitive although the StartsWith test is not, so "/SC:name"
-                    // keeps its prefix and its file check fails.
-                    strSelectedConfig = strSelectedConfig.Replace(ARGUMENT_SELECT_CONFIG, string.Empty);
+                    // The prefix is matched ignoring case, so "/SC:name" gives "name" too.
+                    strSelectedConfig = strSelectedConfig.Substring(ARGUMENT_SELECT_CONFIG.Length);
                     if (File.Exists(Utils.DataBaseLocation() + strSelectedConfig + Utils.CONFIGURATION_EXTENSIONS))
                         return strSelectedConfig;
                 }
@@ -516,7 +515,7 @@ namespace BusinessLayer
                 if (ar.StartsWith(ARGUMENT_SELECT_PROJECT, true, CultureInfo.InvariantCulture))
                 {
                     string strProjectSet = ar;
-                    strProjectSet = strProjectSet.Replace(ARGUMENT_SELECT_PROJECT, string.Empty);
+                    strProjectSet = strProjectSet.Substring(ARGUMENT_SELECT_PROJECT.Length);
                     // A /proj: value is accepted only if its folder exists under the project root;
                     // otherwise the stored app setting is used.
                     string strCurrentProjectLocation = ProjectLocation() + strProjectSet;
