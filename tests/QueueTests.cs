@@ -108,7 +108,8 @@ namespace CoreSuite.Tests
         private static void WaitFor(DataTable table, int row, string status)
         {
             CoreMainSupport.PumpUntil(() => (string)table.Rows[row]["Status"] == status, 15000);
-            Assert.Equal(status, table.Rows[row]["Status"]);
+            Assert.True(status == (string)table.Rows[row]["Status"], "Expected " + status + ", was " + table.Rows[row]["Status"] + "; devices: " +
+                string.Join(" | ", SystemController.Controllers.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["DeviceStatus"]))));
         }
 
         private string Performance() => CoreMainSupport.Read(Path.Combine(q.Window.Folders.DataFolder, "PerformanceLog.xml"));
