@@ -277,14 +277,9 @@ namespace C1.Win.C1List
             {
                 string first = model.Bind(value);
                 if (string.IsNullOrEmpty(DisplayMember) && first != null) DisplayMember = first;
-                // Binding positions the list without a row change of the user's.
-                binding = true;
-                try { base.DataSource = value; }
-                finally { binding = false; }
+                base.DataSource = value;
             }
         }
-
-        private bool binding;
 
         /// <summary>The number of rows shown.</summary>
         public int ListCount { get { return Items.Count; } }

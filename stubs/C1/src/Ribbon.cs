@@ -20,14 +20,10 @@ namespace C1.Win.C1Ribbon
             set { BackColor = value; }
         }
 
-        /// <summary>An MDI child that gets the focus becomes the active child, as on Windows.</summary>
-        protected override void OnGotFocus(EventArgs e)
-        {
-            base.OnGotFocus(e);
-            if (IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
-        }
-
-        /// <summary>The same when Mono hands the form's focus straight on to its active control (no OnGotFocus).</summary>
+        /// <summary>
+        /// An MDI child that gets the focus (WM_SETFOCUS, also when Mono hands it straight on to
+        /// the form's active control) becomes the active child, as on Windows.
+        /// </summary>
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == 0x0007 && IsMdiChild && MdiParent.ActiveMdiChild != this) Activate();
