@@ -61,16 +61,6 @@ namespace CoreSuite.Tests
             return info.Invoke(target is Type ? null : target, args);
         }
 
-        public static T Field<T>(object target, string name)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, Any);
-                if (field != null) return (T)field.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
-        }
-
         public static IEnumerable<Control> All(Control parent)
         {
             foreach (Control child in parent.Controls)
@@ -235,7 +225,7 @@ namespace CoreSuite.Tests
             Assert.Equal(2, window.Main.rbnCoreMain.Tabs["rbnTabQueue"].Groups.Cast<RibbonGroup>().First(g => g.Text == "Status").Items.Count);
             Assert.True(window.Main.rbnCoreMain.Tabs["rbnTabRunTable"].Groups.Count > 5);
             Assert.Equal("P1", window.Main.CurrentProjectName);
-            Assert.Contains("P1", CoreMainSupport.Field<RibbonButton>(window.Main, "butCurrentProject").Text);
+            Assert.Contains("P1", Ui.Field<RibbonButton>(window.Main, "butCurrentProject").Text);
         }
 
         [Fact]
@@ -310,7 +300,7 @@ namespace CoreSuite.Tests
             {
                 TreeNode methods = Node("P1", "Methods");
                 CoreMainSupport.Call(view, "FillFlexGrid", methods.FullPath, "Methods");
-                var grid = CoreMainSupport.Field<C1.Win.C1FlexGrid.C1FlexGrid>(view, "flxGrdProjectDetails");
+                var grid = Ui.Field<C1.Win.C1FlexGrid.C1FlexGrid>(view, "flxGrdProjectDetails");
                 grid.Select(1, 1);
                 CoreMainSupport.Call(view, "frmViewProjectsCopyMethodFromProject", view, EventArgs.Empty);
                 Node("Target", "Methods");
@@ -327,7 +317,7 @@ namespace CoreSuite.Tests
             var methods = (FrmMethods)FormFactory.ShowForms("FrmMethods", window.Main);
             CoreMainSupport.Call(methods, "RefreshView");
             CoreMainSupport.Pump();
-            var grid = CoreMainSupport.Field<C1.Win.C1FlexGrid.C1FlexGrid>(methods, "flxGrdProjectDetails");
+            var grid = Ui.Field<C1.Win.C1FlexGrid.C1FlexGrid>(methods, "flxGrdProjectDetails");
             var names = Enumerable.Range(1, grid.Rows.Count - 1).Select(r => Convert.ToString(grid[r, "Name"])).ToList();
             Assert.Contains("M1", names);
             using (var modals = new Modals())
@@ -406,12 +396,12 @@ namespace CoreSuite.Tests
             var counter = new frmPerformanceCounter();
             counter.Show();
             CoreMainSupport.Pump();
-            var list = CoreMainSupport.Field<ListView>(counter, "performanceListView");
+            var list = Ui.Field<ListView>(counter, "performanceListView");
             Assert.Single(list.Items);
             Assert.Equal("M1", list.Items[0].SubItems[4].Text);
 
-            CoreMainSupport.Field<CheckBox>(counter, "cbxShowFrom").Checked = true;
-            CoreMainSupport.Field<C1.Win.C1Input.C1DateEdit>(counter, "dateFrom").Value = DateTime.Today.AddDays(1);
+            Ui.Field<CheckBox>(counter, "cbxShowFrom").Checked = true;
+            Ui.Field<C1.Win.C1Input.C1DateEdit>(counter, "dateFrom").Value = DateTime.Today.AddDays(1);
             CoreMainSupport.Call(counter, "ButShowClick", counter, EventArgs.Empty);
             Assert.Empty(list.Items);
             CoreMainSupport.Call(counter, "ButResetClick", counter, EventArgs.Empty);
@@ -438,18 +428,18 @@ namespace CoreSuite.Tests
             var viewer = new frmErrorViewer();
             viewer.Show();
             CoreMainSupport.Pump();
-            var grid = CoreMainSupport.Field<C1.Win.C1FlexGrid.C1FlexGrid>(viewer, "flxErrorViewer");
+            var grid = Ui.Field<C1.Win.C1FlexGrid.C1FlexGrid>(viewer, "flxErrorViewer");
             Assert.Equal(3, grid.Rows.Count);
 
-            var projects = CoreMainSupport.Field<CustomUIControls.SHComboBox>(viewer, "cbxDateCriteria");
+            var projects = Ui.Field<CustomUIControls.SHComboBox>(viewer, "cbxDateCriteria");
             projects.SelectedIndex = projects.Items.IndexOf("Old");
             CoreMainSupport.Call(viewer, "ButShowClick", viewer, EventArgs.Empty);
             Assert.Equal(2, grid.Rows.Count);
             Assert.Equal("second", Convert.ToString(grid[1, "Message"]));
 
             projects.SelectedIndex = 0;
-            CoreMainSupport.Field<CheckBox>(viewer, "cbxShowFrom").Checked = true;
-            CoreMainSupport.Field<C1.Win.C1Input.C1DateEdit>(viewer, "dateFrom").Value = DateTime.Today;
+            Ui.Field<CheckBox>(viewer, "cbxShowFrom").Checked = true;
+            Ui.Field<C1.Win.C1Input.C1DateEdit>(viewer, "dateFrom").Value = DateTime.Today;
             CoreMainSupport.Call(viewer, "ButShowClick", viewer, EventArgs.Empty);
             Assert.Equal(2, grid.Rows.Count);
             Assert.Equal("first", Convert.ToString(grid[1, "Message"]));

@@ -85,7 +85,7 @@ namespace CoreSuite.Tests
 
         public void Dispose()
         {
-            var worker = CoreMainSupport.Field<BackgroundWorker>(Queue, "sampleSequencer");
+            var worker = Ui.Field<BackgroundWorker>(Queue, "sampleSequencer");
             worker.CancelAsync();
             CoreMainSupport.PumpUntil(() => !worker.IsBusy, 3000);
             frmQueue.Instance = null;
@@ -290,8 +290,8 @@ namespace CoreSuite.Tests
             {
                 dialog.Show();
                 CoreMainSupport.Pump();
-                var grid = CoreMainSupport.Field<C1FlexGrid>(dialog, "flxgrdProjectDetails");
-                var path = CoreMainSupport.Field<Control>(dialog, "lblPath");
+                var grid = Ui.Field<C1FlexGrid>(dialog, "flxgrdProjectDetails");
+                var path = Ui.Field<Control>(dialog, "lblPath");
                 Func<string[]> names = () => Enumerable.Range(1, grid.Rows.Count - 1).Select(r => Convert.ToString(grid[r, "Name"]).Trim()).ToArray();
                 Assert.Equal("Old", names()[0]);
                 Assert.Equal("Results" + Path.DirectorySeparatorChar, path.Text);

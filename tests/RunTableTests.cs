@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using C1.Win.C1FlexGrid;
 using CoreMain;
+using CoreSuite.Tests.Support;
 using Xunit;
 
 namespace CoreSuite.Tests
@@ -43,7 +44,7 @@ namespace CoreSuite.Tests
 
         private frmRunTable RunTable => Application.OpenForms.OfType<frmRunTable>().Single();
 
-        private C1FlexGrid Grid => CoreMainSupport.Field<C1FlexGrid>(RunTable, "flxgrdRuntable");
+        private C1FlexGrid Grid => Ui.Field<C1FlexGrid>(RunTable, "flxgrdRuntable");
 
         private string[] Column(string name) => Enumerable.Range(1, Grid.Rows.Count - 2).Select(r => Convert.ToString(Grid[r, name])).ToArray();
 
@@ -161,7 +162,7 @@ namespace CoreSuite.Tests
             }))
                 Press("ButOpenClick");
             Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, Column("Sample position"));
-            Assert.Equal("Four", CoreMainSupport.Field<Label>(RunTable, "lblRuntableName").Text);
+            Assert.Equal("Four", Ui.Field<Label>(RunTable, "lblRuntableName").Text);
         }
 
         [Fact]
@@ -171,7 +172,7 @@ namespace CoreSuite.Tests
             SaveAs("ButSaveRunTableClick", "Listed");
             RunTable.Close();
             CoreMainSupport.Pump();
-            var tree = CoreMainSupport.Field<TreeView>(window.Main, "tvRuntable");
+            var tree = Ui.Field<TreeView>(window.Main, "tvRuntable");
             TreeNode runtables = tree.Nodes["P1"].Nodes[0];
             CoreMainSupport.Call(window.Main, "TvRuntableNodeMouseClick", tree, new TreeNodeMouseClickEventArgs(runtables, MouseButtons.Left, 1, 0, 0));
             var list = Application.OpenForms.OfType<frmViewRunTable>().Single();
