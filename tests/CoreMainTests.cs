@@ -163,6 +163,8 @@ namespace CoreSuite.Tests
 
         public CoreMainWindow()
         {
+            // Mono's file dialog starts on the desktop folder and refuses any path without it.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             CoreMainSupport.WriteData(Folders.DataFolder, CoreMainSupport.Sampler + ":1", CoreMainSupport.Detector + ":1");
             CoreMainSupport.RereadDrivers();
             typeof(SystemController).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -382,6 +384,14 @@ namespace CoreSuite.Tests
             }
             Assert.Equal("Simulated Autosampler - Status monitor", title);
             Assert.Equal("Idle", shown);
+
+            // The status ticks give the group a transparent colour while the device has no error;
+            // its caption, the device's name, stays readable.
+            window.Main.rbnCoreMain.SelectedTab = window.Main.rbnCoreMain.Tabs["rbnTabDirectControl"];
+            window.Main.CompleteStatusUpdate();
+            CoreMainSupport.Pump();
+            GroupBox box = CoreMainSupport.All(window.Main.rbnCoreMain).OfType<GroupBox>().First(b => b.Text == group.Text);
+            Assert.NotEqual(0, box.ForeColor.A);
         }
 
         [Fact]

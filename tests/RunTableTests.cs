@@ -254,8 +254,6 @@ namespace CoreSuite.Tests
         /// </summary>
         private static void FileDialog(string path, string button)
         {
-            // Mono's file dialog starts on the desktop folder and refuses any path without it.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             var timer = new Timer { Interval = 100 };
             timer.Tick += delegate
             {
