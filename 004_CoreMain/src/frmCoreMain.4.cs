@@ -550,7 +550,7 @@ namespace CoreMain
 					// the tick runs.
 					string deviceConfiguration = Utils.GetDeviceConfiguration(deviceGuid, configuration + ".sysconf", controllerCount.ToString(CultureInfo.InvariantCulture));
 					controller.Initialize(deviceConfiguration);
-					rows[0]["MustExecuteInit"] = false;
+					lock (CtrlSyncObj) rows[0]["MustExecuteInit"] = false;
 				}
 
 
@@ -574,7 +574,7 @@ namespace CoreMain
                 // as new and is shown again.
                 if (currentStatus.ToLower().Contains("idle") || currentStatus.ToLower().Contains("init"))
                 {
-                    rows[0]["LastError"] = string.Empty;
+                    lock (CtrlSyncObj) rows[0]["LastError"] = string.Empty;
                 }
                 else if (currentStatus.ToLower().Contains("error"))
                 {
@@ -605,7 +605,7 @@ namespace CoreMain
                         errorDescription = (errorDescriptionNode == null) ? string.Empty : errorDescriptionNode.InnerText;
                         if (String.Compare(prevErrorMsg, errorDescription, StringComparison.OrdinalIgnoreCase) != 0)
                         {
-                            rows[0]["LastError"] = errorDescription;
+                            lock (CtrlSyncObj) rows[0]["LastError"] = errorDescription;
                             ShowDeviceErrorForm(status, Convert.ToString(rows[0]["DeviceName"]));
                         }
                     }
@@ -634,8 +634,9 @@ namespace CoreMain
 					SyncDevices(status, rows[0]);
 				}
 
-                // DeviceStatus is written under CtrlSyncObj so that other readers of the row that
-                // take the same lock never see it half set.
+                // Every write to the row is made under CtrlSyncObj, so that the queue's worker, which
+                // reads DeviceStatus under the same lock, never sees it half set: a write to any
+                // column replaces the row's record, and a read during it may find the status empty.
                 lock (CtrlSyncObj)
                 {
                     rows[0]["DeviceStatus"] = status;    
