@@ -121,6 +121,8 @@ namespace CoreSuite.Tests
         {
             int runs = Runs();
             DataTable table = q.Submit("RT1", true, "R1", "R2");
+            var statuses = new List<string>();
+            table.ColumnChanged += (s, e) => { if (e.Row == table.Rows[1] && e.Column.ColumnName == "Status") lock (statuses) statuses.Add((string)e.ProposedValue); };
             Assert.Equal(new[] { "RT1" }, q.Main.trvQueue.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             WaitFor(table, 1, "Completed");
             Assert.True(Runs() >= runs + 2);
@@ -145,6 +147,11 @@ namespace CoreSuite.Tests
             lock (q.Main.ResultFileLogSync)
                 Assert.Contains(q.Main.dtResultFileLog.Rows.Cast<DataRow>(), r => (string)r["Log"] == "Started sample IDR2: Injecting 5 ul from plate 1, position A2");
             Assert.Contains("<title>\nR2".Replace("\n", Environment.NewLine), File.ReadAllText(Path.Combine(q.Results, table.Rows[1]["ResultFilePrefix"] + ".htm")));
+
+            // Between its result file and Completed a sample is in the post-run state that the
+            // queue's styling and double-click look for, and its result can be opened then.
+            lock (statuses) Assert.Equal(new[] { "Preparing", "Running", "Post Run", "Completed" }, statuses.SkipWhile(s => s != "Preparing").Distinct());
+            table.Rows[0]["Status"] = "Post Run";
 
             // A double-click on a result prefix opens the result in the results view.
             C1FlexGrid grid = q.Grids().Last();

@@ -1165,7 +1165,7 @@ namespace CoreMain
                         {
                             sampleRow["ResultFilePrefix"] = fileName;
                             workerState = WorkerState.IdleCheckForLast;
-                            SetQueueDataTableSampleState(sampleRow, "Postrun");
+                            SetQueueDataTableSampleState(sampleRow, "Post Run");
                         }
                     }
                     else
