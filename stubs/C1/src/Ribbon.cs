@@ -744,7 +744,8 @@ namespace C1.Win.C1Ribbon
                     if (!group.Visible) continue;
                     var box = new GroupBox { Text = group.Text, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Font = group.Font ?? Font };
                     box.MinimumSize = new Size(TextRenderer.MeasureText(group.Text, box.Font).Width + 16, 0);
-                    if (group.ForeColorOuter != Color.Empty) box.ForeColor = group.ForeColorOuter;
+                    // A transparent colour keeps the group box's own caption colour, as for items.
+                    if (group.ForeColorOuter != Color.Empty && group.ForeColorOuter.A != 0) box.ForeColor = group.ForeColorOuter;
                     // Placed, not docked: a group box sizes itself to a docked child only on Windows.
                     var items = new FlowLayoutPanel { Location = box.DisplayRectangle.Location, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
                     foreach (RibbonItem item in group.Items)
