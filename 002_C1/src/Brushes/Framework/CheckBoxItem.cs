@@ -79,7 +79,7 @@ namespace Brushes.Framework {
     }
     
     public int FindMarkerIndex() {
-      if (this.HasChildren()) {
+      if (this.HasChildren) {
         for (int i = 0; (i < this.Children().Count); i = (i + 1)) {
           if ((this.Children().GetAt(i) is CheckBoxItem.CheckBoxPainter)) {
             return i;
@@ -148,7 +148,7 @@ namespace Brushes.Framework {
       return this.visualStyleCheckBox(state);
     }
     
-    public override void SyncCheckedState(System.EventArgs e) {
+    public override void OnMouseLeave(System.EventArgs e) {
       this.SetPressed(this.IsChecked());
     }
     
@@ -159,11 +159,11 @@ namespace Brushes.Framework {
     public override void OnMouseUp(System.Windows.Forms.MouseEventArgs e) {
       if ((this.IsPressed() 
                   && (e.Button == System.Windows.Forms.MouseButtons.Left))) {
-        this.Name();
+        this.OnActivated();
       }
     }
     
-    public override void ResetPressed(System.EventArgs e) {
+    public override void OnLostFocus(System.EventArgs e) {
       this.SetHovered(false);
     }
     
@@ -174,7 +174,7 @@ namespace Brushes.Framework {
     public override void OnKeyUp(System.Windows.Forms.KeyEventArgs e) {
       if (((e.KeyCode == System.Windows.Forms.Keys.Space) 
                   && (e.Handled == false))) {
-        this.Name();
+        this.OnActivated();
         e.Handled = true;
       }
       if (((e.KeyCode == System.Windows.Forms.Keys.Escape) 
@@ -188,11 +188,11 @@ namespace Brushes.Framework {
     /// <summary>
     /// Pressed is set before SetChecked so the visual state matches before the change event fires.
     /// </summary>
-    protected override void Name() {
+    protected override void OnActivated() {
       bool value;
       this.SetPressed((value = (this.IsChecked() == false)));
       this.SetChecked(value);
-      base.Name();
+      base.OnActivated();
     }
     
     protected virtual void RaiseChanged() {
@@ -207,8 +207,8 @@ namespace Brushes.Framework {
       this.RefreshMarker();
     }
     
-    public override void OnMouseUpItem(System.Windows.Forms.MouseEventArgs e) {
-      base.OnMouseUpItem(e);
+    public override void OnMouseUp2(System.Windows.Forms.MouseEventArgs e) {
+      base.OnMouseUp2(e);
       this.RefreshMarker();
     }
     
@@ -287,9 +287,9 @@ namespace Brushes.Framework {
       /// </summary>
       public override object GetContent() {
         int index = 1;
-        CheckBoxItem owner = (this.Parent() as CheckBoxItem);
+        CheckBoxItem owner = (this.Parent as CheckBoxItem);
         if ((owner != null)) {
-          if ((owner.IsEnabledInTree() == false)) {
+          if ((owner.IsEnabledInTree == false)) {
             index = 4;
           }
           else if (owner.IsHovered()) {
