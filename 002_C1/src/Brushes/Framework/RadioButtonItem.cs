@@ -24,9 +24,9 @@ namespace Brushes.Framework
             // Each sibling's SetChecked(false) raises its own change, but since that sibling is
             // unchecked it does not loop back; only the checked item sweeps.
             base.RaiseChanged();
-            if (this.IsChecked() && this.Parent() != null && this.Parent().HasChildren())
+            if (this.IsChecked() && this.Parent != null && this.Parent.HasChildren)
             {
-                foreach (Element2 child in this.Parent().Children())
+                foreach (Element2 child in this.Parent.Children())
                 {
                     RadioButtonItem rb = child as RadioButtonItem;
                     if (rb != null)
