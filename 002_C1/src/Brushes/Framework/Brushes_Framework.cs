@@ -4,15 +4,16 @@ namespace Brushes.Framework
     /// Strip of three children in fixed order: previous button at 0, scroll content at 1, next
     /// button at 2. The index-based accessors below depend on that order.
     /// </summary>
-    internal class ScrollStrip : InputImageElement
+    internal class ScrollStrip : ImageContentElement
     {
         private static TextStyle s_defStyle;
         private int _increment = 5;
         private bool _lockScroll = true;
 
         public ScrollStrip(TextStyle parent)
-            : base(parent)
+            : base()
         {
+            this.SetStyle(parent);
             // The default style is built once and shared by every strip's buttons, so changing it
             // affects all instances.
             if (s_defStyle == null)
@@ -28,10 +29,10 @@ namespace Brushes.Framework
 
                 s_defStyle = st;
             }
-            this.Children.Add(new RepeatButtonItem(s_defStyle, new object[] { "prev" }));
-            this.Children.Add(new ScrollContent());
-            this.Children.Add(new RepeatButtonItem(s_defStyle, new object[] { "next" }));
-            foreach (Element2 ele in this.Children)
+            this.Children().Add(new RepeatButtonItem(s_defStyle, new object[] { "prev" }));
+            this.Children().Add(new ScrollContent());
+            this.Children().Add(new RepeatButtonItem(s_defStyle, new object[] { "next" }));
+            foreach (Element2 ele in this.Children())
             {
                 RepeatButtonItem hb = ele as RepeatButtonItem;
                 if (hb != null)
@@ -40,7 +41,7 @@ namespace Brushes.Framework
                     hb.SetHighlighted(false);
                     // Both buttons share one handler; the handler tells them apart by comparing
                     // the sender with PrevButton.
-                    hb.AddActivated(new System.EventHandler(this.SpinButton1_MouseRepeat));
+                    hb.Activated += new System.EventHandler(this.SpinButton1_MouseRepeat);
                 }
             }
         }
@@ -262,7 +263,7 @@ namespace Brushes.Framework
         {
             get
             {
-                return (this.Children[0] as RepeatButtonItem);
+                return (this.Children()[0] as RepeatButtonItem);
             }
         }
 
@@ -270,7 +271,7 @@ namespace Brushes.Framework
         {
             get
             {
-                return (this.Children[2] as RepeatButtonItem);
+                return (this.Children()[2] as RepeatButtonItem);
             }
         }
 
@@ -278,7 +279,7 @@ namespace Brushes.Framework
         {
             get
             {
-                return (this.Children[1] as ScrollContent);
+                return (this.Children()[1] as ScrollContent);
             }
         }
 
@@ -346,7 +347,7 @@ namespace Brushes.Framework
             TabPanel tarrow = new TabPanel();
             this.AddDocked(tarrow, System.Windows.Forms.DockStyle.Top);
             TabPanel tbound = new TabPanel();
-            this.Children.Add(tbound);
+            this.Children().Add(tbound);
         }
 
         public TabArea()
@@ -358,7 +359,7 @@ namespace Brushes.Framework
         {
             get
             {
-                return (this.Children[0] as TabPanel);
+                return (this.Children()[0] as TabPanel);
             }
         }
 
@@ -366,7 +367,7 @@ namespace Brushes.Framework
         {
             get
             {
-                return (this.Children[1] as TabPanel);
+                return (this.Children()[1] as TabPanel);
             }
         }
 
@@ -375,7 +376,7 @@ namespace Brushes.Framework
             get
             {
                 TabItem ta;
-                foreach (Element2 ele in HeaderArea.Children)
+                foreach (Element2 ele in HeaderArea.Children())
                 {
                     ta = ele as TabItem;
                     if (ta != null && ta.IsInTab())
@@ -392,7 +393,7 @@ namespace Brushes.Framework
             {
                 if (value != null)
                 {
-                    if (!(HeaderArea.Children.Contains(value)))
+                    if (!(HeaderArea.Children().Contains(value)))
                     {
                         throw new System.ArgumentException("Element is not a member of the TabArea.Children collection");
                     }
@@ -405,13 +406,13 @@ namespace Brushes.Framework
         {
             get
             {
-                return HeaderArea.Children;
+                return HeaderArea.Children();
             }
         }
 
         public void ClearTabs()
         {
-            HeaderArea.Children.Clear();
+            HeaderArea.Children().Clear();
             HeaderItems.Clear();
         }
 
@@ -422,7 +423,7 @@ namespace Brushes.Framework
         public TabItem FindPage(Element2 item)
         {
             TabItem toi;
-            foreach (Element2 ele in HeaderArea.Children)
+            foreach (Element2 ele in HeaderArea.Children())
             {
                 toi = ele as TabItem;
                 if (toi != null && item.ContainsElement(toi.LinkedTabItem))
@@ -439,9 +440,9 @@ namespace Brushes.Framework
         /// </summary>
         internal void SyncSelection()
         {
-            ElementCollection children = ContentArea.Children;
+            ElementCollection children = ContentArea.Children();
             TabItem ti;
-            foreach (Element2 ele in HeaderArea.Children)
+            foreach (Element2 ele in HeaderArea.Children())
             {
                 ti = ele as TabItem;
                 if (ti != null && !(children.Contains(ti.LinkedTabItem)))
