@@ -621,7 +621,7 @@ namespace Brushes.Framework {
         /// </summary>
         public bool HasChildren {
             get {
-                return ((this.Children != null) 
+                return ((this.Children() != null) 
                             && (this.Children().Count > 0));
             }
         }
@@ -633,7 +633,7 @@ namespace Brushes.Framework {
         public virtual Element2 Clone() {
             Element2 clone = ((Element2)(this.MemberwiseClone()));
             clone.ParentElement = null;
-            if ((this.Children != null)) {
+            if ((this.Children() != null)) {
                 clone.SetChildren(new ElementCollection(clone));
                 foreach (Element2 child in this.Children()) {
                     clone.Children().Add((child == null) ? null : child.Clone());
