@@ -24,6 +24,7 @@ namespace Brushes.Framework
 		public static bool NeedsLayout(this Element2 o) { return o.NeedsLayout; }
 		public static Element2 Parent(this Element2 o) { return o.Parent; }
 		public static Size Size(this Element2 o) { return o.Size; }
+		public static int Y(this Element2 o) { return o.Y; }
 		public static TextStyle Style(this Element2 o) { return o.Style; }
 		public static int Width(this Element2 o) { return o.Width; }
 
@@ -82,6 +83,7 @@ namespace Brushes.Framework
 		public static void BackBrush(this TextStyle o, Brush value) { o.BackBrush = value; }
 		public static void BackColor(this TextStyle o, Color value) { o.BackColor = value; }
 		public static void BackgroundAlign(this TextStyle o, ImageAlignment value) { o.BackgroundAlign = value; }
+		public static void BackgroundLayout(this TextStyle o, ImageLayout2 value) { o.BackgroundLayout = value; }
 		public static void Border(this TextStyle o, Thickness value) { o.Border = value; }
 		public static TextStyle BottomStyle(this TextStyle o) { return o.BottomStyle; }
 		public static void BottomStyle(this TextStyle o, TextStyle value) { o.BottomStyle = value; }
@@ -110,6 +112,7 @@ namespace Brushes.Framework
 		public static void InnerMargin(this TextStyle o, Thickness value) { o.InnerMargin = value; }
 		public static TextStyle LeftStyle(this TextStyle o) { return o.LeftStyle; }
 		public static void LeftStyle(this TextStyle o, TextStyle value) { o.LeftStyle = value; }
+		public static Size MinimumSize(this TextStyle o) { return o.MinimumSize; }
 		public static void MinimumSize(this TextStyle o, Size value) { o.MinimumSize = value; }
 		public static Thickness OuterMargin(this TextStyle o) { return o.OuterMargin; }
 		public static void OuterMargin(this TextStyle o, Thickness value) { o.OuterMargin = value; }

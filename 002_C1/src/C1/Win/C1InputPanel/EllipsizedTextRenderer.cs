@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace C1.Win.C1InputPanel
 {
-	internal class EllipsizedTextRenderer : BaseTextElement
+	internal class EllipsizedTextRenderer : TextRun
 	{
 		private InputElement _parent;
 		
@@ -13,15 +13,15 @@ namespace C1.Win.C1InputPanel
 			_parent = parent;
 		}
 
-		public override void Paint(Graphics g, Rectangle rcontent)
+		public override void PaintSelf(Graphics g, Rectangle rcontent)
 		{
-			string text = GetText();
+			string text = Text;
 
-			TextStyle style = EffectiveStyle();
+			TextStyle style = EffectiveStyle;
 
 			bool foundTooltip = false;
 
-			if (_parent.IsReadOnlyStyle() && !_parent.IsResizeable())
+			if (_parent.AutoEllipsis && !_parent.IsResizeable())
 			{
 				StringBuilder str = new StringBuilder( text );
 

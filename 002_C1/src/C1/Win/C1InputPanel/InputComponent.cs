@@ -1169,7 +1169,7 @@ namespace C1.Win.C1InputPanel
 				// element width and alignment does not trigger resets.
 				if (Initializing)
 				{
-					_style.SetHorizontalAlignment(value);
+					_style.HorizontalAlignment(value);
 				}
 				else
 				{
@@ -1177,7 +1177,7 @@ namespace C1.Win.C1InputPanel
 					// or out of Spread resets the element width; a NotSet value counts as Spread
 					// unless NotSetHorizontalAlign is overridden.
 					bool wasSpread = EffectiveHorizontalAlign == InputContentAlignment.Spread;
-					_style.SetHorizontalAlignment(value);
+					_style.HorizontalAlignment(value);
 					if (wasSpread ^ EffectiveHorizontalAlign == InputContentAlignment.Spread)
 					{
 						ResetElementWidth();
@@ -1231,12 +1231,12 @@ namespace C1.Win.C1InputPanel
 			{
 				if (Initializing)
 				{
-					_style.SetVerticalAlignment(value);
+					_style.VerticalAlignment(value);
 				}
 				else
 				{
 					bool wasSpread = EffectiveVerticalAlign == InputContentAlignment.Spread;
-					_style.SetVerticalAlignment(value);
+					_style.VerticalAlignment(value);
 					if (wasSpread ^ EffectiveVerticalAlign == InputContentAlignment.Spread)
 					{
 						ResetElementHeight();
@@ -1489,7 +1489,7 @@ namespace C1.Win.C1InputPanel
 		public Font Font
 		{
 			get { return _style.Font(); }
-			set { _style.SetFont(value); }
+			set { _style.Font(value); }
 		}
 
 		/// <summary>
@@ -1504,7 +1504,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// FontPadding is kept in the style's bold slot.
 			get { return _style.Bold(); }
-			set { _style.SetBold(value); }
+			set { _style.Bold(value); }
 		}
 
 		/// <summary>
@@ -1517,7 +1517,7 @@ namespace C1.Win.C1InputPanel
 		public Color ForeColor
 		{
 			get { return _style.ForeColor(); }
-			set { _style.SetForeColor(value); }
+			set { _style.ForeColor(value); }
 		}
 
 		protected bool ShouldSerializeForeColor()
@@ -1785,7 +1785,7 @@ namespace C1.Win.C1InputPanel
 			{
 				return;
 			}
-			if (releaseCapture)
+			if (releaseCapture && !NativeMethods.NoNativeWindows)
 			{
 				NativeMethods.ReleaseCapture();
 			}
@@ -1822,7 +1822,7 @@ namespace C1.Win.C1InputPanel
 			{
 				return;
 			}
-			if (releaseCapture)
+			if (releaseCapture && !NativeMethods.NoNativeWindows)
 			{
 				NativeMethods.ReleaseCapture();
 			}
@@ -2233,7 +2233,7 @@ namespace C1.Win.C1InputPanel
 			{
 				// A non-empty error text replaces the normal tooltip.
 				string text = this.ErrorText.Length > 0 ? this.ErrorText : this.ToolTipText;
-				this._panel.ToolTip.ShowToolTip(this.ContainedControl, text);
+				this._panel.ToolTip.SetHint(this.ContainedControl, text);
 			}
 		}
 

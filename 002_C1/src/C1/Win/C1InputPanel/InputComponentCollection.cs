@@ -227,7 +227,7 @@ namespace C1.Win.C1InputPanel
 
 			Brushes.Framework.ElementCollection itemCollection = _owner.GetElements();
 			if (itemCollection != null)
-				itemCollection.SetAt(index, (Brushes.Framework.Element2)inputComponent.XInputElement);
+				itemCollection[index] = (Brushes.Framework.Element2)inputComponent.XInputElement;
 
 			AddToContainer(inputComponent);
 			RefreshLayout();

@@ -623,9 +623,9 @@ namespace C1.Win.C1InputPanel
 				{
 					// The natural width is measured first, then every label gets the widest one so
 					// all inputs start at the same column.
-					label.XInputElement.cy();
+					label.XInputElement.Redraw();
 					// to work similar to labels: add padding of 5 px:
-					maxWidth = Math.Max(maxWidth, label.XInputElement.dh() + 5);
+					maxWidth = Math.Max(maxWidth, label.XInputElement.Width + 5);
 				}
 			}
 
@@ -638,7 +638,7 @@ namespace C1.Win.C1InputPanel
 					if( label != null )
 					{
 						label.Width = maxWidth;
-						label.XInputElement.b(true, false);
+						label.XInputElement.MarkLayout(true, false);
 					}
 				}
 			}

@@ -168,7 +168,7 @@ namespace C1.Win.C1InputPanel
             else
             {                
                 // A null panel is tolerated; the theme color then stays.
-                C1InputPanel inputpanel = element.cb().InputPanel;
+                C1InputPanel inputpanel = element.GetComponent().InputPanel;
                 if (inputpanel != null)
                 {
                     if (!(inputpanel.ForeColor.IsEmpty))
@@ -187,7 +187,7 @@ namespace C1.Win.C1InputPanel
         {
             if (this.owner != null)
             {
-                this.owner.XInputElement.bt();
+                this.owner.XInputElement.ResetStyleCache();
                 this.owner.XInputElement.RequestLayout();
             }
         }

@@ -83,9 +83,13 @@ namespace C1.Win.C1InputPanel
 		{
 			// Reads the vertical pixels per inch of the display once; anything above 96 counts as
 			// a large DPI setting for the life of the process.
-			IntPtr dc = NativeMethods.CreateICW("DISPLAY", IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-			_isLargeDPI = (NativeMethods.GetDeviceCaps(dc, LogPixelsY) > 96);
-			NativeMethods.DeleteDC(dc);
+			// gdi32 does not exist under Mono, so there the display counts as normal DPI.
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				IntPtr dc = NativeMethods.CreateICW("DISPLAY", IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+				_isLargeDPI = (NativeMethods.GetDeviceCaps(dc, LogPixelsY) > 96);
+				NativeMethods.DeleteDC(dc);
+			}
 
 			// The mask image holds four corner masks side by side, in the order top-left,
 			// top-right, bottom-left, bottom-right; index and count 4 must match that layout.
@@ -224,9 +228,9 @@ namespace C1.Win.C1InputPanel
 					Point pt = UC.Cursor.Position;
 					pt = xview.PointToClient(pt);
 					Rectangle rc = xview.GetElementBounds(e);
-					// Bounds are passed through the element's zoom so the test matches what is
-					// drawn on screen.
-					rc = e.EffectiveStyle().Zoomer().GetBounds(rc);
+					// The outer margin is taken off the bounds so the test matches what is drawn on
+					// screen.
+					rc = e.EffectiveStyle().OuterMargin().Deflate(rc);
 					res = rc.Contains(pt);
 				}
 			}

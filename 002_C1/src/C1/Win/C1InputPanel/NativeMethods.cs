@@ -17,6 +17,12 @@ namespace C1.Win.C1InputPanel {
     internal static class NativeMethods {
         #region Properties
 
+        /// <summary>
+        /// True under Mono, which has no user32 or gdi32: callers on the panel's common paths skip
+        /// these functions there.
+        /// </summary>
+        internal static readonly bool NoNativeWindows = Type.GetType("Mono.Runtime") != null;
+
         #endregion
 
         #region Methods

@@ -16,8 +16,8 @@ namespace C1.Win.C1InputPanel
 			// The core style is cloned so changing alignment and layout below leaves the theme's
 			// shared style untouched.
 			SetStyle( theme.GetCoreStyle( CoreStyles.ImageElement ).Clone() );
-			Style().BackgroundAlign( (ImageAlignment)_parent.ImageAlignment() );
-			Style().BackgroundLayout( (ImageLayout2)_parent.ImageScaling() );
+			Style.BackgroundAlign( (ImageAlignment)_parent.ImageAlignment() );
+			Style.BackgroundLayout( (ImageLayout2)_parent.ImageScaling() );
 
 			SetSize( _parent.ImageSize() );
 		}

@@ -1666,11 +1666,11 @@ namespace C1.Win.C1InputPanel
 
         internal bool IsCustomStyle()
         {
-            // This returns true for every style other than Custom and Windows7, which means it is
+            // This returns true for every style other than System and Windows7, which means it is
             // true for the Office 2007 and 2010 styles. Callers depend on that meaning. The
             // calendar header gets its bottom outer margin only when this is false. PaneGrid uses
             // fixed black text when it is true and the system window text colour otherwise.
-            return ( this.visualStyle != VisualStyle.Custom && this.visualStyle != VisualStyle.Windows7 );
+            return ( this.visualStyle != VisualStyle.System && this.visualStyle != VisualStyle.Windows7 );
         }
 
         internal bool IsOffice2010Family()

@@ -459,11 +459,6 @@ namespace C1.Win.C1InputPanel
 			this.toolTipText = value ?? string.Empty;
 		}
 
-		internal string ToolTipText
-		{
-			get { return this.GetToolTipText(); }
-			set { this.SetToolTipText(value); }
-		}
 
 		internal string GetErrorText()
 		{

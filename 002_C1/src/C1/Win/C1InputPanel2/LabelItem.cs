@@ -18,15 +18,15 @@ namespace C1.Win.C1InputPanel
 		protected override void CreateChildElements()
 		{
 			base.CreateChildElements();
-			SetUseText(true);
-			base.SetBreakType(BreakType.None);
+			AutoEllipsis = true;
+			base.SetBreak(BreakType.None);
 			SetFocusable(false);
 			_labelItem = new EllipsisLabelCell(this);
 			_labelItem.Text = string.Empty;
-			Children.Add(_labelItem);
+			Children().Add(_labelItem);
 		}
 
-		internal override int GetLength()
+		internal override int GetElementWidth()
 		{
 			if (!_labelItem.IsWidthFixed)
 			{
@@ -35,12 +35,12 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetLength(int value)
+		internal override void SetElementWidth(int value)
 		{
 			_labelItem.SetWidth(value);
 		}
 
-		internal override int GetPosition()
+		internal override int GetElementHeight()
 		{
 			if (!_labelItem.IsHeightFixed)
 			{
@@ -49,7 +49,7 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetPosition(int value)
+		internal override void SetElementHeight(int value)
 		{
 			_labelItem.SetHeight(value);
 		}
@@ -59,13 +59,13 @@ namespace C1.Win.C1InputPanel
 			return _labelItem;
 		}
 
-		internal string LabelText
+		internal string Text
 		{
 			get { return _labelItem.Text; }
 			set { _labelItem.Text = value; }
 		}
 
-		internal System.Drawing.Text.HotkeyPrefix HotkeyPrefixMode
+		internal System.Drawing.Text.HotkeyPrefix HotkeyPrefix
 		{
 			get { return _hotkeyPrefix; }
 			set
@@ -78,7 +78,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal bool ShowMnemonic
+		internal bool WordWrap
 		{
 			get { return _showEllipsis; }
 			set
@@ -98,7 +98,7 @@ namespace C1.Win.C1InputPanel
 			ApplyDefaultMargin();
 			TextStyle attrs = style.CreateElement(theme, this, true);
 			_labelItem.SetStyle(attrs);
-			// The _showEllipsis flag, exposed as ShowMnemonic, drives WordWrap.
+			// The _showEllipsis flag, exposed as WordWrap, drives WordWrap.
 			attrs.WordWrap = _showEllipsis;
 			attrs.HotkeyPrefix = _hotkeyPrefix;
 			if (attrs.BottomStyle != null)
@@ -115,7 +115,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override bool MatchMnemonic(char ch)
 		{
-			return IsEnabledInTree && IsVisibleInTree && System.Windows.Forms.Control.IsMnemonic(ch, LabelText);
+			return IsEnabledInTree && IsVisibleInTree && System.Windows.Forms.Control.IsMnemonic(ch, Text);
 		}
 
 		/// <summary>
@@ -123,14 +123,14 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override bool ProcessMnemonic(char ch)
 		{
-			ElementCollection items = Parent.Children;
+			ElementCollection items = Parent.Children();
 			int index = items.IndexOf(this);
 			if (index > -1)
 			{
 				// try element after label
 				if (index < items.Count - 1)
 				{
-					InputElement component = items.GetItem(index + 1) as InputElement;
+					InputElement component = items.GetAt(index + 1) as InputElement;
 					if (component != null
 						&& component.TrySelectTabItem(false))
 					{
@@ -141,7 +141,7 @@ namespace C1.Win.C1InputPanel
 				// try element before label
 				if (index > 1)
 				{
-					InputElement component = items.GetItem(index - 1) as InputElement;
+					InputElement component = items.GetAt(index - 1) as InputElement;
 					if (component != null
 						&& component.TrySelectTabItem(false))
 					{
@@ -171,14 +171,14 @@ namespace C1.Win.C1InputPanel
 				string textString = Text;
 				TextStyle contentStyle = EffectiveStyle;
 				bool toolTip = false;
-				if (_owner.IsUseText)
+				if (_owner.AutoEllipsis)
 				{
 					System.Text.StringBuilder builder = new System.Text.StringBuilder(textString);
 					int index = textString.Length;
 					// With the flag on, text is measured wrapped at the client width and only the
 					// height must fit. With it off, text is measured unwrapped and must fit both
 					// width and height.
-					int lineWidth = _owner.ShowMnemonic ? ClientBounds.Width : -1;
+					int lineWidth = _owner.WordWrap ? ClientBounds.Width : -1;
 
 					// Trims one character per pass until the text fits, keeping at least one
 					// character. Empty text skips the loop and clears the tooltip.
@@ -188,7 +188,7 @@ namespace C1.Win.C1InputPanel
 						rect.Size = contentStyle.Measure(this, graph, textString, lineWidth);
 
 						rect = contentStyle.InflateBounds(rect);
-						if (rect.Height <= Height && (_owner.ShowMnemonic || rect.Width <= Width))
+						if (rect.Height <= Height && (_owner.WordWrap || rect.Width <= Width))
 						{
 							break;
 						}

@@ -41,11 +41,11 @@ namespace C1.Win.C1InputPanel
       TextStyle frameStyle = this.panelElement.Style().GetCoreStyle(CoreStyles.ErrorFrame).Clone();
       frameStyle.FillColor(controller.errorFrameColorValue);
       frameStyle.TextPadding(new Corners(frameThickness));
-      // Only visible InputElements whose bi() is non-empty get a frame. The frame is the field's
+      // Only visible InputElements whose GetErrorText() is non-empty get a frame. The frame is the field's
       // bounds grown by the thickness on every side, so thickness 2 turns 100x20 into 104x24.
       foreach (Element2 child in this.Children())
       {
-        if (child is InputElement element && element.IsVisible() && element.bi().Length > 0)
+        if (child is InputElement element && element.IsVisible() && element.GetErrorText().Length > 0)
         {
           Rectangle rectangle = element.GetElement().GetBoundsIn((Element2) null);
           rectangle.Inflate(frameThickness, frameThickness);
@@ -76,11 +76,11 @@ namespace C1.Win.C1InputPanel
       ElementCollection children = this.Children();
       for (int index = 0; index < children.Count; ++index)
       {
-        InputElement item = (InputElement) children.a(index);
+        InputElement item = (InputElement) children.GetAt(index);
         Visibility visibility = Visibility.Visible;
         // In design mode every item counts as Visible, so collapsed items still take space.
         if (!inDesignMode)
-          visibility = item.cb().Visibility;
+          visibility = item.GetComponent().Visibility;
         // Collapsed items take no space at all. Hidden items are still positioned but not shown.
         if (visibility != Visibility.Collapsed)
         {
@@ -118,7 +118,7 @@ namespace C1.Win.C1InputPanel
           item.SetLocation(point);
           maxBottom = Math.Max(maxBottom, point.Y + item.Height());
           rowBottom = Math.Max(rowBottom, point.Y + item.Height());
-          BreakType breakType = item.bg();
+          BreakType breakType = item.GetBreak();
           if (!isHeader)
           {
             columnRight = Math.Max(columnRight, point.X + item.Width());
@@ -184,7 +184,7 @@ namespace C1.Win.C1InputPanel
       int headerWidth = -1;
       foreach (InputElement element in children)
       {
-        if (element is GroupHeaderElement && (inDesignMode || element.cb().Visibility != Visibility.Collapsed))
+        if (element is GroupHeaderElement && (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed))
         {
           if (headerWidth < 0)
             headerWidth = bounds.Width;
@@ -211,7 +211,7 @@ namespace C1.Win.C1InputPanel
       bool flag = false;
       foreach (InputElement element in this.Children())
       {
-        if (element.IsVisible() || element.cb().Visibility == Visibility.Hidden)
+        if (element.IsVisible() || element.GetComponent().Visibility == Visibility.Hidden)
         {
           Rectangle elementBounds = element.BoundsRect();
           size1.Width = Math.Max(size1.Width, elementBounds.Right);
@@ -239,10 +239,10 @@ namespace C1.Win.C1InputPanel
       ElementCollection children = this.Children();
       for (int index1 = 0; index1 < children.Count - 1; ++index1)
       {
-        InputElement element = (InputElement) children.a(index1);
-        if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+        InputElement element = (InputElement) children.GetAt(index1);
+        if (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed)
         {
-          BreakType breakType = element.bg();
+          BreakType breakType = element.GetBreak();
           if (breakType != BreakType.Row && PanelLayoutRenderer.IsNextVisibleGroupHeader(children, index1, inDesignMode))
             breakType = BreakType.Row;
           if (breakType == BreakType.None)
@@ -252,22 +252,22 @@ namespace C1.Win.C1InputPanel
             // is found, the row runs to the last child.
             for (index2 = index1 + 1; index2 < children.Count - 1; ++index2)
             {
-              element = (InputElement) children.a(index2);
-              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+              element = (InputElement) children.GetAt(index2);
+              if (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed)
               {
-                breakType = element.bg();
+                breakType = element.GetBreak();
                 if (breakType != BreakType.Row && PanelLayoutRenderer.IsNextVisibleGroupHeader(children, index2, inDesignMode))
                   breakType = BreakType.Row;
                 if (breakType != BreakType.None)
                   break;
               }
             }
-            int top = children.a(index1).Y();
-            int bottom = top + children.a(index1).Height();
+            int top = children.GetAt(index1).Y();
+            int bottom = top + children.GetAt(index1).Height();
             for (int index3 = index1 + 1; index3 <= index2; ++index3)
             {
-              element = (InputElement) children.a(index3);
-              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+              element = (InputElement) children.GetAt(index3);
+              if (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed)
               {
                 top = Math.Min(top, element.Y());
                 bottom = Math.Max(bottom, element.Y() + element.Height());
@@ -275,8 +275,8 @@ namespace C1.Win.C1InputPanel
             }
             for (int index3 = index1; index3 <= index2; ++index3)
             {
-              element = (InputElement) children.a(index3);
-              if (inDesignMode || element.cb().Visibility != Visibility.Collapsed)
+              element = (InputElement) children.GetAt(index3);
+              if (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed)
                 element.SetY(top + (bottom - top - element.Height()) / 2);
             }
             // Continues the scan after the row that was just aligned.
@@ -294,8 +294,8 @@ namespace C1.Win.C1InputPanel
     {
       for (int index = A_1 + 1; index < A_0.Count; ++index)
       {
-        InputElement element = (InputElement) A_0.a(index);
-        if (A_2 || element.cb().Visibility != Visibility.Collapsed)
+        InputElement element = (InputElement) A_0.GetAt(index);
+        if (A_2 || element.GetComponent().Visibility != Visibility.Collapsed)
           return element is GroupHeaderElement;
       }
       return false;

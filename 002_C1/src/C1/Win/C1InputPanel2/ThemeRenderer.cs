@@ -90,7 +90,7 @@ namespace C1.Win.C1InputPanel
 		#region ** methods
 
 		internal static
-		ThemeRenderer GetInstance(VisualStyle visualStyle)
+		ThemeRenderer GetRenderer(VisualStyle visualStyle)
 		{
 			// One renderer per style, created on first request and kept for the rest of the
 			// process. The array index assumes VisualStyle values run from 0 to one less than its
@@ -150,12 +150,12 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ComboBoxDropDown), (int)state, comboBoxDropDownStateCount);
 		}
 
-		internal Image GetComboBoxItemSelectionImage()
+		internal Image GetComboBoxItemHotImage()
 		{
 			return GetImage(PanelItem.ComboBoxItemSelection);
 		}
 
-		internal Image GetComboBoxPopupBackgroundImage()
+		internal Image GetComboBoxPopupBackground()
 		{
 			return GetImage(PanelItem.ComboBoxPopupBackground);
 		}
@@ -167,7 +167,7 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ComboBoxTextArea), (int)state, textAreaStateCount);
 		}
 
-		internal Image GetDatePickerDropDownArrowImage(DatePickerDropDownArrowState state)
+		internal Image GetDatePickerArrowImage(DatePickerDropDownArrowState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.DatePickerDropDownArrow), (int)state, datePickerDropDownArrowStateCount);
 		}
@@ -202,7 +202,7 @@ namespace C1.Win.C1InputPanel
 			return GetImage(PanelItem.MenuGroupHeader);
 		}
 
-		internal Image GetMenuPopupBackgroundImage()
+		internal Image GetMenuPopupBackground()
 		{
 			return GetImage(PanelItem.MenuPopupBackground);
 		}
@@ -219,22 +219,22 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.MonthButton), (int)state, monthYearButtonStateCount);
 		}
 
-		internal Image GetPopupGripPanelImage(GripPanelStyle gripStyle)
+		internal Image GetGripPanelImage(GripPanelStyle gripStyle)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.PopupGripPanel), (int)gripStyle, gripPanelStyleCount);
 		}
 
-		internal Image GetPopupResizeGripperImage()
+		internal Image GetGripHandleImage()
 		{
 			return GetImage(PanelItem.PopupResizeGripper);
 		}
 
-		internal Image GetProgressBarImage()
+		internal Image GetProgressBarBackground()
 		{
 			return GetImage(PanelItem.ProgressBar);
 		}
 
-		internal Image GetProgressBarProgressImage(ProgressBarProgressState state)
+		internal Image GetProgressImage(ProgressBarProgressState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.ProgressBarProgress), (int)state, progressBarProgressStateCount);
 		}
@@ -244,54 +244,54 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.RadioButton), state, radioButtonStateCount);
 		}
 
-		internal Image GetScrollBarHArrowImage(ScrollBarArrowState state)
+		internal Image GetHScrollArrowImage(ScrollBarArrowState state)
 		{
 			// Horizontal and vertical scroll bar parts share their state enums, so each pair of
 			// strips must hold the same number of frames.
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarHArrow), (int)state, scrollBarArrowStateCount);
 		}
 
-		internal Image GetScrollBarHButtonImage(ScrollBarButtonState state)
+		internal Image GetHScrollButtonImage(ScrollBarButtonState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarHButton), (int)state, scrollBarButtonStateCount);
 		}
 
-		internal Image GetScrollBarHGripperImage(ScrollBarGripperState state)
+		internal Image GetHGripperImage(ScrollBarGripperState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarHGripper), (int)state, scrollBarGripperStateCount);
 		}
 
-		internal Image GetScrollBarHThumbImage(ScrollBarThumbState state)
+		internal Image GetHScrollThumbImage(ScrollBarThumbState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.ScrollBarHThumb), (int)state, scrollBarThumbStateCount);
 		}
 
-		internal Image GetScrollBarHTrackImage(ScrollBarTrackState state)
+		internal Image GetHScrollTrackImage(ScrollBarTrackState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarHTrack), (int)state, scrollBarTrackStateCount);
 		}
 
-		internal Image GetScrollBarVArrowImage(ScrollBarArrowState state)
+		internal Image GetVScrollArrowImage(ScrollBarArrowState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.ScrollBarVArrow), (int)state, scrollBarArrowStateCount);
 		}
 
-		internal Image GetScrollBarVButtonImage(ScrollBarButtonState state)
+		internal Image GetVScrollButtonImage(ScrollBarButtonState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarVButton), (int)state, scrollBarButtonStateCount);
 		}
 
-		internal Image GetScrollBarVGripperImage(ScrollBarGripperState state)
+		internal Image GetVGripperImage(ScrollBarGripperState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarVGripper), (int)state, scrollBarGripperStateCount);
 		}
 
-		internal Image GetScrollBarVThumbImage(ScrollBarThumbState state)
+		internal Image GetVScrollThumbImage(ScrollBarThumbState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarVThumb), (int)state, scrollBarThumbStateCount);
 		}
 
-		internal Image GetScrollBarVTrackImage(ScrollBarTrackState state)
+		internal Image GetVScrollTrackImage(ScrollBarTrackState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.ScrollBarVTrack), (int)state, scrollBarTrackStateCount);
 		}
@@ -301,42 +301,42 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.SliderButton), (int)state, sliderButtonStateCount);
 		}
 
-		internal Image GetSliderHThumbImage(SliderThumbState state)
+		internal Image GetHorizontalSliderThumb(SliderThumbState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.SliderHThumb), (int)state, sliderThumbStateCount);
 		}
 
-		internal Image GetSliderHTickImage()
+		internal Image GetSliderHorizontalTick()
 		{
 			return GetImage(PanelItem.SliderHTick);
 		}
 
-		internal Image GetSliderHTrackImage()
+		internal Image GetHorizontalSliderTrack()
 		{
 			return GetImage(PanelItem.SliderHTrack);
 		}
 
-		internal Image GetSliderVThumbImage(SliderThumbState state)
+		internal Image GetVerticalSliderThumb(SliderThumbState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.SliderVThumb), (int)state, sliderThumbStateCount);
 		}
 
-		internal Image GetSliderVTickImage()
+		internal Image GetSliderVerticalTick()
 		{
 			return GetImage(PanelItem.SliderVTick);
 		}
 
-		internal Image GetSliderVTrackImage()
+		internal Image GetVerticalSliderTrack()
 		{
 			return GetImage(PanelItem.SliderVTrack);
 		}
 
-		internal Image GetSpinUpDownArrowImage(SpinUpDownArrowState state)
+		internal Image GetSpinArrowImage(SpinUpDownArrowState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.SpinUpDownArrow), (int)state, spinUpDownArrowStateCount);
 		}
 
-		internal Image GetSpinUpDownButtonImage(SpinUpDownButtonState state)
+		internal Image GetSpinButtonImage(SpinUpDownButtonState state)
 		{
 			return InputUtil.ExtractImageV(GetImage(PanelItem.SpinUpDownButton), (int)state, spinUpDownButtonStateCount);
 		}
@@ -361,7 +361,7 @@ namespace C1.Win.C1InputPanel
 			return InputUtil.ExtractImageH(GetImage(PanelItem.SubMenuArrow), (int)state, subMenuArrowStateCount);
 		}
 
-		internal Image GetTextBoxTextAreaImage(TextAreaState state)
+		internal Image GetTextBoxAreaImage(TextAreaState state)
 		{
 			return InputUtil.ExtractImageH(GetImage(PanelItem.TextBoxTextArea), (int)state, textAreaStateCount);
 		}

@@ -1,0 +1,79 @@
+namespace C1.Win.C1InputPanel
+{
+	using Brushes.Framework;
+
+	/// <summary>
+	/// The parts of <see cref="InputElement"/> that the panel, the labels and the data binder use:
+	/// the text cut with an ellipsis and its tool tip, and the hint the panel shows on hover.
+	/// </summary>
+	internal partial class InputElement : INamedElement
+	{
+		private bool autoEllipsis;
+		private string ellipsisToolTip = string.Empty;
+		private bool horizontallySizable = true;
+
+		/// <summary>Whether text that does not fit the element is cut with an ellipsis.</summary>
+		internal bool AutoEllipsis
+		{
+			get { return this.autoEllipsis; }
+			set
+			{
+				if (this.autoEllipsis != value)
+				{
+					this.autoEllipsis = value;
+					this.RequestRedraw();
+				}
+			}
+		}
+
+		/// <summary>The full text of a cut text, shown as the hint while the component has no tool tip of its own.</summary>
+		internal string ToolTipText
+		{
+			get { return this.ellipsisToolTip; }
+			set { this.ellipsisToolTip = value ?? string.Empty; }
+		}
+
+		internal void SetToolTip(string value)
+		{
+			this.ToolTipText = value;
+		}
+
+		/// <summary>True while the inner element takes the width its content needs, so its text is never cut.</summary>
+		internal bool IsResizeable()
+		{
+			return this.GetElementWidth() < 0;
+		}
+
+		/// <summary>Whether the designer may change the element's width.</summary>
+		internal bool HorizontallySizable
+		{
+			get { return this.horizontallySizable; }
+			set { this.horizontallySizable = value; }
+		}
+
+		/// <summary>Whether the element may grow wider than its content; a label takes only the width it needs.</summary>
+		internal void SetExpandWidth(bool value)
+		{
+			this.HorizontallySizable = value;
+		}
+
+		/// <summary>Applies the panel's current theme to the element.</summary>
+		internal void ApplyTheme()
+		{
+			this.ResetStyleCache();
+		}
+
+		/// <summary>
+		/// The hint shown while the mouse is over the element: the error text, else the
+		/// component's tool tip, else the full text of a cut text.
+		/// </summary>
+		string INamedElement.Name()
+		{
+			if (this.GetErrorText().Length > 0)
+				return this.GetErrorText();
+			if (this.GetToolTipText().Length > 0)
+				return this.GetToolTipText();
+			return this.ellipsisToolTip;
+		}
+	}
+}
