@@ -18,7 +18,9 @@ namespace Brushes.Framework {
     private int maximum;
     private int selectedIndex = -1;
     private bool autoScroll;
+    private bool themed;
     private EventHandler valueChanged;
+    private EventHandler displayStateChanged;
     private RepeatButtonItem previousButton;
     private RepeatButtonItem previousPage;
     private ThumbElement thumb;
@@ -125,6 +127,33 @@ namespace Brushes.Framework {
     }
 
     /// <summary>
+    /// Whether the bar's parts are drawn by the styles a theme gave them.
+    /// </summary>
+    public bool IsThemed() {
+      return this.themed;
+    }
+
+    public void SetThemed(bool value) {
+      if (value != this.themed) {
+        this.themed = value;
+        this.RequestRedraw();
+      }
+    }
+
+    /// <summary>
+    /// Occurs when the mouse enters or leaves the bar, so its owner can show the hot images.
+    /// </summary>
+    public void AddDisplayStateChanged(EventHandler value) {
+      this.displayStateChanged += value;
+    }
+
+    protected override void OnStateChanged(ElementState previousState) {
+      base.OnStateChanged(previousState);
+      if (((previousState ^ this.State) & ElementState.Hovered) != 0 && this.displayStateChanged != null)
+        this.displayStateChanged(this, EventArgs.Empty);
+    }
+
+    /// <summary>
     /// The length of the view along the bar, which is what one page click moves.
     /// </summary>
     private int GetPageLength() {
@@ -182,6 +211,7 @@ namespace Brushes.Framework {
     /// </summary>
     internal class ThumbElement : ElementContainer {
       private ScrollBarItem owner;
+      private Image gripperImage;
       private Point dragStart;
       internal int DragStartValue;
 
@@ -192,6 +222,25 @@ namespace Brushes.Framework {
 
       public override void OnRender(Graphics g) {
         this.MarkLayoutRequired(false);
+      }
+
+      /// <summary>
+      /// The grip drawn in the middle of the thumb; null draws none.
+      /// </summary>
+      public void SetGripperImage(Image value) {
+        if (value != this.gripperImage) {
+          this.gripperImage = value;
+          this.RequestRedraw();
+        }
+      }
+
+      public override void PaintSelf(Graphics graphics, Rectangle clippingBounds) {
+        base.PaintSelf(graphics, clippingBounds);
+        if (this.gripperImage != null) {
+          Size size = this.gripperImage.Size;
+          graphics.DrawImage(this.gripperImage, clippingBounds.X + (clippingBounds.Width - size.Width) / 2,
+            clippingBounds.Y + (clippingBounds.Height - size.Height) / 2, size.Width, size.Height);
+        }
       }
 
       public override void OnMouseDown2(MouseEventArgs e) {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using Common = Brushes.Framework;
+using Brushes.Framework;
 
 namespace C1.Win.C1InputPanel
 {
