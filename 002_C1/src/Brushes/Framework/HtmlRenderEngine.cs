@@ -363,8 +363,9 @@ namespace Brushes.Framework {
 				}
 				if (value) {
 					// Raises the window to the topmost band without moving, resizing or activating
-					// it, so focus stays where it was.
-					SetWindowPos(Handle, _hWndInsertAfter, 0, 0, 0, 0, _hWndInsertFlags);
+					// it, so focus stays where it was. user32 does not exist under Mono.
+					if (Type.GetType("Mono.Runtime") == null)
+						SetWindowPos(Handle, _hWndInsertAfter, 0, 0, 0, 0, _hWndInsertFlags);
 
 					if (_animated) {
 						// The window starts fully transparent before it becomes visible, so it
