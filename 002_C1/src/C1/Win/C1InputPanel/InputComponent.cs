@@ -1785,7 +1785,7 @@ namespace C1.Win.C1InputPanel
 			{
 				return;
 			}
-			if (releaseCapture && !NativeMethods.NoNativeWindows)
+			if (releaseCapture)
 			{
 				NativeMethods.ReleaseCapture();
 			}
@@ -1822,7 +1822,7 @@ namespace C1.Win.C1InputPanel
 			{
 				return;
 			}
-			if (releaseCapture && !NativeMethods.NoNativeWindows)
+			if (releaseCapture)
 			{
 				NativeMethods.ReleaseCapture();
 			}

@@ -60,8 +60,14 @@ namespace C1.Win.C1InputPanel {
         /// Ends a mouse capture held by a window on the calling thread; returns false if this
         /// fails.
         /// </summary>
-        [DllImport("user32.dll", ExactSpelling = true)]
-        internal static extern bool ReleaseCapture();
+        [DllImport("user32.dll", EntryPoint = "ReleaseCapture", ExactSpelling = true)]
+        private static extern bool ReleaseCaptureNative();
+
+        /// <summary>Releases the mouse capture; does nothing under Mono, which has no user32.</summary>
+        internal static bool ReleaseCapture()
+        {
+            return !NoNativeWindows && ReleaseCaptureNative();
+        }
 
         [DllImport("user32.dll", ExactSpelling = true)]
         internal static extern IntPtr GetAncestor(IntPtr hWnd, uint gaFlags);
