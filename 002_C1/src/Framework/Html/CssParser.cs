@@ -168,7 +168,7 @@ namespace Framework.Html
 		public static TextStyle CreateStyle()
 		{
 			TextStyle style = new TextStyle();
-			style.Clip(false);
+			style.Clip = false;
 			return style;
 		}
 
@@ -189,7 +189,7 @@ namespace Framework.Html
 			if (declarations != null)
 			{
 				bool fontChanged = false;
-				Font font = style.Font();
+				Font font = style.Font;
 				// If the style has no font yet, the element's font is used as the starting point
 				// for the changes.
 				if (font == null)
@@ -228,68 +228,68 @@ namespace Framework.Html
 								font = ApplyFontStyle(font, FontStyle.Strikeout, (bool)value);
 								break;
 							case CssPropertyKey.BackColor:
-								style.FillBrush((Brush)value);
+								style.FillBrush = (Brush)value;
 								break;
 							case CssPropertyKey.Color:
-								style.ForeBrush((Brush)value);
+								style.ForeBrush = (Brush)value;
 								break;
 							case CssPropertyKey.TextAlign:
-								style.HorizontalAlign((BorderStyle2)value);
+								style.HorizontalAlign = (BorderStyle2)value;
 								break;
 							case CssPropertyKey.VerticalAlign:
-								style.VerticalAlign((BorderStyle2)value);
+								style.VerticalAlign = (BorderStyle2)value;
 								break;
 							case CssPropertyKey.WordWrap:
-								style.WordWrap((bool)value);
+								style.WordWrap = (bool)value;
 								break;
 							case CssPropertyKey.TextIndent:
-								style.WidthLimit((int)value);
+								style.WidthLimit = (int)value;
 								break;
 							case CssPropertyKey.Width:
-								style.SelectionStart((int)value);
+								style.SelectionStart = (int)value;
 								break;
 							case CssPropertyKey.Height:
-								style.SelectionLength((int)value);
+								style.SelectionLength = (int)value;
 								break;
 							case CssPropertyKey.BorderColor:
-								style.BackBrush((Brush)value);
+								style.BackBrush = (Brush)value;
 								break;
 							case CssPropertyKey.Border:
-								style.Border((Thickness)value);
+								style.Border = (Thickness)value;
 								break;
 							case CssPropertyKey.Margin:
-								style.OuterMargin((Thickness)value);
+								style.OuterMargin = (Thickness)value;
 								break;
 							case CssPropertyKey.Padding:
-								style.InnerMargin((Thickness)value);
+								style.InnerMargin = (Thickness)value;
 								break;
 							case CssPropertyKey.Cursor:
-								style.Cursor((Cursor)value);
+								style.Cursor = (Cursor)value;
 								break;
 							case CssPropertyKey.LineHeight:
-								style.MinimumSize(new Size(0, (int)value));
+								style.MinimumSize = new Size(0, (int)value);
 								break;
 							case CssPropertyKey.PageBreakBefore:
 								if ((bool)value)
 								{
-									style.Host(style.Host() | TextEffects.Underline);
+									style.Host = style.Host | TextEffects.Underline;
 								}
 								break;
 							case CssPropertyKey.PageBreakAfter:
 								if ((bool)value)
 								{
-									style.Host(style.Host() | TextEffects.Strikeout);
+									style.Host = style.Host | TextEffects.Strikeout;
 								}
 								break;
 							case CssPropertyKey.Direction:
-								style.RightToLeft((RightToLeft)value);
+								style.RightToLeft = (RightToLeft)value;
 								break;
 						}
 					}
 				}
 				if (fontChanged)
 				{
-					style.Font(font);
+					style.Font = font;
 				}
 			}
 		}
@@ -487,7 +487,7 @@ namespace Framework.Html
 						object current = declarations[CssPropertyKey.Margin];
 						if (current == null)
 						{
-							current = Thickness.Empty();
+							current = Thickness.Empty;
 						}
 						declarations[CssPropertyKey.Margin] = MergeBoxSpacing(name, value, (Thickness)current);
 					}
@@ -759,24 +759,24 @@ namespace Framework.Html
 						break;
 					case 2:
 						int vertical;
-						spacing.Bottom(vertical = ParseLengthPixels(parts[0], 0));
-						spacing.Top(vertical);
+						spacing.Bottom = vertical = ParseLengthPixels(parts[0], 0);
+						spacing.Top = vertical;
 						int horizontal;
-						spacing.Left(horizontal = ParseLengthPixels(parts[1], spacing.Top()));
-						spacing.Right(horizontal);
+						spacing.Left = horizontal = ParseLengthPixels(parts[1], spacing.Top);
+						spacing.Right = horizontal;
 						break;
 					case 3:
 						int topBottom;
-						spacing.Bottom(topBottom = ParseLengthPixels(parts[0], 0));
-						spacing.Top(topBottom);
-						spacing.Right(ParseLengthPixels(parts[1], spacing.Top()));
-						spacing.Left(ParseLengthPixels(parts[2], spacing.Right()));
+						spacing.Bottom = topBottom = ParseLengthPixels(parts[0], 0);
+						spacing.Top = topBottom;
+						spacing.Right = ParseLengthPixels(parts[1], spacing.Top);
+						spacing.Left = ParseLengthPixels(parts[2], spacing.Right);
 						break;
 					case 4:
-						spacing.Top(ParseLengthPixels(parts[0], 0));
-						spacing.Right(ParseLengthPixels(parts[1], spacing.Top()));
-						spacing.Bottom(ParseLengthPixels(parts[2], spacing.Top()));
-						spacing.Left(ParseLengthPixels(parts[3], spacing.Right()));
+						spacing.Top = ParseLengthPixels(parts[0], 0);
+						spacing.Right = ParseLengthPixels(parts[1], spacing.Top);
+						spacing.Bottom = ParseLengthPixels(parts[2], spacing.Top);
+						spacing.Left = ParseLengthPixels(parts[3], spacing.Right);
 						break;
 				}
 				return spacing;
@@ -786,19 +786,19 @@ namespace Framework.Html
 			int length = ParseLength(value);
 			if (name.IndexOf("left") > -1)
 			{
-				spacing.Left(length);
+				spacing.Left = length;
 			}
 			else if (name.IndexOf("top") > -1)
 			{
-				spacing.Top(length);
+				spacing.Top = length;
 			}
 			else if (name.IndexOf("right") > -1)
 			{
-				spacing.Right(length);
+				spacing.Right = length;
 			}
 			else if (name.IndexOf("bottom") > -1)
 			{
-				spacing.Bottom(length);
+				spacing.Bottom = length;
 			}
 			else
 			{
@@ -876,7 +876,7 @@ namespace Framework.Html
 				Font font = null;
 				if (style != null)
 				{
-					font = style.Font();
+					font = style.Font;
 				}
 				if (font == null)
 				{
@@ -959,22 +959,22 @@ namespace Framework.Html
 			string value = (string)attributes["leftmargin"];
 			if (value != null)
 			{
-				margin.Left(ParseLength(value));
+				margin.Left = ParseLength(value);
 			}
 			value = (string)attributes["topmargin"];
 			if (value != null)
 			{
-				margin.Top(ParseLength(value));
+				margin.Top = ParseLength(value);
 			}
 			value = (string)attributes["rightmargin"];
 			if (value != null)
 			{
-				margin.Right(ParseLength(value));
+				margin.Right = ParseLength(value);
 			}
 			value = (string)attributes["bottommargin"];
 			if (value != null)
 			{
-				margin.Bottom(ParseLength(value));
+				margin.Bottom = ParseLength(value);
 			}
 			return margin;
 		}
@@ -1108,29 +1108,29 @@ namespace Framework.Html
 		/// </summary>
 		static float ToPoints(CssUnit unit)
 		{
-			switch (unit.Unit())
+			switch (unit.Unit)
 			{
 				case UnitType.Point:
-					return (float)unit.Value();
+					return (float)unit.Value;
 				case UnitType.Inch:
-					return (float)(unit.Value() * 72);
+					return (float)(unit.Value * 72);
 				case UnitType.Centimeter:
-					return (float)(unit.Value() * 72 / 2.54f);
+					return (float)(unit.Value * 72 / 2.54f);
 				case UnitType.Millimeter:
-					return (float)(unit.Value() * 72 / 25.4f);
+					return (float)(unit.Value * 72 / 25.4f);
 				case UnitType.Pica:
-					return (float)(unit.Value() * 72 / 12f);
+					return (float)(unit.Value * 72 / 12f);
 				case UnitType.Em:
-					return (float)(unit.Value() * 10f);
+					return (float)(unit.Value * 10f);
 				case UnitType.Ex:
-					return (float)(unit.Value() * 10f);
+					return (float)(unit.Value * 10f);
 				case UnitType.Pixel:
 					// Pixels assume 96 per inch, so 16px gives 16 * 72 / 96 = 12 points.
-					return (float)(unit.Value() * 72 / 96f);
+					return (float)(unit.Value * 72 / 96f);
 				case UnitType.Percent:
 					return -1;
 			}
-			return (float)unit.Value();
+			return (float)unit.Value;
 		}
 
 		/// <summary>
@@ -1140,10 +1140,10 @@ namespace Framework.Html
 		/// </summary>
 		static int ToPixels(CssUnit unit)
 		{
-			switch (unit.Unit())
+			switch (unit.Unit)
 			{
 				case UnitType.Pixel:
-					return (int)unit.Value();
+					return (int)unit.Value;
 				case UnitType.Percent:
 					return -1;
 			}
