@@ -119,29 +119,29 @@ namespace Framework.Html
 			return true;
 		}
 
-		protected override bool IsInlineContainer(Element2 element, int start, int end)
+		protected override bool ShouldWrap(Element2 element, int start, int end)
 		{
 			if (element is HtmlContainer)
 			{
 				return true;
 			}
-			return base.IsInlineContainer(element, start, end);
+			return base.ShouldWrap(element, start, end);
 		}
 
-		protected override bool IsContainer(Element2 element)
+		protected override bool IsLineEnd(Element2 element)
 		{
 			if (element is HtmlContainer)
 			{
 				return true;
 			}
-			return base.IsContainer(element);
+			return base.IsLineEnd(element);
 		}
 
 		/// <summary>
 		/// Returns the vertical gap adjustment between two siblings; a negative value overlaps
 		/// them. With margins 10 and 6 the result is -6.
 		/// </summary>
-		protected override int CollapseMargin(Element2 previous, Element2 next)
+		protected override int GetSpacing(Element2 previous, Element2 next)
 		{
 			if (previous != null && next != null)
 			{
@@ -149,16 +149,16 @@ namespace Framework.Html
 				BlockElement nextBlock = next as BlockElement;
 				if (previousBlock != null || nextBlock != null)
 				{
-					int bottom = previous.EffectiveStyle().OuterMargin().Bottom();
-					int top = next.EffectiveStyle().OuterMargin().Top();
+					int bottom = previous.EffectiveStyle.OuterMargin.Bottom;
+					int top = next.EffectiveStyle.OuterMargin.Top;
 					if (bottom > 0 || top > 0)
 					{
 						int overlap = Math.Min(bottom, top);
 						return -overlap;
 					}
 					// When neither margin is set, list items and their lists stack with no gap.
-					bool previousInList = (previous is ListItem) || (previous.Parent() is ListItem);
-					bool nextInList = (next is ListItem) || (next.Parent() is ListItem);
+					bool previousInList = (previous is ListItem) || (previous.Parent is ListItem);
+					bool nextInList = (next is ListItem) || (next.Parent is ListItem);
 					if ((previousInList && nextInList) || (previousInList && next is ListElement) || (nextInList && previous is ListElement))
 					{
 						return 0;
@@ -174,18 +174,18 @@ namespace Framework.Html
 			}
 			// With no sibling pair, a set minimum height adds the space left over above one line
 			// of this element's font.
-			if (Style() != null)
+			if (Style != null)
 			{
-				Size size = Style().MinimumSize();
+				Size size = Style.MinimumSize;
 				if (size.Height > 0)
 				{
-					return Style().MinimumSize().Height - TextStyle.GetFont(this).Height;
+					return Style.MinimumSize.Height - TextStyle.GetFont(this).Height;
 				}
 			}
 			return 0;
 		}
 
-		protected override void AddTextRun(TextStyle style, string text)
+		protected override void AddSegment(TextStyle style, string text)
 		{
 			this.Children().Add(indent == 0 ? new TextRun(style, text) : new OffsetTextRun(style, text, this.indent));
 		}
@@ -194,12 +194,12 @@ namespace Framework.Html
 		{
 			// Bit 1 of Host requests a page-break marker before the content and bit 2 requests one
 			// after it.
-			if (Style() != null && ((int)Style().Host() & 1) != 0)
+			if (Style != null && ((int)Style.Host & 1) != 0)
 			{
 				this.EmitMetafileComment(g, bounds, "%PDFPageBreak");
 			}
 			base.Paint(g, bounds);
-			if (HasChildren())
+			if (HasChildren)
 			{
 				string text = null;
 				// A link or anchor marker applies only to the LinkElement that produced it; text
@@ -223,9 +223,9 @@ namespace Framework.Html
 							}
 						}
 					}
-					if (child.IsVisible() && !string.IsNullOrEmpty(text))
+					if (child.IsVisible && !string.IsNullOrEmpty(text))
 					{
-						Rectangle r = child.BoundsRect();
+						Rectangle r = child.BoundsRect;
 						// Child bounds are relative to this block, so they are shifted into the
 						// coordinates being painted.
 						r.Offset(bounds.Location);
@@ -236,7 +236,7 @@ namespace Framework.Html
 					}
 				}
 			}
-			if (Style() != null && ((int)Style().Host() & 2) != 0)
+			if (Style != null && ((int)Style.Host & 2) != 0)
 			{
 				this.EmitMetafileComment(g, bounds, "%PDFPageBreak");
 			}
@@ -288,29 +288,29 @@ namespace Framework.Html
 		{
 			// Horizontal alignment from the nearest ancestor that sets one is copied into a cloned
 			// style so the shared style is not changed.
-			for (Element2 ancestor = this.Parent(); ancestor != null; ancestor = ancestor.Parent())
+			for (Element2 ancestor = this.Parent; ancestor != null; ancestor = ancestor.Parent)
 			{
-				if (ancestor.Style() != null && ancestor.Style().HorizontalAlign() != Alignment2.Default)
+				if (ancestor.Style != null && ancestor.Style.HorizontalAlign != BorderStyle2.None)
 				{
-					this.SetStyle((Style() != null) ? Style().Clone() : CssParser.CreateStyle());
-					Style().HorizontalAlign(ancestor.Style().HorizontalAlign());
+					this.SetStyle((Style != null) ? Style.Clone() : CssParser.CreateStyle());
+					Style.HorizontalAlign = ancestor.Style.HorizontalAlign;
 					break;
 				}
 			}
-			this.SetStyle(reader.ApplyPresentationAttributes(Style(), this, this.GetIgnoredAttributes()));
-			this.SetStyle(reader.ApplyCascadedStyles(Style(), this, tag));
-			if (Style() != null)
+			this.SetStyle(reader.ApplyPresentationAttributes(Style, this, this.GetIgnoredAttributes()));
+			this.SetStyle(reader.ApplyCascadedStyles(Style, this, tag));
+			if (Style != null)
 			{
-				if (Style().SelectionStart() > 0)
+				if (Style.SelectionStart > 0)
 				{
-					this.SetWidth(Style().SelectionStart());
+					this.SetWidth(Style.SelectionStart);
 				}
-				if (Style().SelectionLength() > 0)
+				if (Style.SelectionLength > 0)
 				{
-					this.SetHeight(Style().SelectionLength());
+					this.SetHeight(Style.SelectionLength);
 				}
 			}
-			if (Style() != null && Style().Cursor() != null)
+			if (Style != null && Style.Cursor != null)
 			{
 				this.SetHitTestable(true);
 			}
@@ -348,8 +348,8 @@ namespace Framework.Html
 		};
 		
 		/// <summary>
-		/// align and dir are left out of the presentation attributes; align reaches the style
-		/// through the ancestor alignment step instead.
+		/// align and dir are the presentation attributes a block takes (HtmlReader applies the listed
+		/// ones); an ancestor's alignment reaches the style through the ancestor alignment step.
 		/// </summary>
 		private static string[] ignoredAttributes = new string[]
 		{
@@ -380,7 +380,8 @@ namespace Framework.Html
 		}
 
 		/// <summary>
-		/// Text run for indented blocks; the indent is taken out of the width the run can wrap in.
+		/// Text run whose baseline is moved by the block's indent (SUB, SUP): the offset is taken out
+		/// of the descent, so a positive offset raises the run.
 		/// </summary>
 		internal class OffsetTextRun : TextRun
 		{
@@ -391,9 +392,9 @@ namespace Framework.Html
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
-			public override int GetAvailableWidth()
+			public override int GetExtraWidth()
 			{
-				return base.GetAvailableWidth() - this.offset;
+				return base.GetExtraWidth() - this.offset;
 			}
 
 			private int offset;

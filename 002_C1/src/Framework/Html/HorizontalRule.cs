@@ -29,26 +29,26 @@ namespace Framework.Html
         public HorizontalRule(HtmlReader reader)
         {
             this.SetStyle(CssParser.CreateStyle());
-            Style().VerticalAlign(Alignment2.Center);
-            Style().HorizontalAlign(Alignment2.Center);
+            Style.VerticalAlign = BorderStyle2.Dashed;
+            Style.HorizontalAlign = BorderStyle2.Dashed;
             TextStyle lineStyle = CssParser.CreateStyle();
-            lineStyle.Image(bevelImage);
-            lineStyle.ImageLayout(FillMode.Stretch);
+            lineStyle.Image = bevelImage;
+            lineStyle.ImageLayout = ImageLayout2.Stretch;
             Element2 line = new Element2(lineStyle);
             line.SetHeight(2);
             this.Children().Add(line);
             if (reader != null)
             {
-                this.SetStyle(reader.ApplyCascadedStyles(Style(), this, reader.TagName()));
+                this.SetStyle(reader.ApplyCascadedStyles(Style, this, reader.TagName()));
                 if (reader.Attributes().Contains("noshade"))
                 {
-                    lineStyle.Image((Image)null);
-                    lineStyle.FillBrush(System.Drawing.SystemBrushes.Control);
+                    lineStyle.Image = null;
+                    lineStyle.FillBrush = System.Drawing.SystemBrushes.Control;
                 }
                 string color = reader.Attributes()["color"] as string;
                 if (color != null && color.Length > 0)
                 {
-                    lineStyle.ForeColor(CssParser.ParseColor(color));
+                    lineStyle.FillBrush = CssParser.ParseColor(color);
                 }
                 string size = reader.Attributes()["size"] as string;
                 if (size != null && size.Length > 0)
@@ -69,7 +69,7 @@ namespace Framework.Html
                     object alignment = CssParser.GetTextAlignment(align);
                     if (alignment != null)
                     {
-                        Style().HorizontalAlign((Alignment2)alignment);
+                        Style.HorizontalAlign = (BorderStyle2)alignment;
                     }
                 }
             }
@@ -80,17 +80,17 @@ namespace Framework.Html
         {
         }
 
-        public override void Paint(Graphics g)
+        public override void OnRender(Graphics g)
         {
-            if (NeedsLayout())
+            if (NeedsLayout)
             {
                 int width = 10;
-                if (Parent() != null && Parent().Width() != 1000000)
+                if (Parent != null && Parent.Width != 1000000)
                 {
-                    Rectangle bounds = Parent().ClientBounds();
+                    Rectangle bounds = Parent.ClientBounds;
                     if (bounds.Width > 0)
                     {
-                        Rectangle parentBounds = Parent().ClientBounds();
+                        Rectangle parentBounds = Parent.ClientBounds;
                         width = parentBounds.Width;
                     }
                 }
@@ -101,25 +101,25 @@ namespace Framework.Html
                 {
                     percent = 100;
                 }
-                this.Children().GetAt(0).SetWidth(ClientBounds().Width * percent / 100);
-                TextStyle style = Style();
+                this.Children().GetAt(0).SetWidth(ClientBounds.Width * percent / 100);
+                TextStyle style = Style;
                 // A set height (SelectionLength zero or more) wins. Otherwise the height is the
                 // line plus half the font height plus the margins.
-                this.SetHeight(style.SelectionLength() >= 0 ? style.SelectionLength() : this.Children().GetAt(0).Height() + TextStyle.GetFont(this).Height / 2 + style.OuterMargin().VerticalTotal() + style.InnerMargin().VerticalTotal());
-                base.Paint(g);
+                this.SetHeight(style.SelectionLength >= 0 ? style.SelectionLength : this.Children().GetAt(0).Height + TextStyle.GetFont(this).Height / 2 + style.OuterMargin.VerticalTotal + style.InnerMargin.VerticalTotal);
+                base.OnRender(g);
             }
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public override int GetContentWidth()
+        public override int GetExtraWidth()
         {
             return TextStyle.GetFontHeight(this);
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public override Element2.ElementKind GetDisplayFlags()
+        public override Element2.ElementKind GetElementKind
         {
-            return Element2.ElementKind.Block | Element2.ElementKind.Inline;
+            get { return Element2.ElementKind.Block | Element2.ElementKind.Inline; }
         }
 
         private static Bitmap bevelImage;

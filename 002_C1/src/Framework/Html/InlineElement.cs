@@ -59,10 +59,10 @@ namespace Framework.Html
 				if (reader.TagName() == string.Empty) {
 					// Text is read without wrapping or whitespace collapse when the parent style
 					// turns off word wrap.
-					bool preformatted = this.Parent.Style() != null && !this.Parent.Style().WordWrap();
+					bool preformatted = this.Parent.Style != null && !this.Parent.Style.WordWrap;
 					string text = reader.ReadText(preformatted);
 					if (text.Length > 0) {
-						this.Parent.AddText(text, Context);
+						this.Parent.AddSegments(text, Context);
 					}
 					reader.ReadNextTag();
 				} else if (reader.TagName() == "br") {

@@ -35,9 +35,9 @@ namespace Framework.Html
         {
             // The grid is always child 0; Grid relies on this and returns null if another child
             // takes that slot.
-            Children.Add(new TableView());
+            Children().Add(new TableView());
             // Stays at 2 unless a cellspacing attribute is given in ParseContent.
-            Grid.CellSpacing = 2; // browser default value
+            Grid.Spacing = 2; // browser default value
         }
         #endregion Constructor
 
@@ -49,17 +49,17 @@ namespace Framework.Html
         public TableView Grid
         {
             // The as-cast yields null rather than throwing if child 0 is not a TableView.
-            get { return Children[0] as TableView; }
+            get { return Children()[0] as TableView; }
         }
 
-        public override string GetTagName
+        public override string GetTagName()
         {
-            get { return "table"; }
+            return "table";
         }
 
-        protected override string[] GetIgnoredAttributes
+        protected override string[] GetIgnoredAttributes()
         {
-            get { return _tableSpecificAttributes; }
+            return _tableSpecificAttributes;
         }
 
         #endregion Properties
@@ -100,9 +100,9 @@ namespace Framework.Html
             }
 
             TextStyle rowStyle = null;
-            while (!reader.AtEnd)
+            while (!reader.AtEnd())
             {
-                if (reader.TagName == "tr")
+                if (reader.TagName() == "tr")
                 {
                     row++;
                     col = 0;
@@ -110,18 +110,18 @@ namespace Framework.Html
                     // one or more rows.
                     while (Grid.Rows.Count <= row)
                     {
-                        Grid.Rows.Add();
+                        Grid.Rows.AddNewRow();
                     }
                     rowStyle = GetRowStyle(reader, cellStyle);
                     reader.ReadNextTag();
                     reader.SkipWhitespace();
                 }
-                else if (reader.TagName == "/tr")
+                else if (reader.TagName() == "/tr")
                 {
                     reader.ReadNextTag();
                     reader.SkipWhitespace();
                 }
-                else if (reader.TagName == "td")
+                else if (reader.TagName() == "td")
                 {
                     // A td before any tr goes into row 0.
                     if (row < 0)
@@ -139,19 +139,19 @@ namespace Framework.Html
                     {
                         cell.SetStyle(rowStyle);
                     }
-                    Grid.Cell(row, col).SetCell(cell);
+                    Grid[row, col].SetCell(cell);
                     cell.Parse(reader);
                     // The column advances by the span stored on the cell; GetHeight holds the
                     // colspan, as set in TableCellElement.
-                    col += Grid.Cell(row, col).GetHeight();
+                    col += Grid[row, col].GetHeight();
                 }
                 else
                 {
-                    if (reader.IsClosingBlockTag)
+                    if (reader.IsClosingBlockTag())
                     {
                         // Consumes only the table's own closing tag; any other closing block tag
                         // ends the table and is left for the parent.
-                        if (string.Compare(reader.TagName, 1, GetTagName, 0, GetTagName.Length, true) == 0)
+                        if (string.Compare(reader.TagName(), 1, GetTagName(), 0, GetTagName().Length, true) == 0)
                         {
                             reader.ReadNextTag();
                         }
@@ -202,13 +202,13 @@ namespace Framework.Html
                 SetHeight(-1);
             }
 
-            string value = reader.Attributes["cellspacing"] as string;
+            string value = reader.Attributes()["cellspacing"] as string;
             if (value != null)
             {
                 // Negative spacing or padding is clamped to 0.
-                Grid.CellSpacing = Math.Max(0, CssParser.ParseLength(value));
+                Grid.Spacing = Math.Max(0, CssParser.ParseLength(value));
             }
-            value = reader.Attributes["cellpadding"] as string;
+            value = reader.Attributes()["cellpadding"] as string;
             if (value != null)
             {
                 _cellPadding = Math.Max(0, CssParser.ParseLength(value));
@@ -218,7 +218,7 @@ namespace Framework.Html
         private TextStyle GetRowStyle(HtmlReader reader, TextStyle style)
         {
             TextStyle result = style;
-            result = reader.ApplyPresentationAttributes(result, this, GetIgnoredAttributes);
+            result = reader.ApplyPresentationAttributes(result, this, GetIgnoredAttributes());
             result = reader.ApplyTagStyle(result, this);
             return result;
         }
@@ -287,14 +287,14 @@ namespace Framework.Html
 
         #region Properties
 
-        public override string GetTagName
+        public override string GetTagName()
         {
-            get { return "td"; }
+            return "td";
         }
 
-        protected override string[] GetIgnoredAttributes
+        protected override string[] GetIgnoredAttributes()
         {
-            get { return _cellSpecificAttributes; }
+            return _cellSpecificAttributes;
         }
 
         #endregion Properties
@@ -315,9 +315,9 @@ namespace Framework.Html
             TableView grid = (TableView)FindAncestor(typeof(TableView));
             Row row = (Row)FindAncestor(typeof(Row));
             int rowIndex = row.GetIndex();
-            int colIndex = row.Children.IndexOf(this);
+            int colIndex = row.Children().IndexOf(this);
             int span = 0;
-            Hashtable attributes = reader.Attributes;
+            Hashtable attributes = reader.Attributes();
 
             string value = attributes["rowspan"] as string;
             // The rowspan is stored through SetWidth and the colspan through SetHeight;
@@ -326,12 +326,12 @@ namespace Framework.Html
             {
                 // Values that do not parse as integers are ignored; out-of-range numbers are not
                 // checked here.
-                grid.Cell(rowIndex, colIndex).SetWidth(span);
+                grid[rowIndex, colIndex].SetWidth(span);
             }
             value = attributes["colspan"] as string;
             if (value != null && int.TryParse(value, out span))
             {
-                grid.Cell(rowIndex, colIndex).SetHeight(span);
+                grid[rowIndex, colIndex].SetHeight(span);
             }
 
             if (Style != null)
