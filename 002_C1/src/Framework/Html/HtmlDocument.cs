@@ -4,19 +4,19 @@ namespace Framework.Html
 	using Brushes.Framework;
 
 	/// <summary>
-	/// Root element of a piece of HTML text, as shown by the hint popup. Its content is built from
-	/// the text set in Html. Until the HTML reader of this folder joins the document to its block
-	/// and inline elements, the text is shown as one run.
+	/// Root element of a piece of HTML text, as shown by the hint popup, the HTML label and
+	/// HtmlTextRenderer. Setting Html parses the text through HtmlReader into the block, inline,
+	/// table, rule and link elements of this folder, styled by the style sheets of the text.
 	/// </summary>
-	internal class HtmlDocument : FrameworkBase
+	internal class HtmlDocument : BlockElement
 	{
 		private string html;
 		private IDictionary imageSource;
 		private int ticks;
 
 		public HtmlDocument(TextStyle style)
-			: base(style)
 		{
+			this.SetStyle(style);
 		}
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace Framework.Html
 					this.html = value;
 					this.Children().Clear();
 					if (!string.IsNullOrEmpty(value))
-						this.Children().Add(new TextRun(value));
+						this.Parse(new HtmlReader(value));
 					this.RequestLayout();
 				}
 			}
@@ -45,7 +45,7 @@ namespace Framework.Html
 		}
 
 		/// <summary>
-		/// Images that the document refers to by key.
+		/// Images that the document refers to by key (the src of an IMG tag). Set it before Html.
 		/// </summary>
 		public IDictionary ImageSource
 		{
@@ -65,6 +65,30 @@ namespace Framework.Html
 		{
 			get { return this.ticks; }
 			set { this.ticks = value; }
+		}
+
+		/// <summary>
+		/// The document is the outermost block: each block tag becomes a child, and each stretch of
+		/// text and inline tags between blocks becomes a paragraph. White space between blocks,
+		/// closing tags that close nothing and unknown tags are skipped.
+		/// </summary>
+		public override void Parse(HtmlReader reader)
+		{
+			reader.ReadNextTag();
+			while (!reader.AtEnd())
+			{
+				bool block = reader.IsBlockTag();
+				if (block || reader.IsInlineTag() || (reader.IsEmptyElement() && (reader.TagName().Length > 0 || reader.ReadText(false).Length > 0)))
+				{
+					BlockElement child = CreateForTag(block ? reader.TagName() : string.Empty);
+					this.Children().Add(child);
+					child.Parse(reader);
+				}
+				else
+				{
+					reader.ReadNextTag();
+				}
+			}
 		}
 	}
 }
