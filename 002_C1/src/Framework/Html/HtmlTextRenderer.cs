@@ -187,7 +187,7 @@ namespace Framework.Html
 
                 if (element.HasChildren)
                 {
-                    foreach (Element2 child in element.Children)
+                    foreach (Element2 child in element.Children())
                     {
                         // The lowered break is passed to later siblings, so each leaf is tested
                         // against the highest break found so far.
