@@ -113,7 +113,7 @@ namespace C1.Win.C1InputPanel
 				if(base.FontPadding != value)
 				{
 					base.FontPadding = value;
-					XInputHtmlLabel.UpdateFont();
+					XInputHtmlLabel.ResetStyleCache();
 				}
 			}
 		}
@@ -255,16 +255,16 @@ namespace C1.Win.C1InputPanel
 				}
 				// A hot element without a parent has no siblings to search, so no link is
 				// reported.
-				if(fragment != null && fragment.Parent() != null)
+				if(fragment != null && fragment.Parent != null)
 				{
-					ElementCollection parentsList = fragment.Parent().Children();
+					ElementCollection parentsList = fragment.Parent.Children();
 					// Walks backwards from the hot element through its earlier siblings, so a
 					// click on text inside an anchor finds the nearest preceding LinkElement.
 					// Index -1 (fragment not found among its parent's children) skips the loop.
 					for(int index = parentsList.IndexOf(fragment); index >= 0; index--)
 					{
 						LinkElement anchor = 
-							parentsList.GetElement(index) as LinkElement;
+							parentsList.GetAt(index) as LinkElement;
 						if(anchor != null)
 						{
 							// The nearest preceding LinkElement decides the outcome: if it is not

@@ -18,16 +18,16 @@ namespace C1.Win.C1InputPanel
 		{
 			base.CreateChildElements();
 			SetFocusable(false);
-			base.SetBreakType(BreakType.None);
+			base.SetBreak(BreakType.None);
 			_label = new HtmlDocument(new TextStyle());
 			_label.AutoEllipsis = true;
 			_label.Text = string.Empty;
 			_hitArea = new HorizontalStack();
-			_hitArea.Children.Add(_label);
-			Children.Add(_hitArea);
+			_hitArea.Children().Add(_label);
+			Children().Add(_hitArea);
 		}
 
-		internal string HtmlText
+		internal string Text
 		{
 			get { return _label.Text; }
 			set
@@ -45,15 +45,15 @@ namespace C1.Win.C1InputPanel
 				// item's own width is fixed.
 				if (IsWidthFixed || InputOwner.EffectiveHorizontalAlign != InputContentAlignment.Spread)
 				{
-					// -1 is always preceded by a pass at width 10000, the same sequence SetLength
-					// and SetPosition use for -1.
+					// -1 is always preceded by a pass at width 10000, the same sequence SetElementWidth
+					// and SetElementHeight use for -1.
 					_hitArea.SetWidth(10000);
 					_hitArea.SetWidth(-1);
 				}
 			}
 		}
 
-		internal override int GetLength()
+		internal override int GetElementWidth()
 		{
 			if (!_hitArea.IsWidthFixed)
 			{
@@ -62,7 +62,7 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetLength(int value)
+		internal override void SetElementWidth(int value)
 		{
 			if (value == -1)
 			{
@@ -71,7 +71,7 @@ namespace C1.Win.C1InputPanel
 			_hitArea.SetWidth(value);
 		}
 
-		internal override int GetPosition()
+		internal override int GetElementHeight()
 		{
 			if (!_hitArea.IsHeightFixed)
 			{
@@ -80,7 +80,7 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetPosition(int value)
+		internal override void SetElementHeight(int value)
 		{
 			if (value == -1)
 			{
@@ -106,9 +106,9 @@ namespace C1.Win.C1InputPanel
 			// text again under the new style.
 			_label.Text = string.Empty;
 			_label.Text = s;
-			if (_label.Children != null)
+			if (_label.Children() != null)
 			{
-				InitializeHtmlElement(_label, style.Bold);
+				InitializeHtmlElement(_label, style.Bold());
 			}
 		}
 
@@ -118,15 +118,17 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		private static void InitializeHtmlElement(Element2 container, bool includePadding)
 		{
-			ElementCollection children = container.Children;
+			ElementCollection children = container.Children();
 			for (int i = 0; i < children.Count; i++)
 			{
-				Element2 child = children.GetItem(i);
+				Element2 child = children.GetAt(i);
+				if (child == null)
+					continue;
 				if (child.Style != null && !child.Style.Locked)
 				{
 					child.Style.IncludePadding = includePadding;
 				}
-				if (child.Children != null)
+				if (child.Children() != null)
 				{
 					InitializeHtmlElement(child, includePadding);
 				}
@@ -140,7 +142,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override bool MatchMnemonic(char ch)
 		{
-			return IsEnabledInTree && IsVisibleInTree && System.Windows.Forms.Control.IsMnemonic(ch, HtmlText);
+			return IsEnabledInTree && IsVisibleInTree && System.Windows.Forms.Control.IsMnemonic(ch, Text);
 		}
 
 		/// <summary>
@@ -148,14 +150,14 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override bool ProcessMnemonic(char ch)
 		{
-			ElementCollection items = Parent.Children;
+			ElementCollection items = Parent.Children();
 			int index = items.IndexOf(this);
 			if (index > -1)
 			{
 				// try next element
 				if (index < items.Count - 1)
 				{
-					InputElement component = items.GetItem(index + 1) as InputElement;
+					InputElement component = items.GetAt(index + 1) as InputElement;
 					if (component != null
 						&& component.TrySelectTabItem(false))
 					{
@@ -166,7 +168,7 @@ namespace C1.Win.C1InputPanel
 				// try previous element
 				if (index > 1)
 				{
-					InputElement component = items.GetItem(index - 1) as InputElement;
+					InputElement component = items.GetAt(index - 1) as InputElement;
 					if (component != null
 						&& component.TrySelectTabItem(false))
 					{

@@ -11,6 +11,7 @@ namespace C1.Win.C1InputPanel
 		private bool autoEllipsis;
 		private string ellipsisToolTip = string.Empty;
 		private bool horizontallySizable = true;
+		private bool hostForChild;
 
 		/// <summary>Whether text that does not fit the element is cut with an ellipsis.</summary>
 		internal bool AutoEllipsis
@@ -55,6 +56,22 @@ namespace C1.Win.C1InputPanel
 		internal void SetExpandWidth(bool value)
 		{
 			this.HorizontallySizable = value;
+		}
+
+		/// <summary>
+		/// Whether the element takes the mouse hits of its children as its own. Off by default, so
+		/// a child that can be hit (a link, a button part) gets the mouse itself; the panel raises
+		/// the component's mouse events for hits anywhere in the element.
+		/// </summary>
+		internal void SetHostForChild(bool value)
+		{
+			this.hostForChild = value;
+		}
+
+		public override Element2 HitTest(System.Drawing.Point p)
+		{
+			Element2 hit = base.HitTest(p);
+			return this.hostForChild && hit != null && hit != this && !(hit is InputElement) ? this : hit;
 		}
 
 		/// <summary>Applies the panel's current theme to the element.</summary>

@@ -298,36 +298,6 @@ namespace C1.Win.C1InputPanel
 			return this.ProcessMouseWheel(e);
 		}
 
-		public override void OnMouseEnter2(EventArgs e)
-		{
-			base.OnMouseEnter2(e);
-			this.owner.RaiseMouseEnter(e);
-		}
-
-		public override void OnMouseLeave2(EventArgs e)
-		{
-			base.OnMouseLeave2(e);
-			this.owner.RaiseMouseLeave(e);
-		}
-
-		public override void OnMouseDown2(MouseEventArgs e)
-		{
-			base.OnMouseDown2(e);
-			this.owner.RaiseMouseDown(e);
-		}
-
-		public override void OnMouseMove2(MouseEventArgs e)
-		{
-			base.OnMouseMove2(e);
-			this.owner.RaiseMouseMove(e);
-		}
-
-		public override void OnMouseUp2(MouseEventArgs e)
-		{
-			base.OnMouseUp2(e);
-			this.owner.RaiseMouseUp(e);
-		}
-
 		public override void OnClick2(EventArgs e)
 		{
 			this.owner.RaiseClick(false);
