@@ -104,7 +104,7 @@ namespace C1.Win.C1InputPanel
 				base.Height = value;
 				// The layout is reset only when the height is not an explicit serialized value.
 				if (!ShouldSerializeElementHeight())
-					XInputElement.ResetLayout();
+					XInputElement.ResetStyleCache();
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace C1.Win.C1InputPanel
 				// Same rule as Height: the layout is reset only when the width is not an explicit
 				// serialized value.
 				if (!ShouldSerializeElementWidth())
-					XInputElement.ResetLayout();
+					XInputElement.ResetStyleCache();
 			}
 		}
 
@@ -135,7 +135,7 @@ namespace C1.Win.C1InputPanel
 		public Orientation Orientation
 		{
 			get { return XInputTrackBar.Orientation; }
-			set { XInputTrackBar.Orientation = value; }
+			set { XInputTrackBar.SetOrientation(value); }
 		}
 		#endregion
 

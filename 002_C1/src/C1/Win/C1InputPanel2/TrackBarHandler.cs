@@ -35,20 +35,20 @@ namespace C1.Win.C1InputPanel
 		{
 		}
 
-		protected override void Initialize()
+		protected override void CreateChildElements()
 		{
-			base.Initialize();
+			base.CreateChildElements();
 
 			dockPanel = new DockPanel();
 
 			// While a button is held it repeats: first after InitialDelay, then every Interval.
 			minusButton = new PressTrackingElement();
-			minusButton.AddActivated(new EventHandler(this.OnMinusActivated));
+			minusButton.Activated += new EventHandler(this.OnMinusActivated);
 			minusButton.InitialDelay(500);
 			minusButton.Interval(150);
 
 			plusButton = new PressTrackingElement();
-			plusButton.AddActivated(new EventHandler(this.OnPlusActivated));
+			plusButton.Activated += new EventHandler(this.OnPlusActivated);
 			plusButton.InitialDelay(500);
 			plusButton.Interval(150);
 
@@ -71,13 +71,13 @@ namespace C1.Win.C1InputPanel
 
 		internal bool IsInputPanelReadOnly()
 		{
-			C1InputPanel _inputPanel = this.cb().InputPanel;
+			C1InputPanel _inputPanel = this.GetComponent().InputPanel;
 			return (_inputPanel != null) ? _inputPanel.ReadOnly : false;
 		}
 
 		internal Orientation GetOrientation()
 		{
-			return base.Orientation();
+			return base.Orientation;
 		}
 
 		/// <summary>
@@ -86,11 +86,11 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal void SetOrientation(Orientation A_0)
 		{
-			if (this.Orientation() != A_0)
+			if (this.Orientation != A_0)
 			{
-				if (this.cb().Initializing)
+				if (this.GetComponent().Initializing)
 				{
-					base.Orientation(A_0);
+					base.Orientation = A_0;
 				}
 				else
 				{
@@ -99,18 +99,18 @@ namespace C1.Win.C1InputPanel
 						_vcla = _inputStyle.VerticalAlignment();
 
 					// Read before the orientation changes so the old dimensions can be swapped.
-					int _cw = this.GetLeft(),
-						_rh = this.GetTop(),
-						_ix = Width(),
-						_iy = Height();
+					int _cw = this.GetElementWidth(),
+						_rh = this.GetElementHeight(),
+						_ix = Width,
+						_iy = Height;
 
-					base.Orientation(A_0);
+					base.Orientation = A_0;
 
-					_inputStyle.a(_vcla);
-					_inputStyle.b(_hcla);
+					_inputStyle.HorizontalAlignment(_vcla);
+					_inputStyle.VerticalAlignment(_hcla);
 
-					this.SetLeft(_rh);
-					this.SetTop(_cw);
+					this.SetElementWidth(_rh);
+					this.SetElementHeight(_cw);
 
 					this.SetWidth(_iy);
 					this.SetHeight(_ix);
@@ -118,7 +118,7 @@ namespace C1.Win.C1InputPanel
 
 				// Runs in both paths because the dock sides depend on the orientation.
 				this.DockParts();
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 
@@ -155,11 +155,11 @@ namespace C1.Win.C1InputPanel
 			{
 				if (A_0 < this.minimum)
 				{
-					InputUtil.ConstraintGE<int>(A_0, this.minimum, "InputTrackBar.Value");
+					InputUtil.ConstraintGE(A_0, this.minimum, "InputTrackBar.Value");
 				}
 				if (A_0 > this.maximum)
 				{
-					InputUtil.ConstraintLE<int>(A_0, this.maximum, "InputTrackBar.Value");
+					InputUtil.ConstraintLE(A_0, this.maximum, "InputTrackBar.Value");
 				}
 				this.value = A_0;
 				this.RequestLayout();
@@ -245,89 +245,134 @@ namespace C1.Win.C1InputPanel
 			{
 				if (A_0 < 0)
 				{
-					InputUtil.ConstraintGE<int>(A_0, 0, "InputTrackBar.TickFrequency");
+					InputUtil.ConstraintGE(A_0, 0, "InputTrackBar.TickFrequency");
 				}
 				this.tickFrequency = A_0;
 				this.RequestLayout();
 			}
 		}
 
-		internal override int GetLeft()
+		// The properties InputTrackBar reads and sets, on the methods above. ButtonPressDelay is
+		// the buttons' initial delay (GetInterval) and ButtonPressInterval their repeat interval
+		// (GetDelay).
+		internal int Value
+		{
+			get { return this.GetValue(); }
+			set { this.SetValue(value); }
+		}
+
+		internal int Minimum
+		{
+			get { return this.GetMinimum(); }
+			set { this.SetMinimum(value); }
+		}
+
+		internal int Maximum
+		{
+			get { return this.GetMaximum(); }
+			set { this.SetMaximum(value); }
+		}
+
+		internal int StepFrequency
+		{
+			get { return this.GetStepFrequency(); }
+			set { this.SetStepFrequency(value); }
+		}
+
+		internal int TickFrequency
+		{
+			get { return this.GetTickFrequency(); }
+			set { this.SetTickFrequency(value); }
+		}
+
+		internal int ButtonPressDelay
+		{
+			get { return this.GetInterval(); }
+			set { this.SetInterval(value); }
+		}
+
+		internal int ButtonPressInterval
+		{
+			get { return this.GetDelay(); }
+			set { this.SetDelay(value); }
+		}
+
+		internal override int GetElementWidth()
 		{
 			return (this.dockPanel.IsWidthFixed() ? -1 : this.dockPanel.Width());
 		}
 
-		internal override void SetLeft(int A_0)
+		internal override void SetElementWidth(int A_0)
 		{
-			if (this.GetLeft() != A_0)
+			if (this.GetElementWidth() != A_0)
 			{
 				this.dockPanel.SetWidth(A_0);
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 
-		internal override int GetTop()
+		internal override int GetElementHeight()
 		{
 			return (this.dockPanel.IsHeightFixed() ? -1 : this.dockPanel.Height());
 		}
 
-		internal override void SetTop(int A_0)
+		internal override void SetElementHeight(int A_0)
 		{
-			if (this.GetTop() != A_0)
+			if (this.GetElementHeight() != A_0)
 			{
 				this.dockPanel.SetHeight(A_0);
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 
-		internal override Element2 GetThumb()
+		internal Element2 GetThumb()
 		{
 			return this.thumb;
 		}
 
-		internal override Element2 GetSlider()
+		internal Element2 GetSlider()
 		{
 			return this.slider;
 		}
 
-		internal override void ApplyLayout(VisualStyleTheme A_0)
+		internal override void ApplyStyle(VisualStyleTheme A_0)
 		{
-			InputStyle _inputStyle = cb().Style;
+			InputStyle _inputStyle = GetComponent().Style;
 
 			this.minusButton.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.MinusButton));
 			// Buttons are 2 px larger than the style size in each direction. The plus button
 			// reuses the minus button's size.
-			Size _btnSize = minusButton.Style().g().Size;
+			Size _btnSize = minusButton.Style.Image.Size;
 			_btnSize.Width += 2;
 			_btnSize.Height += 2;
 			minusButton.SetSize(_btnSize);
 			plusButton.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.PlusButton));
 			plusButton.SetSize(_btnSize);
 
-			if (this.Orientation() == System.Windows.Forms.Orientation.Horizontal)
+			if (this.Orientation == System.Windows.Forms.Orientation.Horizontal)
 			{
 				this.SetStyle(_inputStyle.ReadStyleFrom(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalBar)));
 
 				this.dockPanel.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalDockPanel));
-				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalSlider).f());
-				this.slider.SetHeight(slider.Style().g().Height);
+				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalSlider).Clone());
+				this.slider.SetHeight(slider.Style.Image.Height);
 
 				this.thumb.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalThumb));
-				this.thumb.SetSize(this.thumb.Style().g().Size);
+				this.thumb.SetSize(this.thumb.Style.Image.Size);
 			}
 			else
 			{
 				this.SetStyle(_inputStyle.ReadStyleFrom(A_0.GetTrackBarStyle(TrackBarStyles.VerticalBar)));
 
 				this.dockPanel.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalDockPanel));
-				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalSlider).f());
-				this.slider.SetWidth(this.slider.Style().g().Width);
+				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalSlider).Clone());
+				this.slider.SetWidth(this.slider.Style.Image.Width);
 
 				this.thumb.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalThumb));
-				this.thumb.SetSize(this.thumb.Style().g().Size);
+				this.thumb.SetSize(this.thumb.Style.Image.Size);
 			}
 
-			this.by();
+			this.ApplyDefaultMargin();
 		}
 
 		/// <summary>
@@ -335,24 +380,24 @@ namespace C1.Win.C1InputPanel
 		/// 100 px of free travel, range 0..10 and value 3 give a left padding of 30. Vertically the
 		/// offset is measured from the maximum, so the maximum is at the top.
 		/// </summary>
-		public override void PaintTicks(Graphics A_0, Rectangle A_1)
+		public override void Paint(Graphics A_0, Rectangle A_1)
 		{
 			double _bound = maximum - minimum;
 			double _trackW;
 			Thickness _padding;
-			if (this.Orientation() == System.Windows.Forms.Orientation.Horizontal)
+			if (this.Orientation == System.Windows.Forms.Orientation.Horizontal)
 			{
 				int _sliderW = this.thumb.Width();
 				// Free travel is the dock panel width less its horizontal style total, both
 				// buttons and the thumb.
-				_trackW = this.dockPanel.Width() - this.dockPanel.Style().@as().HorizontalTotal() - this.minusButton.Width() - this.plusButton.Width() - _sliderW;
+				_trackW = this.dockPanel.Width() - this.dockPanel.Style.Border.HorizontalTotal - this.minusButton.Width() - this.plusButton.Width() - _sliderW;
 				_sliderW = (int)((value - minimum) * _trackW / _bound);
 				_padding = new Thickness(_sliderW, 0, 0, 0);
 			}
 			else
 			{
 				int _sliderH = this.thumb.Height();
-				_trackW = this.dockPanel.Height() - this.dockPanel.Style().@as().VerticalTotal() - this.minusButton.Height() - this.plusButton.Height() - _sliderH;
+				_trackW = this.dockPanel.Height() - this.dockPanel.Style.Border.VerticalTotal - this.minusButton.Height() - this.plusButton.Height() - _sliderH;
 				_sliderH = (int)((maximum - value) * _trackW / _bound);
 				_padding = new Thickness(0, _sliderH, 0, 0);
 			}
@@ -362,9 +407,9 @@ namespace C1.Win.C1InputPanel
 			{
 				// Only when the padding really changed: lay out again and render from the root
 				// element.
-				if (Thickness.Inequality(this.slider.Style().h(), _padding))
+				if (this.slider.Style.InnerMargin != _padding)
 				{
-					this.slider.Style().b(_padding);
+					this.slider.Style.InnerMargin = _padding;
 					this.RequestLayout();
 					_fcw = this;
 					while (_fcw.Parent() != null)
@@ -375,23 +420,23 @@ namespace C1.Win.C1InputPanel
 				}
 			}
 
-			base.PaintTicks(A_0, A_1);
+			base.Paint(A_0, A_1);
 
 			// Show ticks...
 
 			if (this.tickFrequency > 0 && this.tickFrequency < maximum - minimum)
 			{
 				VisualStyleTheme _currentStyle = null;
-				C1InputPanel _inputPanel = this.cb().InputPanel;
+				C1InputPanel _inputPanel = this.GetComponent().InputPanel;
 				if (_inputPanel != null)
 				{
-					_currentStyle = _inputPanel.XInputPanel.k();
+					_currentStyle = _inputPanel.XInputPanel.Style();
 				}
 
 				if (_currentStyle != null)
 				{
-					Rectangle _trackRect = _inputPanel.c(this.slider),
-												_sliderRect = _inputPanel.c(thumb);
+					Rectangle _trackRect = _inputPanel.GetElementBounds(this.slider),
+												_sliderRect = _inputPanel.GetElementBounds(thumb);
 
 					int _tickW, _tickH, _offset, _center, X, Y;
 
@@ -399,7 +444,7 @@ namespace C1.Win.C1InputPanel
 
 					Image _tickImg;
 
-					if (Orientation() == System.Windows.Forms.Orientation.Horizontal)
+					if (Orientation == System.Windows.Forms.Orientation.Horizontal)
 					{
 						_offset = _sliderRect.Width / 2;
 						_center = _sliderRect.Height / 2 + _sliderRect.Y;
@@ -463,12 +508,12 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override void PaintFocusRectangle(Graphics A_0, C1InputPanel A_1)
+		internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
 		{
-			Color _borderClr = A_1.XInputPanel.k().GetCoreStyle(CoreStyles.OuterText).at(),
-						_bgClr = A_1.XInputPanel.k().GetCoreStyle(CoreStyles.InputPanel).o();
+			Color _borderClr = A_1.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor,
+						_bgClr = A_1.XInputPanel.Style().GetCoreStyle(CoreStyles.InputPanel).FillColor;
 
-			Rectangle _focusR = A_1.c(this.dockPanel);
+			Rectangle _focusR = A_1.GetElementBounds(this.dockPanel);
 			// Drawn 2 px outside the dock panel. OnLostFocus invalidates the same inflated
 			// rectangle, so both must change together.
 			_focusR.Inflate(2, 2);
@@ -476,7 +521,7 @@ namespace C1.Win.C1InputPanel
 			ControlPaint.DrawFocusRectangle(A_0, _focusR, _borderClr, _bgClr);
 		}
 
-		public override bool ProcessNavigationKey(Keys A_0)
+		public override bool IsInputKey(Keys A_0)
 		{
 			// Claims the arrow, Home, End and page keys for the track bar. Other keys go to the
 			// base handling.
@@ -493,37 +538,37 @@ namespace C1.Win.C1InputPanel
 					return true;
 			}
 
-			return base.ProcessNavigationKey(A_0);
+			return base.IsInputKey(A_0);
 		}
 
-		public override void OnGotFocus(EventArgs A_0)
+		public override void OnEnter(EventArgs A_0)
 		{
 			this.thumb.SetHovered(true);
 
 			base.OnGotFocus(A_0);
 
-			this.cb().ak();
+			this.GetComponent().RaiseGotFocus();
 		}
 
-		public override void OnLostFocus(EventArgs A_0)
+		public override void OnLeave(EventArgs A_0)
 		{
 			this.thumb.SetHovered(false);
 
-			C1InputPanel _inputPanel = this.cb().InputPanel;
+			C1InputPanel _inputPanel = this.GetComponent().InputPanel;
 			if (_inputPanel != null)
 			{
-				Rectangle _focusR = _inputPanel.c(this.dockPanel);
+				Rectangle _focusR = _inputPanel.GetElementBounds(this.dockPanel);
 				_focusR.Inflate(2, 2);
 				_inputPanel.Invalidate(_focusR);
 			}
 
-			cb().af();
+			GetComponent().RaiseLostFocus();
 		}
 
 		public override void OnKeyDown(KeyEventArgs A_0)
 		{
 			// Forwarded first. If that marks the key handled, no stepping happens.
-			this.cb().a(A_0);
+			this.GetComponent().RaiseKeyDown(A_0);
 
 			if (!A_0.Handled)
 			{
@@ -562,15 +607,15 @@ namespace C1.Win.C1InputPanel
 
 		public override void OnKeyUp(KeyEventArgs A_0)
 		{
-			this.cb().b(A_0);
+			this.GetComponent().RaiseKeyUp(A_0);
 		}
 
 		public override void OnKeyPress(KeyPressEventArgs A_0)
 		{
-			this.cb().a(A_0);
+			this.GetComponent().RaiseKeyPress(A_0);
 		}
 
-		internal override bool OnMouseWheel(MouseEventArgs A_0)
+		internal override bool ProcessMouseWheel(MouseEventArgs A_0)
 		{
 			// Wheel down decreases. Ctrl alone gives a large step, any other modifier mix a small
 			// one. A zero delta returns false.
@@ -591,7 +636,7 @@ namespace C1.Win.C1InputPanel
 
 		internal InputTrackBar GetTrackBar()
 		{
-			return (InputTrackBar)this.cb();
+			return (InputTrackBar)this.GetComponent();
 		}
 
 		private void DockParts()
@@ -599,7 +644,7 @@ namespace C1.Win.C1InputPanel
 			// Cleared first so repeated calls never dock a part twice. Vertically plus is on top,
 			// matching the value growing upward.
 			this.dockPanel.Children().Clear();
-			if (this.Orientation() == System.Windows.Forms.Orientation.Horizontal)
+			if (this.Orientation == System.Windows.Forms.Orientation.Horizontal)
 			{
 				this.dockPanel.AddDocked(this.minusButton, DockStyle.Left);
 				this.dockPanel.AddDocked(this.plusButton, DockStyle.Right);
@@ -617,7 +662,7 @@ namespace C1.Win.C1InputPanel
 
 		private void OnPlusActivated(Object A_0, EventArgs A_1)
 		{
-			if (!this.a5() || this.ad(false))
+			if (!this.IsFocusable || this.SetFocus(false))
 			{
 				this.IncrementSmall();
 			}
@@ -625,7 +670,7 @@ namespace C1.Win.C1InputPanel
 
 		private void OnMinusActivated(Object A_0, EventArgs A_1)
 		{
-			if (!this.a5() || this.ad(false))
+			if (!this.IsFocusable || this.SetFocus(false))
 			{
 				this.DecrementSmall();
 			}
@@ -770,11 +815,11 @@ namespace C1.Win.C1InputPanel
 				this.suppressFocus = A_0;
 			}
 
-			public override void OnFocusGained(EventArgs A_0)
+			public override void OnGotFocus2(EventArgs A_0)
 			{
 				if (!this.suppressFocus)
 				{
-					base.OnFocusGained(A_0);
+					base.OnGotFocus2(A_0);
 				}
 			}
 
@@ -783,24 +828,24 @@ namespace C1.Win.C1InputPanel
 				base.OnMouseDown(A_0);
 				if (A_0.Button == MouseButtons.Left)
 				{
-					this.owner.ad(true);
+					this.owner.SetFocus(true);
 				}
 			}
 
-			public override void OnMouseUp3(MouseEventArgs A_0)
+			public override void OnMouseUp(MouseEventArgs A_0)
 			{
-				base.OnMouseUp3(A_0);
+				base.OnMouseUp(A_0);
 				if (A_0.Button == MouseButtons.Left)
 				{
 					// On left release the value follows the release point.
-					if (!this.owner.a5() || this.owner.HasFocus())
+					if (!this.owner.IsFocusable || this.owner.HasFocus())
 					{
 						this.owner.GetSliderHandler().SetValueFromPoint(A_0.X, A_0.Y);
 					}
 				}
 			}
 
-			public override void OnEnter(EventArgs A_0)
+			public override void OnMouseEnter(EventArgs A_0)
 			{
 				this.SetHovered(true);
 			}
@@ -808,7 +853,7 @@ namespace C1.Win.C1InputPanel
 			/// <summary>
 			/// Keeps the hovered look while the track bar has focus, matching OnGotFocus.
 			/// </summary>
-			public override void OnLeave(EventArgs A_0)
+			public override void OnMouseLeave(EventArgs A_0)
 			{
 				if (!this.owner.HasFocus())
 				{
@@ -826,13 +871,13 @@ namespace C1.Win.C1InputPanel
 				this.SetHitTestable(true);
 			}
 
-			public override void OnMouseDown(MouseEventArgs A_0)
+			public override void OnMouseDown2(MouseEventArgs A_0)
 			{
-				base.OnMouseDown(A_0);
+				base.OnMouseDown2(A_0);
 
 				if (A_0.Button == MouseButtons.Left)
 				{
-					if (!this.owner.a5() || this.owner.ad(true))
+					if (!this.owner.IsFocusable || this.owner.SetFocus(true))
 					{
 						this.owner.GetThumbHandler().SetSuppressFocus(true);
 						this.SetValueFromPoint(A_0.X, A_0.Y);
@@ -840,17 +885,17 @@ namespace C1.Win.C1InputPanel
 				}
 			}
 
-			public override void OnMouseUp(MouseEventArgs A_0)
+			public override void OnMouseUp2(MouseEventArgs A_0)
 			{
 				if (A_0.Button == MouseButtons.Left)
 				{
 					this.owner.GetThumbHandler().SetSuppressFocus(false);
 				}
 
-				base.OnMouseUp(A_0);
+				base.OnMouseUp2(A_0);
 			}
 
-			protected override void OnFlagsChanged(ElementState A_0)
+			protected override void OnStateChanged(ElementState A_0)
 			{
 				// Acts only when the current hovered state differs from the one in the flags, and
 				// not while focused.
@@ -881,16 +926,16 @@ namespace C1.Win.C1InputPanel
 			/// </summary>
 			internal void SetValueFromPoint(int A_0, int A_1)
 			{
-				C1InputPanel _inputPanel = this.owner.cb().InputPanel;
+				C1InputPanel _inputPanel = this.owner.GetComponent().InputPanel;
 				if (_inputPanel != null && !_inputPanel.ReadOnly)
 				{
-					Rectangle _trackR = _inputPanel.c(this),
-										_sldrR = _inputPanel.c(this.owner.GetThumbHandler());
+					Rectangle _trackR = _inputPanel.GetElementBounds(this),
+										_sldrR = _inputPanel.GetElementBounds(this.owner.GetThumbHandler());
 					if (_trackR.Contains(A_0, A_1))
 					{
 						double _calc;
 						int _sldrW;
-						if (owner.Orientation() == System.Windows.Forms.Orientation.Horizontal)
+						if (owner.Orientation == System.Windows.Forms.Orientation.Horizontal)
 						{
 							_sldrW = _sldrR.Width / 2;
 							_calc = (double)(A_0 - _trackR.X - _sldrW) / (_trackR.Width - _sldrW - _sldrW);
