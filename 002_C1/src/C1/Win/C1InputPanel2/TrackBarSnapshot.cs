@@ -108,5 +108,73 @@ namespace C1.Win.C1InputPanel
 			this._borderWidth = A_0.ScaleShift();
 			this._useBlurColor = A_0.ScientificFlag();
 		}
+
+		// The parts by the names DecimalValue reads and writes them under: the three texts are the
+		// integer, fraction and exponent digits, the position the formatter's scale shift, and the
+		// flags the negative sign, the negative exponent sign and hex entry.
+		internal string IntegerPart
+		{
+			get { return this.GetPrimaryText(); }
+		}
+
+		internal string FractionPart
+		{
+			get { return this.GetSecondaryText(); }
+		}
+
+		internal string Exponent
+		{
+			get { return this.GetTertiaryText(); }
+		}
+
+		internal int ScaleShift
+		{
+			get { return this.GetPosition(); }
+		}
+
+		internal bool IsNegative
+		{
+			get { return this.IsRetained(); }
+		}
+
+		internal bool IsExponentNegative
+		{
+			get { return this.IsSelected(); }
+		}
+
+		internal bool IsHex
+		{
+			get { return this.IsEnabled(); }
+		}
+
+		internal void Initialize(NumberFormatter A_0, bool A_1)
+		{
+			this.CopyFrom(A_0, A_1);
+		}
+
+		internal void SetIntegerPart(string A_0)
+		{
+			this.SetPrimaryText(A_0);
+		}
+
+		internal void SetFractionPart(string A_0)
+		{
+			this.SetSecondaryText(A_0);
+		}
+
+		internal void SetExponent(string A_0)
+		{
+			this.SetTertiaryText(A_0);
+		}
+
+		internal void SetNegative(bool A_0)
+		{
+			this.SetIsRetained(A_0);
+		}
+
+		internal void SetExponentNegative(bool A_0)
+		{
+			this.SetIsSelected(A_0);
+		}
 	}
 }
