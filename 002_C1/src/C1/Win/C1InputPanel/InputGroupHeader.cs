@@ -23,7 +23,7 @@ namespace C1.Win.C1InputPanel {
     /// </summary>
     internal override void CreateElement() {
       XInputElement = new GroupHeaderElement(this);
-      XInputElement.MinHeight = 22;
+      XInputElement.SetElementHeight(22);
       XInputElement.HorizontallySizable = false;
     }
 
@@ -72,7 +72,7 @@ namespace C1.Win.C1InputPanel {
       if (value.Length > 0) {
         TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), value);
       } else {
-        TextAlign = HorizontalAlignment.Left;
+        TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
       }
       TypeConverter converter = TypeDescriptor.GetConverter(typeof(Size));
       // "-1, -1" is the same default Save passes to InputUtil.Write and the same as the
@@ -119,7 +119,7 @@ namespace C1.Win.C1InputPanel {
       if (this.HotkeyPrefix != HotkeyPrefix.Show) {
         writer.WriteAttributeString("hotkeyPrefix", HotkeyPrefix.ToString());
       }
-      if (this.TextAlign != HorizontalAlignment.Left) {
+      if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left) {
         writer.WriteAttributeString("textAlign", TextAlign.ToString());
       }
       TypeConverter converter = TypeDescriptor.GetConverter(typeof(Size));
@@ -150,13 +150,13 @@ namespace C1.Win.C1InputPanel {
     /// The text displayed on the InputGroupHeader.
     /// </summary>
     public override string Text {
-      get { return XInputGroupHeader.Text; }
+      get { return XInputGroupHeader.Caption; }
       // A null value is stored as an empty string, so the getter never returns null. TextChanged
       // is raised only on an actual change, so setting the same text twice fires once.
       set {
         if (value == null) value = string.Empty;
         if (Text != value) {
-          XInputGroupHeader.Text = value;
+          XInputGroupHeader.Caption = value;
           RaiseTextChanged();
         }
       }
@@ -169,20 +169,20 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.HotkeyPrefix", "Specifies the type of display for hot-key prefixes in the group header text.")]
     [LocalizedCategory("Behavior")]
     public HotkeyPrefix HotkeyPrefix {
-      get { return XInputGroupHeader.HotkeyPrefix; }
-      set { XInputGroupHeader.HotkeyPrefix = value; }
+      get { return XInputGroupHeader.HotkeyPrefixMode; }
+      set { XInputGroupHeader.HotkeyPrefixMode = value; }
     }
 
     /// <summary>
     /// Gets or sets how text is aligned in the InputGroupHeader.
     /// </summary>
-    [DefaultValue(HorizontalAlignment.Left)]
+    [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
     [Localizable(true)]
     [LocalizedDescription("InputGroupHeader.TextAlign", "Gets or sets how text is aligned in the InputGroupHeader.")]
     [LocalizedCategory("Appearance")]
     public HorizontalAlignment TextAlign {
-      get { return XInputGroupHeader.TextAlign; }
-      set { XInputGroupHeader.TextAlign = value; }
+      get { return XInputGroupHeader.HorizontalAlign; }
+      set { XInputGroupHeader.HorizontalAlign = value; }
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.ImageSize", "The size of the image that will be displayed on the InputGroupHeader.")]
     [LocalizedCategory("Appearance")]
     public Size ImageSize {
-      get { return XInputGroupHeader.ImageSize; }
+      get { return XInputGroupHeader.ImageSize2; }
       set { XInputGroupHeader.ImageSize = value; }
     }
 
@@ -267,8 +267,8 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.ImageAlign", "The alignment of the image within the bounds specified by the ImageSize property.")]
     [LocalizedCategory("Appearance")]
     public InputImageAlignment ImageAlign {
-      get { return XInputGroupHeader.ImageAlign; }
-      set { XInputGroupHeader.ImageAlign = value; }
+      get { return XInputGroupHeader.ImageAlignment2; }
+      set { XInputGroupHeader.ImageAlignment = value; }
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.ImageScaling", "Specifies how the image will be scaled to fit within 'ImageSize'.")]
     [LocalizedCategory("Appearance")]
     public InputImageScaling ImageScaling {
-      get { return XInputGroupHeader.ImageScaling; }
+      get { return XInputGroupHeader.ImageScaling2; }
       set { XInputGroupHeader.ImageScaling = value; }
     }
 
@@ -314,8 +314,8 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.Collapsible", "Indicates whether the group can be expanded/collapsed.")]
     [LocalizedCategory("Behavior")]
     public bool Collapsible {
-      get { return XInputGroupHeader.Collapsible; }
-      set { XInputGroupHeader.Collapsible = value; }
+      get { return XInputGroupHeader.Collapsed; }
+      set { XInputGroupHeader.Collapsed = value; }
     }
 
     /// <summary>
@@ -325,8 +325,8 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.Collapsed", "Indicates whether the group is in collapsed state.")]
     [LocalizedCategory("Behavior")]
     public bool Collapsed {
-      get { return XInputGroupHeader.Collapsed; }
-      set { XInputGroupHeader.Collapsed = value; }
+      get { return XInputGroupHeader.Expanded; }
+      set { XInputGroupHeader.Expanded = value; }
     }
 
     #endregion // [Properties]

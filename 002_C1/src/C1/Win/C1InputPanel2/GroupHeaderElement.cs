@@ -44,33 +44,33 @@ namespace C1.Win.C1InputPanel
 			_textDecorator = new HorizontalStack();
 			_captionText = new TextRun();
 			_captionText.Text = string.Empty;
-			_collapseDecorator.Children.Add(_collapseImage);
-			_imageDecorator.Children.Add(_headerImage);
-			_textDecorator.Children.Add(_captionText);
-			_headerAreaDecorator.Children.Add(_collapseDecorator);
-			_headerAreaDecorator.Children.Add(_imageDecorator);
-			_headerAreaDecorator.Children.Add(_textDecorator);
-			_borderDecorator.Children.Add(_headerAreaDecorator);
-			Children.Add(_borderDecorator);
+			_collapseDecorator.Children().Add(_collapseImage);
+			_imageDecorator.Children().Add(_headerImage);
+			_textDecorator.Children().Add(_captionText);
+			_headerAreaDecorator.Children().Add(_collapseDecorator);
+			_headerAreaDecorator.Children().Add(_imageDecorator);
+			_headerAreaDecorator.Children().Add(_textDecorator);
+			_borderDecorator.Children().Add(_headerAreaDecorator);
+			Children().Add(_borderDecorator);
 			_backColor = System.Drawing.Color.Empty;
 			_collapseDecorator.SetVisible(false);
 			_imageDecorator.SetVisible(false);
 		}
 
 		#region IImageLayoutProvider members
-		System.Drawing.Size IImageLayoutProvider.ImageSize
+		System.Drawing.Size IImageLayoutProvider.ImageSize()
 		{
-			get { return ImageSize2; }
+			return ImageSize2;
 		}
 
-		InputImageAlignment IImageLayoutProvider.ImageAlignment
+		InputImageAlignment IImageLayoutProvider.ImageAlignment()
 		{
-			get { return ImageAlignment2; }
+			return ImageAlignment2;
 		}
 
-		InputImageScaling IImageLayoutProvider.ImageScaling
+		InputImageScaling IImageLayoutProvider.ImageScaling()
 		{
-			get { return ImageScaling2; }
+			return ImageScaling2;
 		}
 		#endregion
 
@@ -106,18 +106,18 @@ namespace C1.Win.C1InputPanel
 				_textAlign = value;
 				// Rebuilding the children reorders the cells. Right alignment puts the collapse
 				// button after the image and text; every other alignment puts it first.
-				_headerAreaDecorator.Children.Clear();
+				_headerAreaDecorator.Children().Clear();
 				if (value == System.Windows.Forms.HorizontalAlignment.Right)
 				{
-					_headerAreaDecorator.Children.Add(_imageDecorator);
-					_headerAreaDecorator.Children.Add(_textDecorator);
-					_headerAreaDecorator.Children.Add(_collapseDecorator);
+					_headerAreaDecorator.Children().Add(_imageDecorator);
+					_headerAreaDecorator.Children().Add(_textDecorator);
+					_headerAreaDecorator.Children().Add(_collapseDecorator);
 				}
 				else
 				{
-					_headerAreaDecorator.Children.Add(_collapseDecorator);
-					_headerAreaDecorator.Children.Add(_imageDecorator);
-					_headerAreaDecorator.Children.Add(_textDecorator);
+					_headerAreaDecorator.Children().Add(_collapseDecorator);
+					_headerAreaDecorator.Children().Add(_imageDecorator);
+					_headerAreaDecorator.Children().Add(_textDecorator);
 				}
 				PerformLayout();
 			}
@@ -125,10 +125,10 @@ namespace C1.Win.C1InputPanel
 
 		internal System.Drawing.Image CellImage
 		{
-			get { return _headerImage.Image; }
+			get { return _headerImage.GetImage(); }
 			set
 			{
-				_headerImage.Image = value;
+				_headerImage.SetImage(value);
 				// The image cell takes up layout space only while an image is present.
 				_imageDecorator.SetVisible(value != null);
 			}
@@ -290,7 +290,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override int GetPosition()
+		internal override int GetElementHeight()
 		{
 			if (!_borderDecorator.IsHeightFixed)
 			{
@@ -299,7 +299,7 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetPosition(int value)
+		internal override void SetElementHeight(int value)
 		{
 			_borderDecorator.SetHeight(value);
 		}
@@ -369,7 +369,7 @@ namespace C1.Win.C1InputPanel
 			}
 			// With no font on the input style, the caption uses a bold copy of the element font.
 			// BottomStyle gets the same font.
-			if (style.Font == null)
+			if (style.Font() == null)
 			{
 				System.Drawing.Font font = TextStyle.GetFont(this);
 				font = new System.Drawing.Font(font, font.Style | System.Drawing.FontStyle.Bold);
@@ -449,14 +449,14 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override bool ProcessMnemonic(char ch)
 		{
-			ElementCollection componentsParent = Parent.Children;
+			ElementCollection componentsParent = Parent.Children();
 			int index = componentsParent.IndexOf(this);
 			if (index >= 0)
 			{
 				index++;
 				while (index < componentsParent.Count)
 				{
-					InputElement component = componentsParent.GetItem(index) as InputElement;
+					InputElement component = componentsParent[index] as InputElement;
 					if (component != null
 						&& component.TrySelectTabItem(false))
 					{
@@ -472,6 +472,30 @@ namespace C1.Win.C1InputPanel
 		private InputGroupHeader GroupHeader
 		{
 			get { return (InputGroupHeader)InputOwner; }
+		}
+
+		/// <summary>
+		/// True when the header's component is an item of a menu, directly or in a submenu.
+		/// </summary>
+		private bool IsMenuRecursive()
+		{
+			for (InputComponent owner = InputOwner.Owner as InputComponent; owner != null; owner = owner.Owner as InputComponent)
+			{
+				if (owner is InputMenu)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// True when the header is shown in a popup view (a menu's drop-down) instead of on a panel.
+		/// </summary>
+		private bool IsMenuPopup()
+		{
+			System.Windows.Forms.Control host = GetHostControl();
+			return host != null && !(host is C1InputPanel);
 		}
 	}
 }
