@@ -26,8 +26,8 @@ namespace C1.Win.C1InputPanel
             // The element is created before any property is used, because every image property
             // forwards to it through XInputImage.
             XInputElement = new InputImageElement(this);
-            // Painting stays off on the element until the owner turns it on.
-            XInputElement.AllowPaint = false;
+            // An image is no tab stop.
+            XInputElement.SetTabStop(false);
         }
 
         internal override void InitializeNewItem(InputComponentCollection collection)
@@ -96,8 +96,8 @@ namespace C1.Win.C1InputPanel
         [DefaultValue(InputImageAlignment.TopLeft)]
         public InputImageAlignment ImageAlign
         {
-            get { return XInputImage.ImageAlign; }
-            set { XInputImage.ImageAlign = value; }
+            get { return XInputImage.ImageAlignment; }
+            set { XInputImage.ImageAlignment = value; }
         }
 
         /// <summary>Specifies how the image is sized to fit within the InputImage component.</summary>

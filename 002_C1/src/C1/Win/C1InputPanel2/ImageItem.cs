@@ -22,10 +22,10 @@ namespace C1.Win.C1InputPanel
 			base.CreateChildElements();
 			SetFocusable(false);
 			_hitArea = new AnimationCell(this);
-			Children.Add(_hitArea);
+			Children().Add(_hitArea);
 		}
 
-		internal override void ReleaseControl()
+		internal override void ReleaseResources()
 		{
 			if (_canAnimate)
 			{
@@ -80,7 +80,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override int GetPosition()
+		internal override int GetElementHeight()
 		{
 			if (!_hitArea.IsHeightFixed)
 			{
@@ -89,12 +89,12 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetPosition(int value)
+		internal override void SetElementHeight(int value)
 		{
 			_hitArea.SetHeight(value);
 		}
 
-		internal override int GetLength()
+		internal override int GetElementWidth()
 		{
 			if (!_hitArea.IsWidthFixed)
 			{
@@ -103,7 +103,7 @@ namespace C1.Win.C1InputPanel
 			return -1;
 		}
 
-		internal override void SetLength(int value)
+		internal override void SetElementWidth(int value)
 		{
 			_hitArea.SetWidth(value);
 		}
@@ -144,7 +144,7 @@ namespace C1.Win.C1InputPanel
 		public override void Paint(System.Drawing.Graphics graphics, System.Drawing.Rectangle rectangle)
 		{
 
-			bool paintToGraphics = IsDesignMode;
+			bool paintToGraphics = IsDesignMode();
 
 			// Animation starts lazily on the first paint. Later paints advance frames with
 			// UpdateFrames, and disabling the element stops it. Design mode never animates; it
