@@ -34,7 +34,7 @@ namespace C1.Win.C1InputPanel {
 			}
 			// The element must already exist here, because XInputControlHost casts XInputElement
 			// to HostedControlElement. That element is created by the CreateElement override.
-			XInputControlHost.InitializeControl(control);
+			XInputControlHost.SetHostedControl(control);
 			// Events are wired up during construction. A subclass overriding
 			// OnSubscribeControlEvents is therefore called before its own constructor body runs.
 			AttachControlEvents(control);
@@ -60,7 +60,7 @@ namespace C1.Win.C1InputPanel {
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public Control Control
 		{
-			get { return XInputControlHost.GetControl(); }
+			get { return XInputControlHost.GetHostedControl(); }
 		}
 
 		#region Control properties
@@ -808,7 +808,7 @@ namespace C1.Win.C1InputPanel {
 
 			// When the hosted element is the panel's default input element, the control's GotFocus
 			// is swallowed, and no focus style or GotFocus event is raised for it.
-			if (XInputControlHost.IsDefaultInputElement())
+			if (XInputControlHost.IsDesignMode())
 			{
 				return;
 			}
@@ -947,7 +947,7 @@ namespace C1.Win.C1InputPanel {
 			// VisibleChanged is raised only when the element's own visibility matches the
 			// control's Visible value and every parent is visible. A change caused by hiding a
 			// parent, or one the element has not yet picked up, therefore raises nothing.
-			if (XInputControlHost.IsVisible() == Control.Visible && XInputControlHost.IsEntireParentVisible())
+			if (XInputControlHost.IsVisible == Control.Visible && XInputControlHost.IsVisibleInTree)
 				OnVisibleChanged(e);
 		}
 
@@ -958,7 +958,7 @@ namespace C1.Win.C1InputPanel {
 
 			// Validation on the default input element is not passed on, so panel-level Validating
 			// handlers never see it.
-			if (XInputControlHost.IsDefaultInputElement())
+			if (XInputControlHost.IsDesignMode())
 				return;
 
 			this.RaiseValidating(e);
@@ -970,7 +970,7 @@ namespace C1.Win.C1InputPanel {
 				return;
 
 			// Same rule as Validating: Validated is not raised for the default input element.
-			if (XInputControlHost.IsDefaultInputElement())
+			if (XInputControlHost.IsDesignMode())
 				return;
 
 			this.RaiseValidated(e);

@@ -328,6 +328,7 @@ namespace C1.Win.C1InputPanel
 		private TabKeyMessageFilter _parentFormKeyDowHandler;
 		private bool _parentFormKeyDowHandlerInstalled;
 		private bool _visibilityChanged;
+		private bool _forceFocus;
 
 		internal PanelControlElement(InputControlHost owner) : base(owner)
 		{
@@ -339,10 +340,10 @@ namespace C1.Win.C1InputPanel
 			base.CreateChildElements();
 
 			_controlElement = new HostedControlElement(this);
-			Children.Add(_controlElement);
+			Children().Add(_controlElement);
 		}
 
-		internal override void ReleaseControl()
+		internal override void ReleaseResources()
 		{
 			Control c = GetHostedControl();
 			if (c != null)
@@ -369,23 +370,23 @@ namespace C1.Win.C1InputPanel
 			_controlElement.SetControl(c);
 		}
 
-		internal override int GetPosition()
+		internal override int GetElementHeight()
 		{
-			// -1 means the height is fixed. GetLength uses the same rule for width.
+			// -1 means the height is fixed. GetElementWidth uses the same rule for width.
 			return (!_controlElement.IsHeightFixed) ? _controlElement.Height : -1;
 		}
 
-		internal override void SetPosition(int value)
+		internal override void SetElementHeight(int value)
 		{
 			_controlElement.SetHeight(value);
 		}
 
-		internal override int GetLength()
+		internal override int GetElementWidth()
 		{
 			return (!_controlElement.IsWidthFixed) ? _controlElement.Width : -1;
 		}
 
-		internal override void SetLength(int value)
+		internal override void SetElementWidth(int value)
 		{
 			_controlElement.SetWidth(value);
 		}
@@ -397,19 +398,19 @@ namespace C1.Win.C1InputPanel
 
 		internal override void ApplyStyle(VisualStyleTheme theme)
 		{
-			InputStyle style = InputComponent.Style;
+			InputStyle style = InputOwner.Style;
 			SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.OuterElement)));
 
-			BindOuterElementStyle();
+			ApplyDefaultMargin();
 		}
 
-		protected override void OnKeyStateChanged(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
 			if (_controlElement != null)
 			{
-				if (IsEnabled ^ ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
+				if (IsEnabled() ^ ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
 				{
-					SetClippedControlState(_controlElement.GetControl(), IsEnabled);
+					SetControlEnabled(_controlElement.GetControl(), IsEnabled());
 				}
 				if (IsVisible ^ ((state & Element2.ElementState.Visible) == Element2.ElementState.Visible))
 				{
@@ -436,6 +437,14 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>
+		/// The component raises GotFocus and LostFocus from its control's own focus events, so the
+		/// element raises none when the focus enters or leaves it.
+		/// </summary>
+		public override void OnEnter(EventArgs e) { }
+
+		public override void OnLeave(EventArgs e) { }
+
+		/// <summary>
 		/// Both validation hooks are empty and skip the base calls.
 		/// </summary>
 		public override void OnValidating(CancelEventArgs e) { }
@@ -453,6 +462,37 @@ namespace C1.Win.C1InputPanel
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// True when the element is its panel's focused element, also while its hosted control
+		/// (and not the panel) has the keyboard focus.
+		/// </summary>
+		internal bool IsFocusedElement()
+		{
+			C1InputPanel panel = GetInputPanel();
+			return panel != null && panel.FocusedElement == this;
+		}
+
+		/// <summary>
+		/// While set, <see cref="ResetFocusStyle"/> makes the element its panel's focused element
+		/// first: its control got the focus without the panel knowing.
+		/// </summary>
+		internal void SetForceFocus(bool value)
+		{
+			_forceFocus = value;
+		}
+
+		internal override void ResetFocusStyle()
+		{
+			if (_forceFocus && !IsFocusedElement())
+			{
+				// Focusing the element runs its got-focus handling, which hands the focus back to
+				// the hosted control.
+				SetFocus(false);
+				return;
+			}
+			base.ResetFocusStyle();
 		}
 
 		private void StartHandlingParentFormKeyDown()
@@ -477,7 +517,7 @@ namespace C1.Win.C1InputPanel
 
 		private InputControlHost Host
 		{
-			get { return (InputControlHost)InputComponent; }
+			get { return (InputControlHost)InputOwner; }
 		}
 
 		#region HostedControlElement
@@ -493,7 +533,7 @@ namespace C1.Win.C1InputPanel
 
 			public override void HostControl() { }
 
-			public override void OnShown(EventArgs e)
+			public override void OnActivated(EventArgs e)
 			{
 				SetHovered(true);
 			}
@@ -529,7 +569,7 @@ namespace C1.Win.C1InputPanel
 						SetHeight(bounds.Height);
 						SetWidth(bounds.Width);
 					}
-					if (_owner.HasFocus)
+					if (_owner.HasFocus())
 					{
 						GetControl().Focus();
 					}
@@ -569,7 +609,7 @@ namespace C1.Win.C1InputPanel
 						// ends the walk at a top-level window.
 						while (hWnd != thisHWnd && hWnd != IntPtr.Zero)
 						{
-							hWnd = NativeMethods.GetParent(hWnd);
+							hWnd = NativeMethods.NoNativeWindows ? ParentOf(hWnd) : NativeMethods.GetParent(hWnd);
 						}
 						if (hWnd == thisHWnd)
 						{
@@ -593,6 +633,16 @@ namespace C1.Win.C1InputPanel
 					}
 				}
 				return false;
+			}
+
+			/// <summary>
+			/// The parent window of a control's window, found through the controls themselves
+			/// where user32 is missing (Mono); zero at a top-level window.
+			/// </summary>
+			private static IntPtr ParentOf(IntPtr hWnd)
+			{
+				Control control = Control.FromHandle(hWnd);
+				return control == null || control.Parent == null ? IntPtr.Zero : control.Parent.Handle;
 			}
 		}
 		#endregion
