@@ -806,7 +806,7 @@ namespace C1.Win.C1InputPanel {
 			if (IsDisposed)
 				return;
 
-			// When the hosted element is the panel's default input element, the control's GotFocus
+			// While the panel is in design mode, the control's GotFocus
 			// is swallowed, and no focus style or GotFocus event is raised for it.
 			if (XInputControlHost.IsDesignMode())
 			{
@@ -956,7 +956,7 @@ namespace C1.Win.C1InputPanel {
 			if (IsDisposed)
 				return;
 
-			// Validation on the default input element is not passed on, so panel-level Validating
+			// Validation in design mode is not passed on, so panel-level Validating
 			// handlers never see it.
 			if (XInputControlHost.IsDesignMode())
 				return;
@@ -969,7 +969,7 @@ namespace C1.Win.C1InputPanel {
 			if (IsDisposed)
 				return;
 
-			// Same rule as Validating: Validated is not raised for the default input element.
+			// Same rule as Validating: Validated is not raised in design mode.
 			if (XInputControlHost.IsDesignMode())
 				return;
 
