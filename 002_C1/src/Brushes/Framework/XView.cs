@@ -240,17 +240,14 @@ namespace Brushes.Framework
         }
 
         /// <summary>
-        /// Returns false when the element cannot take focus, when no visible, enabled, focusable
-        /// ancestor is found, or when the current element cancels validation; passing null clears
-        /// focus.
+        /// Returns false when neither the element nor an ancestor is visible, enabled and
+        /// focusable, or when the current element cancels validation; passing null clears focus.
         /// </summary>
         internal bool TrySetFocus(Element2 element)
         {
             // for non-focusable elements, focus the first focusable ancestor
             if (element != null)
             {
-                if (!element.CanReceiveFocus)
-                    return false;
                 // Walk up to the nearest visible, enabled, focusable element so that a click on a
                 // label-like child focuses its focusable container.
                 while (element != null && (!element.IsVisibleInTree || !element.IsEnabledInTree || !element.IsFocusable))
