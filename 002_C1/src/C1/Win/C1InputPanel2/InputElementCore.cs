@@ -195,16 +195,14 @@ namespace C1.Win.C1InputPanel
 			return false;
 		}
 
-		/// <summary>Focus entered the element.</summary>
+		/// <summary>Focus entered the element. Each element raises its component's GotFocus where its focus really arrives (an editor control's GotFocus, or here).</summary>
 		public virtual void OnEnter(EventArgs e)
 		{
-			this.owner.RaiseGotFocus();
 		}
 
 		/// <summary>Focus left the element.</summary>
 		public virtual void OnLeave(EventArgs e)
 		{
-			this.owner.RaiseLostFocus();
 		}
 
 		/// <summary>The element got the focus (also when its panel gets it back).</summary>
