@@ -20,11 +20,11 @@ namespace InputPanelExample
 		}
 	}
 
-	internal class ExampleForm : Form
+	public class ExampleForm : Form
 	{
-		internal readonly C1InputPanel Panel = new C1InputPanel();
-		internal readonly C1InputPanel BoundPanel = new C1InputPanel();
-		internal readonly DataTable Table = new DataTable("People");
+		public readonly C1InputPanel Panel = new C1InputPanel();
+		public readonly C1InputPanel BoundPanel = new C1InputPanel();
+		public readonly DataTable Table = new DataTable("People");
 
 		public ExampleForm()
 		{
