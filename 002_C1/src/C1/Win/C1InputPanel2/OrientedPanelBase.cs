@@ -4,8 +4,8 @@ using Brushes.Framework;
 namespace C1.Win.C1InputPanel
 {
     /// <summary>
-    /// A hit-testable horizontal stack. CloseMenu only calls RefreshState, and a click marks the
-    /// stack hovered.
+    /// A hit-testable horizontal stack. PerformClick only calls RefreshState, and activation by the
+    /// mouse marks the stack hovered.
     /// </summary>
     internal abstract class OrientedPanelBase : OrientedStack
     {
@@ -17,12 +17,12 @@ namespace C1.Win.C1InputPanel
             base.Orientation = System.Windows.Forms.Orientation.Horizontal;
         }
 
-        internal virtual void CloseMenu()
+        internal virtual void PerformClick()
         {
             RefreshState();
         }
 
-        public override void OnClick(System.EventArgs e)
+        public override void OnActivated(System.EventArgs e)
         {
             base.SetHovered(true);
         }
