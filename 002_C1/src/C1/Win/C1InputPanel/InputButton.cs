@@ -166,8 +166,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Behavior")]
     public bool CheckOnClick
     {
-      get { return XInputButton.CheckOnClick; }
-      set { XInputButton.CheckOnClick = value; }
+      get { return XInputButton.IsChecked(); }
+      set { XInputButton.SetChecked(value); }
     }
 
     /// <summary>
@@ -183,8 +183,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public bool Pressed
     {
-      get { return XInputButton.Pressed; }
-      set { XInputButton.Pressed = value; }
+      get { return XInputButton.IsEnabledState(); }
+      set { XInputButton.SetEnabledState(value); }
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ namespace C1.Win.C1InputPanel
     [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design", typeof(UITypeEditor))]
     public override string Text
     {
-      get { return XInputButton.Text; }
+      get { return XInputButton.GetText(); }
       set
       {
         // Null is stored as the empty string, so Text never returns null and null versus "" raises
@@ -247,7 +247,7 @@ namespace C1.Win.C1InputPanel
         // TextChanged is raised only when the value actually differs.
         if (this.Text != value)
         {
-          XInputButton.Text = value;
+          XInputButton.SetText(value);
           RaiseTextChanged();
         }
       }
@@ -290,8 +290,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public Image Image
     {
-      get { return XInputButton.Image; }
-      set { XInputButton.Image = value; }
+      get { return XInputButton.GetDisplayImage(); }
+      set { XInputButton.SetDisplayImage(value); }
     }
 
     /// <summary>
@@ -328,8 +328,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public int ImageIndex
     {
-      get { return XInputButton.ImageIndex; }
-      set { XInputButton.ImageIndex = value; }
+      get { return XInputButton.GetIndex(); }
+      set { XInputButton.SetIndex(value); }
     }
 
     /// <summary>
@@ -346,10 +346,10 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public string ImageKey
     {
-      get { return XInputButton.ImageKey; }
+      get { return XInputButton.GetTextField(); }
       // Null is stored as the empty string, matching the DefaultValue and the Save comparison
       // against string.Empty.
-      set { XInputButton.ImageKey = value ?? string.Empty; }
+      set { XInputButton.SetTextField(value ?? string.Empty); }
     }
 
     /// <summary>
@@ -362,8 +362,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public Size ImageSize
     {
-      get { return XInputButton.ImageSize; }
-      set { XInputButton.ImageSize = value; }
+      get { return XInputButton.GetSize(); }
+      set { XInputButton.SetSize(value); }
     }
 
     /// <summary>
@@ -376,8 +376,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public InputImageAlignment ImageAlign
     {
-      get { return XInputButton.ImageAlign; }
-      set { XInputButton.ImageAlign = value; }
+      get { return XInputButton.GetAlignment(); }
+      set { XInputButton.SetAlignment(value); }
     }
 
     /// <summary>
@@ -395,8 +395,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public InputImageScaling ImageScaling
     {
-      get { return XInputButton.ImageScaling; }
-      set { XInputButton.ImageScaling = value; }
+      get { return XInputButton.GetScaling(); }
+      set { XInputButton.SetScaling(value); }
     }
 
     #region InputButton not support these properties.

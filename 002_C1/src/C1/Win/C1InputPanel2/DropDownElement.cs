@@ -99,7 +99,7 @@ namespace C1.Win.C1InputPanel
             {
                 // While open or editing, the stored pending flag is the answer; otherwise it is
                 // read from this element's pressed state.
-                if ((isOpen || owner.IsEditing))
+                if ((isOpen || owner.InputOwner.Initializing))
                 {
                     return pendingOpen;
                 }
@@ -124,10 +124,10 @@ namespace C1.Win.C1InputPanel
                         {
                             this.SetPressed(value);
                         }
-                        owner.Owner().Invalidate();
+                        owner.UpdateAppearance();
                     }
                 }
-                else if (owner.IsEditing)
+                else if (owner.InputOwner.Initializing)
                 {
                     pendingOpen = value;
                 }
@@ -175,7 +175,7 @@ namespace C1.Win.C1InputPanel
                 }
                 else if (this.IsPressed())
                 {
-                    owner.FocusCaptured = true;
+                    owner.SetFocus(true);
                     this.RefreshState();
                     // Pressed is cleared only if RefreshState left the drop-down closed.
                     if (!isOpen)
@@ -193,7 +193,7 @@ namespace C1.Win.C1InputPanel
         {
             // Runs only in preview, when the owner cannot take focus, or when it already has
             // focus.
-            if (owner.IsPreview || !owner.IsFocusable() || owner.HasFocus())
+            if (owner.IsPreview || !owner.IsFocusable || owner.HasFocus())
             {
                 if (isOpen)
                 {
@@ -209,7 +209,7 @@ namespace C1.Win.C1InputPanel
                 }
                 owner.Close();
                 // Hover is recomputed after Close, and only while the parent is not disposed.
-                if (!owner.IsPreview && !owner.Parent.IsDisposed)
+                if (!owner.IsPreview && !owner.IsDisposing())
                 {
                     this.SetHovered(owner.HasFocus() || InputUtil.IsElementHot(this));
                 }
@@ -233,7 +233,7 @@ namespace C1.Win.C1InputPanel
                     // case redraws here.
                     if (!isOpen)
                     {
-                        owner.Owner().Invalidate();
+                        owner.InvalidateOwner(false);
                     }
                 }
                 if (this.IsHovered() ^ ((changed & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))

@@ -12,11 +12,11 @@ namespace C1.Win.C1InputPanel
         {
         }
 
-        protected override void InitComponents()
+        protected override void CreateChildElements()
         {
-            base.InitComponents();
+            base.CreateChildElements();
 
-            this.UseMnemonic(true);
+            this.SetTabStop(true);
 
             this._btnView = new DropDownElement(this);
             this._leftPanel = new HorizontalStack();
@@ -25,12 +25,12 @@ namespace C1.Win.C1InputPanel
             this._textBox = new EllipsizedTextRenderer(this);
             this._textBox.Text = string.Empty;
 
-            _btnView.Children.Add(_leftPanel);
-            _btnView.Children.Add(_textPanel);
-            _leftPanel.Children.Add(_imagePanel);
-            _textPanel.Children.Add(_textBox);
+            _btnView.Children().Add(_leftPanel);
+            _btnView.Children().Add(_textPanel);
+            _leftPanel.Children().Add(_imagePanel);
+            _textPanel.Children().Add(_textBox);
 
-            this.Children.Add(_btnView);
+            this.Children().Add(_btnView);
         }
 
         /// <summary>
@@ -44,8 +44,8 @@ namespace C1.Win.C1InputPanel
             this._imageRightPanel = new HorizontalStack();
             // The container is emptied first so that _leftPanel and _textPanel stay only under the
             // DockPanel.
-            this._btnView.Children.Clear();
-            this._btnView.Children.Add(_dockPnl);
+            this._btnView.Children().Clear();
+            this._btnView.Children().Add(_dockPnl);
             this._dockPnl.AddDocked(this._leftPanel, DockStyle.Left);
             this._dockPnl.AddDocked(this._imageRightPanel, DockStyle.Right);
             this._dockPnl.AddDocked(this._textPanel, DockStyle.Fill);
@@ -54,22 +54,62 @@ namespace C1.Win.C1InputPanel
         }
 
         /// <summary>
+        /// Undoes DockImage when the button is no longer in a menu: the image and text cells go
+        /// back into the container, and the element can take the focus again.
+        /// </summary>
+        private void RestoreDefaultLayout()
+        {
+            if (IsMenuLayout())
+            {
+                this._dockPnl.Children().Clear();
+                this._btnView.Children().Clear();
+                this._btnView.Children().Add(_leftPanel);
+                this._btnView.Children().Add(_textPanel);
+                this._leftPanel.SetSize(new Size(-1, -1));
+                SetFocusable(true);
+                SetMenuLayout(false);
+            }
+        }
+
+        /// <summary>
+        /// True once DockImage has given the button the layout of a menu item.
+        /// </summary>
+        internal bool IsMenuLayout()
+        {
+            return _menuLayout;
+        }
+
+        internal void SetMenuLayout(bool value)
+        {
+            _menuLayout = value;
+        }
+
+        /// <summary>
+        /// True in menu layout, where the image cell rather than the container shows the pressed
+        /// look.
+        /// </summary>
+        internal bool IsPreview
+        {
+            get { return IsMenuLayout(); }
+        }
+
+        /// <summary>
         /// In menu layout the button's own image settings are ignored and NotSetSize, MiddleCenter
         /// and Scale are reported instead.
         /// </summary>
-        Size IImageLayoutProvider.ImageSize
+        Size IImageLayoutProvider.ImageSize()
         {
-            get { return !IsMenuLayout() ? GetSize() : InputUtil.NotSetSize; }
+            return !IsMenuLayout() ? GetSize() : InputUtil.NotSetSize;
         }
 
-        InputImageAlignment IImageLayoutProvider.ImageAlignment
+        InputImageAlignment IImageLayoutProvider.ImageAlignment()
         {
-            get { return !IsMenuLayout() ? GetAlignment() : InputImageAlignment.MiddleCenter; }
+            return !IsMenuLayout() ? GetAlignment() : InputImageAlignment.MiddleCenter;
         }
 
-        InputImageScaling IImageLayoutProvider.ImageScaling
+        InputImageScaling IImageLayoutProvider.ImageScaling()
         {
-            get { return !IsMenuLayout() ? GetScaling() : InputImageScaling.Scale; }
+            return !IsMenuLayout() ? GetScaling() : InputImageScaling.Scale;
         }
 
         /// <summary>
@@ -77,8 +117,8 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal InputButton Owner
         {
-            // The cast throws if OwnerPanel is not an InputButton.
-            get { return (InputButton)this.OwnerPanel; }
+            // The cast throws if InputOwner is not an InputButton.
+            get { return (InputButton)this.InputOwner; }
         }
 
         /// <summary>
@@ -109,12 +149,12 @@ namespace C1.Win.C1InputPanel
 
         internal Image GetImage()
         {
-            return _imagePanel.Image;
+            return _imagePanel.GetImage();
         }
 
         internal void SetImage(Image value)
         {
-            this._imagePanel.Image = value;
+            this._imagePanel.SetImage(value);
         }
 
         internal Image GetDisplayImage()
@@ -129,7 +169,7 @@ namespace C1.Win.C1InputPanel
             if (!object.ReferenceEquals(_image, value))
             {
                 _image = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -150,7 +190,7 @@ namespace C1.Win.C1InputPanel
                     _imageKey = string.Empty;
 
                 _imageIndex = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -171,7 +211,7 @@ namespace C1.Win.C1InputPanel
                     _imageIndex = -1;
 
                 _imageKey = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -185,7 +225,7 @@ namespace C1.Win.C1InputPanel
             if (_imageSize.Width != value.Width || _imageSize.Height != value.Height)
             {
                 _imageSize = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -199,7 +239,7 @@ namespace C1.Win.C1InputPanel
             if (_imageAlign != value)
             {
                 _imageAlign = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -213,7 +253,7 @@ namespace C1.Win.C1InputPanel
             if (_imageScale != value)
             {
                 _imageScale = value;
-                SetDirty();
+                ResetStyleCache();
             }
         }
 
@@ -243,14 +283,14 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// Returns the container height, or -1 when that height is fixed.
         /// </summary>
-        internal override int GetSelectedIndex()
+        internal override int GetElementHeight()
         {
             return !_btnView.IsHeightFixed
                 ? _btnView.Height
                 : -1;
         }
 
-        internal override void SetSelectedIndex(int value)
+        internal override void SetElementHeight(int value)
         {
             _btnView.SetHeight(value);
         }
@@ -258,19 +298,19 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// Returns the container width, or -1 when that width is fixed.
         /// </summary>
-        internal override int GetItemIndex()
+        internal override int GetElementWidth()
         {
             return !_btnView.IsWidthFixed
                 ? _btnView.Width
                 : -1;
         }
 
-        internal override void SetItemIndex(int value)
+        internal override void SetElementWidth(int value)
         {
             _btnView.SetWidth(value);
         }
 
-        internal override Element2 GetPanelElement()
+        internal override Element2 GetElement()
         {
             return _btnView;
         }
@@ -281,7 +321,7 @@ namespace C1.Win.C1InputPanel
             // checked image-cell style and to scale the image to 16x16.
             this.SetImage(this.ResolveImage(GetDisplayImage(), GetIndex(), GetTextField()));
 
-            InputStyle parentStyle = OwnerPanel.Style;
+            InputStyle parentStyle = InputOwner.Style;
             this.SetStyle(parentStyle.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.OuterElement)));
 
             // The menu layout is built only once. Later calls reuse _dockPnl and _imageRightPanel,
@@ -330,7 +370,7 @@ namespace C1.Win.C1InputPanel
             _imagePanel.Apply(theme);
         }
 
-        internal override void DrawFocus(Graphics g, C1InputPanel panel)
+        internal override void DrawFocusRectangle(Graphics g, C1InputPanel panel)
         {
             if (!IsMenuLayout())
             {
@@ -345,16 +385,29 @@ namespace C1.Win.C1InputPanel
         internal override void UpdateLayout()
         {
             if (IsMenuLayout())
-                this.SetHovered(_btnView.IsHovered);
+                this.SetHovered(_btnView.IsHovered());
         }
 
         protected override void OnStateChanged(Element2.ElementState state)
         {
             // This runs only when the Hovered flag in state differs from the current IsHovered,
             // and never while the panel initializes.
-            if (IsMenuLayout() && !OwnerPanel.Initializing &&
-                (IsHovered ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
-                this._leftPanel.SetStateFlag(Element2.ElementState.Hovered, IsHovered, false);
+            if (IsMenuLayout() && !InputOwner.Initializing &&
+                (IsHovered() ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
+                this._leftPanel.SetStateFlag(Element2.ElementState.Hovered, IsHovered(), false);
+        }
+
+        /// <summary>
+        /// Raises the component's PressedChanged when Pressed differs from the value last reported.
+        /// </summary>
+        internal override void UpdateAppearance()
+        {
+            base.UpdateAppearance();
+            if (IsEnabledState() != _pressed)
+            {
+                _pressed = IsEnabledState();
+                Owner.RaisePressedChanged();
+            }
         }
 
         internal override void Close()
@@ -374,6 +427,17 @@ namespace C1.Win.C1InputPanel
             owner.RaiseClick(true);
         }
 
+        /// <summary>
+        /// Clicks the button from code as a user does: a CheckOnClick button toggles Pressed, then
+        /// the click is raised.
+        /// </summary>
+        internal void FireClick()
+        {
+            if (IsChecked())
+                SetEnabledState(!IsEnabledState());
+            Close();
+        }
+
         public override void OnEnter(EventArgs e)
         {
             if (!IsMenuLayout())
@@ -382,7 +446,7 @@ namespace C1.Win.C1InputPanel
             }
 
             base.OnEnter(e);
-            OwnerPanel.RaiseMouseEnter();
+            InputOwner.RaiseGotFocus();
         }
 
         public override void OnLeave(EventArgs e)
@@ -395,10 +459,10 @@ namespace C1.Win.C1InputPanel
                     _btnView.SetPressed(false);
             }
 
-            OwnerPanel.RaiseMouseLeave();
+            InputOwner.RaiseLostFocus();
         }
 
-        public override bool ProcessKey(Keys keyData)
+        public override bool IsInputKey(Keys keyData)
         {
             switch (keyData)
             {
@@ -409,18 +473,18 @@ namespace C1.Win.C1InputPanel
 
                 case Keys.Escape:
                 case Keys.Escape | Keys.Shift:
-                    if (!IsMenuLayout() && _btnView.IsPressed)
+                    if (!IsMenuLayout() && _btnView.IsPressed())
                         return true;
                     break;
             }
-            return base.ProcessKey(keyData);
+            return base.IsInputKey(keyData);
         }
 
         public override void OnKeyDown(KeyEventArgs e)
         {
             // The owner panel's handlers run first, and if they mark the key handled the button
             // does nothing.
-            OwnerPanel.RaiseKeyDown(e);
+            InputOwner.RaiseKeyDown(e);
             if (e.Handled)
                 return;
 
@@ -446,13 +510,13 @@ namespace C1.Win.C1InputPanel
 
         public override void OnKeyUp(KeyEventArgs e)
         {
-            OwnerPanel.RaiseKeyUp(e);
+            InputOwner.RaiseKeyUp(e);
             if (e.Handled)
                 return;
 
             // Key up acts only on a pressed non-menu button. Space completes the click, and Escape
             // releases it without clicking.
-            if (!IsMenuLayout() && _btnView.IsPressed &&
+            if (!IsMenuLayout() && _btnView.IsPressed() &&
                 (e.Modifiers == Keys.None || e.Modifiers == Keys.Shift))
             {
                 if (e.KeyCode == Keys.Space)
@@ -470,10 +534,10 @@ namespace C1.Win.C1InputPanel
 
         public override void OnKeyPress(KeyPressEventArgs e)
         {
-            OwnerPanel.RaiseKeyPress(e);
+            InputOwner.RaiseKeyPress(e);
         }
 
-        internal override bool IsMnemonicMatch(char ch)
+        internal override bool MatchMnemonic(char ch)
         {
             // Matches the '&' marker in the button text, and only for elements that are visible
             // and enabled in the tree.
@@ -481,9 +545,9 @@ namespace C1.Win.C1InputPanel
                 ch, GetText());
         }
         
-        internal override bool ActivateByMnemonic(char charCode)
+        internal override bool ProcessMnemonic(char charCode)
         {
-            Focus(true);
+            SetFocus(true);
             _btnView.PerformClick();
             return true;
         }
@@ -502,5 +566,7 @@ namespace C1.Win.C1InputPanel
         private InputImageScaling _imageScale = InputImageScaling.Scale;
         private int _imageIndex = -1;
         private string _imageKey = string.Empty;
+        private bool _menuLayout;
+        private bool _pressed;
     }
 }
