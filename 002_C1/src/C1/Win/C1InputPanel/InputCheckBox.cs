@@ -57,7 +57,7 @@ namespace C1.Win.C1InputPanel
       }
       else
       {
-        this.CheckAlign = HorizontalAlignment.Left;
+        this.CheckAlign = System.Windows.Forms.HorizontalAlignment.Left;
       }
     }
 
@@ -72,7 +72,7 @@ namespace C1.Win.C1InputPanel
         writer.WriteAttributeString("checkState", this.CheckState.ToString());
       }
       InputUtil.Write(writer, "autoEllipsis", this.AutoEllipsis, true);
-      if (this.CheckAlign != HorizontalAlignment.Left)
+      if (this.CheckAlign != System.Windows.Forms.HorizontalAlignment.Left)
       {
         writer.WriteAttributeString("checkAlign", this.CheckAlign.ToString());
       }
@@ -97,8 +97,8 @@ namespace C1.Win.C1InputPanel
     [DefaultValue(false)]
     public bool ThreeState
     {
-      get { return XInputCheckBox.ThreeState; }
-      set { XInputCheckBox.ThreeState = value; }
+      get { return XInputCheckBox.GetThreeState(); }
+      set { XInputCheckBox.SetThreeState(value); }
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public bool Checked
     {
-      get { return XInputCheckBox.Checked; }
-      set { XInputCheckBox.Checked = value; }
+      get { return XInputCheckBox.IsChecked(); }
+      set { XInputCheckBox.SetChecked(value); }
     }
 
     /// <summary>
@@ -145,22 +145,22 @@ namespace C1.Win.C1InputPanel
     [Bindable(true)]
     public CheckState CheckState
     {
-      get { return XInputCheckBox.CheckState; }
-      set { XInputCheckBox.CheckState = value; }
+      get { return XInputCheckBox.GetCheckState(); }
+      set { XInputCheckBox.SetCheckState(value); }
     }
 
     /// <summary>
     /// Gets or sets a value indicating where the checkbox should be placed within the <see cref="InputCheckBox"/>.
     /// </summary>
     /// <value>Defaults to <see cref="HorizontalAlignment.Left"/>.</value>
-    [DefaultValue(HorizontalAlignment.Left)]
+    [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
     [LocalizedCategory("Appearance")]
     [Localizable(true)]
     [LocalizedDescription("InputCheckBox.CheckAlign", "Specifies where the checkbox should be placed within the component.")]
     public HorizontalAlignment CheckAlign
     {
-      get { return XInputCheckBox.CheckAlign; }
-      set { XInputCheckBox.CheckAlign = value; }
+      get { return XInputCheckBox.GetAlignment(); }
+      set { XInputCheckBox.SetAlignment(value); }
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ namespace C1.Win.C1InputPanel
     [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design", typeof(UITypeEditor))]
     public override string Text
     {
-      get { return XInputCheckBox.Text; }
+      get { return XInputCheckBox.GetText(); }
       set
       {
         // Null is stored as the empty string, so Text never returns null and TextChanged fires
@@ -181,7 +181,7 @@ namespace C1.Win.C1InputPanel
         if(value == null) value = string.Empty;
         if(this.Text != value)
         {
-          XInputCheckBox.Text = value;
+          XInputCheckBox.SetText(value);
           RaiseTextChanged();
         }
       }

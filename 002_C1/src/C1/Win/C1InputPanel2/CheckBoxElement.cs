@@ -39,14 +39,14 @@ namespace C1.Win.C1InputPanel
 				checkState = value;
 				// While the component initializes, the new state is stored without a change
 				// notification or rehighlight.
-				if (!((IInputComponent)host.cb()).Initializing)
+				if (!((IInputComponent)host.GetComponent()).Initializing)
 				{
 					// Hover is cleared before the notification and set again afterward if it still
 					// applies, so the hover state is re-applied after handlers run; otherwise only
 					// a redraw is requested.
 					SetHovered(false);
-					host.CheckBox().a(EventArgs.Empty);
-					if (host.de() || InputUtil.IsElementHot(this))
+					host.CheckBox().RaiseCheckedChanged(EventArgs.Empty);
+					if (host.HasFocus() || InputUtil.IsElementHot(this))
 					{
 						SetHovered(true);
 					}
@@ -60,20 +60,20 @@ namespace C1.Win.C1InputPanel
 
 		internal Image GetImage(CheckBoxState state)
 		{
-			C1InputPanel panel = host.cb().InputPanel;
+			C1InputPanel panel = host.GetComponent().InputPanel;
 			if (panel != null)
 			{
-				return panel.XInputPanel.k().a(state);
+				return panel.XInputPanel.Style().GetCheckBoxImage(state);
 			}
 			return null;
 		}
 
 		protected override void RefreshState()
 		{
-			if (!host.IsReadOnly() && (!host.a5() || host.de()))
+			if (!host.IsReadOnly() && (!host.IsFocusable || host.HasFocus()))
 			{
 				// Indeterminate counts as unchecked here, so a toggle moves it to Checked.
-				if (!host.IsPressed())
+				if (!host.GetThreeState())
 				{
 					SetChecked(!GetChecked());
 				}
@@ -93,11 +93,11 @@ namespace C1.Win.C1InputPanel
 							break;
 					}
 				}
-				host.CheckBox().b(true);
+				host.CheckBox().RaiseClick(true);
 			}
 		}
 
-		protected override void ApplyFlags(ElementState previous)
+		protected override void OnStateChanged(ElementState previous)
 		{
 			if (host != null)
 			{
@@ -105,32 +105,32 @@ namespace C1.Win.C1InputPanel
 				// redraw happens regardless.
 				if (IsPressed() ^ ((previous & ElementState.Pressed) == ElementState.Pressed))
 				{
-					host.ap(IsPressed());
-					host.cg();
+					host.SetPressed(IsPressed());
+					host.UpdateAppearance();
 				}
 				if (IsHovered() ^ ((previous & ElementState.Hovered) == ElementState.Hovered))
 				{
-					host.ax(IsHovered());
-					host.l();
+					host.SetHovered(IsHovered());
+					host.UpdateLayout();
 				}
 				RedrawRenderer();
 			}
 		}
 
-		public override void OnMouseUp(MouseEventArgs args)
+		public override void OnMouseUp2(MouseEventArgs args)
 		{
 			// Only a left release on a pressed element changes the state.
 			if (args.Button == MouseButtons.Left && IsPressed())
 			{
-				host.ad(true);
+				host.SetFocus(true);
 				RefreshState();
 				SetPressed(false);
 			}
 		}
 
-		public override void OnLeave(EventArgs args)
+		public override void OnDeactivated(EventArgs args)
 		{
-			if (!host.de())
+			if (!host.HasFocus())
 			{
 				SetHovered(false);
 			}

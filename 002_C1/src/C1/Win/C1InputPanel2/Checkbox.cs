@@ -63,12 +63,12 @@ namespace C1.Win.C1InputPanel
 			return panel == null ? false : panel.ReadOnly;
 		}
 
-		internal bool IsPressed()
+		internal bool GetThreeState()
 		{
 			return pressed;
 		}
 
-		internal void SetPressed(bool value)
+		internal void SetThreeState(bool value)
 		{
 			pressed = value;
 		}
@@ -118,18 +118,18 @@ namespace C1.Win.C1InputPanel
 			if (value != alignment)
 			{
 				alignment = value;
-				UpdateStyle();
+				ResetStyleCache();
 			}
 		}
 
-		internal override int GetSelectedIndex()
+		internal override int GetElementHeight()
 		{
 			// Returns -1 while the check box element has a fixed height; otherwise it returns the
 			// current height.
 			return checkBoxElement.IsHeightFixed() ? -1 : checkBoxElement.Height();
 		}
 
-		internal override void SetSelectedIndex(int value)
+		internal override void SetElementHeight(int value)
 		{
 			checkBoxElement.SetHeight(value);
 		}
@@ -137,22 +137,22 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// Same rule for width: -1 when the width is fixed, otherwise the current width.
 		/// </summary>
-		internal override int GetEndIndex()
+		internal override int GetElementWidth()
 		{
 			return checkBoxElement.IsWidthFixed() ? -1 : checkBoxElement.Width();
 		}
 
-		internal override void SetEndIndex(int value)
+		internal override void SetElementWidth(int value)
 		{
 			checkBoxElement.SetWidth(value);
 		}
 
-		internal override Element2 GetRendererElement()
+		internal Element2 GetRendererElement()
 		{
 			return renderer;
 		}
 
-		internal override Element2 GetPanelElement()
+		internal override Element2 GetElement()
 		{
 			return checkBoxElement;
 		}
@@ -163,7 +163,7 @@ namespace C1.Win.C1InputPanel
 
 			SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.CheckRadio)));
 
-			ApplyBaseStyle();
+			ApplyDefaultMargin();
 			checkBoxElement.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
 			dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
 			imageCell.SetStyle(theme.GetCoreStyle(CoreStyles.ImageCell));
@@ -178,8 +178,8 @@ namespace C1.Win.C1InputPanel
 			switch (this.alignment)
 			{
 				case HorizontalAlignment.Left:
-					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioLeft).AlignLeft());
-					textCell.Style().SetInsets(new Thickness(spacing.Width, 0, 0, 0));
+					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioLeft).Clone());
+					textCell.Style().InnerMargin(new Thickness(spacing.Width, 0, 0, 0));
 					// Re-dock only when the side actually changes.
 					if (dockPanel.GetDockStyle(this.imageCell) != DockStyle.Left)
 					{
@@ -188,8 +188,8 @@ namespace C1.Win.C1InputPanel
 					break;
 
 				case HorizontalAlignment.Right:
-					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioRight).AlignLeft());
-					textCell.Style().SetInsets(new Thickness(0, 0, spacing.Width, 0));
+					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioRight).Clone());
+					textCell.Style().InnerMargin(new Thickness(0, 0, spacing.Width, 0));
 					if (dockPanel.GetDockStyle(this.imageCell) != DockStyle.Right)
 					{
 						dockPanel.SetDockStyle(imageCell, DockStyle.Right);
@@ -197,8 +197,8 @@ namespace C1.Win.C1InputPanel
 					break;
 
 				case HorizontalAlignment.Center:
-					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioTop).AlignLeft());
-					textCell.Style().SetInsets(new Thickness(0, spacing.Height, 0, 0));
+					textCell.SetStyle(theme.GetCoreStyle(CoreStyles.CheckRadioTop).Clone());
+					textCell.Style().InnerMargin(new Thickness(0, spacing.Height, 0, 0));
 					if (dockPanel.GetDockStyle(this.imageCell) != DockStyle.Top)
 					{
 						dockPanel.SetDockStyle(imageCell, DockStyle.Top);
@@ -209,10 +209,10 @@ namespace C1.Win.C1InputPanel
 			textRun.SetStyle(style.CreateElement(theme, this, true));
 		}
 
-		internal override void DrawFocus(Graphics graphics, C1InputPanel inputPanel)
+		internal override void DrawFocusRectangle(Graphics graphics, C1InputPanel inputPanel)
 		{
-            Color foreColor = inputPanel.XInputPanel.Theme().GetCoreStyle(CoreStyles.OuterText).GetForeColor();
-            Color backColor = inputPanel.XInputPanel.Theme().GetCoreStyle(CoreStyles.InputPanel).GetBackColor();
+            Color foreColor = inputPanel.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor;
+            Color backColor = inputPanel.XInputPanel.Style().GetCoreStyle(CoreStyles.InputPanel).BackColor;
  
             // The frame is 2 pixels wider on each side and 1 pixel taller than the caption: bounds
             // (10, 5, 50, 15) give (8, 5, 54, 16).
@@ -228,7 +228,7 @@ namespace C1.Win.C1InputPanel
 
 			base.OnEnter(e);
 
-			GetComponent().RaiseEnter();
+			GetComponent().RaiseGotFocus();
 		}
 
 		public override void OnLeave(EventArgs e)
@@ -246,10 +246,10 @@ namespace C1.Win.C1InputPanel
                 panel.Invalidate(rect);
             }
 
-            GetComponent().RaiseLeave();
+            GetComponent().RaiseLostFocus();
 		}
 
-		public override bool HandleEscapeKey(Keys keyData)
+		public override bool IsInputKey(Keys keyData)
 		{
 			// Escape, with or without Shift, is swallowed while a keyboard press is pending so
 			// base handling does not act on it; the key-up then cancels the press.
@@ -261,7 +261,7 @@ namespace C1.Win.C1InputPanel
 				}
 			}
 
-			return base.HandleEscapeKey(keyData);
+			return base.IsInputKey(keyData);
 		}
 
 		public override void OnKeyDown(KeyEventArgs e)
@@ -317,10 +317,10 @@ namespace C1.Win.C1InputPanel
             GetComponent().RaiseKeyPress(e);
 		}
 
-		internal override bool IsMnemonicMatch(char charCode)
+		internal override bool MatchMnemonic(char charCode)
 		{
 			// Hidden or disabled check boxes never match a mnemonic.
-			if (IsVisibleInTree() && this.IsEnabledInTree())
+			if (IsVisibleInTree && this.IsEnabledInTree())
 			{
                 return Control.IsMnemonic(charCode, GetText());
 			}
