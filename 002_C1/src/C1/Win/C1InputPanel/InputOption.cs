@@ -35,7 +35,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The caption is stored directly on the option element, so this constructor raises no
 			// TextChanged event, unlike setting Text.
-			XInputOption.Value = text;
+			XInputOption.Text(text);
 		}
 
 		#endregion
@@ -83,7 +83,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputOption.Value;
+				return XInputOption.Text();
 			}
 			set
 			{
@@ -96,7 +96,7 @@ namespace C1.Win.C1InputPanel
 				// same text is a no-op.
 				if (this.Text != value)
 				{
-					XInputOption.Value = value;
+					XInputOption.Text(value);
 					this.RaiseTextChanged();
 				}
 			}

@@ -62,9 +62,9 @@ namespace C1.Win.C1InputPanel
 			this.XInputElement.SetElementHeight(15);
 			((Element2)this.XInputElement).SetHeight(21);
 			((Element2)this.XInputElement).SetWidth(102);
-			// This sets FontPadding on the element, because the public FontPadding setter on this
+			// This sets FontPadding through the base class, because the public FontPadding setter on this
 			// class discards its value.
-			this.XInputProgressBar.FontPadding = false;
+			base.FontPadding = false;
 		}
 
 		internal override void Load(XmlNode node)
@@ -108,11 +108,11 @@ namespace C1.Win.C1InputPanel
 			{
 				// The value is held on the element, so any limit applied to the range is applied
 				// there.
-				return XInputProgressBar.IntValue;
+				return XInputProgressBar.Value();
 			}
 			set
 			{
-				XInputProgressBar.IntValue = value;
+				XInputProgressBar.Value(value);
 			}
 		}
 
@@ -125,11 +125,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputProgressBar.Minimum;
+				return XInputProgressBar.Minimum();
 			}
 			set
 			{
-				XInputProgressBar.Minimum = value;
+				XInputProgressBar.Minimum(value);
 			}
 		}
 
@@ -142,11 +142,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputProgressBar.Maximum;
+				return XInputProgressBar.Maximum();
 			}
 			set
 			{
-				XInputProgressBar.Maximum = value;
+				XInputProgressBar.Maximum(value);
 			}
 		}
 
@@ -158,11 +158,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputProgressBar.Step;
+				return XInputProgressBar.StepSize();
 			}
 			set
 			{
-				XInputProgressBar.Step = value;
+				XInputProgressBar.StepSize(value);
 			}
 		}
 

@@ -97,7 +97,7 @@ namespace C1.Win.C1InputPanel
             }
             else
             {
-                CheckAlign = HorizontalAlignment.Left;
+                CheckAlign = System.Windows.Forms.HorizontalAlignment.Left;
             }
         }
 
@@ -117,7 +117,7 @@ namespace C1.Win.C1InputPanel
 
             // Left is the default and is not written; Load restores it when the attribute is
             // missing.
-            if (CheckAlign != HorizontalAlignment.Left)
+            if (CheckAlign != System.Windows.Forms.HorizontalAlignment.Left)
             {
                 writer.WriteAttributeString("checkAlign", CheckAlign.ToString());
             }
@@ -162,11 +162,11 @@ namespace C1.Win.C1InputPanel
         [Bindable(true)]
         public bool Checked
         {
-            get { return XInputRadioButton.Checked; }
+            get { return XInputRadioButton.Checked(); }
 
             set
             {
-                XInputRadioButton.Checked = value;
+                XInputRadioButton.Checked(value);
             }
         }
 
@@ -196,11 +196,11 @@ namespace C1.Win.C1InputPanel
         [LocalizedDescription("InputRadioButton.GroupName", "The name that specifies which InputRadioButton components are mutually exclusive.")]
         public string GroupName
         {
-            get { return XInputRadioButton.GroupName; }
+            get { return XInputRadioButton.Caption(); }
 
             set
             {
-                XInputRadioButton.GroupName = value;
+                XInputRadioButton.Caption(value);
             }
         }
 
@@ -214,17 +214,17 @@ namespace C1.Win.C1InputPanel
         /// wish to have your radio buttons with the check boxes on the right, set this property
         /// to <strong>Right</strong>.
         /// </remarks>
-        [DefaultValue(HorizontalAlignment.Left)]
+        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
         [Localizable(true)]
         [LocalizedCategory("Appearance")]
         [LocalizedDescription("InputRadioButton.CheckAlign", "Specifies where the radio checkbox should be placed within the component.")]
         public HorizontalAlignment CheckAlign
         {
-            get { return XInputRadioButton.CheckAlign; }
+            get { return XInputRadioButton.CheckAlignment(); }
 
             set
             {
-                XInputRadioButton.CheckAlign = value;
+                XInputRadioButton.CheckAlignment(value);
             }
         }
 
@@ -240,7 +240,7 @@ namespace C1.Win.C1InputPanel
         [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design", typeof (UITypeEditor))]
         public override String Text
         {
-            get { return XInputRadioButton.Text; }
+            get { return XInputRadioButton.Label(); }
 
             set
             {
@@ -253,7 +253,7 @@ namespace C1.Win.C1InputPanel
                 // value is silent.
                 if (Text != value)
                 {
-                    XInputRadioButton.Text = value;
+                    XInputRadioButton.Label(value);
                     RaiseTextChanged();
                 }
             }

@@ -40,12 +40,12 @@ namespace C1.Win.C1InputPanel
         internal override void CreateElement()
         {
             XInputElement = new SeparatorElement(this);
-            XInputElement.ElementHeight = 1;
+            XInputElement.SetElementHeight(1);
             XInputElement.SetHeight(7);
             XInputElement.SetWidth(300);
             // Separators are never tab stops; the TabStop setter below ignores assignments, so
             // this value stays.
-            XInputElement.TabStop = false;
+            XInputElement.SetTabStop(false);
         }
 
         internal override void Load(XmlNode node)

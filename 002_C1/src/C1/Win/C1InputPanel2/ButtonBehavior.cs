@@ -21,10 +21,10 @@ namespace C1.Win.C1InputPanel
 
 		protected override void RefreshState()
 		{
-			this.option.OnEnter();
+			this.option.Close();
 		}
 
-		public override void OnMouseUp(MouseEventArgs e)
+		public override void OnMouseUp2(MouseEventArgs e)
 		{
 			if(e.Button == MouseButtons.Left)
 			{
@@ -33,19 +33,19 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		public override void OnClick(EventArgs e)
+		public override void OnActivated(EventArgs e)
 		{
-			InputComboBoxElement comboBox = this.option.ComboBox;
-			// Ticks are 100 ns, so 1500000 is 150 ms: a click within 150 ms of the combo box's
+			InputComboBoxElement comboBox = this.option.ComboBox();
+			// Ticks are 100 ns, so 1500000 is 150 ms: an activation within 150 ms of the combo box's
 			// last input is dropped.
 			if (comboBox != null && DateTime.UtcNow.Ticks - comboBox.GetLastInputTicks() < 1500000L)
 			{
 				return;
 			}
-			base.OnClick(e);
+			base.OnActivated(e);
 		}
 
-		protected override void ApplyFlags(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
 			if (this.option != null)
 			{
@@ -54,12 +54,12 @@ namespace C1.Win.C1InputPanel
 				if(this.IsPressed() ^ (short)((short) state & (short) 1024) == 1024)
 				{
 					this.option.SetPressed(this.IsPressed());
-					this.option.cg();
+					this.option.UpdateAppearance();
 				}
 				if(this.IsHovered() ^ (short)((short) state & (short) 512) == 512)
 				{
 					this.option.SetHovered(this.IsHovered());
-					this.option.Refresh();
+					this.option.UpdateLayout();
 				}
 			}
 		}

@@ -73,9 +73,9 @@ namespace C1.Win.C1InputPanel
             UpdateTextColor();
         }
 
-        internal override void Refresh()
+        internal override void UpdateLayout()
         {
-            base.Refresh();
+            base.UpdateLayout();
 
             UpdateTextColor();
         }
@@ -84,11 +84,11 @@ namespace C1.Win.C1InputPanel
         /// A read-only combo box skips the base enter handling, but the option's click is raised in
         /// every case.
         /// </summary>
-        internal override void OnEnter()
+        internal override void Close()
         {
             if (!ComboBox().IsReadOnly())
             {
-                base.OnEnter();
+                base.Close();
             }
 
             Option().RaiseClick(true);
@@ -97,6 +97,13 @@ namespace C1.Win.C1InputPanel
         private InputOption Option()
         {
             return (InputOption)GetComponent();
+        }
+
+        // The combo box's drop-down list popup, or null.
+        private PopupState Overlay()
+        {
+            InputComboBoxElement comboBox = ComboBox();
+            return comboBox == null ? null : comboBox.GetPopup();
         }
 
         /// <summary>
@@ -108,8 +115,8 @@ namespace C1.Win.C1InputPanel
             bool oldReadOnly = false;
             if (Overlay() != null)
             {
-                oldReadOnly = Overlay().IsSuspended();
-                Overlay().SetSuspended(true);
+                oldReadOnly = Overlay().GetFrozen();
+                Overlay().SetFrozen(true);
             }
 
             // When true, only hover is set. When false, both pressed and hover are cleared.
@@ -124,7 +131,7 @@ namespace C1.Win.C1InputPanel
             }
 
             if (Overlay() != null)
-                Overlay().SetSuspended(oldReadOnly);
+                Overlay().SetFrozen(oldReadOnly);
         }
 
         /// <summary>
@@ -649,7 +656,7 @@ namespace C1.Win.C1InputPanel
         /// Returns -1 when the bar's height is fixed, otherwise its current height. End follows the
         /// same rule for width.
         /// </summary>
-        internal override int Start()
+        internal override int GetElementHeight()
         {
             if (!_progress.IsHeightFixed())
             {
@@ -658,12 +665,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void Start(int value)
+        internal override void SetElementHeight(int value)
         {
             _progress.SetHeight(value);
         }
 
-        internal override int End()
+        internal override int GetElementWidth()
         {
             if (!_progress.IsWidthFixed())
             {
@@ -672,12 +679,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void End(int value)
+        internal override void SetElementWidth(int value)
         {
             _progress.SetWidth(value);
         }
 
-        internal override Common.Element2 GetHostElement()
+        internal override Common.Element2 GetElement()
         {
             return _progress;
         }
@@ -687,12 +694,12 @@ namespace C1.Win.C1InputPanel
             InputStyle style = GetComponent().Style;
             SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.ProgressBar)));
 
-            UpdateSize();
+            ApplyDefaultMargin();
             _progress.SetStyle(theme.GetCoreStyle(CoreStyles.ProgressBarElement));
             _progress.SetStyleSheet(theme.GetCoreStyle(CoreStyles.ProgressBarProgress));
             // A disabled bar uses the bottom variants of both the bar style and the progress style
             // sheet.
-            if (!IsEnabledInTree())
+            if (!IsEnabledInTree)
             {
                 _progress.SetStyle(_progress.Style().BottomStyle());
                 _progress.SetStyleSheet(_progress.GetStyleSheet().BottomStyle());
@@ -709,7 +716,7 @@ namespace C1.Win.C1InputPanel
             {
                 if (IsEnabled() ^ ((value & Common.Element2.ElementState.Enabled) == Common.Element2.ElementState.Enabled))
                 {
-                    RefreshStyle();
+                    ResetStyleCache();
                 }
             }
         }
@@ -770,7 +777,7 @@ namespace C1.Win.C1InputPanel
         {
             base.CreateChildElements();
             this.SetTabStop(true);
-            // This state flag is kept in step with the Focusable(bool) setter.
+            // This state flag is kept in step with the SetTabStop(bool) setter.
             this.SetState(Common.Element2.ElementState.Reserved256, false);
             _innerPanel = new RadioButtonBehavior(this);
             _outerPanel = new Common.DockPanel();
@@ -839,12 +846,12 @@ namespace C1.Win.C1InputPanel
             return _imageStateManager;
         }
 
-        internal override bool Focusable()
+        internal new bool GetTabStop()
         {
             return _focusable;
         }
 
-        internal override void Focusable(bool value)
+        internal new void SetTabStop(bool value)
         {
             this.SetState(Common.Element2.ElementState.Reserved256, value);
             _focusable = value;
@@ -860,11 +867,11 @@ namespace C1.Win.C1InputPanel
             if (value != _horizontalAlignment)
             {
                 _horizontalAlignment = value;
-                RefreshStyle();
+                ResetStyleCache();
             }
         }
 
-        internal override int Start()
+        internal override int GetElementHeight()
         {
             if (!_innerPanel.IsHeightFixed())
             {
@@ -873,12 +880,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void Start(int value)
+        internal override void SetElementHeight(int value)
         {
             _innerPanel.SetHeight(value);
         }
 
-        internal override int End()
+        internal override int GetElementWidth()
         {
             if (!_innerPanel.IsWidthFixed())
             {
@@ -887,17 +894,17 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void End(int value)
+        internal override void SetElementWidth(int value)
         {
             _innerPanel.SetWidth(value);
         }
 
-        internal override Common.Element2 GetHostElement()
+        internal Common.Element2 GetHostElement()
         {
             return _imageStateManager;
         }
 
-        internal override Common.Element2 CheckPanel()
+        internal override Common.Element2 GetElement()
         {
             return _innerPanel;
         }
@@ -907,7 +914,7 @@ namespace C1.Win.C1InputPanel
             InputStyle style = GetComponent().Style;
             SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.CheckRadio)));
 
-            UpdateSize();
+            ApplyDefaultMargin();
             _innerPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
             _outerPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
             _imagePanel.SetStyle(theme.GetCoreStyle(CoreStyles.ImageCell));
@@ -950,9 +957,9 @@ namespace C1.Win.C1InputPanel
             _text.SetStyle(style.CreateElement(theme, this, true));
         }
 
-        internal override void DrawFocus(Graphics graphics, C1InputPanel inputPanel)
+        internal override void DrawFocusRectangle(Graphics graphics, C1InputPanel inputPanel)
         {
-            Color textColor = inputPanel.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor();
+            Color textColor = inputPanel.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor;
             Color backColor = inputPanel.XInputPanel.Style().GetCoreStyle(CoreStyles.InputPanel).FillColor();
             Rectangle textRectangle = inputPanel.GetElementBounds(_text);
             // The focus rectangle is 2 px wider on each side and 1 px taller than the label.
@@ -966,7 +973,7 @@ namespace C1.Win.C1InputPanel
         /// read-only. This is how arrow-key navigation moves the checked state. Click is raised
         /// only when the check actually changed.
         /// </summary>
-        public override void OnGotFocus2(EventArgs e)
+        public override void OnEnter(EventArgs e)
         {
             if (!Checked() && (!ReadOnly()))
             {
@@ -974,11 +981,11 @@ namespace C1.Win.C1InputPanel
                 RadioButton().RaiseClick(true);
             }
             _innerPanel.SetHovered(true);
-            base.OnGotFocus2(e);
+            base.OnEnter(e);
             GetComponent().RaiseGotFocus();
         }
 
-        public override void OnLostFocus(EventArgs e)
+        public override void OnLeave(EventArgs e)
         {
             _innerPanel.SetHovered(false);
             C1InputPanel inputPanel = GetComponent().InputPanel;
@@ -1036,14 +1043,14 @@ namespace C1.Win.C1InputPanel
         /// Mnemonics are matched against the label text and only while the button is visible and
         /// enabled.
         /// </summary>
-        internal override bool CanProcessMnemonic(char charCode)
+        internal override bool MatchMnemonic(char charCode)
         {
-            return IsVisibleInTree() && IsEnabledInTree() && Control.IsMnemonic(charCode, Label());
+            return IsVisibleInTree && IsEnabledInTree && Control.IsMnemonic(charCode, Label());
         }
 
         internal override bool ProcessMnemonic(char charCode)
         {
-            _innerPanel.Select();
+            _innerPanel.PerformClick();
             return true;
         }
 
@@ -1078,7 +1085,7 @@ namespace C1.Win.C1InputPanel
                 // If the loop ran out, preButton holds the last button inspected, not a match, so
                 // the index must be tested.
                 if (startIndex >= 0)
-                    ((RadioButtonElement)preButton)._innerPanel.Select();
+                    ((RadioButtonElement)preButton)._innerPanel.PerformClick();
             }
         }
 
@@ -1103,7 +1110,7 @@ namespace C1.Win.C1InputPanel
                         break;
                 }
                 if (startIndex < list.Count)
-                    ((RadioButtonElement)nextButton)._innerPanel.Select();
+                    ((RadioButtonElement)nextButton)._innerPanel.PerformClick();
             }
         }
         #endregion
@@ -1166,7 +1173,7 @@ namespace C1.Win.C1InputPanel
             Children().Add(_panel);
         }
 
-        internal override int Start()
+        internal override int GetElementHeight()
         {
             if (!_panel.IsHeightFixed())
             {
@@ -1175,12 +1182,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void Start(int value)
+        internal override void SetElementHeight(int value)
         {
             _panel.SetHeight(value);
         }
 
-        internal override int End()
+        internal override int GetElementWidth()
         {
             if (!_panel.IsWidthFixed())
             {
@@ -1189,12 +1196,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void End(int value)
+        internal override void SetElementWidth(int value)
         {
             _panel.SetWidth(value);
         }
 
-        internal override Common.Element2 GetHostElement()
+        internal override Common.Element2 GetElement()
         {
             return _panel;
         }
@@ -1215,7 +1222,7 @@ namespace C1.Win.C1InputPanel
                 InputStyle style = GetComponent().Style;
                 this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.CenterAlignedElement)));
                 _panel.SetStyle(theme.GetCoreStyle(CoreStyles.InputSeparator));
-                UpdateSize();
+                ApplyDefaultMargin();
             }
         }
 

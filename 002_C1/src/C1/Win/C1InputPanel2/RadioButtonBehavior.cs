@@ -32,9 +32,9 @@ namespace C1.Win.C1InputPanel
 				this.radioElement.SetState((Element2.ElementState)(short)256, value);
 				// While initializing, only the flag and element state change and the group is left
 				// alone.
-				if (!this.radioElement.cb().Initializing)
+				if (!this.radioElement.GetComponent().Initializing)
 				{
-					InputRadioButton radioButton = this.radioElement.RadioButton;
+					InputRadioButton radioButton = this.radioElement.RadioButton();
 					if (!value)
 					{
 						radioButton.NotifyCheckedChanged();
@@ -77,22 +77,23 @@ namespace C1.Win.C1InputPanel
 		protected override void RefreshState()
 		{
 			// Read-only never changes the check. Otherwise an unchecked button becomes checked if
-			// it isn't focusable or ad(false) returns true.
-			if (this.radioElement.ReadOnly)
+			// it is no tab stop or takes the focus; taking the focus checks it and raises the click
+			// itself (RadioButtonElement.OnEnter), so that click is not raised twice.
+			if (this.radioElement.ReadOnly())
 			{
 				if (this.IsChecked())
 				{
-					this.radioElement.ad(true);
+					this.radioElement.SetFocus(true);
 				}
 			}
-			else if (!this.IsChecked() && (!this.radioElement.Focusable || this.radioElement.ad(false)))
+			else if (!this.IsChecked() && (!this.radioElement.GetTabStop() || this.radioElement.SetFocus(false)) && !this.IsChecked())
 			{
 				this.SetChecked(true);
-				this.radioElement.RadioButton.b(true);
+				this.radioElement.RadioButton().RaiseClick(true);
 			}
 		}
 
-		public override void OnMouseUp(MouseEventArgs e)
+		public override void OnMouseUp2(MouseEventArgs e)
 		{
 			// A release without a prior press on this button does not check it.
 			if (this.IsPressed() && e.Button == MouseButtons.Left)
@@ -102,7 +103,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		public override void OnMouseLeave(EventArgs e)
+		public override void OnDeactivated(EventArgs e)
 		{
 			if (!this.radioElement.HasFocus())
 			{
@@ -110,19 +111,19 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		protected override void ApplyFlags(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
 			if (this.radioElement != null)
 			{
 				if (this.IsPressed() ^ (short)((short) state & (short) 1024) == 1024)
 				{
 					this.radioElement.SetPressed(this.IsPressed());
-					this.radioElement.cg();
+					this.radioElement.UpdateAppearance();
 				}
 				if (this.IsHovered() ^ (short)((short) state & (short) 512) == 512)
 				{
 					this.radioElement.SetHovered(this.IsHovered());
-					this.radioElement.l();
+					this.radioElement.UpdateLayout();
 				}
 				this.InvalidateImage();
 			}
@@ -130,19 +131,19 @@ namespace C1.Win.C1InputPanel
 
 		internal Image GetButtonImage(RadioButtonState state)
 		{
-			C1InputPanel c1InputPanel = this.radioElement.cb().InputPanel;
+			C1InputPanel c1InputPanel = this.radioElement.GetComponent().InputPanel;
 			if (c1InputPanel != null)
 			{
-				return c1InputPanel.XInputPanel.k().a(state);
+				return c1InputPanel.XInputPanel.Style().GetRadioButtonImage(state);
 			}
 			return null;
 		}
 
 		private void InvalidateImage()
 		{
-			if (this.radioElement.ImageElement != null)
+			if (this.radioElement.ImageElement() != null)
 			{
-				this.radioElement.ImageElement.RequestRedraw();
+				this.radioElement.ImageElement().RequestRedraw();
 			}
 		}
 	}
