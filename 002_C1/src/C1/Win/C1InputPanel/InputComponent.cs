@@ -1562,6 +1562,16 @@ namespace C1.Win.C1InputPanel
 			_xElem.SetValidating(true);
 			this.OnValidating(e);
 			_xElem.SetValidating(false);
+			// A component is not a Control, so its bindings are not written back on a control's
+			// Validating; a validation that passes writes them.
+			if (!e.Cancel && _dataBindings != null)
+			{
+				foreach (Binding binding in _dataBindings)
+				{
+					if (binding.IsBinding && binding.DataSourceUpdateMode == DataSourceUpdateMode.OnValidation)
+						binding.WriteValue();
+				}
+			}
 		}
 
 		/// <summary>

@@ -846,12 +846,12 @@ namespace C1.Win.C1InputPanel
             return _imageStateManager;
         }
 
-        internal new bool GetTabStop()
+        internal override bool GetTabStop()
         {
             return _focusable;
         }
 
-        internal new void SetTabStop(bool value)
+        internal override void SetTabStop(bool value)
         {
             this.SetState(Common.Element2.ElementState.Reserved256, value);
             _focusable = value;
