@@ -31,15 +31,15 @@ namespace C1.Win.C1InputPanel
 			_mouseDown = false;
 		}
 
-		protected override void OnAutoRepeat()
+		protected override void OnActivated()
 		{
-			if (_mouseDown || IsPressed)
+			if (_mouseDown || IsPressed())
 			{
 				// Repeating continues only while the left button is held and the pointer is over
 				// the element. Otherwise the press is dropped.
 				if ((Control.MouseButtons & MouseButtons.Left) == MouseButtons.Left && InputUtil.IsElementHot(this))
 				{
-					base.OnAutoRepeat();
+					base.OnActivated();
 					return;
 				}
 				SetPressed(false);
@@ -57,11 +57,11 @@ namespace C1.Win.C1InputPanel
 			SetHitTestable(true);
 		}
 
-		protected override void OnKeyStateChanged(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
-			base.OnKeyStateChanged(state);
+			base.OnStateChanged(state);
 
-			if (IsHovered ^ ((state & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
+			if (IsHovered() ^ ((state & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
 			{
 				_inputElement.UpdateLayout();
 			}
@@ -131,7 +131,7 @@ namespace C1.Win.C1InputPanel
 
 			// Focus is passed on only in the layout that first parents the editor. This lets an
 			// element that already had focus hand it to the new editor.
-			if (_inputElement.HasFocus && !hadParent && GetControl().Parent != null)
+			if (_inputElement.HasFocus() && !hadParent && GetControl().Parent != null)
 			{
 				GetControl().Focus();
 			}
@@ -158,7 +158,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// A redraw is requested only when the Pressed state actually changed and a top style
 			// exists.
-			if (!IsHovered && SetState(Element2.ElementState.Pressed, true) && Style != null && Style.TopStyle != null)
+			if (!IsHovered() && SetState(Element2.ElementState.Pressed, true) && Style != null && Style.TopStyle != null)
 			{
 				RequestRedraw();
 			}
@@ -181,13 +181,13 @@ namespace C1.Win.C1InputPanel
 			SetHovered(false);
 		}
 
-		protected override void OnKeyStateChanged(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
-			if (IsEnabled ^ ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
+			if (IsEnabled() ^ ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
 			{
 				UpdateEditorStyle();
 			}
-			if (IsHovered ^ ((state & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
+			if (IsHovered() ^ ((state & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
 			{
 				InputTextBoxElement textBox = _inputElement as InputTextBoxElement;
 				if (textBox != null)
@@ -256,7 +256,7 @@ namespace C1.Win.C1InputPanel
 				InputElement w = Owner;
 				if (w != null)
 				{
-					InputComponent component = w.InputComponent;
+					InputComponent component = w.InputOwner;
 					C1InputPanel host = component.InputPanel;
 					if (host != null)
 					{
@@ -275,7 +275,7 @@ namespace C1.Win.C1InputPanel
 				// Only numeric editors are intercepted. Other owners, and read-only numeric
 				// editors, fall through to default TextBox handling.
 				NumericBoxEditor ex = Owner as NumericBoxEditor;
-				if ((ex != null) && (!ex.IsReadOnly))
+				if ((ex != null) && (!ex.IsReadOnly()))
 				{
 					ex.PasteFromClipboard();
 					return true;
@@ -286,7 +286,7 @@ namespace C1.Win.C1InputPanel
 			private bool HandleClear()
 			{
 				NumericBoxEditor ex = Owner as NumericBoxEditor;
-				if ((ex != null) && (!ex.IsReadOnly))
+				if ((ex != null) && (!ex.IsReadOnly()))
 				{
 					ex.DeleteSelection();
 					return true;
@@ -297,7 +297,7 @@ namespace C1.Win.C1InputPanel
 			private bool HandleCut()
 			{
 				NumericBoxEditor ex = Owner as NumericBoxEditor;
-				if ((ex != null) && (!ex.IsReadOnly))
+				if ((ex != null) && (!ex.IsReadOnly()))
 				{
 					// The selection is copied before deletion, otherwise the cut text would be
 					// lost.
