@@ -28,7 +28,7 @@ namespace C1.Win.C1InputPanel
 			base.XInputElement = new MaskedTextBoxItem(this);
 			// The content height and width are both 100, which matches DefaultElementWidth and
 			// DefaultWidth below.
-			base.XInputElement.MinContentHeight = 100;
+			base.XInputElement.SetElementWidth(100);
 			((Element2)this.XInputElement).SetWidth(100);
 		}
 
@@ -89,7 +89,7 @@ namespace C1.Win.C1InputPanel
 			if (s.Length > 0)
 				this.TextAlign = (HorizontalAlignment) Enum.Parse(typeof(HorizontalAlignment), s);
 			else
-				this.TextAlign = HorizontalAlignment.Left;
+				this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 		}
 
 		/// <summary>
@@ -129,7 +129,7 @@ namespace C1.Win.C1InputPanel
 
 			InputUtil.Write(writer, "readOnly", this.ReadOnly, false);
 
-			if (this.TextAlign != HorizontalAlignment.Left)
+			if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 
 			writer.WriteEndElement();
@@ -255,14 +255,14 @@ namespace C1.Win.C1InputPanel
 		{
 			// ReadOnly is stored on the element and not on MaskedTextBox. UpdateReadOnly copies it
 			// across.
-			get { return this.XInputElement.ReadOnly; }
+			get { return this.XInputElement.IsReadOnly(); }
 			set
 			{
 				// UpdateReadOnly runs only when the value actually changes, so setting the same
 				// value twice does not touch the inner control.
-				if (this.XInputElement.ReadOnly != value)
+				if (this.XInputElement.IsReadOnly() != value)
 				{
-					this.XInputElement.ReadOnly = value;
+					this.XInputElement.SetReadOnly(value);
 					UpdateReadOnly();
 				}
 			}
@@ -345,7 +345,7 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// Gets or sets how text is aligned in a InputMaskedTextBox.
 		/// </summary>
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[LocalizedDescription("InputMaskedTextBox.TextAlign", "Gets or sets how text is aligned in the InputMaskedTextBox.")]
 		[LocalizedCategory("Appearance")]
 		[Localizable(true)]
@@ -353,8 +353,8 @@ namespace C1.Win.C1InputPanel
 		{
 			// Alignment lives on the element, not on MaskedTextBox, unlike the other pass-through
 			// properties.
-			get { return XInputMaskedTextBox.TextAlign; }
-			set { XInputMaskedTextBox.TextAlign = value; }
+			get { return XInputMaskedTextBox.GetTextAlignment(); }
+			set { XInputMaskedTextBox.SetTextAlignment(value); }
 		}
 
 		/// <summary>
@@ -422,7 +422,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// Most properties in this class are thin pass-throughs to this control. Their values
 			// therefore live on the inner MaskedTextBox, and this wrapper keeps no copy of them.
-			get { return this.XInputMaskedTextBox.MaskedTextBox; }
+			get { return this.XInputMaskedTextBox.GetMaskedTextBox(); }
 		}
 
 		/// <summary>

@@ -29,7 +29,7 @@ namespace C1.Win.C1InputPanel
 		internal override void CreateElement()
 		{
             XInputElement = new InputTextBoxElement( this );
-            XInputElement.SetPreferredWidth( 100 );
+            XInputElement.SetElementWidth( 100 );
             ((Element2)XInputElement).SetWidth( 100 );
 		}
 
@@ -61,7 +61,7 @@ namespace C1.Win.C1InputPanel
 			if( t.Length > 0)
 				TextAlign = (System.Windows.Forms.HorizontalAlignment)System.Enum.Parse(typeof(System.Windows.Forms.HorizontalAlignment), t);
 			else
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 		}
 
 		internal override void Save( System.Xml.XmlWriter writer)
@@ -81,7 +81,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write( writer, "readOnly", ReadOnly, false);
 			// Left is the default and is omitted; any other value is written by its enum name,
 			// which Load parses back.
-			if( TextAlign != HorizontalAlignment.Left)
+			if( TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString( "textAlign", TextAlign.ToString());
 			writer.WriteEndElement();
 		}
@@ -104,7 +104,7 @@ namespace C1.Win.C1InputPanel
 			set
 			{
 				// A null text is stored as an empty string, so the getter never returns null.
-				XInputTextBox.XSetText(value ?? string.Empty);
+				XInputTextBox.SetText(value ?? string.Empty);
 			}
 		}
 
@@ -210,15 +210,15 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputElement.XGetReadOnly();
+				return XInputElement.IsReadOnly();
 			}
 			set
 			{
 				// UpdateReadOnly runs only on an actual change, which avoids needless updates of
 				// the inner text box.
-				if( XInputElement.XGetReadOnly() != value)
+				if( XInputElement.IsReadOnly() != value)
 				{
-					XInputElement.XSetReadOnly( value);
+					XInputElement.SetReadOnly( value);
 					UpdateReadOnly();
 				}
 			}
@@ -231,7 +231,7 @@ namespace C1.Win.C1InputPanel
 		/// One of the <see cref="HorizontalAlignment"/> values. The default is Left.
 		/// </value>
 		[
-		DefaultValue(HorizontalAlignment.Left),
+		DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
 		Localizable(true),
 		LocalizedDescription("InputTextBox.TextAlign", "Gets or sets how text is aligned in the InputTextBox."),
 		LocalizedCategory("Appearance")
@@ -240,11 +240,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputTextBox.XGetHorizontalAlignment();
+				return XInputTextBox.GetAlignment();
 			}
 			set
 			{
-				XInputTextBox.XSetHorizontalAlignment( value);
+				XInputTextBox.SetAlignment( value);
 			}
 		}
 
@@ -409,7 +409,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputTextBox.XGetTextBox();
+				return XInputTextBox.GetTextBox();
 			}
 		}
 		#endregion
@@ -450,7 +450,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// IsReadOnly is used rather than the ReadOnly property, so the effective state can
 			// differ from the flag set on this component.
-			XInputTextBox.XGetTextBox().ReadOnly = IsReadOnly;
+			XInputTextBox.GetTextBox().ReadOnly = IsReadOnly;
 		}
 
 		private InputTextBoxElement XInputTextBox

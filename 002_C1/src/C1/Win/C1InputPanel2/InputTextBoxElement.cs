@@ -21,35 +21,35 @@ namespace C1.Win.C1InputPanel
         }
 
         /// <summary>
-        /// Runs only when bq() or bl() is true. ao(false) is set before validation and restored to
+        /// Runs only when IsEditing() or IsCommitPending() is true. SetActive(false) is set before validation and restored to
         /// true if validation is cancelled. In that case the edit is not accepted. The edit is
-        /// accepted only when bq() is true.
+        /// accepted only when IsEditing() is true.
         /// </summary>
         public override void OnValidating(CancelEventArgs e)
         {
-            if ((bq() || bl()))
+            if ((IsEditing() || IsCommitPending()))
             {
-                ao(false);
+                SetActive(false);
                 base.OnValidating(e);
                 if (e.Cancel)
                 {
-                    ao(true);
+                    SetActive(true);
                     return;
                 }
 
-                if (bq())
+                if (IsEditing())
                 {
                     AcceptText();
                 }
             }
         }
 
-        protected override void InitializeEditor()
+        protected override void CreateChildElements()
         {
-            base.InitializeEditor();
+            base.CreateChildElements();
             this.editorBox = new PositionTextBox(this);
             this.Children().Add(this.editorBox);
-            TextBox containedControl = this.editorBox.f();
+            TextBox containedControl = this.editorBox.GetTextBox();
             // Limited to 250 characters on one line. Tab and Enter are not taken as text. Enter is
             // handled in OnEditorKeyDown. The TextBox is not a tab stop; OnGotFocus forwards focus
             // into it.
@@ -76,9 +76,9 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         private void AcceptText()
         {
-            this.p(false);
+            this.SetModified(false);
             this.savedText = this.GetTextBox().Text;
-            base.cb().al();
+            base.GetComponent().RaiseChangeCommitted();
         }
 
         private void RevertText()
@@ -87,25 +87,25 @@ namespace C1.Win.C1InputPanel
             // unchanged value.
             if (this.GetTextBox().Text != this.savedText)
             {
-                base.cb().Text = this.savedText;
+                base.GetComponent().Text = this.savedText;
             }
-            this.p(false);
-            base.cb().v();
+            this.SetModified(false);
+            base.GetComponent().RaiseChangeCanceled();
             this.editorBox.SelectAllText();
         }
 
         /// <summary>
-        /// On cancel, ao(true) is set and neither accepting nor the owner's e() happens. With
+        /// On cancel, SetActive(true) is set and neither accepting nor the owner's Validated happens. With
         /// accept false, a passed validation only raises e().
         /// </summary>
         private void ValidateText(bool accept)
         {
-            this.ao(false);
+            this.SetActive(false);
             CancelEventArgs E = new CancelEventArgs(false);
-            base.cb().b(E);
+            base.GetComponent().RaiseValidating(E);
             if (E.Cancel)
             {
-                this.ao(true);
+                this.SetActive(true);
             }
             else
             {
@@ -114,69 +114,69 @@ namespace C1.Win.C1InputPanel
                     this.AcceptText();
                     this.editorBox.SelectAllText();
                 }
-                base.cb().e(EventArgs.Empty);
+                base.GetComponent().RaiseValidated(EventArgs.Empty);
             }
         }
 
         public override void OnGotFocus(EventArgs e)
         {
             base.OnGotFocus(e);
-            this.editorBox.f().Focus();
+            this.editorBox.GetTextBox().Focus();
         }
 
         private void OnEditorMouseDown(object sender, MouseEventArgs e)
         {
-            this.c(e, this.GetTextBox());
+            this.ForwardMouseDown(e, this.GetTextBox());
         }
 
         private void OnEditorMouseMove(object sender, MouseEventArgs e)
         {
-            this.b(e, this.GetTextBox());
+            this.ForwardMouseMove(e, this.GetTextBox());
         }
 
         private void OnEditorMouseUp(object sender, MouseEventArgs e)
         {
-            this.a(e, this.GetTextBox());
-            if ((e.Button == MouseButtons.Left) && this.bm())
+            this.ForwardMouseUp(e, this.GetTextBox());
+            if ((e.Button == MouseButtons.Left) && this.IsSelectAllOnMouseUp())
             {
-                this.editorBox.f().SelectAll();
+                this.editorBox.GetTextBox().SelectAll();
             }
-            this.o(false);
+            this.SetSelectAllOnMouseUp(false);
         }
 
         internal void SetText(string text)
         {
-            // savedText and p(false) are set before the assignment raises TextChanged, so a
+            // savedText and SetModified(false) are set before the assignment raises TextChanged, so a
             // programmatic value becomes the revert target.
             this.savedText = text;
-            this.p(false);
-            this.r(true);
+            this.SetModified(false);
+            this.SetSettingText(true);
             this.GetTextBox().Text = text;
-            this.r(false);
+            this.SetSettingText(false);
         }
 
         private void OnEditorClick(object sender, EventArgs e)
         {
-            base.cb().b(true);
+            base.GetComponent().RaiseClick(true);
         }
 
         private void OnEditorDoubleClick(object sender, EventArgs e)
         {
-            base.cb().a(true);
+            base.GetComponent().RaiseDoubleClick(true);
         }
 
         private void OnEditorTextChanged(object sender, EventArgs e)
         {
-            if (!this.cm())
+            if (!this.IsSettingText())
             {
-                this.p(true);
+                this.SetModified(true);
             }
-            base.cb().RaiseTextChanged();
+            base.GetComponent().RaiseTextChanged();
         }
 
         private void OnEditorKeyDown(object sender, KeyEventArgs e)
         {
-            base.cb().a(e);
+            base.GetComponent().RaiseKeyDown(e);
             if (!e.Handled)
             {
                 if (e.KeyData == Keys.Delete)
@@ -192,9 +192,9 @@ namespace C1.Win.C1InputPanel
                 }
                 else if ((e.KeyData == Keys.Return) && !this.GetTextBox().AcceptsReturn)
                 {
-                    // Enter is always consumed here. It validates only while bq() is true.
+                    // Enter is always consumed here. It validates only while IsEditing() is true.
                     e.Handled = true;
-                    if (this.bq())
+                    if (this.IsEditing())
                     {
                         this.ValidateText(true);
                     }
@@ -202,12 +202,12 @@ namespace C1.Win.C1InputPanel
                 else if (e.KeyData == Keys.Escape)
                 {
                     e.Handled = true;
-                    // Escape reverts first, then validates without accepting, but only if bl() is
+                    // Escape reverts first, then validates without accepting, but only if IsCommitPending() is
                     // true.
-                    if (this.bq())
+                    if (this.IsEditing())
                     {
                         this.RevertText();
-                        if (this.bl())
+                        if (this.IsCommitPending())
                         {
                             this.ValidateText(false);
                         }
@@ -218,7 +218,7 @@ namespace C1.Win.C1InputPanel
 
         private void OnEditorKeyPress(object sender, KeyPressEventArgs e)
         {
-            base.cb().a(e);
+            base.GetComponent().RaiseKeyPress(e);
             // Enter was dealt with in KeyDown. Marking its char handled keeps it from reaching the
             // TextBox.
             if ((!e.Handled && (e.KeyChar == '\r')) && !this.GetTextBox().AcceptsReturn)
@@ -229,50 +229,50 @@ namespace C1.Win.C1InputPanel
 
         private void OnEditorKeyUp(object sender, KeyEventArgs e)
         {
-            base.cb().b(e);
+            base.GetComponent().RaiseKeyUp(e);
         }
 
         private void OnEditorGotFocus(object sender, EventArgs e)
         {
-            if (!this.ce() && !base.b5())
+            if (!this.IsDisposing() && !base.IsDesignMode())
             {
-                if (!this.br())
+                if (!this.IsFocused())
                 {
-                    this.ah(true);
-                    // savedText is captured only when bq() is false, so an edit that is still
+                    this.SetFocused(true);
+                    // savedText is captured only when IsEditing() is false, so an edit that is still
                     // pending keeps its revert point across focus changes.
-                    if (!this.bq())
+                    if (!this.IsEditing())
                     {
                         this.savedText = this.GetTextBox().Text;
                     }
                     this.UpdateLayout();
-                    base.cb().ak();
+                    base.GetComponent().RaiseGotFocus();
                 }
                 // If focus came from a mouse press inside the box, selection is left to mouse-up.
                 // Otherwise the whole text is selected.
-                if (!InputUtil.IsMouseDownInControl(this.editorBox.f()))
+                if (!InputUtil.IsMouseDownInControl(this.editorBox.GetTextBox()))
                 {
-                    this.editorBox.f().SelectAll();
+                    this.editorBox.GetTextBox().SelectAll();
                 }
                 else
                 {
-                    this.o(true);
+                    this.SetSelectAllOnMouseUp(true);
                 }
             }
         }
 
         private void OnEditorLostFocus(object sender, EventArgs e)
         {
-            TextBox g = this.editorBox.f();
+            TextBox g = this.editorBox.GetTextBox();
             // Moves the caret to the start and scrolls there, so a long value shows its beginning
             // when unfocused.
             g.Select(0, 0);
             g.ScrollToCaret();
-            if (this.br())
+            if (this.IsFocused())
             {
-                this.ah(false);
+                this.SetFocused(false);
                 this.UpdateLayout();
-                base.cb().af();
+                base.GetComponent().RaiseLostFocus();
             }
         }
 
@@ -286,27 +286,27 @@ namespace C1.Win.C1InputPanel
             if (this.alignment != value)
             {
                 this.alignment = value;
-                this.bt();
+                this.ResetStyleCache();
             }
         }
 
         internal TextBox GetTextBox()
         {
-            return this.editorBox.f();
+            return this.editorBox.GetTextBox();
         }
 
         public override bool IsInputKey(Keys keyData)
         {
-            // Return and Escape count as input keys only while bq() is true, so they reach
+            // Return and Escape count as input keys only while IsEditing() is true, so they reach
             // OnEditorKeyDown instead of the form.
-            if (this.bq() && ((keyData == Keys.Return) || (keyData == Keys.Escape)))
+            if (this.IsEditing() && ((keyData == Keys.Return) || (keyData == Keys.Escape)))
             {
                 return true;
             }
             return base.IsInputKey(keyData);
         }
 
-        internal override int GetStartIndex()
+        internal override int GetElementHeight()
         {
             if (!this.editorBox.IsHeightFixed())
             {
@@ -315,12 +315,12 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void SetStartIndex(int value)
+        internal override void SetElementHeight(int value)
         {
             this.editorBox.SetHeight(value);
         }
 
-        internal override int GetEndIndex()
+        internal override int GetElementWidth()
         {
             if (!this.editorBox.IsWidthFixed())
             {
@@ -329,7 +329,7 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void SetEndIndex(int value)
+        internal override void SetElementWidth(int value)
         {
             this.editorBox.SetWidth(value);
         }
@@ -341,25 +341,25 @@ namespace C1.Win.C1InputPanel
 
         internal override void ApplyStyle(VisualStyleTheme theme)
         {
-            InputStyle style = base.cb().Style;
+            InputStyle style = base.GetComponent().Style;
             this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TopAlignedElement)));
-            base.by();
+            base.ApplyDefaultMargin();
             InputStyle element = style.Clone();
             // Mapping: Left to Near, Center to Center, Right to Far. Any other value keeps the
             // alignment cloned from the style.
-            element.b(InputContentAlignment.Near);
+            element.VerticalAlignment(InputContentAlignment.Near);
             switch (this.alignment)
             {
                 case HorizontalAlignment.Left:
-                    element.a(InputContentAlignment.Near);
+                    element.HorizontalAlignment(InputContentAlignment.Near);
                     break;
 
                 case HorizontalAlignment.Center:
-                    element.a(InputContentAlignment.Center);
+                    element.HorizontalAlignment(InputContentAlignment.Center);
                     break;
 
                 case HorizontalAlignment.Right:
-                    element.a(InputContentAlignment.Far);
+                    element.HorizontalAlignment(InputContentAlignment.Far);
                     break;
             }
             this.editorBox.SetStyle(element.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TextBoxElement)));
@@ -368,14 +368,14 @@ namespace C1.Win.C1InputPanel
         internal override void UpdateLayout()
         {
             TextStyle autoCompleteElement = this.editorBox.Style();
-            C1InputPanel inputPanel = base.cb().InputPanel;
+            C1InputPanel inputPanel = base.GetComponent().InputPanel;
             if ((inputPanel != null) && (autoCompleteElement != null))
             {
-                VisualStyleTheme xInputPanel = inputPanel.XInputPanel.k();
+                VisualStyleTheme xInputPanel = inputPanel.XInputPanel.Style();
                 TextStyle element2 = xInputPanel.GetCoreStyle(CoreStyles.TextBoxElement);
-                // While hovered or br() is true, the theme's TopStyle image and fill are used.
+                // While hovered or IsFocused() is true, the theme's TopStyle image and fill are used.
                 // Otherwise the plain TextBoxElement look is used.
-                if (this.editorBox.IsHovered() || this.br())
+                if (this.editorBox.IsHovered() || this.IsFocused())
                 {
                     autoCompleteElement.Image(element2.TopStyle().Image());
                     autoCompleteElement.FillBrush(element2.TopStyle().FillBrush());
@@ -391,11 +391,11 @@ namespace C1.Win.C1InputPanel
 
         protected override void OnStateChanged(Element2.ElementState state)
         {
-            // editorBox is null until InitializeEditor runs. The XOR passes only when the Enabled
+            // editorBox is null until CreateChildElements runs. The XOR passes only when the Enabled
             // flag in state differs from IsEnabled().
             if ((this.editorBox != null) && (this.IsEnabled() ^ ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
             {
-                this.a(this.editorBox.f(), this.IsEnabled());
+                this.SetControlEnabled(this.editorBox.GetTextBox(), this.IsEnabled());
             }
         }
     }

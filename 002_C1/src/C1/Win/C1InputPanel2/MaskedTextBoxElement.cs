@@ -93,7 +93,7 @@ namespace C1.Win.C1InputPanel
         this.GetTextBox().BackColor = Color.FromArgb((int) byte.MaxValue, resolvedStyle.FillColor());
       this.GetTextBox().Font = TextStyle.GetFont((Element2) this);
       // Dashed maps to Center and Dotted to Right. Every other value maps to Left.
-      switch (this.EffectiveStyle().HorizontalAlign())
+      switch (this.EffectiveStyle().HorizontalAlign)
       {
         case BorderStyle2.Dashed:
           this.GetTextBox().TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -202,7 +202,7 @@ namespace C1.Win.C1InputPanel
       {
         if (this.Tag is MaskedTextBoxElement owner)
         {
-          InputComponent component = owner.GetOwnerItem().cb();
+          InputComponent component = owner.GetOwnerItem().GetComponent();
           C1InputPanel inputPanel = component.InputPanel;
           if (inputPanel != null)
           {

@@ -51,11 +51,11 @@ namespace C1.Win.C1InputPanel
 
     internal void SetTextAlignment(System.Windows.Forms.HorizontalAlignment A_0)
     {
-      // An unchanged value skips bt().
+      // An unchanged value skips ResetStyleCache().
       if (this.textAlignment == A_0)
         return;
       this.textAlignment = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal MaskedTextBox GetMaskedTextBox()
@@ -66,14 +66,14 @@ namespace C1.Win.C1InputPanel
     /// <summary>
     /// Returns the text box height, or -1 when the height is fixed.
     /// </summary>
-    internal override int GetPosition()
+    internal override int GetElementHeight()
     {
       if (!this.textBoxElement.IsHeightFixed())
         return this.textBoxElement.Height();
       return -1;
     }
 
-    internal override void SetPosition(int A_0)
+    internal override void SetElementHeight(int A_0)
     {
       this.textBoxElement.SetHeight(A_0);
     }
@@ -81,14 +81,14 @@ namespace C1.Win.C1InputPanel
     /// <summary>
     /// Returns the text box width, or -1 when the width is fixed.
     /// </summary>
-    internal override int GetLength()
+    internal override int GetElementWidth()
     {
       if (!this.textBoxElement.IsWidthFixed())
         return this.textBoxElement.Width();
       return -1;
     }
 
-    internal override void SetLength(int A_0)
+    internal override void SetElementWidth(int A_0)
     {
       this.textBoxElement.SetWidth(A_0);
     }
@@ -100,23 +100,23 @@ namespace C1.Win.C1InputPanel
 
     internal override void ApplyStyle(VisualStyleTheme A_0)
     {
-      InputStyle style = this.cb().Style;
+      InputStyle style = this.GetComponent().Style;
       this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TopAlignedElement)));
-      this.by();
+      this.ApplyDefaultMargin();
       InputStyle alignedStyle = style.Clone();
-      alignedStyle.b(InputContentAlignment.Near);
+      alignedStyle.VerticalAlignment(InputContentAlignment.Near);
       // Left, Center and Right map to Near, Center and Far. Any other value keeps the cloned
       // setting.
       switch (this.textAlignment)
       {
         case System.Windows.Forms.HorizontalAlignment.Left:
-          alignedStyle.a(InputContentAlignment.Near);
+          alignedStyle.HorizontalAlignment(InputContentAlignment.Near);
           break;
         case System.Windows.Forms.HorizontalAlignment.Center:
-          alignedStyle.a(InputContentAlignment.Center);
+          alignedStyle.HorizontalAlignment(InputContentAlignment.Center);
           break;
         case System.Windows.Forms.HorizontalAlignment.Right:
-          alignedStyle.a(InputContentAlignment.Far);
+          alignedStyle.HorizontalAlignment(InputContentAlignment.Far);
           break;
       }
       this.textBoxElement.SetStyle(alignedStyle.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TextBoxElement)));
@@ -125,13 +125,13 @@ namespace C1.Win.C1InputPanel
     internal override void UpdateLayout()
     {
       TextStyle style = this.textBoxElement.Style();
-      if (this.cb().InputPanel == null || style == null)
+      if (this.GetComponent().InputPanel == null || style == null)
         return;
-      VisualStyleTheme theme = this.cb().InputPanel.XInputPanel.Style();
+      VisualStyleTheme theme = this.GetComponent().InputPanel.XInputPanel.Style();
       TextStyle textBoxStyle = theme.GetCoreStyle(CoreStyles.TextBoxElement);
-      // Hovered or br() state uses the image and brush of the theme's top style. Otherwise the
+      // Hovered or IsFocused() state uses the image and brush of the theme's top style. Otherwise the
       // base ones are used.
-      if (this.textBoxElement.IsHovered() || this.br())
+      if (this.textBoxElement.IsHovered() || this.IsFocused())
       {
         style.Image(textBoxStyle.TopStyle().Image());
         style.FillBrush(textBoxStyle.TopStyle().FillBrush());
@@ -149,24 +149,24 @@ namespace C1.Win.C1InputPanel
       // Acts only when the Enabled flag differs between the current state and A_0, so the hosted
       // control follows the element.
       if (this.textBoxElement != null && this.IsEnabled() ^ (A_0 & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)
-        this.a((Control) this.textBoxElement.GetTextBox(), this.IsEnabled());
+        this.SetControlEnabled((Control) this.textBoxElement.GetTextBox(), this.IsEnabled());
     }
 
     public override void OnValidating2(CancelEventArgs A_0)
     {
-      // Does nothing unless bq() or bl() holds. ao is cleared before validating and set back if a
+      // Does nothing unless IsEditing() or IsCommitPending() holds. the active flag (SetActive) is cleared before validating and set back if a
       // handler cancels. The text is committed only after validation succeeds.
-      if (!this.bq() && !this.bl())
+      if (!this.IsEditing() && !this.IsCommitPending())
         return;
-      this.ao(false);
+      this.SetActive(false);
       base.OnValidating2(A_0);
       if (A_0.Cancel)
       {
-        this.ao(true);
+        this.SetActive(true);
       }
       else
       {
-        if (!this.bq())
+        if (!this.IsEditing())
           return;
         this.CommitText();
       }
@@ -174,9 +174,9 @@ namespace C1.Win.C1InputPanel
 
     public override bool OnPreviewKey(Keys A_0)
     {
-      // While bq() holds, Return and Escape are claimed so that the KeyDown handler can commit or
+      // While IsEditing() holds, Return and Escape are claimed so that the KeyDown handler can commit or
       // revert.
-      if (this.bq() && (A_0 == Keys.Return || A_0 == Keys.Escape))
+      if (this.IsEditing() && (A_0 == Keys.Return || A_0 == Keys.Escape))
         return true;
       return base.OnPreviewKey(A_0);
     }
@@ -190,7 +190,7 @@ namespace C1.Win.C1InputPanel
 
     private InputMaskedTextBox GetOwnerComponent()
     {
-      return (InputMaskedTextBox) this.cb();
+      return (InputMaskedTextBox) this.GetComponent();
     }
 
     /// <summary>
@@ -198,9 +198,9 @@ namespace C1.Win.C1InputPanel
     /// </summary>
     private void CommitText()
     {
-      this.p(false);
+      this.SetModified(false);
       this.committedText = this.GetMaskedTextBox().Text;
-      this.cb().RaiseChangeCommitted();
+      this.GetComponent().RaiseChangeCommitted();
     }
 
     private void RevertText()
@@ -208,9 +208,9 @@ namespace C1.Win.C1InputPanel
       // The text is written only when it differs, which avoids a needless TextChanged. Everything
       // is then selected for retyping.
       if (this.GetMaskedTextBox().Text != this.committedText)
-        this.cb().Text = this.committedText;
-      this.p(false);
-      this.cb().RaiseChangeCanceled();
+        this.GetComponent().Text = this.committedText;
+      this.SetModified(false);
+      this.GetComponent().RaiseChangeCanceled();
       this.textBoxElement.SelectAllText();
     }
 
@@ -220,29 +220,29 @@ namespace C1.Win.C1InputPanel
     /// </summary>
     private void EndEdit(bool A_0)
     {
-      this.ao(false);
+      this.SetActive(false);
       CancelEventArgs args = new CancelEventArgs(false);
-      this.cb().RaiseValidating(args);
+      this.GetComponent().RaiseValidating(args);
       if (args.Cancel)
-        this.ao(true);
+        this.SetActive(true);
       else if (A_0)
       {
         this.CommitText();
         this.textBoxElement.SelectAllText();
-        this.cb().RaiseValidated(EventArgs.Empty);
+        this.GetComponent().RaiseValidated(EventArgs.Empty);
       }
       else
-        this.cb().RaiseValidated(EventArgs.Empty);
+        this.GetComponent().RaiseValidated(EventArgs.Empty);
     }
 
     internal void SetText(string A_0)
     {
       // The text set here becomes the committed value, so Escape returns to it.
       this.committedText = A_0;
-      this.p(false);
-      this.r(true);
+      this.SetModified(false);
+      this.SetSettingText(true);
       this.GetMaskedTextBox().Text = A_0;
-      this.r(false);
+      this.SetSettingText(false);
     }
 
     private void OnMaskChanged(object A_0, EventArgs A_1)
@@ -267,34 +267,34 @@ namespace C1.Win.C1InputPanel
 
     private void OnTextBoxClick(object A_0, EventArgs A_1)
     {
-      this.cb().RaiseClick(true);
+      this.GetComponent().RaiseClick(true);
     }
 
     private void OnTextBoxDoubleClick(object A_0, EventArgs A_1)
     {
-      this.cb().RaiseDoubleClick(true);
+      this.GetComponent().RaiseDoubleClick(true);
     }
 
     private void OnTextBoxTextChanged(object A_0, EventArgs A_1)
     {
-      // p is set only when cm() is false, but TextChanged is always raised.
-      if (!this.cm())
-        this.p(true);
-      this.cb().RaiseTextChanged();
+      // SetModified(true) runs only when IsSettingText() is false, but TextChanged is always raised.
+      if (!this.IsSettingText())
+        this.SetModified(true);
+      this.GetComponent().RaiseTextChanged();
     }
 
     private void OnTextBoxKeyDown(object A_0, KeyEventArgs A_1)
     {
       // Component handlers run first, and marking the key Handled suppresses commit and revert.
-      this.cb().RaiseKeyDown(A_1);
+      this.GetComponent().RaiseKeyDown(A_1);
       if (A_1.Handled)
         return;
       if (A_1.KeyData == Keys.Return)
       {
-        // Return and Escape are marked handled even when bq() is false, so the text box never
+        // Return and Escape are marked handled even when IsEditing() is false, so the text box never
         // processes them itself.
         A_1.Handled = true;
-        if (!this.bq())
+        if (!this.IsEditing())
           return;
         this.EndEdit(true);
       }
@@ -303,11 +303,11 @@ namespace C1.Win.C1InputPanel
         if (A_1.KeyData != Keys.Escape)
           return;
         A_1.Handled = true;
-        if (!this.bq())
+        if (!this.IsEditing())
           return;
-        // Escape reverts first. A validation pass without commit follows only when bl() holds.
+        // Escape reverts first. A validation pass without commit follows only when IsCommitPending() holds.
         this.RevertText();
-        if (!this.bl())
+        if (!this.IsCommitPending())
           return;
         this.EndEdit(false);
       }
@@ -315,64 +315,64 @@ namespace C1.Win.C1InputPanel
 
     private void OnTextBoxKeyPress(object A_0, KeyPressEventArgs A_1)
     {
-      this.cb().RaiseKeyPress(A_1);
+      this.GetComponent().RaiseKeyPress(A_1);
     }
 
     private void OnTextBoxKeyUp(object A_0, KeyEventArgs A_1)
     {
-      this.cb().RaiseKeyUp(A_1);
+      this.GetComponent().RaiseKeyUp(A_1);
     }
 
     private void OnTextBoxGotFocus(object A_0, EventArgs A_1)
     {
-      if (this.ce() || this.b5())
+      if (this.IsDisposing() || this.IsDesignMode())
         return;
-      // On the first focus the current text becomes the committed value, unless bq() already
+      // On the first focus the current text becomes the committed value, unless IsEditing() already
       // holds, which keeps edits in progress.
-      if (!this.br())
+      if (!this.IsFocused())
       {
-        this.ah(true);
-        if (!this.bq())
+        this.SetFocused(true);
+        if (!this.IsEditing())
           this.committedText = this.GetMaskedTextBox().Text;
         this.UpdateLayout();
-        this.cb().RaiseGotFocus();
+        this.GetComponent().RaiseGotFocus();
       }
       // Keyboard focus selects all text. Focus from a mouse press leaves the selection to the
-      // click and sets o, which mouse-up clears.
+      // click and sets SetSelectAllOnMouseUp, which mouse-up clears.
       if (!InputUtil.IsMouseDownInControl((Control) this.textBoxElement.GetTextBox()))
         this.textBoxElement.GetTextBox().SelectAll();
       else
-        this.o(true);
+        this.SetSelectAllOnMouseUp(true);
     }
 
     private void OnTextBoxLostFocus(object A_0, EventArgs A_1)
     {
       // Collapses the selection so that no highlight remains after focus leaves.
       this.textBoxElement.GetTextBox().Select(0, 0);
-      if (!this.br())
+      if (!this.IsFocused())
         return;
-      this.ah(false);
+      this.SetFocused(false);
       this.UpdateLayout();
-      this.cb().RaiseLostFocus();
+      this.GetComponent().RaiseLostFocus();
     }
 
     private void OnTextBoxMouseDown(object A_0, MouseEventArgs A_1)
     {
-      this.c(A_1, (Control) this.GetMaskedTextBox());
+      this.ForwardMouseDown(A_1, (Control) this.GetMaskedTextBox());
     }
 
     private void OnTextBoxMouseMove(object A_0, MouseEventArgs A_1)
     {
-      this.b(A_1, (Control) this.GetMaskedTextBox());
+      this.ForwardMouseMove(A_1, (Control) this.GetMaskedTextBox());
     }
 
     private void OnTextBoxMouseUp(object A_0, MouseEventArgs A_1)
     {
-      this.a(A_1, (Control) this.GetMaskedTextBox());
-      // A left-button release selects all when bm() holds. o is cleared after every release.
-      if (A_1.Button == MouseButtons.Left && this.bm())
+      this.ForwardMouseUp(A_1, (Control) this.GetMaskedTextBox());
+      // A left-button release selects all when IsSelectAllOnMouseUp() holds. The flag is cleared after every release.
+      if (A_1.Button == MouseButtons.Left && this.IsSelectAllOnMouseUp())
         this.textBoxElement.GetTextBox().SelectAll();
-      this.o(false);
+      this.SetSelectAllOnMouseUp(false);
     }
   }
 }
