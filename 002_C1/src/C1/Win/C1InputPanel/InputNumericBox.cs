@@ -24,7 +24,7 @@ namespace C1.Win.C1InputPanel {
 			// The host element backs every property of this class through NumericInputElement.
 			XInputElement = new NumericBoxEditor( this);
 			// The preferred and actual widths both start at 100, matching DefaultElementWidth.
-			XInputElement.SetPreferredWidth( 100);
+			XInputElement.SetElementWidth( 100);
 			XInputElement.SetWidth( 100);
 		}
 
@@ -84,7 +84,7 @@ namespace C1.Win.C1InputPanel {
 				TextAlign = (HorizontalAlignment) Enum.Parse( typeof( HorizontalAlignment), s);
 			}
 			else {
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			}
 			// An empty attribute restores the default message. Text without the {0}, {1} and {2}
 			// placeholders is ignored by the property setter.
@@ -129,7 +129,7 @@ namespace C1.Win.C1InputPanel {
 			InputUtil.Write( writer, "spinButtonPressInterval", SpinButtonPressInterval, 150);
 			InputUtil.Write( writer, "readOnly", ReadOnly, false);
 			// Left is the default that Load assumes, so it is not written.
-			if ( TextAlign != HorizontalAlignment.Left) {
+			if ( TextAlign != System.Windows.Forms.HorizontalAlignment.Left) {
 				writer.WriteAttributeString( "textAlign", TextAlign.ToString());
 			}
 			if ( ShouldSerializeOutOfRangeErrorText()) {
@@ -151,7 +151,7 @@ namespace C1.Win.C1InputPanel {
 		]
 		public decimal Value {
 			get {
-				return NumericInputElement.Value_;
+				return NumericInputElement.Value();
 			}
 			set {
 				// ConstraintGE is called only when the new value is below Minimum, and
@@ -163,7 +163,7 @@ namespace C1.Win.C1InputPanel {
 				if ( value > Maximum) {
 					InputUtil.ConstraintLE( value, Maximum, "InputNumericBox.Value");
 				}
-				NumericInputElement.Value_ = value;
+				NumericInputElement.Value( value);
 			}
 		}
 
@@ -202,10 +202,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public bool ValueIsNull {
 			get {
-				return NumericInputElement.ValueIsNull_;
+				return NumericInputElement.IsEmpty();
 			}
 			set {
-				NumericInputElement.ValueIsNull_ = value;
+				NumericInputElement.IsEmpty( value);
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace C1.Win.C1InputPanel {
 						if ( d > InputPanelDefaults.DecimalMinAsDouble && d < InputPanelDefaults.DecimalMaxAsDouble) {
 							SetValue( Convert.ToDecimal( d));
 						}
-						else if ( NumericInputElement.HasEditMode_) {
+						else if ( NumericInputElement.IsEditing()) {
 							Value = d < 0 ? new decimal( -1, -1, -1, true, 0) : new decimal( -1, -1, -1, false, 0);
 						}
 						else {
@@ -254,7 +254,7 @@ namespace C1.Win.C1InputPanel {
 						if ( f > InputPanelDefaults.DecimalMinAsSingle && f < InputPanelDefaults.DecimalMaxAsSingle) {
 							SetValue( Convert.ToDecimal( f));
 						}
-						else if ( NumericInputElement.HasEditMode_) {
+						else if ( NumericInputElement.IsEditing()) {
 							Value = f < 0 ? new decimal( -1, -1, -1, true, 0) : new decimal( -1, -1, -1, false, 0);
 						}
 						else {
@@ -276,7 +276,7 @@ namespace C1.Win.C1InputPanel {
 		/// edit mode, a value outside [Minimum, Maximum] turns into null.
 		/// </summary>
 		private void SetValue( decimal val) {
-			if ( NumericInputElement.HasEditMode_ || ( val >= Minimum && val <= Maximum)) {
+			if ( NumericInputElement.IsEditing() || ( val >= Minimum && val <= Maximum)) {
 				Value = val;
 			}
 			else {
@@ -297,10 +297,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public decimal Minimum {
 			get {
-				return NumericInputElement.Minimum_;
+				return NumericInputElement.MinimumValue();
 			}
 			set {
-				NumericInputElement.Minimum_ = value;
+				NumericInputElement.MinimumValue( value);
 			}
 		}
 
@@ -336,10 +336,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public decimal Maximum {
 			get {
-				return NumericInputElement.Maximum_;
+				return NumericInputElement.MaximumValue();
 			}
 			set {
-				NumericInputElement.Maximum_ = value;
+				NumericInputElement.MaximumValue( value);
 			}
 		}
 
@@ -375,10 +375,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public decimal Increment {
 			get {
-				return NumericInputElement.Increment_;
+				return NumericInputElement.Increment();
 			}
 			set {
-				NumericInputElement.Increment_ = value;
+				NumericInputElement.Increment( value);
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace C1.Win.C1InputPanel {
 		]
 		public NumberFormatInfo NumberFormat {
 			get {
-				return NumericInputElement.InitNumberFormat_;
+				return NumericInputElement.NumberFormat();
 			}
 		}
 
@@ -426,10 +426,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public string Format {
 			get {
-				return NumericInputElement.Format_;
+				return NumericInputElement.Format();
 			}
 			set {
-				NumericInputElement.Format_ = value;
+				NumericInputElement.Format( value);
 			}
 		}
 
@@ -494,7 +494,7 @@ namespace C1.Win.C1InputPanel {
 				// This branch runs only when the kind of format changes. Choosing Number while
 				// Format is "n2" leaves "n2" and its precision untouched.
 				if ( value != StandardFormat) {
-					NumericInputElement.PrepareFormatChange();
+					NumericInputElement.ResetPatterns();
 					// Custom has no case, so choosing it calls PrepareFormatChange but keeps the
 					// current Format string.
 					switch ( value) {
@@ -558,10 +558,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public int DecimalPlaces {
 			get {
-				return NumericInputElement.DecimalPlaces_;
+				return NumericInputElement.DecimalPlaces();
 			}
 			set {
-				NumericInputElement.DecimalPlaces_ = value;
+				NumericInputElement.DecimalPlaces( value);
 			}
 		}
 
@@ -579,10 +579,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public string CurrencySymbol {
 			get {
-				return NumericInputElement.CurrencySymbol_;
+				return NumericInputElement.CurrencySymbol();
 			}
 			set {
-				NumericInputElement.CurrencySymbol_ = value;
+				NumericInputElement.CurrencySymbol( value);
 			}
 		}
 
@@ -605,10 +605,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public int PositivePattern {
 			get {
-				return NumericInputElement.PositivePattern_;
+				return NumericInputElement.PositivePattern();
 			}
 			set {
-				NumericInputElement.PositivePattern_ = value;
+				NumericInputElement.PositivePattern( value);
 			}
 		}
 
@@ -631,10 +631,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public int NegativePattern {
 			get {
-				return NumericInputElement.NegativePattern_;
+				return NumericInputElement.NegativePattern();
 			}
 			set {
-				NumericInputElement.NegativePattern_ = value;
+				NumericInputElement.NegativePattern( value);
 			}
 		}
 
@@ -648,10 +648,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public override string Text {
 			get {
-				return NumericInputElement.Text;
+				return NumericInputElement.Text();
 			}
 			set {
-				NumericInputElement.Text = value;
+				NumericInputElement.Text( value);
 			}
 		}
 
@@ -670,10 +670,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public bool ShowSpinButtons {
 			get {
-				return NumericInputElement.SpinButtonsVisible_;
+				return NumericInputElement.SpinButtonsVisible();
 			}
 			set {
-				NumericInputElement.SpinButtonsVisible_ = value;
+				NumericInputElement.SpinButtonsVisible( value);
 			}
 		}
 
@@ -694,10 +694,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public int SpinButtonPressDelay {
 			get {
-				return NumericInputElement.PressDelay_;
+				return NumericInputElement.SpinRepeatDelay();
 			}
 			set {
-				NumericInputElement.PressDelay_ = value;
+				NumericInputElement.SpinRepeatDelay( value);
 			}
 		}
 
@@ -716,10 +716,10 @@ namespace C1.Win.C1InputPanel {
 		]
 		public int SpinButtonPressInterval {
 			get {
-				return NumericInputElement.PressInterval_;
+				return NumericInputElement.SpinRepeatInterval();
 			}
 			set {
-				NumericInputElement.PressInterval_ = value;
+				NumericInputElement.SpinRepeatInterval( value);
 			}
 		}
 
@@ -737,7 +737,7 @@ namespace C1.Win.C1InputPanel {
 		]
 		public string OutOfRangeErrorText {
 			get {
-				return NumericInputElement.OutOfRangeErrorText_;
+				return NumericInputElement.RangeErrorFormat();
 			}
 			set {
 				// Null, or text missing any of the {0}, {1} and {2} placeholders, is silently
@@ -746,7 +746,7 @@ namespace C1.Win.C1InputPanel {
 					&& value.IndexOf( "{0}") >= 0
 					&& value.IndexOf( "{1}") >= 0
 					&& value.IndexOf( "{2}") >= 0) {
-					NumericInputElement.OutOfRangeErrorText_ = value;
+					NumericInputElement.RangeErrorFormat( value);
 				}
 			}
 		}
@@ -784,12 +784,12 @@ namespace C1.Win.C1InputPanel {
 		]
 		public bool ReadOnly {
 			get {
-				return XInputElement.ReadOnly;
+				return XInputElement.IsReadOnly();
 			}
 			set {
 				// UpdateReadOnly runs only when the flag actually changes.
-				if ( XInputElement.ReadOnly != value) {
-					XInputElement.ReadOnly = value;
+				if ( XInputElement.IsReadOnly() != value) {
+					XInputElement.SetReadOnly( value);
 					UpdateReadOnly();
 				}
 			}
@@ -803,14 +803,14 @@ namespace C1.Win.C1InputPanel {
 		[ LocalizedDescription( "InputNumericBox.TextAlign", "Gets or sets how text is aligned in the InputNumericBox."),
 		LocalizedCategory( "Appearance"),
 		Localizable( true),
-		DefaultValue( HorizontalAlignment.Left)
+		DefaultValue( System.Windows.Forms.HorizontalAlignment.Left)
 		]
 		public HorizontalAlignment TextAlign {
 			get {
-				return NumericInputElement.TextAlign;
+				return NumericInputElement.TextAlign();
 			}
 			set {
-				NumericInputElement.TextAlign = value;
+				NumericInputElement.TextAlign( value);
 			}
 		}
 
@@ -862,7 +862,7 @@ namespace C1.Win.C1InputPanel {
 		]
 		public TextBox TextBox {
 			get {
-				return NumericInputElement.ControlText;
+				return NumericInputElement.EditTextBox();
 			}
 		}
 
@@ -1020,7 +1020,7 @@ namespace C1.Win.C1InputPanel {
 			// The element steps the value only when CanClick allows it. Otherwise the call does
 			// nothing.
 			if ( InputUtil.CanClick( this)) {
-				NumericInputElement.UpButton();
+				NumericInputElement.SpinUp();
 			}
 		}
 
@@ -1030,7 +1030,7 @@ namespace C1.Win.C1InputPanel {
 		/// </summary>
 		public void DownButton() {
 			if ( InputUtil.CanClick( this)) {
-				NumericInputElement.DownButton();
+				NumericInputElement.SpinDown();
 			}
 		}
 
@@ -1076,7 +1076,7 @@ namespace C1.Win.C1InputPanel {
 
 		internal override void UpdateReadOnly() {
 			// IsReadOnly is copied to the inner text box, not the local ReadOnly flag alone.
-			NumericInputElement.ControlText.ReadOnly = IsReadOnly;
+			NumericInputElement.EditTextBox().ReadOnly = IsReadOnly;
 		}
 
 		private NumericBoxEditor NumericInputElement {

@@ -150,7 +150,7 @@ namespace C1.Win.C1InputPanel
 				return;
 			}
 			// Fixed or predefined mask
-			int precision = formatString.Length > 1 ? int.Parse(formatString.Substring(1), CultureInfo.InvariantCulture) : formatHost.MaxTotalChars;
+			int precision = formatString.Length > 1 ? int.Parse(formatString.Substring(1), CultureInfo.InvariantCulture) : formatHost.DecimalPlaces();
 
 			// Unknown format letters fall through with an empty mask and zeroed counts. The value
 			// then shows no digits.

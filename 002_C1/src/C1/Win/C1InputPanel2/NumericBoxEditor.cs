@@ -46,7 +46,7 @@ namespace C1.Win.C1InputPanel
 		private NumberFormatter m_negMask;
 		private NumberFormatter m_mask;
 		private DecimalValue m_value;
-		private TrackBarSnapshot m_editParts;
+		private ParsedNumber m_editParts;
 		private string m_rangeErrorFormat;
 		private string m_valueMask = "";
 
@@ -55,6 +55,9 @@ namespace C1.Win.C1InputPanel
 		private decimal m_oldValue;
 		private bool m_oldEmpty;
 		private bool m_decimalKeyHandled;
+		// True while the error text is the range error that ValidateRange set, so ClearError
+		// clears only that text.
+		private bool m_errorShown;
 
 		internal NumericBoxEditor(InputNumericBox owner)
 			: base(owner)
@@ -65,14 +68,14 @@ namespace C1.Win.C1InputPanel
 			this.m_posMask = new NumberFormatter(this, false);
 			this.m_negMask = new NumberFormatter(this, true);
 			this.m_mask = this.m_posMask;
-			this.m_editParts = new TrackBarSnapshot();
+			this.m_editParts = new ParsedNumber();
 			this.m_value = new DecimalValue();
 			this.m_rangeErrorFormat = InputPanelDefaults.OutOfBoundsMessage;
 		}
 
-		protected override void InitializeElements()
+		protected override void CreateChildElements()
 		{
-			base.InitializeElements();
+			base.CreateChildElements();
 
 			this.m_textBox = new PositionTextBox(this);
 			this.m_spinButtonsContainer = new DockPanel();
@@ -122,7 +125,7 @@ namespace C1.Win.C1InputPanel
 
 			this.m_spinUpButton.InitialDelay(500);
 			this.m_spinUpButton.Interval(150);
-			this.m_spinUpButton.AddRepeatHandler(new EventHandler(this.OnSpinUpRepeat));
+			this.m_spinUpButton.Activated += new EventHandler(this.OnSpinUpRepeat);
 
 			//
 			// Initialize the spin down button.
@@ -130,7 +133,7 @@ namespace C1.Win.C1InputPanel
 
 			this.m_spinDownButton.InitialDelay(500);
 			this.m_spinDownButton.Interval(150);
-			this.m_spinDownButton.AddRepeatHandler(new EventHandler(this.OnSpinDownRepeat));
+			this.m_spinDownButton.Activated += new EventHandler(this.OnSpinDownRepeat);
 		}
 
 		#region Properties
@@ -296,7 +299,7 @@ namespace C1.Win.C1InputPanel
 				this.m_format = value;
 
 				// While the owner is initializing, the format is left unbuilt. It is rebuilt when
-				// OnFormatChanged is called.
+				// OnInputPanelChanged is called.
 				if (!this.GetOwner().Initializing)
 					this.UpdateNumberFormat();
 
@@ -418,7 +421,7 @@ namespace C1.Win.C1InputPanel
 			if (this.m_textAlign != value)
 			{
 				this.m_textAlign = value;
-				this.RefreshStyle();
+				this.ResetStyleCache();
 			}
 		}
 
@@ -434,7 +437,7 @@ namespace C1.Win.C1InputPanel
 			if (this.m_spinButtonsContainer.IsVisible() != value)
 			{
 				this.m_spinButtonsContainer.SetVisible(value);
-				this.RefreshStyle();
+				this.ResetStyleCache();
 			}
 		}
 
@@ -499,7 +502,7 @@ namespace C1.Win.C1InputPanel
 		#region InputElement overrides
 
 		/// <summary>Gets the height of the container, or -1 when it is not fixed.</summary>
-		internal override int LeadingSize()
+		internal override int GetElementHeight()
 		{
 			if (!this.m_container.IsHeightFixed())
 				return this.m_container.Height();
@@ -508,13 +511,13 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Sets the height of the container.</summary>
-		internal override void LeadingSize(int value)
+		internal override void SetElementHeight(int value)
 		{
 			this.m_container.SetHeight(value);
 		}
 
 		/// <summary>Gets the width of the container, or -1 when it is not fixed.</summary>
-		internal override int TrailingSize()
+		internal override int GetElementWidth()
 		{
 			if (!this.m_container.IsWidthFixed())
 				return this.m_container.Width();
@@ -523,13 +526,13 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Sets the width of the container.</summary>
-		internal override void TrailingSize(int value)
+		internal override void SetElementWidth(int value)
 		{
 			this.m_container.SetWidth(value);
 		}
 
 		/// <summary>Gets the container element.</summary>
-		internal override Element2 ContentElement()
+		internal override Element2 GetElement()
 		{
 			return this.m_container;
 		}
@@ -541,7 +544,7 @@ namespace C1.Win.C1InputPanel
 
 			this.SetStyle(box_style.ReadStyleFrom(skin.GetCoreStyle(CoreStyles.TopAlignedElement)));
 
-			this.UpdateLayoutStyle();
+			this.ApplyDefaultMargin();
 			this.m_container.SetStyle(skin.GetCoreStyle(CoreStyles.UpDownTextBox).Clone());
 
 			InputStyle box_dynamic_style = box_style.Clone();
@@ -586,9 +589,9 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Called to arrange subcontrols.</summary>
-		protected override void ArrangeSpinButtons(Graphics g)
+		protected override void PaintChildren(Graphics g)
 		{
-			base.ArrangeSpinButtons(g);
+			base.PaintChildren(g);
 
 			// Adjust up/down button size
 			int buttonHeight = this.m_spinButtonsContainer.Height() >> 1;
@@ -597,12 +600,12 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Updates the images of the subcontrols for the current hover and focus state.</summary>
-		internal override void RefreshImages()
+		internal override void UpdateLayout()
 		{
 			C1InputPanel ip = this.GetOwner().InputPanel;
 			if (ip != null && this.m_textBox.Style() != null)
 			{
-				VisualStyleTheme skin = ip.XInputPanel.CurrentTheme();
+				VisualStyleTheme skin = ip.XInputPanel.Style();
 
 				TextStyle box_parent_style = skin.GetCoreStyle(CoreStyles.UpDownTextBox);
 
@@ -638,7 +641,7 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Spins the value with the mouse wheel.</summary>
-		internal override bool HandleMouseWheel(MouseEventArgs e)
+		internal override bool ProcessMouseWheel(MouseEventArgs e)
 		{
 			// A zero delta does nothing and returns false.
 			if (e.Delta < 0)
@@ -650,7 +653,7 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Occurs when the enabled state of the element changes.</summary>
-		protected override void OnElementStateChanged(Element2.ElementState keys)
+		protected override void OnStateChanged(Element2.ElementState keys)
 		{
 			if (this.m_textBox != null &&
 				(this.IsEnabled() ^ ((keys & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
@@ -658,7 +661,7 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Validates the value before the editor closes.</summary>
-		public override void OnClosing(System.ComponentModel.CancelEventArgs e)
+		public override void OnValidating(System.ComponentModel.CancelEventArgs e)
 		{
 			if (this.IsEditing() || this.IsCommitPending())
 			{
@@ -671,7 +674,7 @@ namespace C1.Win.C1InputPanel
 				// The element is deactivated before the base closing logic and reactivated if that
 				// logic cancels, so a cancelled close leaves editing active.
 				this.SetActive(false);
-				base.OnClosing(e);
+				base.OnValidating(e);
 				if (e.Cancel)
 				{
 					this.SetActive(true);
@@ -684,7 +687,7 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Handles Enter and Escape while editing.</summary>
-		public override bool ProcessDialogKey(Keys keyData)
+		public override bool IsInputKey(Keys keyData)
 		{
 			if (this.IsEditing())
 			{
@@ -694,7 +697,7 @@ namespace C1.Win.C1InputPanel
 					return true;
 			}
 
-			return base.ProcessDialogKey(keyData);
+			return base.IsInputKey(keyData);
 		}
 
 		/// <summary>Initiates the edit operation.</summary>
@@ -704,8 +707,9 @@ namespace C1.Win.C1InputPanel
 			this.m_textBox.GetTextBox().Focus();
 		}
 
-		internal override void OnFormatChanged()
+		internal override void OnInputPanelChanged()
 		{
+			base.OnInputPanelChanged();
 			this.UpdateNumberFormat();
 		}
 
@@ -726,7 +730,7 @@ namespace C1.Win.C1InputPanel
 			this.NumericBox().RaiseSpinButtonClick(args);
 
 			// A SpinButtonClick handler can set Handled to suppress the default step.
-			if (!args.Handled && this.CanEdit(false))
+			if (!args.Handled && this.SetFocus(false))
 				this.IncrementValue();
 		}
 
@@ -736,7 +740,7 @@ namespace C1.Win.C1InputPanel
 			SpinButtonClickEventArgs args = new SpinButtonClickEventArgs(-1);
 			this.NumericBox().RaiseSpinButtonClick(args);
 
-			if (!args.Handled && this.CanEdit(false))
+			if (!args.Handled && this.SetFocus(false))
 				this.DecrementValue();
 		}
 
@@ -810,6 +814,16 @@ namespace C1.Win.C1InputPanel
 			return false;
 		}
 
+		private bool IsErrorShown()
+		{
+			return this.m_errorShown;
+		}
+
+		private void SetErrorShown(bool value)
+		{
+			this.m_errorShown = value;
+		}
+
 		private void ClearError()
 		{
 			if (this.IsErrorShown())
@@ -856,7 +870,7 @@ namespace C1.Win.C1InputPanel
 			this.m_editIndex = 0;
 			this.m_editSection = EditSection.None;
 			this.UpdateText();
-			this.GetOwner().RaiseValueCommitted();
+			this.GetOwner().RaiseChangeCommitted();
 		}
 
 		private void CancelEdit()
@@ -880,7 +894,7 @@ namespace C1.Win.C1InputPanel
 				this.UpdateText();
 			}
 
-			this.GetOwner().RaiseEditCanceled();
+			this.GetOwner().RaiseChangeCanceled();
 			this.m_textBox.SelectAllText();
 		}
 
@@ -2248,7 +2262,7 @@ namespace C1.Win.C1InputPanel
 					this.m_oldValue = this.Value();
 				}
 
-				this.RefreshImages();
+				this.UpdateLayout();
 				this.GetOwner().RaiseGotFocus();
 			}
 
@@ -2278,7 +2292,7 @@ namespace C1.Win.C1InputPanel
 			{
 				this.SetFocused(false);
 
-				this.RefreshImages();
+				this.UpdateLayout();
 				this.GetOwner().RaiseLostFocus();
 			}
 		}
