@@ -33,7 +33,7 @@ namespace C1.Win.C1InputPanel
     internal override void CreateElement()
     {
 			XInputElement = new TimePickerEditor( this );
-			XInputElement.SetPreferredWidth( 100 );
+			XInputElement.SetElementWidth( 100 );
 			((Element2)XInputElement).SetWidth( 100 );
     }
 
@@ -60,7 +60,7 @@ namespace C1.Win.C1InputPanel
 			if( value.Length > 0)
 				TextAlign = (System.Windows.Forms.HorizontalAlignment)System.Enum.Parse(typeof(System.Windows.Forms.HorizontalAlignment), value);
 			else
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 		
 		}
 
@@ -76,7 +76,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write( writer, "spinButtonPressDelay", SpinButtonPressDelay, 500);
 			InputUtil.Write( writer, "spinButtonPressInterval", SpinButtonPressInterval, 150);
 			InputUtil.Write( writer, "readOnly", ReadOnly, false);
-			if( TextAlign != HorizontalAlignment.Left)
+			if( TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString( "textAlign", TextAlign.ToString());
 			writer.WriteEndElement();
 		}
@@ -97,7 +97,7 @@ namespace C1.Win.C1InputPanel
     {
       get
       {
-        return XInputTimePicker.XGetTime( );
+        return XInputTimePicker.TimeOfDayValue;
       }
       set
       {
@@ -105,7 +105,7 @@ namespace C1.Win.C1InputPanel
 				// 01:30:00. A span that is negative or 10000 days or longer falls outside
 				// DateTime's range, and Add throws.
 				DateTime time = DateTime.MinValue;
-				XInputTimePicker.XUIUpdate( time.Add( value));
+				XInputTimePicker.DateValue = time.Add( value);
       }
     }
 
@@ -145,11 +145,11 @@ namespace C1.Win.C1InputPanel
     {
         get
         {
-            return XInputTimePicker.XIsNull();
+            return XInputTimePicker.IsNull;
         }
         set
         {
-            XInputTimePicker.XSetNull(value);
+            XInputTimePicker.ApplyValue(value);
         }
     }
 
@@ -196,8 +196,8 @@ namespace C1.Win.C1InputPanel
           if ( ValueIsNull )
               return DBNull.Value;
           if ( _boundToTimeField )
-              return XInputTimePicker.XGetTime();
-          return XInputTimePicker.XGetDateTime();
+              return XInputTimePicker.TimeOfDayValue;
+          return XInputTimePicker.DateValue;
       }
       set
       {
@@ -213,15 +213,15 @@ namespace C1.Win.C1InputPanel
           if ( value is TimeSpan ) 
           {
             DateTime time = DateTime.MinValue;
-			      XInputTimePicker.XUIUpdate( time.Add( ( TimeSpan ) value ));
+			      XInputTimePicker.DateValue = time.Add( ( TimeSpan ) value );
           }
-          else if ( value is DateTime) XInputTimePicker.XUIUpdate(( DateTime ) value );
+          else if ( value is DateTime) XInputTimePicker.DateValue = ( DateTime ) value;
               else if ( value is DBNull) ValueIsNull = true;
                 else if ( value is IConvertible ) 
                 {
                   // An IConvertible that cannot become a DateTime, such as an int, throws here
                   // instead of clearing the value.
-                  XInputTimePicker.XUIUpdate(((IConvertible)value).ToDateTime( TimeFormat ));
+                  XInputTimePicker.DateValue = ((IConvertible)value).ToDateTime( TimeFormat );
                 }
                 else ValueIsNull = true;
         }
@@ -239,7 +239,7 @@ namespace C1.Win.C1InputPanel
     {
       get
       {
-        return XInputTimePicker.XGetFormat();
+        return XInputTimePicker.FormatInfo;
       }
     }
 
@@ -258,11 +258,11 @@ namespace C1.Win.C1InputPanel
     {
       get
       {
-        return XInputTimePicker.XGetFormatString();
+        return XInputTimePicker.Format;
       }
       set
       {
-        XInputTimePicker.XSetFormat(value);
+        XInputTimePicker.Format = value;
       }
     }
 
@@ -339,7 +339,7 @@ namespace C1.Win.C1InputPanel
     {
       get
       {
-        return XInputTimePicker.XGetTextBox().Text;
+        return XInputTimePicker.EditTextBox.Text;
       }
       set
       {
@@ -355,7 +355,7 @@ namespace C1.Win.C1InputPanel
             DateTime.TryParse( value, TimeFormat,
                       DateTimeStyles.NoCurrentDateDefault, out result ))
           {
-            XInputTimePicker.XUIUpdate( result );
+            XInputTimePicker.DateValue = result;
           }
           else ValueIsNull = true;
         }
@@ -378,11 +378,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputTimePicker.XShowButtons();
+				return XInputTimePicker.SpinVisible;
 			}
 			set
 			{
-				XInputTimePicker.XShowButtons( value);
+				XInputTimePicker.SpinVisible = value;
 			}
 		}
 
@@ -410,11 +410,11 @@ namespace C1.Win.C1InputPanel
 		{
       get
       {
-        return XInputTimePicker.XGetDownDelay();
+        return XInputTimePicker.SpinDelay;
       }
       set
       {
-        XInputTimePicker.XSetDownDelay( value);
+        XInputTimePicker.SpinDelay = value;
       }
     }
 
@@ -443,11 +443,11 @@ namespace C1.Win.C1InputPanel
 		{
       get
       {
-        return XInputTimePicker.XGetSpinButtonRepeatInterval();
+        return XInputTimePicker.SpinInterval;
       }
       set
       {
-        XInputTimePicker.XSetSpinButtonRepeatInterval( value);
+        XInputTimePicker.SpinInterval = value;
       }
     }
 
@@ -466,13 +466,13 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputElement.XGetReadOnly();
+				return XInputElement.IsReadOnly();
 			}
 			set
 			{
-				if( XInputElement.XGetReadOnly() != value)
+				if( XInputElement.IsReadOnly() != value)
 				{
-					XInputElement.XSetReadOnly( value);
+					XInputElement.SetReadOnly( value);
 					UpdateReadOnly();
 				}
 			}
@@ -489,18 +489,18 @@ namespace C1.Win.C1InputPanel
 		[
 			LocalizedCategory("Appearance"),
 			LocalizedDescription( "InputTimePicker.TextAlign", "Gets or sets how text is aligned in the InputTimePicker."),
-			DefaultValue( HorizontalAlignment.Left),
+			DefaultValue( System.Windows.Forms.HorizontalAlignment.Left),
 			Localizable( true)
 		]
 		public HorizontalAlignment TextAlign
 		{
 			get
 			{
-				return XInputTimePicker.XGetHorizontalAlignment();
+				return XInputTimePicker.TextAlignment;
 			}
 			set
 			{
-				XInputTimePicker.XSetHorizontalAlignment( value);
+				XInputTimePicker.TextAlignment = value;
 			}
 		}
 
@@ -519,11 +519,11 @@ namespace C1.Win.C1InputPanel
     {
 			get
 			{
-				return XInputTimePicker.XGetTextBox().ContextMenu;
+				return XInputTimePicker.EditTextBox.ContextMenu;
 			}
 			set
 			{
-				XInputTimePicker.XGetTextBox().ContextMenu = value;
+				XInputTimePicker.EditTextBox.ContextMenu = value;
 			}
     }
 
@@ -542,7 +542,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputTimePicker.XGetTextBox();
+				return XInputTimePicker.EditTextBox;
 			}
 		}
 		#endregion
@@ -717,7 +717,7 @@ namespace C1.Win.C1InputPanel
     {
       // These do nothing when InputUtil.CanClick refuses the click.
       if ( InputUtil.CanClick( this ))
-        XInputTimePicker.XUpButton();
+        XInputTimePicker.SpinUp();
     }
 
     /// <summary>
@@ -726,7 +726,7 @@ namespace C1.Win.C1InputPanel
     public void DownButton()
     {
       if ( InputUtil.CanClick( this ))
-        XInputTimePicker.XDownButton();
+        XInputTimePicker.SpinDown();
     }
 		internal override NewItemType GetItemType()
 		{
@@ -767,7 +767,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// IsReadOnly is applied rather than the ReadOnly flag alone, so the inner text box
 			// follows the component's effective read-only state.
-			XInputTimePicker.XGetTextBox().ReadOnly = IsReadOnly;
+			XInputTimePicker.EditTextBox.ReadOnly = IsReadOnly;
 		}
 		#endregion
     internal TimePickerEditor XInputTimePicker

@@ -46,29 +46,29 @@ namespace C1.Win.C1InputPanel
 			state = new TimeState();
 		}
 
-		protected override void BuildChildren()
+		protected override void CreateChildElements()
 		{
-			base.BuildChildren();
+			base.CreateChildElements();
 			rootPanel = new ElementKeyHandler(this);
 			textBoxElement = new PositionTextBox(this);
 			spinPanel = new DockPanel();
 			spinUpButton = new PressTrackingElement();
-			spinUpButton.AddClickHandler(new EventHandler(SpinUpButton_Click));
+			spinUpButton.Activated += new EventHandler(SpinUpButton_Click);
 			spinUpButton.InitialDelay = 500;
 			spinUpButton.Interval = 150;
 			spinDownButton = new PressTrackingElement();
-			spinDownButton.AddClickHandler(new EventHandler(SpinDownButton_Click));
+			spinDownButton.Activated += new EventHandler(SpinDownButton_Click);
 			spinDownButton.InitialDelay = 500;
 			spinDownButton.Interval = 150;
 			spinUpArrow = new HorizontalStack();
 			spinDownArrow = new HorizontalStack();
 			spinPanel.AddDocked(spinUpButton, DockStyle.Top);
 			spinPanel.AddDocked(spinDownButton, DockStyle.Bottom);
-			spinUpButton.Children.Add(spinUpArrow);
-			spinDownButton.Children.Add(spinDownArrow);
+			spinUpButton.Children().Add(spinUpArrow);
+			spinDownButton.Children().Add(spinDownArrow);
 			rootPanel.AddDocked(spinPanel, DockStyle.Right);
 			rootPanel.AddDocked(textBoxElement, DockStyle.Fill);
-			this.Children.Add(rootPanel);
+			this.Children().Add(rootPanel);
 
 			TextBox textBox = textBoxElement.TextBox;
 			textBox.AcceptsTab = false;
@@ -127,7 +127,7 @@ namespace C1.Win.C1InputPanel
 			{
 				// While editing or focused the uncommitted state counts, so cleared text reads as
 				// null before it is committed.
-				if (!IsEditing && !IsFocused)
+				if (!IsValidating() && !IsFocused())
 				{
 					return this.ValueIsNull;
 				}
@@ -185,7 +185,7 @@ namespace C1.Win.C1InputPanel
 				if (spinPanel.IsVisible != value)
 				{
 					spinPanel.SetVisible(value);
-					InvalidateLayout();
+					ResetStyleCache();
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace C1.Win.C1InputPanel
 				if (textAlign != value)
 				{
 					textAlign = value;
-					InvalidateLayout();
+					ResetStyleCache();
 				}
 			}
 		}
@@ -257,7 +257,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override int ScrollPosition
+		internal int ScrollPosition
 		{
 			get
 			{
@@ -273,7 +273,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override int ScrollRange
+		internal int ScrollRange
 		{
 			get
 			{
@@ -289,7 +289,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override Element2 RootElement
+		internal Element2 RootElement
 		{
 			get
 			{
@@ -297,24 +297,51 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
+		// The inner element is the root panel: ScrollPosition is its height and ScrollRange its
+		// width, -1 while auto-sized.
+		internal override int GetElementHeight()
+		{
+			return ScrollPosition;
+		}
+
+		internal override void SetElementHeight(int value)
+		{
+			ScrollPosition = value;
+		}
+
+		internal override int GetElementWidth()
+		{
+			return ScrollRange;
+		}
+
+		internal override void SetElementWidth(int value)
+		{
+			ScrollRange = value;
+		}
+
+		internal override Element2 GetElement()
+		{
+			return RootElement;
+		}
+
 		internal override void ApplyStyle(VisualStyleTheme theme)
 		{
 			InputStyle ownerStyle = Owner.Style;
 			SetStyle(ownerStyle.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TopAlignedElement)));
-			UpdateStyleMetrics();
+			ApplyDefaultMargin();
 			rootPanel.SetStyle(theme.GetCoreStyle(CoreStyles.UpDownTextBox).Clone());
 			InputStyle textStyle = ownerStyle.Clone();
-			textStyle.VerticalAlignment = InputContentAlignment.Near;
+			textStyle.VerticalAlignment(InputContentAlignment.Near);
 			switch (TextAlignment)
 			{
 				case HorizontalAlignment.Left:
-					textStyle.HorizontalAlignment = InputContentAlignment.Near;
+					textStyle.HorizontalAlignment(InputContentAlignment.Near);
 					break;
 				case HorizontalAlignment.Center:
-					textStyle.HorizontalAlignment = InputContentAlignment.Center;
+					textStyle.HorizontalAlignment(InputContentAlignment.Center);
 					break;
 				case HorizontalAlignment.Right:
-					textStyle.HorizontalAlignment = InputContentAlignment.Far;
+					textStyle.HorizontalAlignment(InputContentAlignment.Far);
 					break;
 			}
 			// Without spin buttons the text uses another style and the button styles are skipped.
@@ -339,24 +366,24 @@ namespace C1.Win.C1InputPanel
 			spinDownArrow.SetSize(spinDownArrow.Style.Image.Size);
 		}
 
-		protected override void LayoutChildren(System.Drawing.Graphics g)
+		protected override void PaintChildren(System.Drawing.Graphics g)
 		{
-			base.LayoutChildren(g);
+			base.PaintChildren(g);
 			// Each button gets half the panel. With an odd height such as 21, both get 10.
 			int half = spinPanel.Height >> 1;
 			spinDownButton.SetHeight(half);
 			spinUpButton.SetHeight(half);
 		}
 
-		internal override void ApplyImages()
+		internal override void UpdateLayout()
 		{
 			C1InputPanel panel = Owner.InputPanel;
 			if (panel != null && textBoxElement.Style != null)
 			{
-				VisualStyleTheme theme = panel.XInputPanel.Theme;
+				VisualStyleTheme theme = panel.XInputPanel.Style();
 				TextStyle style = theme.GetCoreStyle(CoreStyles.UpDownTextBox);
 				bool spinVisible = spinPanel.IsVisible;
-				if (rootPanel.IsHovered || IsFocused)
+				if (rootPanel.IsHovered() || IsFocused())
 				{
 					rootPanel.Style.Image = style.TopStyle.Image;
 					rootPanel.Style.FillBrush = style.TopStyle.FillBrush;
@@ -382,27 +409,27 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		protected override void OnElementChanged(Element2.ElementState changed)
+		protected override void OnStateChanged(Element2.ElementState changed)
 		{
-			if (textBoxElement != null && IsEnabled ^ ((changed & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
+			if (textBoxElement != null && IsEnabled() ^ ((changed & Element2.ElementState.Enabled) == Element2.ElementState.Enabled))
 			{
-				SetControlEnabled(textBoxElement.TextBox, IsEnabled);
+				SetControlEnabled(textBoxElement.TextBox, IsEnabled());
 			}
 		}
 
-		public override void OnClosing(CancelEventArgs e)
+		public override void OnValidating(CancelEventArgs e)
 		{
 			// The active field commits first so its digits count toward isModified.
 			DeactivateField(true);
-			if (state.isModified || NeedsValidation)
+			if (state.isModified || IsCommitPending())
 			{
-				// NeedsValidation is cleared before validating and restored on cancel, so a
+				// IsCommitPending is cleared before validating and restored on cancel, so a
 				// rejected close is validated again next time.
-				NeedsValidation = false;
-				base.OnClosing(e);
+				SetActive(false);
+				base.OnValidating(e);
 				if (e.Cancel)
 				{
-					NeedsValidation = true;
+					SetActive(true);
 					return;
 				}
 				// Validation can run with no pending change, and only a real change is committed.
@@ -413,7 +440,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		public override bool ProcessKey(Keys key)
+		public override bool IsInputKey(Keys key)
 		{
 			if (!IsReadOnly)
 			{
@@ -429,7 +456,7 @@ namespace C1.Win.C1InputPanel
 						return true;
 				}
 			}
-			if (IsFocused && state.isModified)
+			if (IsFocused() && state.isModified)
 			{
 				// Return and Escape are claimed only while an uncommitted change exists.
 				if (key == Keys.Return || key == Keys.Escape)
@@ -437,7 +464,7 @@ namespace C1.Win.C1InputPanel
 					return true;
 				}
 			}
-			return base.ProcessKey(key);
+			return base.IsInputKey(key);
 		}
 
 		public override void OnEnter(EventArgs e)
@@ -456,8 +483,9 @@ namespace C1.Win.C1InputPanel
 			return e.Delta > 0 && IncrementField();
 		}
 
-		internal override void RefreshFields()
+		internal override void OnInputPanelChanged()
 		{
+			base.OnInputPanelChanged();
 			BuildFields();
 		}
 
@@ -475,7 +503,7 @@ namespace C1.Win.C1InputPanel
 			TimePicker.RaiseSpinButtonClick(args);
 			// A SpinButtonClick handler can set Handled to suppress the step. The step also needs
 			// the editor to take focus.
-			if (!args.Handled && EnsureFocus(false))
+			if (!args.Handled && SetFocus(false))
 			{
 				IncrementField();
 			}
@@ -485,7 +513,7 @@ namespace C1.Win.C1InputPanel
 		{
 			SpinButtonClickEventArgs args = new SpinButtonClickEventArgs(-1);
 			TimePicker.RaiseSpinButtonClick(args);
-			if (!args.Handled && EnsureFocus(false))
+			if (!args.Handled && SetFocus(false))
 			{
 				DecrementField();
 			}
@@ -542,14 +570,14 @@ namespace C1.Win.C1InputPanel
 			// Fitted keeps this redraw from raising ValueChanged. OnValueCommitted runs last so
 			// listeners see the committed value.
 			UpdateText(ScaleMode.Fitted);
-			Owner.OnValueCommitted();
+			Owner.RaiseChangeCommitted();
 		}
 
 		private void UndoChanges()
 		{
 			// Reloading from the committed value also clears isModified.
 			UpdateStateFromValue();
-			Owner.OnEditCanceled();
+			Owner.RaiseChangeCanceled();
 			EditTextBox.SelectAll();
 		}
 
@@ -602,7 +630,7 @@ namespace C1.Win.C1InputPanel
 								{
 									return DateTime.Now.Date;
 								}
-								return picker.XInputDatePicker.DateValue;
+								return picker.Value.Date;
 							}
 						}
 					}
@@ -948,14 +976,14 @@ namespace C1.Win.C1InputPanel
 
 		private void SubmitValue(bool commit)
 		{
-			NeedsValidation = false;
+			SetActive(false);
 			CancelEventArgs ea = new CancelEventArgs(false);
-			// A canceled Validating leaves the value uncommitted and sets NeedsValidation so
+			// A canceled Validating leaves the value uncommitted and sets IsCommitPending so
 			// validation runs again.
 			Owner.RaiseValidating(ea);
 			if (ea.Cancel)
 			{
-				NeedsValidation = true;
+				SetActive(true);
 				return;
 			}
 			// With commit false this only validates, which Escape uses after restoring the old
@@ -1000,7 +1028,7 @@ namespace C1.Win.C1InputPanel
 				// focused it stays pending.
 				if (text.Length == 0)
 				{
-					if (!IsFocused)
+					if (!IsFocused())
 					{
 						ApplyValue(true);
 						return;
@@ -1014,7 +1042,7 @@ namespace C1.Win.C1InputPanel
 				// NoCurrentDateDefault keeps today's date out of the result.
 				if (DateTime.TryParse(text, FormatInfo, DateTimeStyles.NoCurrentDateDefault, out parsed))
 				{
-					if (!IsFocused)
+					if (!IsFocused())
 					{
 						DateValue = parsed;
 						return;
@@ -1070,7 +1098,7 @@ namespace C1.Win.C1InputPanel
 							UndoChanges();
 							// Undo restores the committed value, but a pending validation still
 							// runs without committing.
-							if (NeedsValidation)
+							if (IsCommitPending())
 							{
 								SubmitValue(false);
 							}
@@ -1237,20 +1265,20 @@ namespace C1.Win.C1InputPanel
 
 		private void CalendarTextBox_GotFocus(object sender, EventArgs e)
 		{
-			if (IsToggleFocusMode || IsImaginary)
+			if (IsDisposing() || IsDesignMode())
 				return;
 
-			if (!IsFocused)
+			if (!IsFocused())
 			{
-				IsFocused = true;
-				ApplyImages();
+				SetFocused(true);
+				UpdateLayout();
 				Owner.RaiseGotFocus();
 			}
 			// Focus from a click leaves selection to MouseUp. Focus from the keyboard selects all
 			// text.
-			if (IsFocusFromMouse)
+			if (IsSelectAllSuppressed())
 			{
-				FocusedByClick = true;
+				SetSelectAllOnMouseUp(true);
 				return;
 			}
 			if (!InputUtil.IsMouseDownInControl(EditTextBox))
@@ -1258,7 +1286,7 @@ namespace C1.Win.C1InputPanel
 				EditTextBox.SelectAll();
 				return;
 			}
-			FocusedByClick = true;
+			SetSelectAllOnMouseUp(true);
 		}
 
 		private void CalendarTextBox_LostFocus(object sender, EventArgs e)
@@ -1267,23 +1295,23 @@ namespace C1.Win.C1InputPanel
 			// here.
 			DeactivateField(true);
 			EditTextBox.Select(0, 0);
-			if (IsFocused)
+			if (IsFocused())
 			{
-				IsFocused = false;
-				ApplyImages();
+				SetFocused(false);
+				UpdateLayout();
 				Owner.RaiseLostFocus();
 			}
 		}
 
 		private void CalendarTextBox_MouseDown(object sender, MouseEventArgs e)
 		{
-			HandleMouseDown(e, EditTextBox);
-			SelectAllOnMouseUp = false;
+			ForwardMouseDown(e, EditTextBox);
+			SetDoubleClickSelection(false);
 			if (e.Button == MouseButtons.Left)
 			{
-				IsMouseDown = true;
+				SetMouseDown(true);
 				// The click that gave focus selects all on MouseUp instead of activating a field.
-				if (!FocusedByClick)
+				if (!IsSelectAllOnMouseUp())
 				{
 					// A double click selects the whole text, first filling an empty value with the
 					// current time.
@@ -1295,7 +1323,7 @@ namespace C1.Win.C1InputPanel
 							UpdateText(ScaleMode.Stretched);
 						}
 						EditTextBox.SelectAll();
-						SelectAllOnMouseUp = true;
+						SetDoubleClickSelection(true);
 						return;
 					}
 					if (!state.isNull)
@@ -1308,27 +1336,27 @@ namespace C1.Win.C1InputPanel
 
 		private void CalendarTextBox_MouseMove(object sender, MouseEventArgs e)
 		{
-			HandleMouseMove(e, EditTextBox);
+			ForwardMouseMove(e, EditTextBox);
 		}
 
 		private void CalendarTextBox_MouseUp(object sender, MouseEventArgs e)
 		{
-			HandleMouseUp(e, EditTextBox);
-			if (IsMouseDown && e.Button == MouseButtons.Left)
+			ForwardMouseUp(e, EditTextBox);
+			if (IsMouseDown() && e.Button == MouseButtons.Left)
 			{
-				IsMouseDown = false;
-				if (FocusedByClick || SelectAllOnMouseUp)
+				SetMouseDown(false);
+				if (IsSelectAllOnMouseUp() || IsDoubleClickSelection())
 				{
 					EditTextBox.SelectAll();
-					SelectAllOnMouseUp = false;
+					SetDoubleClickSelection(false);
 				}
 				else if (!state.isNull)
 				{
 					UpdateText(ScaleMode.Fitted);
 				}
 			}
-			// FocusedByClick affects only the first mouse-up after focus.
-			FocusedByClick = false;
+			// The select-all-on-mouse-up flag affects only the first mouse-up after focus.
+			SetSelectAllOnMouseUp(false);
 		}
 
 		private class TimeState
