@@ -151,14 +151,26 @@ namespace C1.Win.C1InputPanel
 		}
 
 		// The panel routes Tab, Enter and Escape to its focused element, so a click into the editor
-		// makes the element the editor belongs to the panel's focused element.
+		// makes the element the editor belongs to the panel's focused element. The panel takes the
+		// focus itself on the way, which a control cannot do while it is still receiving it, so
+		// this runs once the editor has the focus.
 		private void OnEditorEnter(object sender, EventArgs e)
 		{
 			XView view = this.GetHostControl() as XView;
-			if (view == null || !view.HandleElementFocus)
-				return;
+			if (view != null && view.HandleElementFocus && !this.IsEditorElementFocused(view))
+				view.BeginInvoke(new MethodInvoker(this.FocusEditorElement));
+		}
+
+		private bool IsEditorElementFocused(XView view)
+		{
 			Element2 focused = view.FocusedElement;
-			if (focused != null && this.ContainsElement(focused))
+			return focused != null && this.ContainsElement(focused);
+		}
+
+		private void FocusEditorElement()
+		{
+			XView view = this.GetHostControl() as XView;
+			if (view == null || !this.Control.ContainsFocus || this.IsEditorElementFocused(view))
 				return;
 			for (Element2 element = this.Parent; element != null; element = element.Parent)
 			{
@@ -171,26 +183,29 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>
-		/// The TextBox of an EditElement. The panel decides whether Tab, Enter and Escape are input
-		/// keys, so its focused element can move the focus, commit or revert.
+		/// The TextBox of an EditElement. The panel's focused element decides whether Enter and
+		/// Escape are input keys (so it can commit or revert), and Tab and Shift+Tab move the
+		/// panel's focus to the next or previous element.
 		/// </summary>
 		internal class NativeTextBox : System.Windows.Forms.TextBox
 		{
 			protected override bool IsInputKey(Keys keyData)
 			{
 				XView view = this.Parent as XView;
-				if (view != null && view.HandleElementFocus)
-				{
-					switch (keyData)
-					{
-						case Keys.Tab:
-						case Keys.Tab | Keys.Shift:
-						case Keys.Return:
-						case Keys.Escape:
-							return view.IsInputKey(this, keyData);
-					}
-				}
+				if (view != null && view.HandleElementFocus && (keyData == Keys.Return || keyData == Keys.Escape))
+					return view.IsInputKey(this, keyData);
 				return base.IsInputKey(keyData);
+			}
+
+			// Tab is handled here rather than as an input key: asking the panel moves the focus, and
+			// Mono asks IsInputKey twice for a key that is one.
+			protected override bool ProcessDialogKey(Keys keyData)
+			{
+				XView view = this.Parent as XView;
+				if (view != null && view.HandleElementFocus && (keyData == Keys.Tab || keyData == (Keys.Tab | Keys.Shift))
+					&& view.IsInputKey(this, keyData))
+					return true;
+				return base.ProcessDialogKey(keyData);
 			}
 
 			protected override void OnKeyDown(KeyEventArgs e)

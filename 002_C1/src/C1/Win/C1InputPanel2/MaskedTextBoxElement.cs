@@ -148,20 +148,28 @@ namespace C1.Win.C1InputPanel
     {
       protected override bool IsInputKey(Keys A_0)
       {
-        // When the parent view handles element focus, that view decides whether Tab, Shift+Tab,
-        // Return and Escape count as input keys.
+        // When the parent view handles element focus, that view decides whether Return and
+        // Escape count as input keys.
         if (this.Parent is XView parent && parent.HandleElementFocus)
         {
           switch (A_0)
           {
-            case Keys.Tab:
             case Keys.Return:
             case Keys.Escape:
-            case Keys.Tab | Keys.Shift:
               return parent.IsInputKey((Control) this, A_0);
           }
         }
         return base.IsInputKey(A_0);
+      }
+
+      // Tab and Shift+Tab are passed to the view here rather than as input keys: asking the view
+      // moves the focus, and Mono asks IsInputKey twice for a key that is one.
+      protected override bool ProcessDialogKey(Keys A_0)
+      {
+        if (this.Parent is XView parent && parent.HandleElementFocus && (A_0 == Keys.Tab || A_0 == (Keys.Tab | Keys.Shift))
+          && parent.IsInputKey((Control) this, A_0))
+          return true;
+        return base.ProcessDialogKey(A_0);
       }
 
       protected override void OnKeyDown(KeyEventArgs A_0)
