@@ -701,9 +701,9 @@ namespace C1.Win.C1InputPanel
 		}
 
 		/// <summary>Initiates the edit operation.</summary>
-		public override void OnEnter(EventArgs ea)
+		public override void OnGotFocus(EventArgs ea)
 		{
-			base.OnEnter(ea);
+			base.OnGotFocus(ea);
 			this.m_textBox.GetTextBox().Focus();
 		}
 

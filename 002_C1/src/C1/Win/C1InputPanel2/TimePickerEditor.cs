@@ -467,9 +467,9 @@ namespace C1.Win.C1InputPanel
 			return base.IsInputKey(key);
 		}
 
-		public override void OnEnter(EventArgs e)
+		public override void OnGotFocus(EventArgs e)
 		{
-			base.OnEnter(e);
+			base.OnGotFocus(e);
 			textBoxElement.TextBox.Focus();
 		}
 
