@@ -251,6 +251,31 @@ namespace C1.Win.C1InputPanel
 				base.WndProc(ref msg);
 			}
 
+			// Mono's TextBox runs its clipboard keys itself instead of sending WM_PASTE, WM_CUT
+			// and WM_COPY, so those keys are given to the same handlers here.
+			protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+			{
+				switch (keyData)
+				{
+					case Keys.Control | Keys.V:
+					case Keys.Shift | Keys.Insert:
+						if (HandlePaste())
+							return true;
+						break;
+					case Keys.Control | Keys.X:
+					case Keys.Shift | Keys.Delete:
+						if (HandleCut())
+							return true;
+						break;
+					case Keys.Control | Keys.C:
+					case Keys.Control | Keys.Insert:
+						if (HandleCopy())
+							return true;
+						break;
+				}
+				return base.ProcessCmdKey(ref msg, keyData);
+			}
+
 			private bool HandleContextMenu(uint lParam)
 			{
 				InputElement w = Owner;
