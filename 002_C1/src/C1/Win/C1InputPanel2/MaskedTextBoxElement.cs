@@ -172,10 +172,15 @@ namespace C1.Win.C1InputPanel
         return base.ProcessDialogKey(A_0);
       }
 
+      private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
       protected override void OnKeyDown(KeyEventArgs A_0)
       {
         if (this.Tag is MaskedTextBoxElement owner)
           owner.OnKeyDown2(A_0);
+        // Mono's MaskedTextBox deletes in a read-only box too (in its OnKeyDown).
+        if (this.ReadOnly && MaskHostTextBox.IsMono && A_0.KeyCode == Keys.Delete)
+          A_0.SuppressKeyPress = A_0.Handled = true;
         // Tab and Shift+Tab are never typed into the mask.
         if (A_0.KeyData == Keys.Tab || A_0.KeyData == (Keys.Tab | Keys.Shift))
           A_0.SuppressKeyPress = true;
@@ -186,6 +191,10 @@ namespace C1.Win.C1InputPanel
       {
         if (this.Tag is MaskedTextBoxElement owner)
           owner.OnKeyPress2(A_0);
+        // Mono's MaskedTextBox edits a read-only box in its OnKeyPress (typing, Backspace), so
+        // there the key goes no further.
+        if (this.ReadOnly && MaskHostTextBox.IsMono)
+          return;
         base.OnKeyPress(A_0);
       }
 
