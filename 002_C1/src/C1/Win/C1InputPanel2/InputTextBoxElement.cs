@@ -21,8 +21,8 @@ namespace C1.Win.C1InputPanel
         }
 
         /// <summary>
-        /// Runs only when IsEditing() or IsCommitPending() is true. SetActive(false) is set before validation and restored to
-        /// true if validation is cancelled. In that case the edit is not accepted. The edit is
+        /// Runs only while editing or a commit is pending. SetActive(false) comes before validation,
+        /// and SetActive(true) after a cancelled one, when the edit is not accepted. The edit is
         /// accepted only when IsEditing() is true.
         /// </summary>
         public override void OnValidating(CancelEventArgs e)
@@ -202,8 +202,8 @@ namespace C1.Win.C1InputPanel
                 else if (e.KeyData == Keys.Escape)
                 {
                     e.Handled = true;
-                    // Escape reverts first, then validates without accepting, but only if IsCommitPending() is
-                    // true.
+                    // Escape reverts first, then validates without accepting, but only if a commit is pending
+                    // (IsCommitPending).
                     if (this.IsEditing())
                     {
                         this.RevertText();

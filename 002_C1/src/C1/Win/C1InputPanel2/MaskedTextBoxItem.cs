@@ -154,8 +154,8 @@ namespace C1.Win.C1InputPanel
 
     public override void OnValidating2(CancelEventArgs A_0)
     {
-      // Does nothing unless IsEditing() or IsCommitPending() holds. the active flag (SetActive) is cleared before validating and set back if a
-      // handler cancels. The text is committed only after validation succeeds.
+      // Does nothing unless editing or a commit is pending. SetActive(false) comes before validating, and
+      // SetActive(true) again if a handler cancels. The text is committed only after validation succeeds.
       if (!this.IsEditing() && !this.IsCommitPending())
         return;
       this.SetActive(false);
@@ -369,7 +369,7 @@ namespace C1.Win.C1InputPanel
     private void OnTextBoxMouseUp(object A_0, MouseEventArgs A_1)
     {
       this.ForwardMouseUp(A_1, (Control) this.GetMaskedTextBox());
-      // A left-button release selects all when IsSelectAllOnMouseUp() holds. The flag is cleared after every release.
+      // A left-button release selects all when IsSelectAllOnMouseUp(); the flag is cleared after each release.
       if (A_1.Button == MouseButtons.Left && this.IsSelectAllOnMouseUp())
         this.textBoxElement.GetTextBox().SelectAll();
       this.SetSelectAllOnMouseUp(false);
