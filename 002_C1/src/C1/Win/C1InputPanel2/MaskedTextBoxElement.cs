@@ -93,7 +93,7 @@ namespace C1.Win.C1InputPanel
         this.GetTextBox().BackColor = Color.FromArgb((int) byte.MaxValue, resolvedStyle.FillColor());
       this.GetTextBox().Font = TextStyle.GetFont((Element2) this);
       // Dashed maps to Center and Dotted to Right. Every other value maps to Left.
-      switch (this.EffectiveStyle().HorizontalAlign())
+      switch (this.EffectiveStyle().HorizontalAlign)
       {
         case BorderStyle2.Dashed:
           this.GetTextBox().TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
@@ -148,26 +148,39 @@ namespace C1.Win.C1InputPanel
     {
       protected override bool IsInputKey(Keys A_0)
       {
-        // When the parent view handles element focus, that view decides whether Tab, Shift+Tab,
-        // Return and Escape count as input keys.
+        // When the parent view handles element focus, that view decides whether Return and
+        // Escape count as input keys.
         if (this.Parent is XView parent && parent.HandleElementFocus)
         {
           switch (A_0)
           {
-            case Keys.Tab:
             case Keys.Return:
             case Keys.Escape:
-            case Keys.Tab | Keys.Shift:
               return parent.IsInputKey((Control) this, A_0);
           }
         }
         return base.IsInputKey(A_0);
       }
 
+      // Tab and Shift+Tab are passed to the view here rather than as input keys: asking the view
+      // moves the focus, and Mono asks IsInputKey twice for a key that is one.
+      protected override bool ProcessDialogKey(Keys A_0)
+      {
+        if (this.Parent is XView parent && parent.HandleElementFocus && (A_0 == Keys.Tab || A_0 == (Keys.Tab | Keys.Shift))
+          && parent.IsInputKey((Control) this, A_0))
+          return true;
+        return base.ProcessDialogKey(A_0);
+      }
+
+      private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
       protected override void OnKeyDown(KeyEventArgs A_0)
       {
         if (this.Tag is MaskedTextBoxElement owner)
           owner.OnKeyDown2(A_0);
+        // Mono's MaskedTextBox deletes in a read-only box too (in its OnKeyDown).
+        if (this.ReadOnly && MaskHostTextBox.IsMono && A_0.KeyCode == Keys.Delete)
+          A_0.SuppressKeyPress = A_0.Handled = true;
         // Tab and Shift+Tab are never typed into the mask.
         if (A_0.KeyData == Keys.Tab || A_0.KeyData == (Keys.Tab | Keys.Shift))
           A_0.SuppressKeyPress = true;
@@ -178,6 +191,10 @@ namespace C1.Win.C1InputPanel
       {
         if (this.Tag is MaskedTextBoxElement owner)
           owner.OnKeyPress2(A_0);
+        // Mono's MaskedTextBox edits a read-only box in its OnKeyPress (typing, Backspace), so
+        // there the key goes no further.
+        if (this.ReadOnly && MaskHostTextBox.IsMono)
+          return;
         base.OnKeyPress(A_0);
       }
 
@@ -202,7 +219,7 @@ namespace C1.Win.C1InputPanel
       {
         if (this.Tag is MaskedTextBoxElement owner)
         {
-          InputComponent component = owner.GetOwnerItem().cb();
+          InputComponent component = owner.GetOwnerItem().GetComponent();
           C1InputPanel inputPanel = component.InputPanel;
           if (inputPanel != null)
           {
