@@ -886,7 +886,7 @@ namespace C1.Win.C1InputPanel
 			}
 			else
 			{
-				this.TextAlign = HorizontalAlignment.Left;
+				this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			}
 
 			s = InputUtil.Read(node, "countLabelFormat", string.Empty);
@@ -980,7 +980,7 @@ namespace C1.Win.C1InputPanel
 
 			InputUtil.Write(writer, "positionWidth", this.PositionWidth, 50);
 
-			if (this.TextAlign != HorizontalAlignment.Left)
+			if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 			{
 				writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 			}
@@ -1046,8 +1046,8 @@ namespace C1.Win.C1InputPanel
 				// The element is changed and repainted only when the value actually differs.
 				if (element.GetEnabled() != value)
 				{
-					element.SetEnabled(value);
-					element.Refresh();
+					element.SetEnabledValue(value);
+					element.UpdateButtonStates();
 				}
 			}
 		}
@@ -1295,7 +1295,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		[
 		Localizable(true),
-		DefaultValue(HorizontalAlignment.Left),
+		DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
 		LocalizedCategory("Appearance"),
 		LocalizedDescription("InputDataNavigator.TextAlign", "Gets or sets how text is aligned in the text box that displays the current position.")
 		]

@@ -191,9 +191,10 @@ namespace C1.Win.C1InputPanel
 		private bool editEnabled;
 		private bool saveEnabled;
 		private bool reloadEnabled;
-		protected override void b()
+		private bool enabled = true;
+		protected override void CreateChildElements()
 		{
-			base.b();
+			base.CreateChildElements();
 			((Brushes.Framework.OrientedStack)this).Orientation = Orientation.Horizontal;
 			this.SetFocusable(false);
 			this.dockPanel = new DockPanel();
@@ -309,7 +310,7 @@ namespace C1.Win.C1InputPanel
 				this.buttonTexts[i] = string.Empty;
 			}
 			this.errorMessageFormat = InputPanelDefaults.InvalidPositionMessage;
-			TextBox textBox = this.positionBox.f();
+			TextBox textBox = this.positionBox.GetTextBox();
 			textBox.AcceptsTab = false;
 			textBox.TabStop = false;
 			textBox.AcceptsReturn = false;
@@ -323,7 +324,7 @@ namespace C1.Win.C1InputPanel
 			textBox.MouseDown += new MouseEventHandler(this.OnTextBoxMouseDown);
 			textBox.MouseMove += new MouseEventHandler(this.OnTextBoxMouseMove);
 			textBox.MouseUp += new MouseEventHandler(this.OnTextBoxMouseUp);
-			this.af(true);
+			this.SetTabStop(true);
 		}
 		Size IImageLayoutProvider.ImageSize()
 		{
@@ -360,8 +361,20 @@ namespace C1.Win.C1InputPanel
 				this.deleteButton.SetVisible(this.IsItemVisible(InputNavigatorItems.DeleteButton));
 				this.applyButton.SetVisible(this.IsItemVisible(InputNavigatorItems.ApplyButton));
 				this.cancelButton.SetVisible(this.IsItemVisible(InputNavigatorItems.CancelButton));
-				this.bt();
+				this.ResetStyleCache();
 			}
+		}
+		/// <summary>
+		/// The navigator's own Enabled setting; UpdateButtonStates applies it to the panel, the
+		/// position box and the buttons.
+		/// </summary>
+		internal bool GetEnabled()
+		{
+			return this.enabled;
+		}
+		internal void SetEnabledValue(bool value)
+		{
+			this.enabled = value;
 		}
 		internal bool GetEditEnabled()
 		{
@@ -373,7 +386,7 @@ namespace C1.Win.C1InputPanel
 			{
 				this.editEnabled = value;
 				this.editButton.SetVisible(value);
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal bool GetSaveEnabled()
@@ -386,7 +399,7 @@ namespace C1.Win.C1InputPanel
 			{
 				this.saveEnabled = value;
 				this.saveButton.SetVisible(value);
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal bool GetReloadEnabled()
@@ -399,7 +412,7 @@ namespace C1.Win.C1InputPanel
 			{
 				this.reloadEnabled = value;
 				this.reloadButton.SetVisible(value);
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal Size GetButtonSizeValue()
@@ -411,7 +424,7 @@ namespace C1.Win.C1InputPanel
 			if ((this.buttonSize.Width != value.Width) || (this.buttonSize.Height != value.Height))
 			{
 				this.buttonSize = value;
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal InputImageAlignment GetImageAlignmentValue()
@@ -423,7 +436,7 @@ namespace C1.Win.C1InputPanel
 			if (this.imageAlignment != value)
 			{
 				this.imageAlignment = value;
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal InputImageScaling GetImageScalingValue()
@@ -435,7 +448,7 @@ namespace C1.Win.C1InputPanel
 			if (this.imageScaling != value)
 			{
 				this.imageScaling = value;
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		/// <summary>
@@ -543,7 +556,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal int GetNextStep()
 		{
-			return this.moveNextButton.d();
+			return this.moveNextButton.InitialDelay();
 		}
 		/// <summary>
 		/// Both move buttons receive the same step values, while the getters read only the next
@@ -551,17 +564,17 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal void SetNextStep(int value)
 		{
-			this.movePreviousButton.c(value);
-			this.moveNextButton.c(value);
+			this.movePreviousButton.InitialDelay(value);
+			this.moveNextButton.InitialDelay(value);
 		}
 		internal int GetPreviousStep()
 		{
-			return this.moveNextButton.f();
+			return this.moveNextButton.Interval();
 		}
 		internal void SetPreviousStep(int value)
 		{
-			this.movePreviousButton.b(value);
-			this.moveNextButton.b(value);
+			this.movePreviousButton.Interval(value);
+			this.moveNextButton.Interval(value);
 		}
 		internal HorizontalAlignment GetTextAlignment()
 		{
@@ -572,7 +585,7 @@ namespace C1.Win.C1InputPanel
 			if (this.textAlignment != value)
 			{
 				this.textAlignment = value;
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal string GetErrorMessageFormat()
@@ -585,9 +598,9 @@ namespace C1.Win.C1InputPanel
 		}
 		internal TextBox GetTextBox()
 		{
-			return this.positionBox.f();
+			return this.positionBox.GetTextBox();
 		}
-		internal override int GetSelectionStart()
+		internal override int GetElementWidth()
 		{
 			if (!this.dockPanel.IsWidthFixed())
 			{
@@ -595,11 +608,11 @@ namespace C1.Win.C1InputPanel
 			}
 			return -1;
 		}
-		internal override void SetSelectionStart(int value)
+		internal override void SetElementWidth(int value)
 		{
 			this.dockPanel.SetWidth(value);
 		}
-		internal override int c()
+		internal override int GetElementHeight()
 		{
 			if (!this.dockPanel.IsHeightFixed())
 			{
@@ -607,19 +620,19 @@ namespace C1.Win.C1InputPanel
 			}
 			return -1;
 		}
-		internal override void SetSelectionLength(int value)
+		internal override void SetElementHeight(int value)
 		{
 			this.dockPanel.SetHeight(value);
 		}
-		internal override Element2 GetPositionBox()
+		internal override Element2 GetElement()
 		{
 			return this.positionBox;
 		}
 		internal override void ApplyStyle(VisualStyleTheme theme)
 		{
-			InputStyle style = this.cb().Style;
+			InputStyle style = this.GetComponent().Style;
 			this.SetStyle(style.ReadStyleFrom(theme.GetNavigatorStyle(NavigatorStyles.Navigator)));
-			this.by();
+			this.ApplyDefaultMargin();
 			this.dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
 			this.buttonPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
 			this.centerPanel.SetStyle(theme.GetNavigatorStyle(NavigatorStyles.CenterPanel));
@@ -647,17 +660,17 @@ namespace C1.Win.C1InputPanel
 			// The text style aligns near on one axis by default, and the other axis follows
 			// textAlignment; any value outside the three cases keeps the cloned setting.
 			InputStyle textStyle = style.Clone();
-			textStyle.b(InputContentAlignment.Near);
+			textStyle.VerticalAlignment(InputContentAlignment.Near);
 			switch (this.textAlignment)
 			{
 				case HorizontalAlignment.Left:
-					textStyle.a(InputContentAlignment.Near);
+					textStyle.HorizontalAlignment(InputContentAlignment.Near);
 					break;
 				case HorizontalAlignment.Center:
-					textStyle.a(InputContentAlignment.Center);
+					textStyle.HorizontalAlignment(InputContentAlignment.Center);
 					break;
 				case HorizontalAlignment.Right:
-					textStyle.a(InputContentAlignment.Far);
+					textStyle.HorizontalAlignment(InputContentAlignment.Far);
 					break;
 			}
 			this.positionBox.SetStyle(textStyle.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TextBoxElement)));
@@ -672,20 +685,20 @@ namespace C1.Win.C1InputPanel
 			// refreshed on a change and not on every state update.
 			if ((this.positionBox != null) && (this.IsHovered() ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
 			{
-				this.RefreshLayout();
+				this.UpdateLayout();
 			}
 		}
-		internal override void RefreshLayout()
+		internal override void UpdateLayout()
 		{
 			TextStyle style = this.positionBox.Style();
-			C1InputPanel c1InputPanel = this.cb().InputPanel;
+			C1InputPanel c1InputPanel = this.GetComponent().InputPanel;
 			if ((c1InputPanel != null) && (style != null))
 			{
-				VisualStyleTheme theme = c1InputPanel.XInputPanel.k();
+				VisualStyleTheme theme = c1InputPanel.XInputPanel.Style();
 				TextStyle textBoxStyle = theme.GetCoreStyle(CoreStyles.TextBoxElement);
 				// The hovered or focused look takes its image and fill from the theme's TopStyle;
 				// otherwise the plain text box style is used.
-				if (this.IsHovered() || this.br())
+				if (this.IsHovered() || this.IsFocused())
 				{
 					style.Image(textBoxStyle.TopStyle().Image());
 					style.FillBrush(textBoxStyle.TopStyle().FillBrush());
@@ -700,7 +713,7 @@ namespace C1.Win.C1InputPanel
 		}
 		public override void OnValidating(System.ComponentModel.CancelEventArgs e)
 		{
-			if (this.bq())
+			if (this.IsEditing())
 			{
 				if (!this.ValidatePosition())
 				{
@@ -708,9 +721,9 @@ namespace C1.Win.C1InputPanel
 				}
 			}
 		}
-		public override void OnFocusLost(EventArgs e)
+		public override void OnLeave(EventArgs e)
 		{
-			if (this.bq())
+			if (this.IsEditing())
 			{
 				this.CommitPosition();
 			}
@@ -719,7 +732,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// Enter and Escape are claimed here so the form does not use them for its accept or
 			// cancel buttons while the position box is processing them.
-			if (this.bq() && ((keyData == Keys.Return) || (keyData == Keys.Escape)))
+			if (this.IsEditing() && ((keyData == Keys.Return) || (keyData == Keys.Escape)))
 			{
 				return true;
 			}
@@ -728,9 +741,9 @@ namespace C1.Win.C1InputPanel
 		public override void OnGotFocus(EventArgs e)
 		{
 			base.OnGotFocus(e);
-			this.positionBox.f().Focus();
+			this.positionBox.GetTextBox().Focus();
 		}
-		public override void OnLostFocus(EventArgs e)
+		public override void OnActivated(EventArgs e)
 		{
 			this.SetHovered(true);
 		}
@@ -754,7 +767,7 @@ namespace C1.Win.C1InputPanel
 		}
 		private InputDataNavigator GetNavigator()
 		{
-			return (InputDataNavigator)this.cb();
+			return (InputDataNavigator)this.GetComponent();
 		}
 		private bool IsItemVisible(InputNavigatorItems item)
 		{
@@ -823,9 +836,9 @@ namespace C1.Win.C1InputPanel
 		{
 			// This branch returns before the currency manager is read, so the buttons keep
 			// whatever enabled state they had.
-			if (this.cd())
+			if (this.IsDesignMode())
 			{
-				this.SetEnabled(this.bk());
+				this.SetEnabled(this.GetEnabled());
 				return;
 			}
 			CurrencyManager currencyManager = this.GetNavigator().CurrencyManager;
@@ -833,7 +846,7 @@ namespace C1.Win.C1InputPanel
 			if (currencyManager == null)
 			{
 				this.SetEnabled(false);
-				this.a((Control)this.positionBox.f(), false);
+				this.SetControlEnabled((Control)this.positionBox.GetTextBox(), false);
 				return;
 			}
 			// A record exists only when the list is non-empty and the position is not -1; every
@@ -841,11 +854,11 @@ namespace C1.Win.C1InputPanel
 			bool hasRecord = ((currencyManager.Count > 0) && (currencyManager.Position >= 0));
 			bool atFirst = hasRecord && (currencyManager.Position == 0);
 			bool atLast = hasRecord && (currencyManager.Position == (currencyManager.Count - 1));
-			bool readOnly = this.cb().IsReadOnly;
-			this.SetEnabled(this.bk());
+			bool readOnly = this.GetComponent().IsReadOnly;
+			this.SetEnabled(this.GetEnabled());
 			this.SetFocusable(hasRecord && this.positionBox.IsVisible());
 			this.positionBox.SetEnabled(hasRecord);
-			this.a((Control)this.positionBox.f(), (this.bk() && hasRecord));
+			this.SetControlEnabled((Control)this.positionBox.GetTextBox(), (this.GetEnabled() && hasRecord));
 			// At the first record First and Previous are disabled; otherwise they follow
 			// hasRecord. At the last record Next and Last are disabled the same way, so a single
 			// record disables all four.
@@ -876,15 +889,15 @@ namespace C1.Win.C1InputPanel
 			}
 			// Save and reload ignore the record state and follow only the panel's own enabled
 			// value.
-			this.saveButton.SetEnabled(this.bk());
-			this.reloadButton.SetEnabled(this.bk());
+			this.saveButton.SetEnabled(this.GetEnabled());
+			this.reloadButton.SetEnabled(this.GetEnabled());
 		}
 		internal void UpdatePosition()
 		{
 			this.ClearError();
-			if (this.cd())
+			if (this.IsDesignMode())
 			{
-				this.positionBox.a(string.Empty);
+				this.positionBox.SetText(string.Empty);
 			}
 			else
 			{
@@ -894,18 +907,18 @@ namespace C1.Win.C1InputPanel
 					// The currency position is zero-based and the box shows it plus one; position
 					// -1 with no current record shows "0".
 					int position = (currencyManager.Position + 1);
-					this.positionBox.a(position.ToString());
+					this.positionBox.SetText(position.ToString());
 				}
 				else
 				{
-					this.positionBox.a("0");
+					this.positionBox.SetText("0");
 				}
 			}
-			this.p(false);
+			this.SetModified(false);
 		}
 		internal void UpdateCountLabel()
 		{
-			if (this.cd())
+			if (this.IsDesignMode())
 			{
 				// In this state the format string is shown as it is, without formatting.
 				this.countLabel.Text = this.GetNavigator().CountLabelFormat;
@@ -923,7 +936,7 @@ namespace C1.Win.C1InputPanel
 		private void HandleError(InputNavigatorButton button, Exception exception)
 		{
 			InputNavigatorErrorEventArgs e = new InputNavigatorErrorEventArgs(button, exception);
-			this.GetNavigator().a(e);
+			this.GetNavigator().RaiseError(e);
 			if (!e.Handled)
 			{
 				throw exception;
@@ -1038,7 +1051,7 @@ namespace C1.Win.C1InputPanel
 						// The navigator may cancel the delete through the event before the record
 						// is removed.
 						CancelEventArgs e = new CancelEventArgs();
-						this.GetNavigator().a(e);
+						this.GetNavigator().RaiseConfirmDelete(e);
 						if (!e.Cancel)
 						{
 							try
@@ -1067,7 +1080,7 @@ namespace C1.Win.C1InputPanel
 					{
 						try
 						{
-							this.GetNavigator().a(position);
+							this.GetNavigator().RaiseEditing(position);
 						}
 						catch (Exception ex)
 						{
@@ -1122,7 +1135,7 @@ namespace C1.Win.C1InputPanel
 			this.ApplyRecord();
 			try
 			{
-				this.GetNavigator().e();
+				this.GetNavigator().RaiseSaveData();
 			}
 			catch (Exception ex)
 			{
@@ -1131,7 +1144,7 @@ namespace C1.Win.C1InputPanel
 			// Called only when the position box can take focus in the element tree.
 			if (this.positionBox.IsEnabledInTree())
 			{
-				this.ad(false);
+				this.SetFocus(false);
 			}
 		}
 		internal void ReloadRecords()
@@ -1139,7 +1152,7 @@ namespace C1.Win.C1InputPanel
 			this.CancelRecord();
 			try
 			{
-				this.GetNavigator().d();
+				this.GetNavigator().RaiseReloadData();
 			}
 			catch (Exception ex)
 			{
@@ -1147,15 +1160,15 @@ namespace C1.Win.C1InputPanel
 			}
 			if (this.positionBox.IsEnabledInTree())
 			{
-				this.ad(false);
+				this.SetFocus(false);
 			}
 		}
 		private void ClearError()
 		{
-			if (this.cn())
+			if (this.HasValidationError())
 			{
-				this.g(string.Empty);
-				this.z(false);
+				this.SetErrorText(string.Empty);
+				this.SetValidationError(false);
 			}
 		}
 		/// <summary>
@@ -1171,13 +1184,13 @@ namespace C1.Win.C1InputPanel
 			int num;
 			// The message format receives the raw box text as argument {0}, formatted with the
 			// current culture.
-			if ((currencyManager != null) && (currencyManager.Count > 0) && ((!int.TryParse(this.positionBox.g(), out num) || (num <= 0)) || (num > currencyManager.Count)))
+			if ((currencyManager != null) && (currencyManager.Count > 0) && ((!int.TryParse(this.positionBox.GetText(), out num) || (num <= 0)) || (num > currencyManager.Count)))
 			{
-				this.g(string.Format(CultureInfo.CurrentCulture, this.errorMessageFormat, new object[]
+				this.SetErrorText(string.Format(CultureInfo.CurrentCulture, this.errorMessageFormat, new object[]
                 {
-                    this.positionBox.g()
+                    this.positionBox.GetText()
                 }));
-				this.z(true);
+				this.SetValidationError(true);
 				flag = false;
 			}
 			return flag;
@@ -1190,7 +1203,7 @@ namespace C1.Win.C1InputPanel
 		{
 			CurrencyManager currencyManager = this.GetNavigator().CurrencyManager;
 			int num;
-			if ((currencyManager != null) && int.TryParse(this.positionBox.g(), out num))
+			if ((currencyManager != null) && int.TryParse(this.positionBox.GetText(), out num))
 			{
 				num--;
 				if ((num >= 0) && (num < currencyManager.Count))
@@ -1202,7 +1215,7 @@ namespace C1.Win.C1InputPanel
 					try
 					{
 						this.GetNavigator().Position = num;
-						this.cb().al();
+						this.GetComponent().RaiseChangeCommitted();
 					}
 					catch (Exception ex)
 					{
@@ -1217,68 +1230,68 @@ namespace C1.Win.C1InputPanel
 		private void ResetPosition()
 		{
 			this.UpdatePosition();
-			this.cb().v();
+			this.GetComponent().RaiseChangeCanceled();
 			this.GetTextBox().SelectAll();
 		}
 		private void OnMoveFirstClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.MoveFirst);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.MoveFirst);
 		}
 		private void OnMovePreviousClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.MovePrevious);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.MovePrevious);
 		}
 		private void OnMoveNextClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.MoveNext);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.MoveNext);
 		}
 		private void OnMoveLastClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.MoveLast);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.MoveLast);
 		}
 		private void OnAddNewClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.AddNew);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.AddNew);
 		}
 		private void OnDeleteClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Delete);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Delete);
 		}
 		private void OnEditClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Edit);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Edit);
 		}
 		private void OnApplyClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Apply);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Apply);
 		}
 		private void OnCancelClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Cancel);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Cancel);
 		}
 		private void OnSaveClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Save);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Save);
 		}
 		private void OnReloadClick(object sender, EventArgs e)
 		{
-			this.GetNavigator().a(InputNavigatorButton.Reload);
+			this.GetNavigator().PerformButtonClick(InputNavigatorButton.Reload);
 		}
 		private void OnTextBoxTextChanged(object sender, EventArgs e)
 		{
-			this.p(true);
-			this.cb().RaiseTextChanged();
+			this.SetModified(true);
+			this.GetComponent().RaiseTextChanged();
 		}
 		private void OnTextBoxKeyDown(object sender, KeyEventArgs e)
 		{
-			this.cb().a(e);
+			this.GetComponent().RaiseKeyDown(e);
 			if (!e.Handled)
 			{
 				// Enter commits only if the text validates, and Escape restores the current
-				// position; both are always marked handled, even when bq() is false.
+				// position; both are always marked handled, even when IsEditing() is false.
 				if (e.KeyData == Keys.Return)
 				{
-					if (this.bq())
+					if (this.IsEditing())
 					{
 						if (this.ValidatePosition())
 						{
@@ -1290,7 +1303,7 @@ namespace C1.Win.C1InputPanel
 				}
 				if (e.KeyData == Keys.Escape)
 				{
-					if (this.bq())
+					if (this.IsEditing())
 					{
 						this.ResetPosition();
 					}
@@ -1335,7 +1348,7 @@ namespace C1.Win.C1InputPanel
 				else
 				{
 					// Keys other than the navigation keys return here, so they are neither handled
-					// nor followed by the positionBox.e() call.
+					// nor followed by the positionBox.FocusAndSelectAll() call.
 					if (!(e.KeyData == Keys.End))
 					{
 						return;
@@ -1347,36 +1360,36 @@ namespace C1.Win.C1InputPanel
 				}
 				// Runs after any navigation key, even when its button was disabled and no move
 				// took place.
-				this.positionBox.e();
+				this.positionBox.FocusAndSelectAll();
 				e.Handled = true;
 			}
 		}
 		private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
 		{
-			this.cb().a(e);
+			this.GetComponent().RaiseKeyPress(e);
 		}
 		private void OnTextBoxKeyUp(object sender, KeyEventArgs e)
 		{
-			this.cb().b(e);
+			this.GetComponent().RaiseKeyUp(e);
 		}
 		private void OnTextBoxGotFocus(object sender, EventArgs e)
 		{
-			if (!this.ce() && !this.b5())
+			if (!this.IsDisposing() && !this.IsDesignMode())
 			{
-				if (!this.br())
+				if (!this.IsFocused())
 				{
-					this.ah(true);
-					this.RefreshLayout();
-					this.cb().ak();
+					this.SetFocused(true);
+					this.UpdateLayout();
+					this.GetComponent().RaiseGotFocus();
 				}
 				// A focus change made with the keyboard selects all text; a mouse click instead
 				// defers selection to mouse-up.
-				if (!InputUtil.IsMouseDownInControl(this.positionBox.f()))
+				if (!InputUtil.IsMouseDownInControl(this.positionBox.GetTextBox()))
 				{
-					this.positionBox.f().SelectAll();
+					this.positionBox.GetTextBox().SelectAll();
 					return;
 				}
-				this.o(true);
+				this.SetSelectAllOnMouseUp(true);
 			}
 		}
 		private void OnTextBoxLostFocus(object sender, EventArgs e)
@@ -1384,30 +1397,30 @@ namespace C1.Win.C1InputPanel
 			// The selection is cleared so no highlight remains when the position box is not
 			// focused.
 			this.GetTextBox().Select(0, 0);
-			if (this.br())
+			if (this.IsFocused())
 			{
-				this.ah(false);
-				this.RefreshLayout();
-				this.cb().af();
+				this.SetFocused(false);
+				this.UpdateLayout();
+				this.GetComponent().RaiseLostFocus();
 			}
 		}
 		private void OnTextBoxMouseDown(object sender, MouseEventArgs e)
 		{
-			this.c(e, this.GetTextBox());
+			this.ForwardMouseDown(e, this.GetTextBox());
 		}
 		private void OnTextBoxMouseMove(object sender, MouseEventArgs e)
 		{
-			this.b(e, this.GetTextBox());
+			this.ForwardMouseMove(e, this.GetTextBox());
 		}
 		private void OnTextBoxMouseUp(object sender, MouseEventArgs e)
 		{
-			this.a(e, this.GetTextBox());
+			this.ForwardMouseUp(e, this.GetTextBox());
 			// Finishes the deferred click selection begun when focus was gained by the mouse.
-			if ((e.Button == MouseButtons.Left) && this.bm())
+			if ((e.Button == MouseButtons.Left) && this.IsSelectAllOnMouseUp())
 			{
-				this.positionBox.f().SelectAll();
+				this.positionBox.GetTextBox().SelectAll();
 			}
-			this.o(false);
+			this.SetSelectAllOnMouseUp(false);
 		}
 	}
 }
