@@ -192,6 +192,7 @@ namespace C1.Win.C1InputPanel
 		private bool saveEnabled;
 		private bool reloadEnabled;
 		private bool enabled = true;
+		private bool errorShown;
 		protected override void CreateChildElements()
 		{
 			base.CreateChildElements();
@@ -1165,11 +1166,20 @@ namespace C1.Win.C1InputPanel
 		}
 		private void ClearError()
 		{
-			if (this.HasValidationError())
+			if (this.IsErrorShown())
 			{
 				this.SetErrorText(string.Empty);
-				this.SetValidationError(false);
+				this.SetErrorShown(false);
 			}
+		}
+		/// <summary>True while the position box's text is out of range and the error text says so.</summary>
+		private bool IsErrorShown()
+		{
+			return this.errorShown;
+		}
+		private void SetErrorShown(bool value)
+		{
+			this.errorShown = value;
 		}
 		/// <summary>
 		/// Rejects text that is not an integer or falls outside 1..Count; for example with Count =
@@ -1190,7 +1200,7 @@ namespace C1.Win.C1InputPanel
                 {
                     this.positionBox.GetText()
                 }));
-				this.SetValidationError(true);
+				this.SetErrorShown(true);
 				flag = false;
 			}
 			return flag;
