@@ -24,14 +24,14 @@ namespace C1.Win.C1InputPanel
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public bool DroppedDown
     {
-      get { return XInputDropDown.DroppedDown; }
+      get { return XInputDropDown.IsPopupVisible(); }
       set 
       {
         // Closing is always allowed; opening happens only when InputUtil.CanClick permits,
         // otherwise the assignment is ignored.
         if (!value || InputUtil.CanClick(this))
         {
-          XInputDropDown.DroppedDown = value;
+          XInputDropDown.SetPopupVisible(value);
         }
       }
     }

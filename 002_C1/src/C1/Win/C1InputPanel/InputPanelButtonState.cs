@@ -5,43 +5,43 @@ using Brushes.Framework;
 
 namespace C1.Win.C1InputPanel
 {
-	internal class InputPanelButtonState : StateElement
+	internal class InputPanelButtonState : OrientedPanelBase
 	{
-		protected InputItem Owner;
+		protected DropDownHost Owner;
 
-		internal InputPanelButtonState(InputItem A_0)
+		internal InputPanelButtonState(DropDownHost A_0)
 		{
 			this.Owner = A_0;
 		}
 
 		public override void OnActivated(EventArgs A_0)
 		{
-			if (this.Owner is DropDownItem)
+			if (this.Owner is SplitButtonElement)
 			{
 				// Activating a drop-down item clears its button's hover before refreshing the
 				// drop-down.
-				DropDownItem bh = (DropDownItem)this.Owner;
-				bh.GetButtonElement().SetHovered(false);
-				bh.UpdateDropDown(bh.KeepsFocus());
+				SplitButtonElement bh = (SplitButtonElement)this.Owner;
+				bh.GetMenuPanel().SetHovered(false);
+				bh.SetDropDownOpen(bh.IsPopupVisible());
 			}
 			base.OnActivated(A_0);
 		}
 
 		public override void OnDeactivated(EventArgs A_0)
 		{
-			// Hover is kept only while the panel is active and the owner keeps focus; otherwise it
-			// is cleared, or handed to the drop-down button when the owner still has focus.
-			if (!this.Owner.IsPanelActive() || !this.Owner.KeepsFocus())
+			// Hover is kept only while the panel is active and the owner's drop-down is open; otherwise
+			// it is cleared, or handed to the drop-down button when the owner still has focus.
+			if (!this.Owner.IsPanelActive() || !this.Owner.IsPopupVisible())
 			{
 				if (!this.Owner.HasFocus())
 				{
 					this.SetHovered(false);
 					return;
 				}
-				if (this.Owner is DropDownItem && !this.Owner.KeepsFocus())
+				if (this.Owner is SplitButtonElement && !this.Owner.IsPopupVisible())
 				{
 					this.SetHovered(false);
-					((DropDownItem)this.Owner).GetButtonElement().SetHovered(true);
+					((SplitButtonElement)this.Owner).GetMenuPanel().SetHovered(true);
 				}
 			}
 		}
@@ -59,7 +59,7 @@ namespace C1.Win.C1InputPanel
 			// Only the left button activates; other buttons are ignored.
 			if (A_0.Button == MouseButtons.Left)
 			{
-				this.PerformAction();
+				this.RefreshState();
 			}
 		}
 
@@ -67,13 +67,13 @@ namespace C1.Win.C1InputPanel
 		{
 		}
 
-		protected override void PerformAction()
+		protected override void RefreshState()
 		{
-			this.Owner.PerformClick();
-			if (this.Owner.KeepsFocus())
+			this.Owner.UpdatePopup();
+			if (this.Owner.IsPopupVisible())
 			{
-				// Only items that keep focus reactivate their panel after the click.
-				this.Owner.GetPanel().Activate(true);
+				// Only items whose drop-down opened keep their panel hovered after the click.
+				this.Owner.GetPanel().SetHovered(true);
 			}
 		}
 
@@ -84,12 +84,12 @@ namespace C1.Win.C1InputPanel
 			if (this.IsPressed() ^ ((A_0 & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
 			{
 				this.Owner.GetElement().SetPressed(this.IsPressed());
-				this.Owner.OnPressedChanged();
+				this.Owner.UpdateLayout();
 			}
 			if (this.IsHovered() ^ ((A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
 			{
 				this.Owner.GetElement().SetHovered(this.IsHovered());
-				this.Owner.Invalidate();
+				this.Owner.UpdateLayout();
 			}
 		}
 	}

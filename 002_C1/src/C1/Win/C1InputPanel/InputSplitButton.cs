@@ -88,7 +88,7 @@ namespace C1.Win.C1InputPanel
 			// The click is forwarded to the button element only when InputUtil.CanClick allows it;
 			// otherwise the call does nothing.
 			if( InputUtil.CanClick( this ))
-				XInputSplitButton.GetButtonElement().OnClick();
+				XInputSplitButton.GetMenuPanel().PerformClick();
 		}
 
 		#endregion

@@ -22,7 +22,7 @@ namespace C1.Win.C1InputPanel
 			ElementCollection items = this.GetItems();
 			for (int i = 0; i < items.Count; i++)
 			{
-				((InputElement)(object)items.a(i)).ar();
+				((InputElement)(object)items.GetAt(i)).ReleaseResources();
 			}
 		}
 
@@ -36,15 +36,15 @@ namespace C1.Win.C1InputPanel
 			ElementCollection items = this.GetItems();
 			for (int i = 0; i < items.Count; i++)
 			{
-				((InputElement)(object)items.a(i)).a(theme);
+				((InputElement)(object)items.GetAt(i)).ApplyStyle(theme);
 			}
 		}
 
-		public override bool IsReady()
+		public override bool IsEnabledInTree
 		{
-			// Ready only when both this panel's own check and the owner's check pass; the owner is
+			// Enabled only while both this panel and its owner are enabled; the owner is
 			// dereferenced without a null check, so the constructor must receive a non-null owner.
-			return this.di() && this.owner.IsReady();
+			get { return this.IsEnabled() && this.owner.IsEnabledInTree; }
 		}
 	}
 }

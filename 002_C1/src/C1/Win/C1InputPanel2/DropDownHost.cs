@@ -18,21 +18,22 @@ namespace C1.Win.C1InputPanel
         private bool keepOpen;
         private bool toolTipsEnabled;
         private bool suppressed;
+        private bool editable;
 
 		internal DropDownHost(InputDropDown owner) : base(owner)
 		{
 		}
 
-		protected override void ImageAlignment()
+		protected override void CreateChildElements()
 		{
-			base.ImageAlignment();
+			base.CreateChildElements();
 
 			// The button state and item panel are created once, after the base set-up.
 			buttonState = CreatePanel();
 			content = CreateDropDownContent();
 		}
 
-		internal override void ReleaseControl()
+		internal override void ReleaseResources()
 		{
 			// The popup is disposed before the item panel is released. Afterwards content is null,
 			// so IsEmpty and the attach and detach helpers must not run again.
@@ -84,6 +85,17 @@ namespace C1.Win.C1InputPanel
 			return showing;
 		}
 
+		/// <summary>True when the user types into the element, as into a combo box with a text box.</summary>
+		internal bool IsEditable()
+		{
+			return editable;
+		}
+
+		internal void SetEditable(bool value)
+		{
+			editable = value;
+		}
+
 		internal bool IsSuppressed()
 		{
 			return suppressed;
@@ -97,6 +109,12 @@ namespace C1.Win.C1InputPanel
 		internal bool IsPopupVisible()
 		{
 			return popup != null && popup.Visible;
+		}
+
+		/// <summary>True while a form of the application is active, so the drop-down button may stay hovered.</summary>
+		internal bool IsPanelActive()
+		{
+			return Form.ActiveForm != null;
 		}
 
 		internal void SetPopupVisible(bool value)
@@ -372,30 +390,30 @@ namespace C1.Win.C1InputPanel
 		{
 		}
 
-		internal override int ImageScaling()
+		internal override int GetElementHeight()
 		{
 			// Returns -1 while the panel's height is fixed; otherwise it returns the current
 			// height.
 			return GetPanel().IsHeightFixed() ? -1 : GetPanel().Height();
 		}
 
-		internal override void SetSelectionStart(int value)
+		internal override void SetElementHeight(int value)
 		{
 			GetPanel().SetHeight(value);
 		}
 
-		internal override int GetSelectionLength()
+		internal override int GetElementWidth()
 		{
 			// Returns -1 while the panel's width is fixed; otherwise it returns the current width.
 			return GetPanel().IsWidthFixed() ? -1 : GetPanel().Width();
 		}
 
-		internal override void SetSelectionLength(int value)
+		internal override void SetElementWidth(int value)
 		{
 			GetPanel().SetWidth(value);
 		}
 
-		internal override Element2 GetHostElement()
+		internal override Element2 GetElement()
 		{
 			return this.GetPanel();
 		}

@@ -33,7 +33,7 @@ namespace C1.Win.C1InputPanel
     protected override void CreateChildElements()
     {
       base.CreateChildElements();
-      this.u(true);
+      this.AutoEllipsis = true;
       this.BuildElements();
     }
 
@@ -55,7 +55,7 @@ namespace C1.Win.C1InputPanel
       this.imageCell.Children().Add(this.imageElement);
       this.textCell.Children().Add(this.textElement);
       this.arrowCell.Children().Add(this.arrowElement);
-      // Both cells start hidden. When b9() is false, SetText, SetImage and OnPopupHidden show
+      // Both cells start hidden. When IsMenuLayout() is false, SetText, SetImage and OnPopupHidden show
       // them.
       this.imageCell.SetVisible(false);
       this.textCell.SetVisible(false);
@@ -63,34 +63,34 @@ namespace C1.Win.C1InputPanel
 
     protected override void OnPopupHidden()
     {
-      // When b9() is false, both cells are shown whatever their content.
-      if (this.b9())
+      // When IsMenuLayout() is false, both cells are shown whatever their content.
+      if (this.IsMenuLayout())
         return;
       this.textCell.SetVisible(true);
       this.imageCell.SetVisible(true);
-      this.s(true);
+      this.SetMenuLayout(true);
     }
 
     /// <summary>
-    /// When b9() holds, these report the defaults instead of the stored settings.
+    /// When IsMenuLayout() holds, these report the defaults instead of the stored settings.
     /// </summary>
     Size IImageLayoutProvider.ImageSize()
     {
-      if (!this.b9())
+      if (!this.IsMenuLayout())
         return this.GetImageSize();
       return InputUtil.NotSetSize;
     }
 
     InputImageAlignment IImageLayoutProvider.ImageAlignment()
     {
-      if (!this.b9())
+      if (!this.IsMenuLayout())
         return this.GetImageAlignment();
       return InputImageAlignment.MiddleCenter;
     }
 
     InputImageScaling IImageLayoutProvider.ImageScaling()
     {
-      if (!this.b9())
+      if (!this.IsMenuLayout())
         return this.GetImageScaling();
       return InputImageScaling.Scale;
     }
@@ -104,23 +104,23 @@ namespace C1.Win.C1InputPanel
     {
       this.textElement.Text(A_0);
       // A_0 must not be null. The text cell is shown only for non-empty text.
-      if (!this.b9())
+      if (!this.IsMenuLayout())
         this.textCell.SetVisible(A_0.Length > 0);
       this.RequestLayout();
     }
 
     internal Image GetImage()
     {
-      return this.imageElement.b();
+      return this.imageElement.GetImage();
     }
 
     internal void SetImage(Image A_0)
     {
       // A null image hides the image cell.
-      if (this.imageElement.b() == A_0)
+      if (this.imageElement.GetImage() == A_0)
         return;
-      this.imageElement.a(A_0);
-      if (!this.b9())
+      this.imageElement.SetImage(A_0);
+      if (!this.IsMenuLayout())
         this.imageCell.SetVisible(A_0 != null);
       this.RequestLayout();
     }
@@ -135,7 +135,7 @@ namespace C1.Win.C1InputPanel
       if (object.ReferenceEquals((object) this.customImage, (object) A_0))
         return;
       this.customImage = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal int GetImageIndex()
@@ -152,7 +152,7 @@ namespace C1.Win.C1InputPanel
       if (A_0 >= 0)
         this.imageKey = string.Empty;
       this.imageIndex = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal string GetImageKey()
@@ -169,7 +169,7 @@ namespace C1.Win.C1InputPanel
       if (A_0.Length > 0)
         this.imageIndex = -1;
       this.imageKey = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal Size GetImageSize()
@@ -182,7 +182,7 @@ namespace C1.Win.C1InputPanel
       if (this.imageSize.Width == A_0.Width && this.imageSize.Height == A_0.Height)
         return;
       this.imageSize = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal InputImageAlignment GetImageAlignment()
@@ -195,7 +195,7 @@ namespace C1.Win.C1InputPanel
       if (this.imageAlignment == A_0)
         return;
       this.imageAlignment = A_0;
-      this.bt();
+      this.ResetStyleCache();
     }
 
     internal InputImageScaling GetImageScaling()
@@ -208,17 +208,60 @@ namespace C1.Win.C1InputPanel
       if (this.imageScaling == A_0)
         return;
       this.imageScaling = A_0;
-      this.bt();
+      this.ResetStyleCache();
+    }
+
+    // The settings as the component reads and sets them.
+    internal string Text
+    {
+      get { return this.GetText(); }
+      set { this.SetText(value); }
+    }
+
+    internal Image Image
+    {
+      get { return this.GetCustomImage(); }
+      set { this.SetCustomImage(value); }
+    }
+
+    internal int ImageIndex
+    {
+      get { return this.GetImageIndex(); }
+      set { this.SetImageIndex(value); }
+    }
+
+    internal string ImageKey
+    {
+      get { return this.GetImageKey(); }
+      set { this.SetImageKey(value); }
+    }
+
+    internal Size ImageSize
+    {
+      get { return this.GetImageSize(); }
+      set { this.SetImageSize(value); }
+    }
+
+    internal InputImageAlignment ImageAlign
+    {
+      get { return this.GetImageAlignment(); }
+      set { this.SetImageAlignment(value); }
+    }
+
+    internal InputImageScaling ImageScaling
+    {
+      get { return this.GetImageScaling(); }
+      set { this.SetImageScaling(value); }
     }
 
     internal InputMenu GetMenu()
     {
-      return (InputMenu) this.cb();
+      return (InputMenu) this.GetComponent();
     }
 
     internal override bool CanClose()
     {
-      return this.b9();
+      return this.IsMenuLayout();
     }
 
     internal override InputPanelButtonState CreatePanel()
@@ -228,7 +271,7 @@ namespace C1.Win.C1InputPanel
 
     internal override ItemsPanelBase CreateDropDownContent()
     {
-      return new o(this);
+      return new MenuItemsPanel(this);
     }
 
     internal override PopupState CreatePopup()
@@ -239,10 +282,10 @@ namespace C1.Win.C1InputPanel
     internal override void ApplyStyle(VisualStyleTheme A_0)
     {
       // The image is resolved before styling so that the branch below can rescale it.
-      this.SetImage(this.a(this.GetCustomImage(), this.GetImageIndex(), this.GetImageKey()));
-      InputStyle style = this.cb().Style;
+      this.SetImage(this.ResolveImage(this.GetCustomImage(), this.GetImageIndex(), this.GetImageKey()));
+      InputStyle style = this.GetComponent().Style;
       this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.OuterElement)));
-      if (this.b4())
+      if (this.IsInMenu())
       {
         this.OnPopupHidden();
         this.GetPanel().SetStyle(A_0.GetMenuStyle(MenuStyles.ItemInner));
@@ -261,7 +304,7 @@ namespace C1.Win.C1InputPanel
       }
       else
       {
-        this.by();
+        this.ApplyDefaultMargin();
         TextStyle textStyle = A_0.GetMenuStyle(MenuStyles.DropDownElement);
         this.GetPanel().SetStyle(textStyle);
         this.dockPanel.SetStyle(A_0.GetMenuStyle(MenuStyles.DockPanel));
@@ -280,20 +323,20 @@ namespace C1.Win.C1InputPanel
 
     internal override void UpdateLayout()
     {
-      if (!this.b9())
+      if (!this.IsMenuLayout())
         return;
       this.SetHovered(this.GetPanel().IsHovered());
     }
 
     protected override void OnStateChanged(Element2.ElementState A_0)
     {
-      if (this.b9() && !this.cb().Initializing && this.IsHovered() ^ (A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
+      if (this.IsMenuLayout() && !this.GetComponent().Initializing && this.IsHovered() ^ (A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
         this.imageCell.SetStateFlag(Element2.ElementState.Hovered, this.IsHovered(), false);
     }
 
     internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
     {
-      if (this.b9())
+      if (this.IsMenuLayout())
         return;
       Rectangle focusBounds = A_1.GetElementBounds(this.dockPanel);
       Rectangle rectangle = A_1.GetElementBounds(this.textCell);
@@ -304,22 +347,22 @@ namespace C1.Win.C1InputPanel
       ControlPaint.DrawFocusRectangle(A_0, focusBounds, Color.Black, Color.White);
     }
 
-    public override void OnGotFocus2(EventArgs A_0)
+    public override void OnEnter(EventArgs A_0)
     {
       this.SetDropDownOpen(true);
-      base.OnGotFocus2(A_0);
+      base.OnGotFocus(A_0);
       // While the popup is suspended, no focus events are raised to the component.
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
         return;
-      this.cb().RaiseGotFocus();
+      this.GetComponent().RaiseGotFocus();
     }
 
-    public override void OnLostFocus(EventArgs A_0)
+    public override void OnLeave(EventArgs A_0)
     {
       this.SetDropDownOpen(false);
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
         return;
-      this.cb().RaiseLostFocus();
+      this.GetComponent().RaiseLostFocus();
     }
 
     public override bool OnPreviewKey(Keys A_0)
@@ -332,7 +375,7 @@ namespace C1.Win.C1InputPanel
 
     public override void OnKeyDown2(KeyEventArgs A_0)
     {
-      this.cb().RaiseKeyDown(A_0);
+      this.GetComponent().RaiseKeyDown(A_0);
       if (A_0.Handled)
         return;
       this.HandleOpenKey(A_0);
@@ -340,7 +383,7 @@ namespace C1.Win.C1InputPanel
 
     public override void OnKeyUp2(KeyEventArgs A_0)
     {
-      this.cb().RaiseKeyUp(A_0);
+      this.GetComponent().RaiseKeyUp(A_0);
       if (A_0.Handled)
         return;
       this.HandleNavigationKey(A_0);
@@ -348,12 +391,12 @@ namespace C1.Win.C1InputPanel
 
     public override void OnKeyPress2(KeyPressEventArgs A_0)
     {
-      this.cb().RaiseKeyPress(A_0);
+      this.GetComponent().RaiseKeyPress(A_0);
     }
 
-    internal o GetCellLayout()
+    internal MenuItemsPanel GetDropDownElement()
     {
-      return (o) this.GetContent();
+      return (MenuItemsPanel) this.GetContent();
     }
 
     internal InputPanelNavigator GetSubmenu()
@@ -361,7 +404,7 @@ namespace C1.Win.C1InputPanel
       return (InputPanelNavigator) this.GetPopup();
     }
 
-    protected virtual void SetDropDownOpen(bool A_0)
+    internal virtual void SetDropDownOpen(bool A_0)
     {
       this.GetPanel().SetHovered(A_0);
     }
@@ -371,7 +414,7 @@ namespace C1.Win.C1InputPanel
       // Only exact Return, Space, F4 or Alt+Down open the item, so Shift+Return does nothing here.
       if (A_0.KeyData != Keys.Return && A_0.KeyData != Keys.Space && (A_0.KeyData != Keys.F4 && (A_0.KeyCode != Keys.Down || A_0.Modifiers != Keys.Alt)))
         return;
-      this.GetPanel().e();
+      this.GetPanel().PerformClick();
       A_0.Handled = true;
     }
 
@@ -382,7 +425,7 @@ namespace C1.Win.C1InputPanel
     {
     }
 
-    internal override bool CanProcessMnemonic(char A_0)
+    internal override bool MatchMnemonic(char A_0)
     {
       // Matches only when visible and enabled in the tree, using the &-prefixed character in the
       // text.
@@ -394,7 +437,7 @@ namespace C1.Win.C1InputPanel
     internal override bool ProcessMnemonic(char A_0)
     {
       // Always reports the mnemonic as handled.
-      this.GetPanel().e();
+      this.GetPanel().PerformClick();
       return true;
     }
   }

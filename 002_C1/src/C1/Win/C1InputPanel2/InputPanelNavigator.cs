@@ -117,7 +117,7 @@ namespace C1.Win.C1InputPanel
 
 		protected override Image GetBackgroundImage()
 		{
-			return GetOwner().GetContainer().InputPanel.XInputPanel.Style.GetMenuPopupBackground();
+			return GetOwner().GetComponent().InputPanel.XInputPanel.Style().GetMenuPopupBackground();
 		}
 
 		internal override XView CreateView()
@@ -170,7 +170,7 @@ namespace C1.Win.C1InputPanel
 
 			// Alt+Up closes only a top-level menu; in a nested menu the key is left unhandled.
 			if (e.Modifiers == Keys.Alt && e.KeyCode == Keys.Up &&
-			   !_owner.IsNestedMenu() && !e.Handled)
+			   !_owner.IsMenuLayout() && !e.Handled)
 			{
 				e.Handled = true;
 
@@ -215,7 +215,7 @@ namespace C1.Win.C1InputPanel
 
 					case Keys.Left:
 						// In a top-level menu Left is left unhandled so the caller can process it.
-						if (_owner.IsNestedMenu())
+						if (_owner.IsMenuLayout())
 						{
 							CloseMenu();
 							e.Handled = true;
@@ -338,6 +338,8 @@ namespace C1.Win.C1InputPanel
 			internal InputView(InputPanelNavigator navigator)
 			{
 				_navigator = navigator;
+				// The popup's view takes no focus, so the menu's owner keeps it.
+				SetStyle(ControlStyles.Selectable, false);
 			}
 
 			protected override void OnMouseDown(MouseEventArgs e)

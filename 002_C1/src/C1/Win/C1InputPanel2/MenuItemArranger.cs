@@ -15,9 +15,9 @@ namespace C1.Win.C1InputPanel
     /// <summary>
     /// After the base step, the submenu's first entry is selected.
     /// </summary>
-    internal override void e()
+    internal override void PerformClick()
     {
-      base.e();
+      base.PerformClick();
       this.GetOwner().GetSubmenu().SelectFirst();
     }
   }

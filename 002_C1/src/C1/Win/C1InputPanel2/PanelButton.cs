@@ -18,7 +18,7 @@ namespace C1.Win.C1InputPanel
 			get { return owner; }
 		}
 
-		public override void OnClick3(EventArgs e)
+		public override void OnDeactivated(EventArgs e)
 		{
 			if (!owner.HasFocus())
 			{
@@ -27,31 +27,31 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		public override void OnMouseDown(MouseEventArgs e)
+		public override void OnMouseUp2(MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Left && (owner.IsDroppedDown() || IsPressed()))
+			if (e.Button == MouseButtons.Left && (owner.IsPopupVisible() || IsPressed()))
 			{
-				owner.ToggleDropDown(true);
+				owner.SetPopupVisible(false);
 				RefreshState();
 			}
 		}
 
 		protected override void RefreshState()
 		{
-			if (owner.IsDroppedDown() || owner.CanFocusElement() == false || owner.HasFocus())
+			if (owner.IsPopupVisible() || owner.IsFocusable == false || owner.HasFocus())
 			{
 				SetPressed(false);
 
-				if (owner.IsDroppedDown() == false)
+				if (owner.IsPopupVisible() == false)
 				{
 					SetHovered(false);
 				}
 
-				owner.OnFocusEntered();
+				owner.Close();
 
 				// Hover is restored only while closed and with the panel not disposed; it follows
 				// focus or the pointer still over the arrow.
-				if (owner.IsDroppedDown() == false && owner.GetInputPanel().IsDisposed == false)
+				if (owner.IsPopupVisible() == false && owner.GetInputPanel().IsDisposed == false)
 				{
 					SetHovered(owner.HasFocus() || InputUtil.IsElementHot(this));
 				}
@@ -68,7 +68,7 @@ namespace C1.Win.C1InputPanel
 				if (IsPressed() ^ (((A_0 & Element2.ElementState.Pressed) == Element2.ElementState.Pressed)))
 				{
 					owner.SetPressed(IsPressed());
-					owner.RefreshButtons();
+					owner.RefreshMenu();
 				}
 
 				// hot has changed

@@ -7,7 +7,7 @@ namespace C1.Win.C1InputPanel
     /// <summary>
     /// Split button element: the main part (buttonPanel) fills the dock panel and the arrow part
     /// (GetPanel()) is docked to its right. Each part keeps its own hover and press state and its
-    /// own style. Styles and key handling branch on base.b9().
+    /// own style. Styles and key handling branch on base.IsMenuLayout().
     /// </summary>
     internal class SplitButtonElement : InputMenuElement
     {
@@ -17,7 +17,7 @@ namespace C1.Win.C1InputPanel
         {
         }
 
-        protected override void ImageSize()
+        protected override void BuildElements()
         {
             this.dockPanel = new DockPanel();
             this.buttonPanel = new PanelButton(this);
@@ -25,7 +25,7 @@ namespace C1.Win.C1InputPanel
             this.imageElement = new StyleApplier(this);
             this.textCell = new HorizontalStack();
             this.textElement = new EllipsizedTextRenderer(this);
-            this.textElement.a(string.Empty);
+            this.textElement.Text(string.Empty);
             this.arrowElement = new HorizontalStack();
             this.Children().Add(this.dockPanel);
             this.dockPanel.AddDocked(this.GetPanel(), DockStyle.Right);
@@ -46,10 +46,10 @@ namespace C1.Win.C1InputPanel
 
         internal override void ApplyStyle(VisualStyleTheme theme)
         {
-            this.SetImage(this.a(base.GetCustomImage(), base.GetImageIndex(), base.GetImageKey()));
+            this.SetImage(this.ResolveImage(base.GetCustomImage(), base.GetImageIndex(), base.GetImageKey()));
             this.ApplyButtonStyles(theme);
-            InputStyle style = base.cb().Style;
-            if (base.b9())
+            InputStyle style = base.GetComponent().Style;
+            if (base.IsMenuLayout())
             {
                 this.SetStyle(style.ReadStyleFrom(theme.GetMenuStyle(MenuStyles.ItemSplitOuter)));
                 this.dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
@@ -67,7 +67,7 @@ namespace C1.Win.C1InputPanel
             else
             {
                 this.SetStyle(style.ReadStyleFrom(theme.GetMenuStyle(MenuStyles.SplitOuter)));
-                base.by();
+                base.ApplyDefaultMargin();
                 this.dockPanel.SetStyle(theme.GetMenuStyle(MenuStyles.SplitDockPanel));
                 this.imageCell.SetStyle(theme.GetMenuStyle(MenuStyles.ImageCell));
                 this.textCell.SetStyle(theme.GetMenuStyle(MenuStyles.TextCell));
@@ -81,11 +81,11 @@ namespace C1.Win.C1InputPanel
 
         internal override void DrawFocusRectangle(Graphics g, C1InputPanel panel)
         {
-            if (!base.b9())
+            if (!base.IsMenuLayout())
             {
                 // The focus rectangle is drawn only around the main part, inset 2 px on each side.
                 // A 40x20 part gets a 36x16 rectangle.
-                Rectangle focusBounds = panel.c(this.buttonPanel);
+                Rectangle focusBounds = panel.GetElementBounds(this.buttonPanel);
                 focusBounds.Inflate(-2, -2);
                 ControlPaint.DrawFocusRectangle(g, focusBounds, Color.Black, Color.White);
             }
@@ -96,7 +96,7 @@ namespace C1.Win.C1InputPanel
         /// both parts are never highlighted at once. The open flag only matters when neither part
         /// is hot; then it drives the main part's hover.
         /// </summary>
-        protected override void SetDropDownOpen(bool open)
+        internal override void SetDropDownOpen(bool open)
         {
             if (InputUtil.IsElementHot(this.buttonPanel))
             {
@@ -121,31 +121,31 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal override bool ProcessMnemonic(char charCode)
         {
-            base.GetPanel().e();
+            base.GetPanel().PerformClick();
             return true;
         }
 
-        public override bool ProcessKeyCombo(Keys keyData)
+        public override bool ProcessDialogKey(Keys keyData)
         {
-            // Shift+Escape while the main part is pressed (b9 false) is claimed here so the base
+            // Shift+Escape while the main part is pressed (not in menu layout) is claimed here so the base
             // does not act on it. HandleNavigationKey releases the press.
-            if ((keyData == (Keys.Shift | Keys.Escape)) && (!base.b9() && this.GetMenuPanel().IsPressed()))
+            if ((keyData == (Keys.Shift | Keys.Escape)) && (!base.IsMenuLayout() && this.GetMenuPanel().IsPressed()))
             {
                 return true;
             }
-            return base.ProcessKeyCombo(keyData);
+            return base.ProcessDialogKey(keyData);
         }
 
-        internal override bool CanProcessMnemonic(char charCode)
+        internal override bool MatchMnemonic(char charCode)
         {
             return ((this.IsVisibleInTree() && this.IsEnabledInTree()) && Control.IsMnemonic(charCode, base.GetText()));
         }
 
         internal void SetHighlight(bool highlight)
         {
-            if (base.b9())
+            if (base.IsMenuLayout())
             {
-                // Only applies when b9 is true. The element stays hovered while either part is
+                // Only applies in menu layout. The element stays hovered while either part is
                 // hovered, even when highlight is false.
                 base.SetHovered((highlight || this.GetMenuPanel().IsHovered()) || base.GetPanel().IsHovered());
             }
@@ -154,19 +154,19 @@ namespace C1.Win.C1InputPanel
         protected override void HandleOpenKey(KeyEventArgs e)
         {
             // Space, F4 and Alt+Down act on the arrow part. Shift+Space presses the main part, or
-            // calls e() on it when b9 is true. Enter acts on the main part. The KeyData
+            // clicks it in menu layout. Enter acts on the main part. The KeyData
             // comparisons are exact, so Shift+Space skips the first branch and Ctrl+Space matches
             // nothing.
             if (((e.KeyData == Keys.Space) || (e.KeyData == Keys.F4)) || ((e.KeyCode == Keys.Down) && (e.Modifiers == Keys.Alt)))
             {
-                base.GetPanel().e();
+                base.GetPanel().PerformClick();
                 e.Handled = true;
             }
             else if ((e.KeyCode == Keys.Space) && (e.Modifiers == Keys.Shift))
             {
-                if (base.b9())
+                if (base.IsMenuLayout())
                 {
-                    this.GetMenuPanel().e();
+                    this.GetMenuPanel().PerformClick();
                 }
                 else
                 {
@@ -176,7 +176,7 @@ namespace C1.Win.C1InputPanel
             }
             else if (e.KeyData == Keys.Return)
             {
-                this.GetMenuPanel().e();
+                this.GetMenuPanel().PerformClick();
                 e.Handled = true;
             }
         }
@@ -190,14 +190,14 @@ namespace C1.Win.C1InputPanel
 
         protected override void HandleNavigationKey(KeyEventArgs e)
         {
-            // Shift+Space while pressed calls e() on the main part, completing the press begun in
+            // Shift+Space while pressed clicks the main part, completing the press begun in
             // HandleOpenKey. Shift+Escape drops the press instead.
-            if (((!base.b9() && this.GetMenuPanel().IsPressed()) && ((e.Modifiers == Keys.Shift) && (e.KeyCode == Keys.Space))) && this.GetMenuPanel().IsPressed())
+            if (((!base.IsMenuLayout() && this.GetMenuPanel().IsPressed()) && ((e.Modifiers == Keys.Shift) && (e.KeyCode == Keys.Space))) && this.GetMenuPanel().IsPressed())
             {
-                this.GetMenuPanel().e();
+                this.GetMenuPanel().PerformClick();
                 e.Handled = true;
             }
-            else if (((!base.b9() && this.GetMenuPanel().IsPressed()) && ((e.Modifiers == Keys.Shift) && (e.KeyCode == Keys.Escape))) && this.GetMenuPanel().IsPressed())
+            else if (((!base.IsMenuLayout() && this.GetMenuPanel().IsPressed()) && ((e.Modifiers == Keys.Shift) && (e.KeyCode == Keys.Escape))) && this.GetMenuPanel().IsPressed())
             {
                 this.GetMenuPanel().SetPressed(false);
                 e.Handled = true;
@@ -207,10 +207,10 @@ namespace C1.Win.C1InputPanel
         internal void RefreshMenu()
         {
             // Does nothing when there is no input panel or no theme.
-            C1InputPanel inputPanel = base.cb().InputPanel;
+            C1InputPanel inputPanel = base.GetComponent().InputPanel;
             if (inputPanel != null)
             {
-                VisualStyleTheme xInputPanel = inputPanel.XInputPanel.k();
+                VisualStyleTheme xInputPanel = inputPanel.XInputPanel.Style();
                 if (xInputPanel != null)
                 {
                     this.ApplyButtonStyles(xInputPanel);
@@ -220,13 +220,13 @@ namespace C1.Win.C1InputPanel
 
         private void ApplyButtonStyles(VisualStyleTheme theme)
         {
-            if (base.b4())
+            if (base.IsInMenu())
             {
                 base.OnPopupHidden();
             }
             TextStyle element = null;
             TextStyle element2 = null;
-            if (!base.b9())
+            if (!base.IsMenuLayout())
             {
                 element = theme.GetMenuStyle(MenuStyles.SplitButton);
                 element2 = theme.GetMenuStyle(MenuStyles.SplitDropDown);
@@ -251,13 +251,13 @@ namespace C1.Win.C1InputPanel
 
         internal InputSplitButton GetOwner()
         {
-            return (InputSplitButton) base.cb();
+            return (InputSplitButton) base.GetComponent();
         }
 
         /// <summary>
         /// Returns the dock panel height, or -1 when the height is fixed.
         /// </summary>
-        internal override int ImageScaling()
+        internal override int GetElementHeight()
         {
             if (!this.dockPanel.IsHeightFixed())
             {
@@ -266,7 +266,7 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void SetSelectionStart(int value)
+        internal override void SetElementHeight(int value)
         {
             this.dockPanel.SetHeight(value);
         }
@@ -274,7 +274,7 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// Returns the dock panel width, or -1 when the width is fixed.
         /// </summary>
-        internal override int GetSelectionLength()
+        internal override int GetElementWidth()
         {
             if (!this.dockPanel.IsWidthFixed())
             {
@@ -283,20 +283,20 @@ namespace C1.Win.C1InputPanel
             return -1;
         }
 
-        internal override void SetSelectionLength(int value)
+        internal override void SetElementWidth(int value)
         {
             this.dockPanel.SetWidth(value);
         }
 
-        internal override Element2 GetHostElement()
+        internal override Element2 GetElement()
         {
             return this.dockPanel;
         }
 
-        internal override void OnFocusEntered()
+        internal override void Close()
         {
-            base.OnFocusEntered();
-            this.GetOwner().b(true);
+            base.Close();
+            this.GetOwner().RaiseClick(true);
         }
 
         internal override void HideToolTipsBeforeShow()
@@ -318,7 +318,7 @@ namespace C1.Win.C1InputPanel
             {
                 this.GetPanel().SetHovered(false);
                 this.GetMenuPanel().SetHovered(true);
-                InputElement.a(null);
+                InputElement.SetLastActive(null);
             }
             this.RefreshMenu();
             this.SetHighlight(false);
