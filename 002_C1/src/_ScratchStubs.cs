@@ -1,6 +1,4 @@
 namespace C1.Win.C1InputPanel {
 using Brushes.Framework;
-internal class EditElement : InputElement { internal EditElement() : base(null) {} internal class NativeTextBox : System.Windows.Forms.TextBox {} }
-internal class ParsedNumber { }
 }
 namespace Framework.Html { using Brushes.Framework; internal class HtmlReader {} internal class HtmlContainer : Element2 {} internal class VisualElement : Element2 {} internal class TableView : Element2 {} internal class ResourceFetcher {} }

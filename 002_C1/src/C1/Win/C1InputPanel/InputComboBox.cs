@@ -36,7 +36,7 @@ namespace C1.Win.C1InputPanel
 		internal override void CreateElement()
 		{
 			base.XInputElement = new InputComboBoxElement(this);
-			XInputElement.ElementWidth = 100;
+			XInputElement.SetElementWidth(100);
 			((Element2)XInputElement).SetWidth(100);
 		}
 
@@ -73,7 +73,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override ElementCollection GetElements()
 		{
-			return XInputComboBox.DropDownList.Elements;
+			return XInputComboBox.GetDropDownContent().GetItems();
 		}
 
 
@@ -798,8 +798,8 @@ namespace C1.Win.C1InputPanel
 
 					InputComboBoxElement element = this.XInputComboBox;
 					element.ItemsOutdated = true;
-					element.IsModified = false;
-					element.SetSelectedListItem(null, false);
+					element.SetModified(false);
+					element.HighlightItem(null, false);
 					if (!UpdateListPosition)
 						element.SelectedListItem = null;
 					else if (oldPosition >= 0 || !HasActiveBinding)
@@ -825,7 +825,7 @@ namespace C1.Win.C1InputPanel
 					itemCollection.Add(new InputOption(GetItemText(items[i])));
 				}
 				XInputElement.ItemsOutdated = false;
-				XInputComboBox.InternalUpdateItems();
+				XInputComboBox.RebuildItemList();
 				if (valueProperty != null)
 				{
 					if (oldSelectedValue is DBNull)
@@ -1042,7 +1042,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		[
 		LocalizedCategory("Appearance"),
-		DefaultValue(HorizontalAlignment.Left),
+		DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
 		Localizable(true),
 		LocalizedDescription("InputComboBox.TextAlign", "Specifies how text is aligned in the InputComboBox.")
 		]
@@ -1153,12 +1153,12 @@ namespace C1.Win.C1InputPanel
 	    ]
         public bool ReadOnly
 	    {
-	        get { return XInputElement.IsReadOnly; }
+	        get { return XInputElement.IsReadOnly(); }
             set
             {
-                if (XInputElement.IsReadOnly != value)
+                if (XInputElement.IsReadOnly() != value)
                 {
-                    XInputElement.IsReadOnly = value;
+                    XInputElement.SetReadOnly(value);
                     UpdateReadOnly();
                 }
             }
@@ -1181,7 +1181,7 @@ namespace C1.Win.C1InputPanel
 				if (setSelectedIndex != int.MaxValue)
 					return setSelectedIndex;
 
-				return XInputComboBox.SelectedIndex;
+				return XInputComboBox.GetSelectedIndex();
 			}
 			set
 			{
@@ -1231,7 +1231,7 @@ namespace C1.Win.C1InputPanel
 			{
 				InputOptionElement item = this.XInputComboBox.SelectedListItem;
 				if (item != null)
-					return (InputOption)item.ItemUI;
+					return (InputOption)item.GetComponent();
 
 				return null;
 			}
@@ -1260,7 +1260,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputComboBox.HighlightedIndex;
+				return XInputComboBox.GetHighlightedIndex();
 			}
 			set
 			{
@@ -1293,7 +1293,7 @@ namespace C1.Win.C1InputPanel
 			{
 				InputOptionElement item = this.XInputComboBox.HighlightedListItem;
 				if (item != null)
-					return (InputOption)item.ItemUI;
+					return (InputOption)item.GetComponent();
 
 				return null;
 			}

@@ -30,6 +30,12 @@ namespace C1.Win.C1InputPanel
         private DockPanel dockPanel;
         private HorizontalStack dropDownCell;
         private HorizontalStack dropDownArrow;
+        private bool textFromSelection;
+        private bool autoCompletePending;
+        private bool rebuildingItems;
+        private bool itemListValid;
+        private bool openedByKeyboard;
+        private bool errorShown;
 
         internal InputComboBoxElement(InputComboBox A_0) : base(A_0)
         {
@@ -52,14 +58,14 @@ namespace C1.Win.C1InputPanel
             this.editor = null;
         }
 
-        protected override void ImageAlignment()
+        protected override void CreateChildElements()
         {
-            base.ImageAlignment();
-            this.u(true);
-            this.v(true);
-            this.ae(true);
-            // The initial tree is the one ApplyEditableLayout builds when cc() is true, matching
-            // ae(true) above.
+            base.CreateChildElements();
+            this.AutoEllipsis = true;
+            this.UpdateListPosition = true;
+            this.SetEditable(true);
+            // The initial tree is the one ApplyEditableLayout builds when IsEditable() is true, matching
+            // SetEditable(true) above.
             this.dockPanel = new ElementKeyHandler(this);
             this.editor = new PositionTextBox(this);
             this.textCell = new HorizontalStack();
@@ -74,7 +80,7 @@ namespace C1.Win.C1InputPanel
             this.textCell.Children().Add(this.textRun);
             this.dropDownCell.Children().Add(this.dropDownArrow);
             this.dataMappingFormat = InputPanelDefaults.InvalidValueMessage;
-            System.Windows.Forms.TextBox textBox = this.editor.f();
+            System.Windows.Forms.TextBox textBox = this.editor.GetTextBox();
             // The TextBox is single line with at most 250 characters. Return and Tab are not
             // accepted, so they reach the key handlers. It is not a tab stop itself.
             textBox.MaxLength = 250;
@@ -103,16 +109,16 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal void ApplyEditableLayout(bool A_0)
         {
-            if (this.cc() != A_0)
+            if (this.IsEditable() != A_0)
             {
-                this.ae(A_0);
+                this.SetEditable(A_0);
                 this.DisposePopup();
                 this.dockPanel.Children().Clear();
                 this.GetPanel().Children().Clear();
                 this.Children().Clear();
-                if (this.cc())
+                if (this.IsEditable())
                 {
-                    // When cc() is true, dockPanel is the top element: the TextBox fills it and
+                    // When IsEditable() is true, dockPanel is the top element: the TextBox fills it and
                     // GetPanel(), holding the arrow cell, docks right. This must match the tree
                     // built in ImageAlignment.
                     this.Children().Add(this.dockPanel);
@@ -123,7 +129,7 @@ namespace C1.Win.C1InputPanel
                 }
                 else
                 {
-                    // When cc() is false, GetPanel() is the top element and contains dockPanel,
+                    // When IsEditable() is false, GetPanel() is the top element and contains dockPanel,
                     // with the arrow cell right and the drawn text filling the rest. dockPanel is
                     // not hit-testable.
                     this.Children().Add(this.GetPanel());
@@ -134,11 +140,11 @@ namespace C1.Win.C1InputPanel
                     this.ResetTypedPrefix();
                     this.textRun.RequestLayout();
                 }
-                this.bt();
+                this.ResetStyleCache();
             }
         }
 
-        internal override int ImageScaling()
+        internal override int GetElementHeight()
         {
             // Returns -1 when dockPanel's height is fixed, otherwise its current height.
             if (this.dockPanel.IsHeightFixed())
@@ -148,7 +154,7 @@ namespace C1.Win.C1InputPanel
             return this.dockPanel.Height();
         }
 
-        internal override Element2 GetHostElement()
+        internal override Element2 GetElement()
         {
             return this.dockPanel;
         }
@@ -165,12 +171,12 @@ namespace C1.Win.C1InputPanel
                 {
                     y *= this.dropDownItemCount;
                 }
-                ScrollContent frameworkServices = this.GetDropDownContent().d();
+                ScrollContent frameworkServices = this.GetDropDownContent().GetScrollContent();
                 frameworkServices.SetScrollOffset(new System.Drawing.Point(0, frameworkServices.GetScrollOffset().Y + y));
             }
         }
 
-        internal override int GetSelectionLength()
+        internal override int GetElementWidth()
         {
             if (this.dockPanel.IsWidthFixed())
             {
@@ -179,12 +185,12 @@ namespace C1.Win.C1InputPanel
             return this.dockPanel.Width();
         }
 
-        internal override void SetSelectionStart(int A_0)
+        internal override void SetElementHeight(int A_0)
         {
             this.dockPanel.SetHeight(A_0);
         }
 
-        internal override void SetSelectionLength(int A_0)
+        internal override void SetElementWidth(int A_0)
         {
             this.dockPanel.SetWidth(A_0);
         }
@@ -211,33 +217,33 @@ namespace C1.Win.C1InputPanel
 
         private InputComboBox GetComboBox()
         {
-            return (InputComboBox) this.cb();
+            return (InputComboBox) this.GetComponent();
         }
 
         internal override void ApplyStyle(VisualStyleTheme A_0)
         {
             BorderStyle2 alignment;
-            InputStyle style = this.cb().Style;
+            InputStyle style = this.GetComponent().Style;
             this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TopAlignedElement)));
-            this.by();
-            if (this.cc())
+            this.ApplyDefaultMargin();
+            if (this.IsEditable())
             {
                 this.dockPanel.SetStyle(A_0.GetCoreStyle(CoreStyles.OuterElement));
                 InputStyle r2 = style.Clone();
-                r2.b(InputContentAlignment.Near);
+                r2.VerticalAlignment(InputContentAlignment.Near);
                 // Left, Center and Right map to Near, Center and Far.
                 switch (this.textAlignment)
                 {
                     case System.Windows.Forms.HorizontalAlignment.Left:
-                        r2.a(InputContentAlignment.Near);
+                        r2.HorizontalAlignment(InputContentAlignment.Near);
                         break;
 
                     case System.Windows.Forms.HorizontalAlignment.Center:
-                        r2.a(InputContentAlignment.Center);
+                        r2.HorizontalAlignment(InputContentAlignment.Center);
                         break;
 
                     case System.Windows.Forms.HorizontalAlignment.Right:
-                        r2.a(InputContentAlignment.Far);
+                        r2.HorizontalAlignment(InputContentAlignment.Far);
                         break;
                 }
                 TextStyle frameworkElement = r2.ReadStyleFrom(A_0.GetComboBoxStyle(ComboBoxStyles.TextArea));
@@ -295,10 +301,10 @@ namespace C1.Win.C1InputPanel
 
         internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
-                Rectangle bounds = A_1.c(this.dockPanel);
-                Rectangle rectangle2 = A_1.c(this.textCell);
+                Rectangle bounds = A_1.GetElementBounds(this.dockPanel);
+                Rectangle rectangle2 = A_1.GetElementBounds(this.textCell);
                 // The focus rectangle runs from the left of dockPanel to 3 pixels past the right
                 // of textCell, then shrinks 2 pixels per side. With dockPanel at X 10 and textCell
                 // at X 12, width 100, the width is 105 before and 101 after, starting at X 12.
@@ -308,30 +314,30 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        protected override void OnStyleChanged(Element2.ElementState A_0)
+        protected override void OnStateChanged(Element2.ElementState A_0)
         {
             // Runs only when the enabled flag in A_0 differs from the current enabled state.
             if ((this.editor != null) && (this.IsEnabled() != ((A_0 & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
             {
-                this.a(this.editor.f(), this.IsEnabled());
+                this.SetControlEnabled(this.editor.GetTextBox(), this.IsEnabled());
             }
         }
 
         internal override void UpdateLayout()
         {
             base.UpdateLayout();
-            if (this.cc())
+            if (this.IsEditable())
             {
                 TextStyle frameworkElement = this.GetPanel().Style();
                 TextStyle element2 = this.editor.Style();
-                C1InputPanel inputPanel = this.cb().InputPanel;
+                C1InputPanel inputPanel = this.GetComponent().InputPanel;
                 if (((inputPanel != null) && (frameworkElement != null)) && (element2 != null))
                 {
-                    VisualStyleTheme renderer = inputPanel.XInputPanel.k();
+                    VisualStyleTheme renderer = inputPanel.XInputPanel.Style();
                     TextStyle element3 = renderer.GetComboBoxStyle(ComboBoxStyles.TextArea);
-                    // Hot images are used while dockPanel is hovered or br() is true. The same
+                    // Hot images are used while dockPanel is hovered or IsFocused() is true. The same
                     // style objects set in ApplyStyle are changed in place, then redrawn.
-                    if (this.dockPanel.IsHovered() || this.br())
+                    if (this.dockPanel.IsHovered() || this.IsFocused())
                     {
                         frameworkElement.Image(renderer.GetComboBoxDropDownEditorHot());
                         element2.Image(renderer.GetComboBoxTextAreaHot());
@@ -364,29 +370,29 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public override bool ProcessSpecialKey(Keys A_0)
+        public override bool ProcessDialogKey(Keys A_0)
         {
-            // Return and Escape are claimed while the popup is visible or bq() is true, so
+            // Return and Escape are claimed while the popup is visible or IsEditing() is true, so
             // HandleKeyDown receives them.
-            if ((this.IsPopupVisible() || this.bq()) && ((A_0 == Keys.Return) || (A_0 == Keys.Escape)))
+            if ((this.IsPopupVisible() || this.IsEditing()) && ((A_0 == Keys.Return) || (A_0 == Keys.Escape)))
             {
                 return true;
             }
-            if (!this.IsReadOnly() && !this.cc())
+            if (!this.IsReadOnly() && !this.IsEditable())
             {
-                // When cc() is false and the TextBox is writable, Up and Down are claimed so they
+                // When IsEditable() is false and the TextBox is writable, Up and Down are claimed so they
                 // move the selection.
                 if ((A_0 == Keys.Up) || (A_0 == Keys.Down))
                 {
                     return true;
                 }
             }
-            return base.ProcessSpecialKey(A_0);
+            return base.ProcessDialogKey(A_0);
         }
 
         public override void OnEnter(EventArgs A_0)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
                 this.GetPanel().SetHovered(true);
             }
@@ -402,43 +408,43 @@ namespace C1.Win.C1InputPanel
                 }
                 this.savedText = this.GetTextBox().Text;
                 this.OpenDropDown(true);
-                this.cb().ak();
+                this.GetComponent().RaiseGotFocus();
             }
             if (this.editor.IsVisible())
             {
-                this.editor.f().Focus();
+                this.editor.GetTextBox().Focus();
             }
         }
 
         private void OnTextBoxMouseUp(object A_0, MouseEventArgs A_1)
         {
-            this.a(A_1, this.GetTextBox());
-            if ((A_1.Button == System.Windows.Forms.MouseButtons.Left) && this.bm())
+            this.ForwardMouseUp(A_1, this.GetTextBox());
+            if ((A_1.Button == System.Windows.Forms.MouseButtons.Left) && this.IsSelectAllOnMouseUp())
             {
-                this.editor.f().SelectAll();
+                this.editor.GetTextBox().SelectAll();
             }
-            this.o(false);
+            this.SetSelectAllOnMouseUp(false);
         }
 
         public override void OnValidating(CancelEventArgs A_0)
         {
-            if (this.bq() || this.bl())
+            if (this.IsEditing() || this.IsCommitPending())
             {
                 // A failed ValidateText cancels without calling the base handler. When the base
-                // handler cancels, ao(true) is restored.
+                // handler cancels, SetActive(true) is restored.
                 if (!this.ValidateText())
                 {
                     A_0.Cancel = true;
                 }
                 else
                 {
-                    this.ao(false);
+                    this.SetActive(false);
                     base.OnValidating(A_0);
                     if (A_0.Cancel)
                     {
-                        this.ao(true);
+                        this.SetActive(true);
                     }
-                    else if (this.bq())
+                    else if (this.IsEditing())
                     {
                         this.CloseDropDown(true);
                     }
@@ -446,11 +452,11 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public override void OnTextKeyDown(KeyEventArgs A_0)
+        public override void OnKeyDown(KeyEventArgs A_0)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
-                this.cb().a(A_0);
+                this.GetComponent().RaiseKeyDown(A_0);
                 if (!A_0.Handled)
                 {
                     this.HandleKeyDown(A_0);
@@ -460,7 +466,7 @@ namespace C1.Win.C1InputPanel
 
         private void OnTextBoxKeyPress(object A_0, KeyPressEventArgs A_1)
         {
-            this.cb().a(A_1);
+            this.GetComponent().RaiseKeyPress(A_1);
             if (!A_1.Handled)
             {
                 this.HandleKeyPress(A_1);
@@ -469,37 +475,37 @@ namespace C1.Win.C1InputPanel
 
         private void OnTextBoxKeyUp(object A_0, KeyEventArgs A_1)
         {
-            this.cb().b(A_1);
+            this.GetComponent().RaiseKeyUp(A_1);
         }
 
         private void OnTextBoxMouseDown(object A_0, MouseEventArgs A_1)
         {
-            this.c(A_1, this.GetTextBox());
+            this.ForwardMouseDown(A_1, this.GetTextBox());
         }
 
         private void OnTextBoxDoubleClick(object A_0, EventArgs A_1)
         {
-            this.cb().a(true);
+            this.GetComponent().RaiseDoubleClick(true);
         }
 
         private void OnTextBoxClick(object A_0, EventArgs A_1)
         {
-            this.cb().b(true);
+            this.GetComponent().RaiseClick(true);
         }
 
         private void OnTextBoxMouseMove(object A_0, MouseEventArgs A_1)
         {
-            this.b(A_1, this.GetTextBox());
+            this.ForwardMouseMove(A_1, this.GetTextBox());
         }
 
         private void OnTextBoxTextChanged(object A_0, EventArgs A_1)
         {
-            if (!this.cm())
+            if (!this.IsSettingText())
             {
                 bool completed = false;
-                if (this.bu())
+                if (this.IsAutoCompletePending())
                 {
-                    this.ac(false);
+                    this.SetAutoCompletePending(false);
                     completed = this.TryAutoComplete();
                 }
                 // A successful completion already went through SelectItem, which updates the
@@ -507,22 +513,22 @@ namespace C1.Win.C1InputPanel
                 // completed.
                 if (!completed)
                 {
-                    this.cb().RaiseTextChanged();
+                    this.GetComponent().RaiseTextChanged();
                     this.SyncSelectionWithText();
-                    this.ab(false);
+                    this.SetTextFromSelection(false);
                 }
                 // The drawn textRun always mirrors the TextBox text, whichever path ran.
                 this.textRun.Text(this.GetTextBox().Text);
-                this.p(true);
+                this.SetModified(true);
             }
         }
 
         private void OnTextBoxKeyDown(object A_0, KeyEventArgs A_1)
         {
-            this.cb().a(A_1);
+            this.GetComponent().RaiseKeyDown(A_1);
             if (!A_1.Handled)
             {
-                if (this.cc() && (A_1.KeyData == Keys.Delete))
+                if (this.IsEditable() && (A_1.KeyData == Keys.Delete))
                 {
                     TextBox box = this.GetTextBox();
                     // Delete with no selection selects the one character after the caret, so the
@@ -539,25 +545,25 @@ namespace C1.Win.C1InputPanel
 
         private void OnTextBoxGotFocus(object A_0, EventArgs A_1)
         {
-            if (!this.ce() && !this.IsSuppressed())
+            if (!this.IsDisposing() && !this.IsSuppressed())
             {
                 if ((this.GetPopup() == null) || !this.GetPopup().GetSuspended())
                 {
-                    if (!this.b5())
+                    if (!this.IsDesignMode())
                     {
-                        this.ah(true);
+                        this.SetFocused(true);
                         this.UpdateLayout();
-                        if (this.bw() || this.IsPopupVisible())
+                        if (this.IsSelectAllSuppressed() || this.IsPopupVisible())
                         {
-                            this.o(false);
+                            this.SetSelectAllOnMouseUp(false);
                         }
-                        else if (!InputUtil.IsMouseDownInControl(this.editor.f()))
+                        else if (!InputUtil.IsMouseDownInControl(this.editor.GetTextBox()))
                         {
-                            this.editor.f().SelectAll();
+                            this.editor.GetTextBox().SelectAll();
                         }
                         else
                         {
-                            this.o(true);
+                            this.SetSelectAllOnMouseUp(true);
                         }
                     }
                 }
@@ -570,7 +576,7 @@ namespace C1.Win.C1InputPanel
             {
                 bool flag = false;
                 // Form.ActiveForm is null when no form of this application is active. In that case
-                // an open popup is committed and af() runs after the layout update.
+                // an open popup is committed and RaiseLostFocus() runs after the layout update.
                 if (Form.ActiveForm == null)
                 {
                     if (this.IsPopupVisible())
@@ -581,32 +587,32 @@ namespace C1.Win.C1InputPanel
                 }
                 // Clears the selection highlight so no selected text shows while the TextBox is
                 // unfocused.
-                this.editor.f().Select(0, 0);
-                if (this.br())
+                this.editor.GetTextBox().Select(0, 0);
+                if (this.IsFocused())
                 {
-                    this.ah(false);
+                    this.SetFocused(false);
                     this.UpdateLayout();
                     if (flag)
                     {
-                        this.cb().af();
+                        this.GetComponent().RaiseLostFocus();
                     }
                 }
             }
         }
 
-        public override void OnTextKeyUp(KeyEventArgs A_0)
+        public override void OnKeyUp(KeyEventArgs A_0)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
-                this.cb().b(A_0);
+                this.GetComponent().RaiseKeyUp(A_0);
             }
         }
 
-        public override void OnTextKeyPress(KeyPressEventArgs A_0)
+        public override void OnKeyPress(KeyPressEventArgs A_0)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
-                this.cb().a(A_0);
+                this.GetComponent().RaiseKeyPress(A_0);
                 if (!A_0.Handled)
                 {
                     this.HandleKeyPress(A_0);
@@ -616,14 +622,14 @@ namespace C1.Win.C1InputPanel
 
         internal override System.Windows.Forms.Control GetDropDownControl()
         {
-            if (this.cc())
+            if (this.IsEditable())
             {
                 return this.GetTextBox();
             }
             return null;
         }
 
-        internal override bool OnMouseWheel(MouseEventArgs A_0)
+        internal override bool ProcessMouseWheel(MouseEventArgs A_0)
         {
             if (A_0.Delta < 0)
             {
@@ -637,7 +643,7 @@ namespace C1.Win.C1InputPanel
             base.HideToolTipsBeforeShow();
             this.lastInputTicks = DateTime.UtcNow.Ticks;
             this.SyncSelectionWithText();
-            if (!this.cl() && !this.IsReadOnly())
+            if (!this.IsOpenedByKeyboard() && !this.IsReadOnly())
             {
                 this.editor.SelectAllText();
             }
@@ -647,9 +653,9 @@ namespace C1.Win.C1InputPanel
         {
             // ao is cleared before the cancelable event and set again if it is cancelled. The
             // event after it fires only on success.
-            this.ao(false);
+            this.SetActive(false);
             CancelEventArgs e = new CancelEventArgs(false);
-            this.cb().b(e);
+            this.GetComponent().RaiseValidating(e);
             if (!e.Cancel)
             {
                 if (A_0)
@@ -657,20 +663,20 @@ namespace C1.Win.C1InputPanel
                     this.CloseDropDown(true);
                     this.editor.SelectAllText();
                 }
-                this.cb().e(EventArgs.Empty);
+                this.GetComponent().RaiseValidated(EventArgs.Empty);
             }
             else
             {
-                this.ao(true);
+                this.SetActive(true);
             }
         }
 
         private void ClearError()
         {
-            if (this.cn())
+            if (this.IsErrorShown())
             {
-                this.g(string.Empty);
-                this.z(false);
+                this.SetErrorText(string.Empty);
+                this.SetErrorShown(false);
             }
         }
 
@@ -678,9 +684,9 @@ namespace C1.Win.C1InputPanel
         {
             this.ClearError();
             bool flag = true;
-            // Only when cc() is true and data mapping is on must the text equal some item's text,
+            // Only when IsEditable() is true and data mapping is on must the text equal some item's text,
             // ignoring case. Empty text always passes.
-            if (this.cc() && this.GetComboBox().UseDataMapping)
+            if (this.IsEditable() && this.GetComboBox().UseDataMapping)
             {
                 string text = this.GetTextBox().Text;
                 if (!string.IsNullOrEmpty(text))
@@ -700,8 +706,8 @@ namespace C1.Win.C1InputPanel
                 {
                     // dataMappingFormat is a composite format string, and the rejected text is
                     // argument {0}.
-                    this.g(string.Format(CultureInfo.CurrentCulture, this.dataMappingFormat, new object[] { text }));
-                    this.z(true);
+                    this.SetErrorText(string.Format(CultureInfo.CurrentCulture, this.dataMappingFormat, new object[] { text }));
+                    this.SetErrorShown(true);
                 }
             }
             return flag;
@@ -710,9 +716,9 @@ namespace C1.Win.C1InputPanel
         internal void CloseDropDown(bool A_0)
         {
             this.SetPopupVisible(false);
-            if (this.bq())
+            if (this.IsEditing())
             {
-                this.p(false);
+                this.SetModified(false);
                 if (this.GetComboBox().UseDataMapping)
                 {
                     this.GetComboBox().SaveSelectedValue();
@@ -722,7 +728,7 @@ namespace C1.Win.C1InputPanel
                 this.savedText = this.GetTextBox().Text;
                 if (A_0)
                 {
-                    this.cb().al();
+                    this.GetComponent().RaiseChangeCommitted();
                 }
             }
             this.ResetTypedPrefix();
@@ -731,7 +737,7 @@ namespace C1.Win.C1InputPanel
         internal override void OnInitialize()
         {
             this.ClearError();
-            if (this.bq())
+            if (this.IsEditing())
             {
                 if (this.GetComboBox().UseDataMapping)
                 {
@@ -745,15 +751,15 @@ namespace C1.Win.C1InputPanel
                     if (this.GetTextBox().Text != this.savedText)
                     {
                         this.SetDisplayText(this.savedText);
-                        this.cb().RaiseTextChanged();
+                        this.GetComponent().RaiseTextChanged();
                     }
                     this.SyncSelectionWithText();
                 }
-                this.p(false);
-                this.ab(true);
-                this.cb().v();
+                this.SetModified(false);
+                this.SetTextFromSelection(true);
+                this.GetComponent().RaiseChangeCanceled();
                 this.editor.SelectAllText();
-                if (this.bl())
+                if (this.IsCommitPending())
                 {
                     this.CommitValue(false);
                 }
@@ -768,7 +774,7 @@ namespace C1.Win.C1InputPanel
             {
                 // Returns the index in the combo's Items, not in the filtered items list, so
                 // hidden or disabled entries still count.
-                return this.GetComboBox().Items.IndexOf(this.selectedItem.cb());
+                return this.GetComboBox().Items.IndexOf(this.selectedItem.GetComponent());
             }
             return -1;
         }
@@ -789,7 +795,7 @@ namespace C1.Win.C1InputPanel
             this.OpenDropDown(false);
             if (this.highlightedItem != null)
             {
-                return this.GetComboBox().Items.IndexOf(this.highlightedItem.cb());
+                return this.GetComboBox().Items.IndexOf(this.highlightedItem.GetComponent());
             }
             return -1;
         }
@@ -822,7 +828,7 @@ namespace C1.Win.C1InputPanel
 
         internal System.Windows.Forms.TextBox GetTextBox()
         {
-            return this.editor.f();
+            return this.editor.GetTextBox();
         }
 
         internal bool IsReadOnly()
@@ -837,7 +843,7 @@ namespace C1.Win.C1InputPanel
 
         internal void SetText(string A_0)
         {
-            C1InputPanel inputPanel = this.cb().InputPanel;
+            C1InputPanel inputPanel = this.GetComponent().InputPanel;
             // Without a panel, or while it initializes, only the displayed text is set. No events
             // fire and no item lookup happens.
             if ((inputPanel == null) || inputPanel.Initializing)
@@ -849,19 +855,19 @@ namespace C1.Win.C1InputPanel
             if (this.GetText() != A_0)
             {
                 this.SetDisplayText(A_0);
-                this.p(true);
-                this.ab(false);
-                this.cb().RaiseTextChanged();
+                this.SetModified(true);
+                this.SetTextFromSelection(false);
+                this.GetComponent().RaiseTextChanged();
             }
             this.SyncSelectionWithText();
-            if (!this.cc())
+            if (!this.IsEditable())
             {
-                // When cc() is false, the text is forced to the matched item's text, or to empty
+                // When IsEditable() is false, the text is forced to the matched item's text, or to empty
                 // when nothing matches.
                 this.UpdateTextFromSelection(false, true);
             }
             // CloseDropDown(false) stores the new value as the Escape snapshot without raising
-            // al().
+            // RaiseChangeCommitted().
             this.CloseDropDown(false);
         }
 
@@ -878,10 +884,10 @@ namespace C1.Win.C1InputPanel
         internal void SetDisplayText(string A_0)
         {
             this.ClearError();
-            this.r(true);
+            this.SetSettingText(true);
             this.GetTextBox().Text = A_0;
             this.textRun.Text(A_0);
-            this.r(false);
+            this.SetSettingText(false);
         }
 
         internal void OpenDropDown(bool A_0)
@@ -890,14 +896,14 @@ namespace C1.Win.C1InputPanel
             // the text again. Most getters and selection methods call it first so the list
             // reflects current data. Skipped while the panel initializes or is in design mode, and
             // ResetTypedPrefix runs whenever the guard passes.
-            if (!this.bx() && !this.bj())
+            if (!this.IsRebuildingItems() && !this.IsItemListValid())
             {
-                this.an(true);
-                C1InputPanel inputPanel = this.cb().InputPanel;
+                this.SetRebuildingItems(true);
+                C1InputPanel inputPanel = this.GetComponent().InputPanel;
                 if (((inputPanel != null) && !inputPanel.Initializing) && !inputPanel.InDesignMode)
                 {
                     this.GetComboBox().RebuildItemsFromDataManager();
-                    if (!this.bj())
+                    if (!this.IsItemListValid())
                     {
                         this.RebuildItemList();
                     }
@@ -906,7 +912,7 @@ namespace C1.Win.C1InputPanel
                         this.SyncSelectionWithText();
                     }
                 }
-                this.an(false);
+                this.SetRebuildingItems(false);
                 this.ResetTypedPrefix();
             }
         }
@@ -922,7 +928,7 @@ namespace C1.Win.C1InputPanel
             // cleared and refilled, then attached again after.
             if (this.autoCompleteMode == InputAutoCompleteMode.Suggest)
             {
-                this.editor.f().AutoCompleteCustomSource = null;
+                this.editor.GetTextBox().AutoCompleteCustomSource = null;
             }
             this.autoCompleteSource.Clear();
             foreach (InputElement element in this.GetDropDownContent().GetItems())
@@ -953,9 +959,9 @@ namespace C1.Win.C1InputPanel
             }
             if (this.autoCompleteMode == InputAutoCompleteMode.Suggest)
             {
-                this.editor.f().AutoCompleteCustomSource = this.autoCompleteSource;
+                this.editor.GetTextBox().AutoCompleteCustomSource = this.autoCompleteSource;
             }
-            this.x(true);
+            this.SetItemListValid(true);
         }
 
         internal void SelectItem(InputOptionElement A_0, bool A_1)
@@ -966,7 +972,7 @@ namespace C1.Win.C1InputPanel
         internal void CommitSelection(InputOptionElement A_0, bool A_1, bool A_2)
         {
             this.OpenDropDown(false);
-            if (!this.bu())
+            if (!this.IsAutoCompletePending())
             {
                 this.ResetTypedPrefix();
             }
@@ -983,7 +989,7 @@ namespace C1.Win.C1InputPanel
                     inputComboBox.RaiseHighlightedIndexChanged();
                 }
                 this.selectedItem = A_0;
-                this.ab(false);
+                this.SetTextFromSelection(false);
                 // Closing is requested only for a selection that is not a commit. A commit closes
                 // the list through CommitValue(true) instead.
                 this.UpdateTextFromSelection(A_1 && (!A_2), true);
@@ -1002,11 +1008,11 @@ namespace C1.Win.C1InputPanel
                 string text = (A_0 != null) ? A_0.Text() : string.Empty;
                 if (this.GetTextBox().Text != text)
                 {
-                    this.ab(false);
+                    this.SetTextFromSelection(false);
                     this.UpdateTextFromSelection(A_1 && (!A_2), true);
                 }
-                // When the item is the same, the commit happens only if bq() is true.
-                if (A_2 && this.bq())
+                // When the item is the same, the commit happens only if IsEditing() is true.
+                if (A_2 && this.IsEditing())
                 {
                     this.CommitValue(true);
                 }
@@ -1100,7 +1106,7 @@ namespace C1.Win.C1InputPanel
                 {
                     if (A_1)
                     {
-                        ScrollContent frameworkServices = this.GetDropDownContent().d();
+                        ScrollContent frameworkServices = this.GetDropDownContent().GetScrollContent();
                         Rectangle r = A_0.GetBoundsIn(frameworkServices);
                         ElementCollection arrangedItems = this.GetDropDownContent().GetItems();
                         int index = arrangedItems.IndexOf(A_0);
@@ -1111,7 +1117,7 @@ namespace C1.Win.C1InputPanel
                         while (index > 0)
                         {
                             index--;
-                            Element2 dt2 = arrangedItems.a(index);
+                            Element2 dt2 = arrangedItems.GetAt(index);
                             if (dt2.IsVisible())
                             {
                                 if (!(dt2 is GroupHeaderElement))
@@ -1133,27 +1139,27 @@ namespace C1.Win.C1InputPanel
 
         private void UpdateTextFromSelection(bool A_0, bool A_1)
         {
-            if (!this.b2())
+            if (!this.IsTextFromSelection())
             {
-                this.ab(true);
+                this.SetTextFromSelection(true);
                 if (this.selectedItem != null)
                 {
                     string str = this.selectedItem.Text();
                     if (this.GetTextBox().Text != str)
                     {
                         this.SetDisplayText(str);
-                        this.p(true);
-                        this.cb().RaiseTextChanged();
+                        this.SetModified(true);
+                        this.GetComponent().RaiseTextChanged();
                     }
                 }
                 else if (A_1 && (this.GetTextBox().Text != string.Empty))
                 {
                     this.SetDisplayText(string.Empty);
-                    this.p(true);
-                    this.cb().RaiseTextChanged();
+                    this.SetModified(true);
+                    this.GetComponent().RaiseTextChanged();
                 }
             }
-            // The close request runs even when b2() skips the text update.
+            // The close request runs even when IsTextFromSelection() skips the text update.
             if (A_0)
             {
                 this.CloseDropDown(true);
@@ -1217,9 +1223,9 @@ namespace C1.Win.C1InputPanel
                 // The prefix is stored only when an item matches, so a keystroke that matches
                 // nothing is dropped from the search.
                 this.typedPrefix = A_0;
-                this.ac(true);
+                this.SetAutoCompletePending(true);
                 this.SelectItem(item, false);
-                this.ac(false);
+                this.SetAutoCompletePending(false);
                 this.lastInputTicks = DateTime.UtcNow.Ticks;
             }
         }
@@ -1426,7 +1432,7 @@ namespace C1.Win.C1InputPanel
                 {
                     case Keys.Return:
                         this.UpdateTextFromSelection(false, false);
-                        if (!this.bq())
+                        if (!this.IsEditing())
                         {
                             this.SetPopupVisible(false);
                             this.ResetTypedPrefix();
@@ -1470,7 +1476,7 @@ namespace C1.Win.C1InputPanel
                         break;
 
                     case Keys.Home:
-                        if (!this.cc())
+                        if (!this.IsEditable())
                         {
                             this.SelectFirstItem();
                             A_0.Handled = true;
@@ -1478,7 +1484,7 @@ namespace C1.Win.C1InputPanel
                         break;
 
                     case Keys.End:
-                        if (!this.cc())
+                        if (!this.IsEditable())
                         {
                             this.SelectLastItem();
                             A_0.Handled = true;
@@ -1498,9 +1504,9 @@ namespace C1.Win.C1InputPanel
                 }
                 else if (A_0.KeyCode == Keys.Down)
                 {
-                    this.ai(true);
+                    this.SetOpenedByKeyboard(true);
                     this.SetPopupVisible(true);
-                    this.ai(false);
+                    this.SetOpenedByKeyboard(false);
                     A_0.Handled = true;
                 }
             }
@@ -1519,7 +1525,7 @@ namespace C1.Win.C1InputPanel
                     return;
                 }
             }
-            else if (!this.IsReadOnly() && (!this.cc() && (this.typedPrefix.Length > 0)))
+            else if (!this.IsReadOnly() && (!this.IsEditable() && (this.typedPrefix.Length > 0)))
             {
                 this.typedPrefix = this.typedPrefix.Substring(0, this.typedPrefix.Length - 1);
                 if (this.typedPrefix.Length == 0)
@@ -1535,7 +1541,7 @@ namespace C1.Win.C1InputPanel
             }
             // Space opens the list only when no prefix has been typed. After a prefix exists,
             // space is a search character, as in "new york".
-            if (((A_0.KeyChar == ' ') && !this.cc()) && (this.typedPrefix.Length == 0))
+            if (((A_0.KeyChar == ' ') && !this.IsEditable()) && (this.typedPrefix.Length == 0))
             {
                 if (!this.IsPopupVisible())
                 {
@@ -1545,18 +1551,18 @@ namespace C1.Win.C1InputPanel
             }
             else if (!this.IsReadOnly() && (A_0.KeyChar >= ' '))
             {
-                // When cc() is true, the selected text is removed and the key is left unhandled,
+                // When IsEditable() is true, the selected text is removed and the key is left unhandled,
                 // so the TextBox inserts the character itself.
-                if (this.cc())
+                if (this.IsEditable())
                 {
-                    this.r(true);
+                    this.SetSettingText(true);
                     this.GetTextBox().SelectedText = string.Empty;
-                    this.r(false);
-                    this.ac(this.autoCompleteMode == InputAutoCompleteMode.Append);
+                    this.SetSettingText(false);
+                    this.SetAutoCompletePending(this.autoCompleteMode == InputAutoCompleteMode.Append);
                 }
                 else
                 {
-                    // When cc() is false, a key never edits text directly; it extends the prefix
+                    // When IsEditable() is false, a key never edits text directly; it extends the prefix
                     // and jumps to the first matching item.
                     this.SelectByPrefix(this.typedPrefix + A_0.KeyChar.ToString());
                     A_0.Handled = true;
@@ -1566,13 +1572,13 @@ namespace C1.Win.C1InputPanel
 
         public override void OnLeave(EventArgs A_0)
         {
-            if (!this.cc())
+            if (!this.IsEditable())
             {
                 this.GetPanel().SetHovered(false);
             }
             if ((this.GetPopup() == null) || !this.GetPopup().GetSuspended())
             {
-                this.cb().af();
+                this.GetComponent().RaiseLostFocus();
             }
         }
 
@@ -1585,7 +1591,7 @@ namespace C1.Win.C1InputPanel
         {
             if (this.autoCompleteMode != A_0)
             {
-                System.Windows.Forms.TextBox textBox = this.editor.f();
+                System.Windows.Forms.TextBox textBox = this.editor.GetTextBox();
                 // Suggest uses the TextBox's built-in autocomplete over autoCompleteSource; every
                 // other mode turns it off. Append is driven from HandleKeyPress instead. On
                 // switching off, the mode is set to None before the source is removed. On
@@ -1630,13 +1636,152 @@ namespace C1.Win.C1InputPanel
             if (this.textAlignment != A_0)
             {
                 this.textAlignment = A_0;
-                this.bt();
+                this.ResetStyleCache();
             }
         }
 
         internal List<InputOptionElement> GetItems()
         {
             return this.items;
+        }
+
+        /// <summary>True while the text is the selected option's text, set from the selection.</summary>
+        private bool IsTextFromSelection()
+        {
+            return this.textFromSelection;
+        }
+
+        private void SetTextFromSelection(bool value)
+        {
+            this.textFromSelection = value;
+        }
+
+        /// <summary>True while a typed character is to be completed to an option's text.</summary>
+        private bool IsAutoCompletePending()
+        {
+            return this.autoCompletePending;
+        }
+
+        private void SetAutoCompletePending(bool value)
+        {
+            this.autoCompletePending = value;
+        }
+
+        /// <summary>True while the options are built again, so the building does not start itself.</summary>
+        private bool IsRebuildingItems()
+        {
+            return this.rebuildingItems;
+        }
+
+        private void SetRebuildingItems(bool value)
+        {
+            this.rebuildingItems = value;
+        }
+
+        /// <summary>True while the list of options is up to date with the items.</summary>
+        private bool IsItemListValid()
+        {
+            return this.itemListValid;
+        }
+
+        internal void SetItemListValid(bool value)
+        {
+            this.itemListValid = value;
+        }
+
+        /// <summary>True while the list opens by Alt+Down, which leaves the text unselected.</summary>
+        private bool IsOpenedByKeyboard()
+        {
+            return this.openedByKeyboard;
+        }
+
+        private void SetOpenedByKeyboard(bool value)
+        {
+            this.openedByKeyboard = value;
+        }
+
+        /// <summary>True while the text matches no option of a data-mapped list and the error text says so.</summary>
+        private bool IsErrorShown()
+        {
+            return this.errorShown;
+        }
+
+        private void SetErrorShown(bool value)
+        {
+            this.errorShown = value;
+        }
+
+        // The settings as the component reads and sets them.
+
+        internal TextBox Element
+        {
+            get { return this.GetTextBox(); }
+        }
+
+        internal string Text
+        {
+            get { return this.GetText(); }
+            set { this.SetText(value); }
+        }
+
+        /// <summary>True for a combo box whose text can be typed, false for a drop-down list.</summary>
+        internal bool ListVisible
+        {
+            get { return this.IsEditable(); }
+            set { this.ApplyEditableLayout(value); }
+        }
+
+        internal InputAutoCompleteMode AutoCompleteMode
+        {
+            get { return this.GetAutoCompleteMode(); }
+            set { this.SetAutoCompleteMode(value); }
+        }
+
+        internal System.Windows.Forms.HorizontalAlignment TextAlign
+        {
+            get { return this.GetTextAlignment(); }
+            set { this.SetTextAlignment(value); }
+        }
+
+        internal int MaxDropDownItems
+        {
+            get { return this.GetDropDownItemCount(); }
+            set { this.SetDropDownItemCount(value); }
+        }
+
+        internal bool GripHandleVisible
+        {
+            get { return this.GetDropDownContent().IsGripVisible(); }
+            set { this.GetDropDownContent().SetGripVisible(value); }
+        }
+
+        internal string MismatchValueErrorText
+        {
+            get { return this.GetDataMappingFormat(); }
+            set { this.SetDataMappingFormat(value); }
+        }
+
+        /// <summary>Whether the list of options is up to date; false has it built again from the items.</summary>
+        internal bool UpdateItems
+        {
+            set { this.SetItemListValid(value); }
+        }
+
+        internal InputOptionElement SelectedListItem
+        {
+            get { return this.GetSelectedItem(); }
+            set { this.SetSelectedItem(value); }
+        }
+
+        internal InputOptionElement HighlightedListItem
+        {
+            get { return this.GetHighlightedItem(); }
+            set { this.SetHighlightedItem(value); }
+        }
+
+        internal void SelectListItem(InputOptionElement item, bool close)
+        {
+            this.SelectItem(item, close);
         }
     }
 }
