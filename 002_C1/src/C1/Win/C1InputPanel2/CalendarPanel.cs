@@ -51,32 +51,32 @@ namespace C1.Win.C1InputPanel
             _imageRightPanel.AddDocked(_btnNextMonth, DockStyle.Right);
             _imageRightPanel.AddDocked(_monthHeader, DockStyle.Fill);
 
-            this._calAnchor.Children.Add(this._btnToday);
+            this._calAnchor.Children().Add(this._btnToday);
 
             this._btnPrevMonth.Tag = Localizer.GetString("Previous Month");
             this._btnNextMonth.Tag = Localizer.GetString("Next Month");
             this._btnPrevYear.Tag = Localizer.GetString("Previous Year"); 
             this._btnNextYear.Tag = Localizer.GetString("Next Year"); 
 
-            this.GetCell(0, 0).Content = this._imageRightPanel;
+            this[0, 0].SetCell(this._imageRightPanel);
             // The header and bottom rows span all seven columns.
-            this.GetCell(0, 0).Span = 7;
+            this[0, 0].SetWidth(7);
 
             for (int i = 0; i < 7; i++)
             {
-                this.GetCell(1, i).Content = new TextRun();
+                this[1, i].SetCell(new TextRun());
             }
             for (int i = 2; i < 8; i++)
             {
                 for (int j = 0; j < 7; j++)
                 {
                     HorizontalStack cell = new HorizontalStack();
-                    cell.Children.Add(new DayCell(this));
-                    this.GetCell(i, j).Content = cell;
+                    cell.Children().Add(new DayCell(this));
+                    this[i, j].SetCell(cell);
                 }
             }
-            this.GetCell(8, 0).Content = this._calAnchor;
-            this.GetCell(8, 0).Span = 7;
+            this[8, 0].SetCell(this._calAnchor);
+            this[8, 0].SetWidth(7);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace C1.Win.C1InputPanel
                 return;
             }
             this.RebuildDays(true);
-            _theEditor.GetPopup().Refresh();
+            _theEditor.GetPopup().ApplyPanelStyle();
         }
 
         internal void RebuildDays(bool hot)
@@ -123,7 +123,7 @@ namespace C1.Win.C1InputPanel
             // The weekday headers start from the same first weekday as the grid.
             for (i = 0; i < 7; i++)
             {
-                ((TextRun)this.GetCell(1, i).Content).Text = dfi.GetShortestDayName(headerText.DayOfWeek);
+                ((TextRun)this[1, i].GetCell()).Text = dfi.GetShortestDayName(headerText.DayOfWeek);
                 headerText = headerText.AddDays(1);
             }
             headerText = date;
@@ -134,7 +134,7 @@ namespace C1.Win.C1InputPanel
             {
                 for (int j = 0; j < 7; j++)
                 {
-                    HorizontalStack tempCell = (HorizontalStack)this.GetCell(i, j).Content;
+                    HorizontalStack tempCell = (HorizontalStack)this[i, j].GetCell();
                     DayCell tempDay = (DayCell)tempCell.Children().GetAt(0);
                     tempDay.SetDate(headerText);
                     headerText = headerText.AddDays(1);
@@ -159,7 +159,7 @@ namespace C1.Win.C1InputPanel
 
             for (int i = 0; i < 7; i++)
             {
-                this.GetCell(1, i).Content.SetStyle(theme.GetCalendarStyle(CalendarStyles.DayHeader));
+                this[1, i].GetCell().SetStyle(theme.GetCalendarStyle(CalendarStyles.DayHeader));
             }
 
             System.DateTime selected = _theEditor.GetDate();
@@ -168,7 +168,7 @@ namespace C1.Win.C1InputPanel
             {
                 for (int j = 0; j < 7; j++)
                 {
-                    HorizontalStack tempCell = (HorizontalStack)this.GetCell(i, j).Content;
+                    HorizontalStack tempCell = (HorizontalStack)this[i, j].GetCell();
                     DayCell tempDay = (DayCell)tempCell.Children().GetAt(0);
                     System.DateTime day = tempDay.GetDate();
                     // Days outside the shown month use the trail style, and today is highlighted
@@ -209,7 +209,7 @@ namespace C1.Win.C1InputPanel
             this._calAnchor.SetVisible(false);
         }
 
-        public override void OnCalendarKeyDown(System.Windows.Forms.KeyEventArgs e)
+        public override void OnKeyDown2(System.Windows.Forms.KeyEventArgs e)
         {
             // The arrows move by one day or one week and PageUp/PageDown by one month, or by a
             // year with Control, while Home goes to today. These all change the editor's date.
@@ -255,7 +255,7 @@ namespace C1.Win.C1InputPanel
             e.Handled = true;
         }
 
-        public override bool OnCalendarMouseWheel(System.Windows.Forms.MouseEventArgs e)
+        public override bool OnPreviewMouse(System.Windows.Forms.MouseEventArgs e)
         {
             // MouseEventArgs carries no modifiers, so they are read from Control.ModifierKeys. A
             // negative delta moves forward, Control moves by years, and other modifier
@@ -293,7 +293,7 @@ namespace C1.Win.C1InputPanel
             {
                 this._theDate = years ? this._theDate.AddYears(offset) : this._theDate.AddMonths(offset);
                 this.RebuildDays(false);
-                _theEditor.GetPopup().Refresh();
+                _theEditor.GetPopup().ApplyPanelStyle();
             }
         }
 
@@ -349,7 +349,7 @@ namespace C1.Win.C1InputPanel
                 _owner = owner;
                 _offset = offset;
                 _image = new HorizontalStack();
-                this.Children.Add(_image);
+                this.Children().Add(_image);
             }
 
             internal void ApplyNavStyle(VisualStyleTheme theme)
@@ -368,7 +368,7 @@ namespace C1.Win.C1InputPanel
                 _image.SetSize(_image.Style.Image.Size);
             }
 
-            protected override void NavigateMonth()
+            protected override void OnActivated()
             {
                 _owner.ScrollMonths(_offset, false);
             }
@@ -376,9 +376,9 @@ namespace C1.Win.C1InputPanel
             protected override void OnStateChanged(Element2.ElementState state)
             {
                 // The hover state is mirrored onto the arrow image.
-                if (IsHovered ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
+                if (IsHovered() ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
                 {
-                    _image.SetHovered(IsHovered);
+                    _image.SetHovered(IsHovered());
                 }
             }
         }
@@ -394,7 +394,7 @@ namespace C1.Win.C1InputPanel
                 _owner = owner;
                 _offset = offset;
                 _image = new HorizontalStack();
-                this.Children.Add(_image);
+                this.Children().Add(_image);
             }
 
             internal void ApplyNavStyle(VisualStyleTheme theme)
@@ -412,16 +412,16 @@ namespace C1.Win.C1InputPanel
                 _image.SetSize(_image.Style.Image.Size);
             }
 
-            protected override void NavigateYear()
+            protected override void OnActivated()
             {
                 _owner.ScrollMonths(_offset, true);
             }
 
             protected override void OnStateChanged(Element2.ElementState state)
             {
-                if (IsHovered ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
+                if (IsHovered() ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
                 {
-                    _image.SetHovered(IsHovered);
+                    _image.SetHovered(IsHovered());
                 }
             }
         }
@@ -466,7 +466,7 @@ namespace C1.Win.C1InputPanel
                 _theTime = value;
             }
 
-            public override void OnDayClick(System.Windows.Forms.MouseEventArgs e)
+            public override void OnMouseUp2(System.Windows.Forms.MouseEventArgs e)
             {
                 if (e.Button == MouseButtons.Left)
                 {
@@ -495,8 +495,8 @@ namespace C1.Win.C1InputPanel
                 _owner = owner;
                 _sample = new HorizontalStack();
                 _text = new TextRun();
-                this.Children.Add(_sample);
-                this.Children.Add(_text);
+                this.Children().Add(_sample);
+                this.Children().Add(_text);
             }
 
             internal void ApplyTodayStyle(VisualStyleTheme theme)
@@ -519,7 +519,7 @@ namespace C1.Win.C1InputPanel
                 _text.Text = string.Format(Localizer.GetString("Today: {0}"), format);
             }
 
-            protected override void Name()
+            protected override void OnActivated()
             {
                 _owner.RefreshToday();
             }
