@@ -34,7 +34,7 @@ namespace C1.Win.C1InputPanel
 			// The element must be an InputDatePickerElement, because XInputDatePicker casts to
 			// that type. The widths of 100 match DefaultElementWidth and DefaultWidth.
 			XInputElement = new DatePickerCore(this);
-			XInputElement.SetContentWidth(100);
+			XInputElement.SetElementWidth(100);
 			((Element2)XInputElement).SetWidth(100);
 		}
 
@@ -66,7 +66,7 @@ namespace C1.Win.C1InputPanel
 			if (val.Length > 0)
 				this.TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), val);
 			else
-				this.TextAlign = HorizontalAlignment.Left;
+				this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 		}
 
 		internal override void Save(XmlWriter writer)
@@ -83,7 +83,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write(writer, "format", Format, string.Empty);
 			InputUtil.Write(writer, "showToday", ShowToday, true);
 			InputUtil.Write(writer, "readOnly", ReadOnly, false);
-			if (TextAlign != HorizontalAlignment.Left)
+			if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", TextAlign.ToString());
 			writer.WriteEndElement();
 		}
@@ -102,11 +102,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.Value;
+				return XInputDatePicker.GetFullValue();
 			}
 			set
 			{
-				XInputDatePicker.Value = value;
+				XInputDatePicker.SetDate(value);
 			}
 		}
 
@@ -141,11 +141,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.ValueIsNull;
+				return XInputDatePicker.HasNoDate();
 			}
 			set
 			{
-				XInputDatePicker.ValueIsNull = value;
+				XInputDatePicker.CommitDate(value);
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.DateFormat;
+				return XInputDatePicker.GetDateFormatInfo();
 			}
 		}
 		/// <summary>
@@ -217,11 +217,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.Format;
+				return XInputDatePicker.GetFormat();
 			}
 			set 
 			{
-				XInputDatePicker.Format = value;
+				XInputDatePicker.SetFormat(value);
 			}
 		}
 
@@ -305,7 +305,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return this.XInputDatePicker.MaskedTextBoxEx.Text;
+				return this.XInputDatePicker.GetTextBox().Text;
 			}
 			set
 			{
@@ -346,11 +346,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.ShowToday;
+				return XInputDatePicker.GetAcceptsInput();
 			}
 			set 
 			{
-				XInputDatePicker.ShowToday = value;
+				XInputDatePicker.SetAcceptsInput(value);
 			}
 		}
 		#endregion
@@ -367,14 +367,14 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return this.XInputElement.ReadOnly;
+				return this.XInputElement.IsReadOnly();
 			}
 			set
 			{
 				// The element and the text box are only touched when the flag really changes.
-				if (this.XInputElement.ReadOnly != value)
+				if (this.XInputElement.IsReadOnly() != value)
 				{
-					this.XInputElement.ReadOnly = value;
+					this.XInputElement.SetReadOnly(value);
 					this.UpdateReadOnly();
 				}
 			}
@@ -388,17 +388,17 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		[Localizable(true)]
 		[LocalizedDescription("InputDatePicker.TextAlign", "Gets or sets how text is aligned in the InputDatePicker.")]
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[LocalizedCategory("Appearance")]
 		public HorizontalAlignment TextAlign
 		{
 			get
 			{
-				return XInputDatePicker.TextAlign;
+				return XInputDatePicker.GetAlignment();
 			}
 			set
 			{
-				XInputDatePicker.TextAlign = value;
+				XInputDatePicker.SetAlignment(value);
 			}
 		}
 		#endregion
@@ -415,11 +415,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputDatePicker.MaskedTextBoxEx.ContextMenu;
+				return XInputDatePicker.GetTextBox().ContextMenu;
 			}
 			set
 			{
-				XInputDatePicker.MaskedTextBoxEx.ContextMenu = value;
+				XInputDatePicker.GetTextBox().ContextMenu = value;
 			}
 		}
 
@@ -433,7 +433,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return this.XInputDatePicker.MaskedTextBoxEx;
+				return this.XInputDatePicker.GetTextBox();
 			}
 		}
 		#endregion
@@ -569,7 +569,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The text box follows IsReadOnly rather than the ReadOnly property itself, so the
 			// effective state is applied.
-			XInputDatePicker.MaskedTextBoxEx.ReadOnly = this.IsReadOnly;
+			XInputDatePicker.GetTextBox().ReadOnly = this.IsReadOnly;
 		}
 		#endregion //** internal methods
 

@@ -922,9 +922,9 @@ namespace C1.Win.C1InputPanel
 		{
 			dateState = new DateState();
 		}
-		protected override void ImageAlignment()
+		protected override void CreateChildElements()
 		{
-			base.ImageAlignment();
+			base.CreateChildElements();
 			dockPanel = new ElementKeyHandler(this);
 			textBox = new PositionTextBox(this);
 			arrow = new HorizontalStack();
@@ -932,7 +932,7 @@ namespace C1.Win.C1InputPanel
 			dockPanel.AddDocked(this.GetPanel(), System.Windows.Forms.DockStyle.Right);
 			dockPanel.AddDocked(textBox, System.Windows.Forms.DockStyle.Fill);
 			this.GetPanel().Children().Add(arrow);
-			TextBox editor = textBox.f();
+			TextBox editor = textBox.GetTextBox();
 			editor.MaxLength = 250;
 			editor.Multiline = false;
 			editor.AcceptsReturn = false;
@@ -961,7 +961,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// Any in-progress entry is discarded before the value is replaced.
 			this.DeactivateSegment(false);
-			this.ak(false);
+			this.ValueIsNull = false;
 			selectedDate = date.Date;
 			this.LoadValue();
 		}
@@ -993,17 +993,17 @@ namespace C1.Win.C1InputPanel
 		}
 		internal bool HasNoDate()
 		{
-			if (this.bp() || this.br() || this.IsPopupVisible())
+			if (this.IsValidating() || this.IsFocused() || this.IsPopupVisible())
 				return dateState.isEmpty;
 			else
-				return this.bs();
+				return this.ValueIsNull;
 		}
 		internal void CommitDate(bool empty)
 		{
 			this.DeactivateSegment(false);
-			if (this.bs() && !empty)
+			if (this.ValueIsNull && !empty)
 				selectedDate = System.DateTime.Now.Date;
-			this.ak(empty);
+			this.ValueIsNull = empty;
 			this.LoadValue();
 		}
 		internal string GetFormat()
@@ -1018,7 +1018,7 @@ namespace C1.Win.C1InputPanel
 			{
 				format = newFormat;
 				// While the owner is initializing, segments are not rebuilt here.
-				if (!this.cb().Initializing)
+				if (!this.GetComponent().Initializing)
 					this.BuildSegments();
 				this.GetDatePicker().RaiseFormatChanged();
 			}
@@ -1032,7 +1032,7 @@ namespace C1.Win.C1InputPanel
 			if (alignment != newAlignment)
 			{
 				alignment = newAlignment;
-				this.bt();
+				this.ResetStyleCache();
 			}
 		}
 		internal bool GetAcceptsInput()
@@ -1049,33 +1049,33 @@ namespace C1.Win.C1InputPanel
 		}
 		internal TextBox GetTextBox()
 		{
-			return textBox.f();
+			return textBox.GetTextBox();
 		}		
 		internal bool IsReadOnly()
 		{
 			return this.GetTextBox().ReadOnly;
 		}
-		internal override int ImageScaling()
+		internal override int GetElementHeight()
 		{
 			if (!dockPanel.IsHeightFixed())
 				return dockPanel.Height();
 			return -1;
 		}
-		internal override void SetSelectionStart(int height)
+		internal override void SetElementHeight(int height)
 		{
 			dockPanel.SetHeight(height);
 		}
-		internal override int GetSelectionLength()
+		internal override int GetElementWidth()
 		{
 			if (!dockPanel.IsWidthFixed())
 				return dockPanel.Width();
 			return -1;
 		}
-		internal override void SetSelectionLength(int width)
+		internal override void SetElementWidth(int width)
 		{
 			dockPanel.SetWidth(width);
 		}
-		internal override Element2 GetHostElement()
+		internal override Element2 GetElement()
 		{
 			return dockPanel;
 		}
@@ -1135,7 +1135,7 @@ namespace C1.Win.C1InputPanel
 									}
 								}
 								if (sameBinding && !timePicker.ValueIsNull)
-									return timePicker.XInputTimePicker.x();
+									return timePicker.XInputTimePicker.TimeOfDayValue;
 							}
 						}
 					}
@@ -1157,7 +1157,7 @@ namespace C1.Win.C1InputPanel
 			if (dateState.isModified)
 			{
 				this.RevertValue();
-				if (this.bl())
+				if (this.IsCommitPending())
 					this.ValidateAndCommit(false);
 			}
 		}
@@ -1181,7 +1181,7 @@ namespace C1.Win.C1InputPanel
 		}
 		void LoadValue()
 		{
-			dateState.SetDateAndEmptyFlag(selectedDate, this.bs());
+			dateState.SetDateAndEmptyFlag(selectedDate, this.ValueIsNull);
 			this.UpdateText(ScaleMode.Stretched);
 		}
 		/// <summary>
@@ -1195,7 +1195,7 @@ namespace C1.Win.C1InputPanel
 			if (dateState.isEmpty)
 			{
 				updateMode = mode;
-				textBox.a(string.Empty);
+				textBox.SetText(string.Empty);
 				updateMode = ScaleMode.Standard;
 			}
 			else
@@ -1204,7 +1204,7 @@ namespace C1.Win.C1InputPanel
 				for (int index = 0; index < segments.Count; index++)
 					segments[index].AppendTo(builder);
 				updateMode = mode;
-				textBox.a(builder.ToString());
+				textBox.SetText(builder.ToString());
 				updateMode = ScaleMode.Standard;
 				if (activeSegment != null)
 					this.GetTextBox().Select(activeSegment.startIndex, activeSegment.length);
@@ -1372,18 +1372,18 @@ namespace C1.Win.C1InputPanel
 		{
 			if (this.IsPopupVisible())
 			{
-				this.GetCalendarContent().b().a(true);
+				this.GetCalendarContent().GetCalendar().RebuildDays(true);
 				this.GetPopup().ApplyPanelStyle();
 			}
 		}
 		void ValidateAndCommit(bool apply)
 		{
-			this.ao(false);
+			this.SetActive(false);
 			System.ComponentModel.CancelEventArgs args = new System.ComponentModel.CancelEventArgs(false);
-			this.cb().b(args);
+			this.GetComponent().RaiseValidating(args);
 			if (args.Cancel)
 			{
-				this.ao(true);
+				this.SetActive(true);
 				return;
 			}
 			if (apply)
@@ -1391,20 +1391,20 @@ namespace C1.Win.C1InputPanel
 				this.ApplyValue();
 				this.GetTextBox().SelectAll();
 			}
-			this.cb().e(EventArgs.Empty);
+			this.GetComponent().RaiseValidated(EventArgs.Empty);
 		}
 		void ApplyValue()
 		{
-			this.ak(dateState.isEmpty);
+			this.ValueIsNull = dateState.isEmpty;
 			selectedDate = dateState.ToDateTime2();
 			dateState.isModified = false;
 			this.UpdateText(ScaleMode.Fitted);
-			this.cb().al();
+			this.GetComponent().RaiseChangeCommitted();
 		}
 		void RevertValue()
 		{
 			this.LoadValue();
-			this.cb().v();
+			this.GetComponent().RaiseChangeCanceled();
 			this.GetTextBox().SelectAll();
 		}
 		void BuildSegments()
@@ -1551,7 +1551,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override ItemsPanelBase CreateDropDownContent()
 		{
-			return new ScrollBarItem(this);
+			return new CalendarDropDownContent(this);
 		}
 		internal override PopupState CreatePopup()
 		{
@@ -1559,22 +1559,22 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override void ApplyStyle(VisualStyleTheme theme)
 		{
-			InputStyle style = this.cb().Style;
+			InputStyle style = this.GetComponent().Style;
 			this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TopAlignedElement)));
-			this.by();
+			this.ApplyDefaultMargin();
 			dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
 			InputStyle textInputStyle = style.Clone();
-			textInputStyle.b(InputContentAlignment.Near);
+			textInputStyle.VerticalAlignment(InputContentAlignment.Near);
 			switch (this.GetAlignment())
 			{
 				case HorizontalAlignment.Left:
-					textInputStyle.a(InputContentAlignment.Near);
+					textInputStyle.HorizontalAlignment(InputContentAlignment.Near);
 					break;
 				case HorizontalAlignment.Center:
-					textInputStyle.a(InputContentAlignment.Center);
+					textInputStyle.HorizontalAlignment(InputContentAlignment.Center);
 					break;
 				case HorizontalAlignment.Right:
-					textInputStyle.a(InputContentAlignment.Far);
+					textInputStyle.HorizontalAlignment(InputContentAlignment.Far);
 					break;
 			}
 			TextStyle elementStyle = textInputStyle.ReadStyleFrom(theme.GetComboBoxStyle(ComboBoxStyles.TextArea));
@@ -1592,18 +1592,18 @@ namespace C1.Win.C1InputPanel
 			arrow.SetStyle(theme.GetCoreStyle(CoreStyles.DropDownDateArrow));
 			arrow.SetSize(arrow.Style().Image().Size);
 		}
-		internal override void RefreshStyle()
+		internal override void UpdateLayout()
 		{
-			base.RefreshStyle();
+			base.UpdateLayout();
 			TextStyle panelStyle = GetPanel().Style();
 			TextStyle textStyle = textBox.Style();
-			C1InputPanel inputPanel = cb().InputPanel;
+			C1InputPanel inputPanel = GetComponent().InputPanel;
 			if (inputPanel != null && panelStyle != null && textStyle != null)
 			{
-				VisualStyleTheme theme = inputPanel.XInputPanel.k();
+				VisualStyleTheme theme = inputPanel.XInputPanel.Style();
 				TextStyle textArea = theme.GetComboBoxStyle(ComboBoxStyles.TextArea);
 				if (dockPanel.IsHovered() ||
-					(br() || this.IsPopupVisible()))
+					(IsFocused() || this.IsPopupVisible()))
 				{
 					panelStyle.Image(theme.GetComboBoxDropDownEditorHot());
 					textStyle.Image(theme.GetComboBoxTextAreaHot());
@@ -1618,12 +1618,12 @@ namespace C1.Win.C1InputPanel
 				this.RequestRedraw();
 			}
 		}
-		protected override void OnElementFlagsChanged(Element2.ElementState state)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
 			if (textBox != null && (this.IsEnabled() ^
 				((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
 			{
-				this.a(textBox.f(), this.IsEnabled());
+				this.SetControlEnabled(textBox.GetTextBox(), this.IsEnabled());
 			}
 		}
 		public override void OnValidating(CancelEventArgs e)
@@ -1631,20 +1631,20 @@ namespace C1.Win.C1InputPanel
 			// The active segment is committed first so that half-typed digits are part of the
 			// validated value.
 			this.DeactivateSegment(true);
-			if (dateState.isModified || this.bl())
+			if (dateState.isModified || this.IsCommitPending())
 			{
-				this.ao(false);
+				this.SetActive(false);
 				base.OnValidating(e);
 				if (e.Cancel)
 				{
-					this.ao(true);
+					this.SetActive(true);
 					return;
 				}
 				if (dateState.isModified)
 					this.ApplyValue();
 			}
 		}
-		public override bool ProcessDateKey(Keys keyData)
+		public override bool IsInputKey(Keys keyData)
 		{
 			if (!this.IsReadOnly())
 			{
@@ -1660,44 +1660,44 @@ namespace C1.Win.C1InputPanel
 						return true;
 				}
 			}
-			if (this.br() && dateState.isModified)
+			if (this.IsFocused() && dateState.isModified)
 			{
 				if (keyData == Keys.Return || keyData == Keys.Escape)
 					return true;
 			}
-			return base.ProcessDateKey(keyData);
+			return base.IsInputKey(keyData);
 		}
 		internal override void OnShowing()
 		{
 			this.DeactivateSegment(true);
-			this.GetCalendarContent().b().a(true);
+			this.GetCalendarContent().GetCalendar().RebuildDays(true);
 			base.OnShowing();
 		}
 		internal override void HideToolTipsBeforeShow()
 		{
 			base.HideToolTipsBeforeShow();
-			this.GetCalendarContent().b().dn();
-			this.RefreshStyle();
+			this.GetCalendarContent().GetCalendar().RequestRedraw();
+			this.UpdateLayout();
 		}
 		internal override void OnAfterHide()
 		{
 			base.OnAfterHide();
 			this.textBox.SelectAllText();
-			this.RefreshStyle();
+			this.UpdateLayout();
 		}
 		public override void OnGotFocus(System.EventArgs e)
 		{
 			base.OnGotFocus(e);
 			if (this.GetPopup() == null ||
 				!this.GetPopup().GetSuspended())
-				this.cb().ak();
-			this.textBox.f().Focus();
+				this.GetComponent().RaiseGotFocus();
+			this.textBox.GetTextBox().Focus();
 		}
-		public override void OnLostFocus(System.EventArgs e)
+		public override void OnLeave(System.EventArgs e)
 		{
 			if (this.GetPopup() == null ||
 				!this.GetPopup().GetSuspended())
-				this.cb().af();
+				this.GetComponent().RaiseLostFocus();
 		}
 		internal override bool ProcessMouseWheel(System.Windows.Forms.MouseEventArgs e)
 		{
@@ -1707,32 +1707,33 @@ namespace C1.Win.C1InputPanel
 				return this.IncrementSegment();
 			return false;
 		}
-		internal override void RefreshValue()
+		internal override void OnInputPanelChanged()
 		{
+			base.OnInputPanelChanged();
 			this.BuildSegments();
 		}
-		ScrollBarItem GetCalendarContent()
+		CalendarDropDownContent GetCalendarContent()
 		{
-			return (ScrollBarItem)this.GetContent();
+			return (CalendarDropDownContent)this.GetContent();
 		}
 		InputDatePicker GetDatePicker()
 		{
-			return (InputDatePicker)this.cb();
+			return (InputDatePicker)this.GetComponent();
 		}
 		#endregion
 		#region Event handling
 
 		void OnTextBoxClick(object sender, System.EventArgs e)
 		{
-			this.cb().b(true);
+			this.GetComponent().RaiseClick(true);
 		}
 		void OnTextBoxDoubleClick(object sender, System.EventArgs e)
 		{
-			this.cb().a(true);
+			this.GetComponent().RaiseDoubleClick(true);
 		}
 		void OnTextBoxTextChanged(object sender, System.EventArgs e)
 		{
-			this.cb().RaiseTextChanged();
+			this.GetComponent().RaiseTextChanged();
 			// In Standard mode the text arrived outside the key handlers, for example by pasting.
 			// Empty text clears the date, and text that parses with the current format info
 			// becomes the date. Anything else is overwritten by redrawing the held value.
@@ -1741,7 +1742,7 @@ namespace C1.Win.C1InputPanel
 				string text = this.GetTextBox().Text;
 				if (text.Length == 0)
 				{
-					if (!this.br())
+					if (!this.IsFocused())
 						this.CommitDate(true);
 					else
 					{
@@ -1759,7 +1760,7 @@ namespace C1.Win.C1InputPanel
 					if (DateTime.TryParse(text, GetDateFormatInfo(),
 						DateTimeStyles.NoCurrentDateDefault, out parsed))
 					{
-						if (!this.br())
+						if (!this.IsFocused())
 							this.SetDate(parsed);
 						else
 						{
@@ -1784,7 +1785,7 @@ namespace C1.Win.C1InputPanel
 		}
 		void OnTextBoxKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			this.cb().a(e);
+			this.GetComponent().RaiseKeyDown(e);
 			if (!e.Handled)
 			{
 				Keys keyData = e.KeyData;
@@ -1801,7 +1802,7 @@ namespace C1.Win.C1InputPanel
 						if (dateState.isModified)
 						{
 							this.RevertValue();
-							if (this.bl())
+							if (this.IsCommitPending())
 								this.ValidateAndCommit(false);
 						}
 						e.Handled = true;
@@ -1877,7 +1878,7 @@ namespace C1.Win.C1InputPanel
 						break;
 					case Keys.F4:
 					case Keys.Down | Keys.Alt:
-						this.GetPanel().e();
+						this.GetPanel().PerformClick();
 						e.Handled = true;
 						break;
 				}
@@ -1885,7 +1886,7 @@ namespace C1.Win.C1InputPanel
 		}
 		void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
 		{
-			this.cb().a(e);
+			this.GetComponent().RaiseKeyPress(e);
 			if (!e.Handled)
 			{
 				int keyChar = e.KeyChar;
@@ -1954,23 +1955,23 @@ namespace C1.Win.C1InputPanel
 		}
 		void OnTextBoxKeyUp(object sender, KeyEventArgs e)
 		{
-			this.cb().b(e);
+			this.GetComponent().RaiseKeyUp(e);
 		}
 		void OnTextBoxGotFocus(object sender, System.EventArgs e)
 		{
-			if (this.ce() || (this.GetPopup() != null &&
+			if (this.IsDisposing() || (this.GetPopup() != null &&
 				this.GetPopup().GetSuspended()))
 				return;
-			if (!this.IsSuppressed() && this.b5())
+			if (!this.IsSuppressed() && this.IsDesignMode())
 				return;
-			if (!this.br())
+			if (!this.IsFocused())
 			{
-				this.ah(true);
-				this.RefreshStyle();
+				this.SetFocused(true);
+				this.UpdateLayout();
 			}
-			if (this.bw() || this.IsPopupVisible())
+			if (this.IsSelectAllSuppressed() || this.IsPopupVisible())
 			{
-				this.o(false);
+				this.SetSelectAllOnMouseUp(false);
 				return;
 			}
 			if (!InputUtil.IsMouseDownInControl(this.GetTextBox()))
@@ -1978,7 +1979,7 @@ namespace C1.Win.C1InputPanel
 				this.GetTextBox().SelectAll();
 				return;
 			}
-			this.o(true);
+			this.SetSelectAllOnMouseUp(true);
 		}
 		void OnTextBoxLostFocus(object sender, System.EventArgs e)
 		{
@@ -1988,20 +1989,20 @@ namespace C1.Win.C1InputPanel
 			if (!this.IsShowing())
 				this.DeactivateSegment(true);
 			this.GetTextBox().Select(0, 0);
-			if (this.br())
+			if (this.IsFocused())
 			{
-				this.ah(false);
-				this.RefreshStyle();
+				this.SetFocused(false);
+				this.UpdateLayout();
 			}
 		}
 		void OnTextBoxMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			this.c(e, this.GetTextBox());
-			this.t(false);
+			this.ForwardMouseDown(e, this.GetTextBox());
+			this.SetDoubleClickSelection(false);
 			if (e.Button == MouseButtons.Left)
 			{
-				this.k(true);
-				if (!this.bm())
+				this.SetMouseDown(true);
+				if (!this.IsSelectAllOnMouseUp())
 				{
 					// A double click commits the segment, fills in today if the field is empty and
 					// selects the whole text instead of one segment.
@@ -2011,7 +2012,7 @@ namespace C1.Win.C1InputPanel
 						if (this.InitializeEmptyDate())
 							this.UpdateText(ScaleMode.Stretched);
 						this.GetTextBox().SelectAll();
-						this.t(true);
+						this.SetDoubleClickSelection(true);
 						return;
 					}
 					// Segment offsets describe the formatted text, which is absent while the field
@@ -2023,18 +2024,18 @@ namespace C1.Win.C1InputPanel
 		}
 		void OnTextBoxMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			this.b(e, this.GetTextBox());
+			this.ForwardMouseMove(e, this.GetTextBox());
 		}
 		void OnTextBoxMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			this.a(e, this.GetTextBox());
-			if (this.be() && e.Button == MouseButtons.Left)
+			this.ForwardMouseUp(e, this.GetTextBox());
+			if (this.IsMouseDown() && e.Button == MouseButtons.Left)
 			{
-				this.k(false);
-				if (this.bm() || this.b0())
+				this.SetMouseDown(false);
+				if (this.IsSelectAllOnMouseUp() || this.IsDoubleClickSelection())
 				{
 					this.GetTextBox().SelectAll();
-					this.t(false);
+					this.SetDoubleClickSelection(false);
 				}
 				else
 				{
@@ -2042,7 +2043,7 @@ namespace C1.Win.C1InputPanel
 						this.UpdateText(ScaleMode.Fitted);
 				}
 			}
-			this.o(false);
+			this.SetSelectAllOnMouseUp(false);
 		}
 		#endregion
 	}
