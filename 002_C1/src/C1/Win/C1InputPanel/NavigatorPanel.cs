@@ -729,7 +729,7 @@ namespace C1.Win.C1InputPanel
 				this.CommitPosition();
 			}
 		}
-		public override bool ProcessDialogKey(Keys keyData)
+		public override bool IsInputKey(Keys keyData)
 		{
 			// Enter and Escape are claimed here so the form does not use them for its accept or
 			// cancel buttons while the position box is processing them.
@@ -737,7 +737,7 @@ namespace C1.Win.C1InputPanel
 			{
 				return true;
 			}
-			return base.ProcessDialogKey(keyData);
+			return base.IsInputKey(keyData);
 		}
 		public override void OnGotFocus(EventArgs e)
 		{
