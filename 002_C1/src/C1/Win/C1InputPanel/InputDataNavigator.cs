@@ -21,6 +21,8 @@ namespace C1.Win.C1InputPanel
 	{
 		string _countLabelFormat;
 		CurrencyManager _cm;
+		// The position the navigator shows; see OnCurrencyManagerListChanged.
+		int _shownPosition = -1;
 
 		#region Events
 
@@ -784,6 +786,7 @@ namespace C1.Win.C1InputPanel
 					this._cm.ListChanged -= new ListChangedEventHandler( this.OnCurrencyManagerListChanged );
 				}
 				this._cm = newCurrencyManager;
+				this._shownPosition = (newCurrencyManager != null) ? newCurrencyManager.Position : -1;
 				if (newCurrencyManager != null)
 				{
 					this._cm.PositionChanged += new EventHandler(this.OnCurrencyManagerPositionChanged);
@@ -801,6 +804,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// The UI is updated before PositionChanged is raised, so handlers read the new
 			// position and button states.
+			this._shownPosition = this._cm.Position;
 			this.XInputDataNavigator.UpdateButtonStates();
 			this.XInputDataNavigator.UpdatePosition();
 			this.RaisePositionChanged();
@@ -817,6 +821,10 @@ namespace C1.Win.C1InputPanel
 			}
 			this.XInputDataNavigator.UpdateButtonStates();
 			this.XInputDataNavigator.UpdateCountLabel();
+			// Mono's CurrencyManager moves the position off a deleted row without raising
+			// PositionChanged, so a position moved that way is taken up here.
+			if (this._cm != null && this._cm.Position != this._shownPosition)
+				this.OnCurrencyManagerPositionChanged(sender, EventArgs.Empty);
 		}
 
 		#endregion
