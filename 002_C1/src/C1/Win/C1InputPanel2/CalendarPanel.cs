@@ -60,7 +60,7 @@ namespace C1.Win.C1InputPanel
 
             this[0, 0].SetCell(this._imageRightPanel);
             // The header and bottom rows span all seven columns.
-            this[0, 0].SetWidth(7);
+            this[0, 0].SetHeight(7);
 
             for (int i = 0; i < 7; i++)
             {
@@ -76,7 +76,7 @@ namespace C1.Win.C1InputPanel
                 }
             }
             this[8, 0].SetCell(this._calAnchor);
-            this[8, 0].SetWidth(7);
+            this[8, 0].SetHeight(7);
         }
 
         /// <summary>
