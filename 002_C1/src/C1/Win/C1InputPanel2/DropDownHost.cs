@@ -384,6 +384,12 @@ namespace C1.Win.C1InputPanel
 
 		internal virtual void OnElementChanged(Element2 element)
 		{
+			// An item of the drop-down was clicked: the drop-down closes, together with the menus
+			// it was opened from.
+			if (IsPopupVisible())
+			{
+				popup.CloseChain();
+			}
 		}
 
 		internal virtual void OnInitialize()

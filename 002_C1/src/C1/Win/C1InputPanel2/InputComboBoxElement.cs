@@ -368,6 +368,8 @@ namespace C1.Win.C1InputPanel
             {
                 this.CommitSelection(item, false, true);
             }
+            // The list closes also when the chosen option was selected already.
+            base.OnElementChanged(A_0);
         }
 
         public override bool ProcessDialogKey(Keys A_0)

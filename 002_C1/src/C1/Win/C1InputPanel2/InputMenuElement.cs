@@ -347,17 +347,17 @@ namespace C1.Win.C1InputPanel
       ControlPaint.DrawFocusRectangle(A_0, focusBounds, Color.Black, Color.White);
     }
 
-    public override void OnEnter(EventArgs A_0)
+    public override void OnGotFocus2(EventArgs A_0)
     {
       this.SetDropDownOpen(true);
-      base.OnGotFocus(A_0);
+      base.OnGotFocus2(A_0);
       // While the popup is suspended, no focus events are raised to the component.
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
         return;
       this.GetComponent().RaiseGotFocus();
     }
 
-    public override void OnLeave(EventArgs A_0)
+    public override void OnLostFocus(EventArgs A_0)
     {
       this.SetDropDownOpen(false);
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
