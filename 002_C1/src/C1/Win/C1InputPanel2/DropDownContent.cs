@@ -53,6 +53,17 @@ namespace C1.Win.C1InputPanel
 			this.scrollView.SetHeight(height);
 		}
 
+		/// <summary>
+		/// Makes the options as wide as the list, less the scroll bar when they do not all fit, or
+		/// with -1 as wide as their text.
+		/// </summary>
+		internal void SetListWidth(int width)
+		{
+			if (width >= 0 && !this.scrollView.IsHeightFixed && this.scrollView.Height < this.pane.Height)
+				width -= SystemInformation.VerticalScrollBarWidth;
+			this.pane.SetWidth(width);
+		}
+
 		internal bool IsGripVisible()
 		{
 			return this.grip.IsVisible;

@@ -11,8 +11,8 @@ namespace C1.Win.C1InputPanel
 
     internal class InputComboBoxElement : DropDownHost
     {
-        private HorizontalStack textCell;
-        private TextRun textRun;
+        private HorizontalStack textCell = null;
+        private TextRun textRun = null;
         private System.Windows.Forms.HorizontalAlignment textAlignment;
         private string savedText;
         private string typedPrefix;
@@ -24,10 +24,10 @@ namespace C1.Win.C1InputPanel
         private AutoCompleteStringCollection autoCompleteSource;
         private Element2 firstVisibleElement;
         private Element2 lastVisibleElement;
-        private string dataMappingFormat;
+        private string dataMappingFormat = null;
         private long lastInputTicks;
-        private PositionTextBox editor;
-        private DockPanel dockPanel;
+        private PositionTextBox editor = null;
+        private DockPanel dockPanel = null;
         private HorizontalStack dropDownCell;
         private HorizontalStack dropDownArrow;
         private bool textFromSelection;
@@ -39,8 +39,8 @@ namespace C1.Win.C1InputPanel
 
         internal InputComboBoxElement(InputComboBox A_0) : base(A_0)
         {
-            this.textCell = null;
-            this.textRun = null;
+            // The fields that CreateChildElements sets start null in their declarations, since
+            // the base constructor calls it before this body runs.
             this.textAlignment = System.Windows.Forms.HorizontalAlignment.Left;
             this.savedText = null;
             this.typedPrefix = string.Empty;
@@ -52,10 +52,7 @@ namespace C1.Win.C1InputPanel
             this.autoCompleteSource = new AutoCompleteStringCollection();
             this.firstVisibleElement = null;
             this.lastVisibleElement = null;
-            this.dataMappingFormat = null;
             this.lastInputTicks = 0L;
-            this.dockPanel = null;
-            this.editor = null;
         }
 
         protected override void CreateChildElements()
@@ -372,7 +369,7 @@ namespace C1.Win.C1InputPanel
             base.OnElementChanged(A_0);
         }
 
-        public override bool ProcessDialogKey(Keys A_0)
+        public override bool IsInputKey(Keys A_0)
         {
             // Return and Escape are claimed while the popup is visible or IsEditing() is true, so
             // HandleKeyDown receives them.
@@ -389,7 +386,35 @@ namespace C1.Win.C1InputPanel
                     return true;
                 }
             }
-            return base.ProcessDialogKey(A_0);
+            return base.IsInputKey(A_0);
+        }
+
+        /// <summary>
+        /// Alt+Down and Alt+Up open and close the list also as dialog keys: under Mono the form
+        /// takes an arrow key with Alt to move the focus before the text box sees it.
+        /// </summary>
+        public override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == (Keys.Alt | Keys.Down) || keyData == (Keys.Alt | Keys.Up))
+            {
+                KeyEventArgs e = new KeyEventArgs(keyData);
+                this.HandleKeyDown(e);
+                return e.Handled;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
+        /// <summary>
+        /// The text box takes the focus back whenever the element gets it, also when the panel
+        /// takes it from the text box, as Mono's panel does on a click on the drop-down button.
+        /// </summary>
+        public override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            if (this.IsEditable() && this.editor.IsVisible)
+            {
+                this.editor.GetTextBox().Focus();
+            }
         }
 
         public override void OnEnter(EventArgs A_0)

@@ -27,10 +27,12 @@ namespace C1.Win.C1InputPanel
 			int width = anchor.Width - this.Padding.Horizontal;
 			DropDownContent content = this.comboBox.GetDropDownContent();
 			content.SetListHeight(-1);
+			content.SetListWidth(-1);
 			this.MeasureContent(width, -1);
 			int height = this.comboBox.GetDropDownHeight();
 			if (height > 0)
 				content.SetListHeight(height);
+			content.SetListWidth(width);
 			Size size = this.MeasureContent(width, -1);
 			return new Size(anchor.Width, size.Height + this.Padding.Vertical);
 		}

@@ -21,6 +21,8 @@ namespace C1.Win.C1InputPanel
 		// The open popups; a popup opened from an item of another lies above it.
 		private static readonly List<PopupState> openPopups = new List<PopupState>();
 		private static PopupMessageFilter messageFilter;
+		// True when the last key went to the focused control for the popup to get its character.
+		private static bool charToPopup;
 
 		private readonly DropDownHost owner;
 		private XView view;
@@ -67,14 +69,18 @@ namespace C1.Win.C1InputPanel
 		{
 			if (this.view == null)
 			{
+				// The popup's window is made first, so that the view's window is made inside it.
+				if (!this.IsHandleCreated)
+					this.CreateHandle();
 				this.view = this.CreateView();
 				this.view.BorderStyle = BorderStyle.None;
 				this.view.ScrollBars = ScrollBars.None;
 				this.view.AutoSizeElement = Alignment2.Right;
 				this.view.Dock = DockStyle.Fill;
 				this.view.BackColor = SystemColors.Window;
-				this.view.Element = this.owner.GetContent();
+				this.view.ShowFocusRectangle = false;
 				this.Controls.Add(this.view);
+				this.view.Element = this.owner.GetContent();
 			}
 			return this.view;
 		}
@@ -172,8 +178,10 @@ namespace C1.Win.C1InputPanel
 			Rectangle anchor = hostView.RectangleToScreen(hostView.GetElementBounds(this.owner.GetElement()));
 			Size size = this.MeasurePopup(anchor);
 			this.Bounds = this.PlacePopup(anchor, size);
+			this.PerformLayout();
 
 			openPopups.Add(this);
+			charToPopup = false;
 			if (messageFilter == null)
 			{
 				messageFilter = new PopupMessageFilter();
@@ -183,10 +191,8 @@ namespace C1.Win.C1InputPanel
 			if (this.ownerForm != null)
 				this.ownerForm.Deactivate += new EventHandler(this.OnOwnerFormDeactivate);
 
-			// The window is made before it shows and its view after, as Mono makes no window for
-			// a control without a parent until it is asked to.
-			if (!this.IsHandleCreated)
-				this.CreateHandle();
+			// Mono makes the window of a control without a parent only when asked to, and the
+			// windows of its children once it shows.
 			this.Visible = true;
 			this.CreateControl();
 			view.Invalidate();
@@ -306,7 +312,18 @@ namespace C1.Win.C1InputPanel
 					this.ownerForm = null;
 				}
 				this.SetFrozen(false);
+				// An item that took the focus in the popup gives it back to the owner.
+				bool hadFocus = this.ContainsFocus;
 				this.Visible = false;
+				if (hadFocus)
+				{
+					Control control = this.owner.GetDropDownControl();
+					if (control == null)
+						control = this.owner.GetHostControl();
+					if (control != null)
+						control.Focus();
+					this.owner.SetFocus(false);
+				}
 				this.NotifyHidden();
 				if (cancel)
 					this.owner.OnInitialize();
@@ -359,14 +376,20 @@ namespace C1.Win.C1InputPanel
 				if (openPopups[i].embedded)
 					popup = openPopups[i];
 			}
-			if (popup == null)
-				return false;
 			if (msg == PopupMessageFilter.WM_CHAR)
 			{
+				// Only the character of a key the popup saw goes to it; the character of the key
+				// that opened the popup goes where that key went.
+				if (popup == null || !charToPopup)
+					return false;
+				charToPopup = false;
 				KeyPressEventArgs press = new KeyPressEventArgs((char)key);
 				popup.OnKeyPress(press);
 				return press.Handled;
 			}
+			charToPopup = false;
+			if (popup == null)
+				return false;
 			KeyEventArgs e = new KeyEventArgs(key | Control.ModifierKeys);
 			popup.OnKeyDown(e);
 			if (e.Handled)
@@ -386,6 +409,7 @@ namespace C1.Win.C1InputPanel
 				}
 				return e.KeyData == Keys.Return;
 			}
+			charToPopup = true;
 			return false;
 		}
 

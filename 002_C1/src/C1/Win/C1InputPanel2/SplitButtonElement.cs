@@ -125,7 +125,7 @@ namespace C1.Win.C1InputPanel
             return true;
         }
 
-        public override bool ProcessDialogKey(Keys keyData)
+        public override bool IsInputKey(Keys keyData)
         {
             // Shift+Escape while the main part is pressed (not in menu layout) is claimed here so the base
             // does not act on it. HandleNavigationKey releases the press.
@@ -133,7 +133,7 @@ namespace C1.Win.C1InputPanel
             {
                 return true;
             }
-            return base.ProcessDialogKey(keyData);
+            return base.IsInputKey(keyData);
         }
 
         internal override bool MatchMnemonic(char charCode)
