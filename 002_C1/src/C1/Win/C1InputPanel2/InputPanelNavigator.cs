@@ -338,8 +338,6 @@ namespace C1.Win.C1InputPanel
 			internal InputView(InputPanelNavigator navigator)
 			{
 				_navigator = navigator;
-				// The popup's view takes no focus, so the menu's owner keeps it.
-				SetStyle(ControlStyles.Selectable, false);
 			}
 
 			protected override void OnMouseDown(MouseEventArgs e)

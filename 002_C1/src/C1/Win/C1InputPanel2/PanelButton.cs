@@ -38,7 +38,7 @@ namespace C1.Win.C1InputPanel
 
 		protected override void RefreshState()
 		{
-			if (owner.IsPopupVisible() || owner.IsFocusable == false || owner.HasFocus())
+			if (owner.IsPopupVisible() || owner.IsMenuLayout() || owner.HasFocus())
 			{
 				SetPressed(false);
 
