@@ -1,6 +1,6 @@
-// InputElement members that the button, check box, option and radio button elements share: the
-// image taken from the panel's image list, whether they are shown in a menu, and the hooks their
-// inner button part calls when it is pressed or clicked.
+// InputElement members that the button, check box, option and radio button elements share:
+// whether they are shown in a menu, and the hooks their inner button part calls when it is
+// pressed or clicked.
 namespace C1.Win.C1InputPanel
 {
 	using System.Drawing;
@@ -13,25 +13,6 @@ namespace C1.Win.C1InputPanel
 		internal bool IsInMenu()
 		{
 			return this.InputOwner.Owner is InputMenu;
-		}
-
-		/// <summary>
-		/// The image to show: the given image, otherwise the one at the index or under the key in
-		/// the panel's image list, or null.
-		/// </summary>
-		internal Image ResolveImage(Image image, int index, string key)
-		{
-			if (image != null)
-				return image;
-			C1InputPanel panel = this.GetInputPanel();
-			ImageList list = panel == null ? null : panel.ImageList;
-			if (list == null)
-				return null;
-			if (index >= 0 && index < list.Images.Count)
-				return list.Images[index];
-			if (!string.IsNullOrEmpty(key) && list.Images.ContainsKey(key))
-				return list.Images[key];
-			return null;
 		}
 
 		/// <summary>The inner button part was pressed or released; redraws the element.</summary>

@@ -8,7 +8,7 @@ namespace C1.Win.C1InputPanel
 	/// </summary>
 	internal partial class InputElement : INamedElement
 	{
-		private bool autoEllipsis;
+		private bool autoEllipsis = true;
 		private string ellipsisToolTip = string.Empty;
 		private bool horizontallySizable = true;
 		private bool hostForChild;

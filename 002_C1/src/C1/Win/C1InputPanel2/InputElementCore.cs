@@ -403,12 +403,12 @@ namespace C1.Win.C1InputPanel
 			return this.SetFocus(true);
 		}
 
-		internal bool GetTabStop()
+		internal virtual bool GetTabStop()
 		{
 			return this.HasState(ElementState.Reserved256);
 		}
 
-		internal void SetTabStop(bool value)
+		internal virtual void SetTabStop(bool value)
 		{
 			this.SetState(ElementState.Reserved256, value);
 		}
