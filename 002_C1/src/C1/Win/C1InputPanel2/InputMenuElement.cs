@@ -373,6 +373,15 @@ namespace C1.Win.C1InputPanel
       return base.OnPreviewKey(A_0);
     }
 
+    /// <summary>
+    /// Alt+Down reaches the KeyDown handler that opens the item; under Mono the form would take
+    /// an arrow key with Alt to move the focus.
+    /// </summary>
+    public override bool IsInputKey(Keys keyData)
+    {
+      return keyData == (Keys.Alt | Keys.Down) || base.IsInputKey(keyData);
+    }
+
     public override void OnKeyDown2(KeyEventArgs A_0)
     {
       this.GetComponent().RaiseKeyDown(A_0);
