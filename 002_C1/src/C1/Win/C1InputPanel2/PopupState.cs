@@ -28,6 +28,7 @@ namespace C1.Win.C1InputPanel
 		private XView view;
 		private Form ownerForm;
 		private bool frozen;
+		private bool viewSuspended;
 		private bool suspended;
 		private bool hiding;
 		private bool embedded;
@@ -120,12 +121,15 @@ namespace C1.Win.C1InputPanel
 			if (this.frozen != value)
 			{
 				this.frozen = value;
-				if (this.view != null)
+				if (value && this.view != null)
 				{
-					if (value)
-						this.view.BeginSuspend();
-					else
-						this.view.EndSuspend();
+					this.viewSuspended = true;
+					this.view.BeginSuspend();
+				}
+				else if (!value && this.viewSuspended)
+				{
+					this.viewSuspended = false;
+					this.view.EndSuspend();
 				}
 			}
 		}
