@@ -43,9 +43,10 @@ namespace InputPanelExample
 			BoundPanel.Dock = DockStyle.Right;
 			BoundPanel.Width = 330;
 			AddComponents();
-			BoundPanel.DataSource = Table;
 			Controls.Add(Panel);
 			Controls.Add(BoundPanel);
+			// The panel takes its binding context from the form, so it is given its data source once it is on the form.
+			BoundPanel.DataSource = Table;
 		}
 
 		private static void Print(string what)
