@@ -1788,10 +1788,15 @@ namespace C1.Win.C1InputPanel
             set { this.SetDataMappingFormat(value); }
         }
 
-        /// <summary>Whether the list of options is up to date; false has it built again from the items.</summary>
+        /// <summary>Whether the list of options is up to date; false has it built again at once from the items (of a bound list too), so the caller can index them.</summary>
         internal bool UpdateItems
         {
-            set { this.SetItemListValid(value); }
+            set
+            {
+                this.SetItemListValid(value);
+                if (!value)
+                    this.OpenDropDown(false);
+            }
         }
 
         internal InputOptionElement SelectedListItem
