@@ -58,6 +58,8 @@ namespace Brushes.Framework
     private TextStyle bottomStyle;
     private static TextStyle defaultStyle;
     internal const int ShadowDepth = 4;
+    // Mono's TextRenderer measures and draws text unlike GDI: see Measure and DrawContent.
+    private static readonly bool MonoText = Type.GetType("Mono.Runtime") != null;
 
     public event EventHandler Changed;
 
@@ -951,6 +953,9 @@ namespace Brushes.Framework
       }
       Font font = TextStyle.GetFont(element);
       string text = this.FormatValue(value);
+      // Mono measures a line break on its own as two lines; it ends one empty line.
+      if (TextStyle.MonoText && (text == "\r\n" || text == "\n"))
+        text = string.Empty;
       bool flag = false;
       // Empty text is measured as "0" to get a real line height, then the width is reported as 0.
       if (text == null || text.Length == 0)
@@ -972,7 +977,14 @@ namespace Brushes.Framework
         size = Size.Ceiling(sizeF);
       }
       else
+      {
         size = TextRenderer.MeasureText((IDeviceContext) g, text, font, new Size(width, 0), this.textFormatFlags);
+        // Mono leaves out the trailing spaces that GDI measures, so words of separate runs would
+        // touch: each adds the width of a space.
+        int spaces = text.Length - text.TrimEnd(' ').Length;
+        if (TextStyle.MonoText && spaces > 0 && spaces < text.Length)
+          size.Width += spaces * TextRenderer.MeasureText((IDeviceContext) g, " ", font, new Size(width, 0), this.textFormatFlags).Width;
+      }
       if (flag)
         size.Width = 0;
       return size;
@@ -1100,6 +1112,8 @@ namespace Brushes.Framework
         {
           case ResizeMode.None:
             TextRenderer.DrawText((IDeviceContext) g, str, TextStyle.GetFont(element), bounds, TextStyle.GetForeColor(element), this.textFormatFlags);
+            if (TextStyle.MonoText)
+              this.DrawLines(g, element, str, bounds);
             break;
           case ResizeMode.Auto:
             using (Matrix matrix = new Matrix())
@@ -1141,6 +1155,37 @@ namespace Brushes.Framework
           str = this.FormatValue(value);
           TextRenderer.DrawText((IDeviceContext) g, str, TextStyle.GetFont(element), bounds, TextStyle.GetForeColor(element), this.textFormatFlags);
         }
+      }
+    }
+
+    /// <summary>
+    /// Mono's TextRenderer draws no underline or strikeout, so they are drawn here under or through
+    /// the first line of the text, placed in bounds as the text is.
+    /// </summary>
+    private void DrawLines(Graphics g, Element2 element, string str, Rectangle bounds)
+    {
+      Font font = TextStyle.GetFont(element);
+      if ((font.Style & (FontStyle.Underline | FontStyle.Strikeout)) == FontStyle.Regular || str.Trim().Length == 0)
+        return;
+      Size size = this.Measure(element, g, str, bounds.Width);
+      size.Width = Math.Min(size.Width, bounds.Width);
+      int x = bounds.X;
+      int y = bounds.Y;
+      if ((this.textFormatFlags & TextFormatFlags.HorizontalCenter) != TextFormatFlags.Left)
+        x += (bounds.Width - size.Width) / 2;
+      else if ((this.textFormatFlags & TextFormatFlags.Right) != TextFormatFlags.Left)
+        x += bounds.Width - size.Width;
+      if ((this.textFormatFlags & TextFormatFlags.VerticalCenter) != TextFormatFlags.Top)
+        y += (bounds.Height - size.Height) / 2;
+      else if ((this.textFormatFlags & TextFormatFlags.Bottom) != TextFormatFlags.Top)
+        y += bounds.Height - size.Height;
+      int baseline = y + font.Height - TextStyle.GetFontHeight(element);
+      using (Pen pen = new Pen(TextStyle.GetForeColor(element)))
+      {
+        if (font.Underline)
+          g.DrawLine(pen, x, baseline + 1, x + size.Width - 1, baseline + 1);
+        if (font.Strikeout)
+          g.DrawLine(pen, x, baseline - font.Height / 4, x + size.Width - 1, baseline - font.Height / 4);
       }
     }
 
