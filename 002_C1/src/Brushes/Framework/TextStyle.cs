@@ -1111,6 +1111,8 @@ namespace Brushes.Framework
         switch (this.orientation)
         {
           case ResizeMode.None:
+            if (TextStyle.MonoText)
+              str = this.FitEllipsis(g, element, str, bounds);
             TextRenderer.DrawText((IDeviceContext) g, str, TextStyle.GetFont(element), bounds, TextStyle.GetForeColor(element), this.textFormatFlags);
             if (TextStyle.MonoText)
               this.DrawLines(g, element, str, bounds);
@@ -1187,6 +1189,20 @@ namespace Brushes.Framework
         if (font.Strikeout)
           g.DrawLine(pen, x, baseline - font.Height / 4, x + size.Width - 1, baseline - font.Height / 4);
       }
+    }
+
+    /// <summary>
+    /// Mono's TextRenderer cuts text that is too wide without an ellipsis: with an ellipsis flag the
+    /// text is shortened here until it fits with one.
+    /// </summary>
+    private string FitEllipsis(Graphics g, Element2 element, string str, Rectangle bounds)
+    {
+      if ((this.textFormatFlags & (TextFormatFlags.EndEllipsis | TextFormatFlags.WordEllipsis | TextFormatFlags.PathEllipsis)) == TextFormatFlags.Left || this.Measure(element, g, str).Width <= bounds.Width)
+        return str;
+      string text = str.TrimEnd();
+      while (text.Length > 0 && this.Measure(element, g, text + "\u2026").Width > bounds.Width)
+        text = text.Substring(0, text.Length - 1).TrimEnd();
+      return text + "\u2026";
     }
 
     /// <summary>
