@@ -967,6 +967,14 @@ namespace Brushes.Framework
             return empty.Contains(Control.MousePosition);
         }
 
+        /// <summary>
+        /// True while the hint window shows under the mouse pointer.
+        /// </summary>
+        internal bool IsMouseOverHint()
+        {
+            return (this.popup != null) && this.popup.IsShowing && this.popup.Bounds.Contains(Control.MousePosition);
+        }
+
         private void CloseHint()
         {
             // currentControl is cleared even when nothing is visible. That also cancels a pending
