@@ -1,6 +1,7 @@
 namespace Framework.Html
 {
 	using System.Drawing;
+	using System.IO;
 	using Brushes.Framework;
 
 	/// <summary>
@@ -15,8 +16,9 @@ namespace Framework.Html
 
 		/// <summary>
 		/// An IMG tag has no content. The image whose key is the src attribute is taken from the
-		/// document's ImageSource and shown at its own size, or stretched to the width and height
-		/// attributes; a key with no image shows nothing.
+		/// document's ImageSource, else from the file src names (a relative path from the folder of
+		/// this library, as InputHtmlLabel documents), and shown at its own size, or stretched to
+		/// the width and height attributes; a src with no image shows nothing.
 		/// </summary>
 		public override void Parse(HtmlReader reader)
 		{
@@ -26,6 +28,10 @@ namespace Framework.Html
 			if (document != null && document.ImageSource != null && source != null)
 			{
 				image = document.ImageSource[source] as Image;
+			}
+			if (image == null && source != null)
+			{
+				image = LoadImage(source);
 			}
 			if (image != null)
 			{
@@ -49,6 +55,20 @@ namespace Framework.Html
 				Parent.Children().Add(item);
 			}
 			reader.ReadNextTag();
+		}
+
+		private static Image LoadImage(string source)
+		{
+			try
+			{
+				string path = Path.Combine(Path.GetDirectoryName(typeof(ImageElement).Assembly.Location), source);
+				return File.Exists(path) ? Image.FromFile(path) : null;
+			}
+			catch (System.Exception)
+			{
+				// A src that is no file name, or a file that is no image, shows nothing.
+				return null;
+			}
 		}
 	}
 }
