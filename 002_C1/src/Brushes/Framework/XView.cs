@@ -512,7 +512,8 @@ namespace Brushes.Framework
         /// </summary>
         private void UpdateToolTip()
         {
-            if (ShowToolTips)
+            // The mouse that moves onto the hint window (to click a link in it) keeps that hint.
+            if (ShowToolTips && !(m_toolTip != null && m_toolTip.IsMouseOverHint()))
             {
                 string s = string.Empty;
                 for (Element2 element = m_hoveredElement; element != null; element = element.Parent)
