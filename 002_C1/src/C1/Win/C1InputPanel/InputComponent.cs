@@ -697,7 +697,7 @@ namespace C1.Win.C1InputPanel
 		{
 			if (_dataBindings != null)
 			{
-				for (int i = 0; i < _dataBindings.Count; i++)
+				for (int i = _dataBindings.Count - 1; i >= 0; i--)
 				{
 					Binding binding = _dataBindings[i];
 					BindingSource bSource = binding.DataSource as BindingSource;
@@ -706,6 +706,8 @@ namespace C1.Win.C1InputPanel
 					if (bSource == null || bSource.DataSource != null)
 					{
 						BindingContext.UpdateBinding(this.BindingContext, binding);
+						// Mono's UpdateBinding does nothing; adding the binding again binds it in the new context.
+						if (!binding.IsBinding && this.BindingContext != null) { _dataBindings.Remove(binding); _dataBindings.Add(binding); }
 					}
 				}
 			}
