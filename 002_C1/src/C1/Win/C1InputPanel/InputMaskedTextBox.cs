@@ -313,7 +313,9 @@ namespace C1.Win.C1InputPanel
 		[Editor("C1.Win.C1InputPanel.Design.InputMaskedTextEditor, C1.Win.C1InputPanel.4.Design, Version=4.0.20123.156", typeof(UITypeEditor))]
 		public override string Text
 		{
-			get { return MaskedTextBox.Text; }
+			// Mono's MaskedTextBox gives its shown text (with prompts) while it raises TextChanged;
+			// its provider gives the text by TextMaskFormat.
+			get { return MaskedTextBox.MaskedTextProvider != null ? MaskedTextBox.MaskedTextProvider.ToString() : MaskedTextBox.Text; }
 			set
 			{
 				// Null is turned into an empty string, so the element never receives null.
