@@ -885,6 +885,13 @@ namespace Brushes.Framework
           g.DrawImage(image, bounds);
           return;
         case ImageLayout2.Tile:
+        case ImageLayout2.TileHorizontal:
+        case ImageLayout2.TileVertical:
+          // TileHorizontal repeats the image along the top only, TileVertical down the left only.
+          if (layout == ImageLayout2.TileHorizontal)
+            bounds.Height = Math.Min(bounds.Height, image.Height);
+          else if (layout == ImageLayout2.TileVertical)
+            bounds.Width = Math.Min(bounds.Width, image.Width);
           using (TextureBrush textureBrush = new TextureBrush(image, WrapMode.Tile))
           {
             textureBrush.TranslateTransform((float) bounds.X, (float) bounds.Y);
