@@ -620,7 +620,42 @@ namespace Brushes.Framework
 			}
 		}
 
+        // Mono asks IsInputKey once more, after PreProcessMessage, about the key that
+        // PreProcessMessage has just asked about (.NET asks once). Asking moves the element focus,
+        // so the second question gets the first answer; the key's KeyDown ends the wait for it.
+        private bool m_preProcessing;
+        private Keys m_askedKey;
+        private bool m_askedAnswer;
+
+        public override bool PreProcessMessage(ref Message msg)
+        {
+            m_askedKey = Keys.None;
+            m_preProcessing = true;
+            bool processed = base.PreProcessMessage(ref msg);
+            m_preProcessing = false;
+            // A key that was processed here is not asked about again.
+            if (processed)
+                m_askedKey = Keys.None;
+            return processed;
+        }
+
 		protected override bool IsInputKey(Keys keyData)
+		{
+            if (!m_preProcessing && keyData == m_askedKey && keyData != Keys.None)
+            {
+                m_askedKey = Keys.None;
+                return m_askedAnswer;
+            }
+            bool answer = this.IsElementInputKey(keyData);
+            if (m_preProcessing)
+            {
+                m_askedKey = keyData;
+                m_askedAnswer = answer;
+            }
+            return answer;
+        }
+
+		private bool IsElementInputKey(Keys keyData)
 		{
             if (!HandleElementFocus)
             {
@@ -828,6 +863,7 @@ namespace Brushes.Framework
 
         protected override void OnKeyDown(KeyEventArgs e)
 		{
+            m_askedKey = Keys.None;
             if (m_focusedElement != null)
             {
                 m_focusedElement.OnKeyDown2(e);
