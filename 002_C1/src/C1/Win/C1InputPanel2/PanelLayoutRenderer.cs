@@ -82,7 +82,9 @@ namespace C1.Win.C1InputPanel
         if (!inDesignMode)
           visibility = item.GetComponent().Visibility;
         // Collapsed items take no space at all. Hidden items are still positioned but not shown.
-        if (visibility != Visibility.Collapsed)
+        if (visibility == Visibility.Collapsed)
+          item.SetVisible(false);
+        else
         {
           bool isHeader = false;
           if (item is GroupHeaderElement header)
