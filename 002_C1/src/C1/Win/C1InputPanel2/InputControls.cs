@@ -207,6 +207,8 @@ namespace C1.Win.C1InputPanel
 
             _innerPanel = new PanelLayoutRenderer(this);
             SetContentItem(_innerPanel);
+            // The wheel scrolls the panel anywhere in its view, also beside or below the items.
+            GetContent().SetHitTestable(true);
         }
 
         string Common.INamedElement.Name()
