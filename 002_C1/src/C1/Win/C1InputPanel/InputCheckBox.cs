@@ -123,7 +123,7 @@ namespace C1.Win.C1InputPanel
     [LocalizedCategory("Appearance")]
     public bool Checked
     {
-      get { return XInputCheckBox.IsChecked(); }
+      get { return XInputCheckBox.GetCheckState() != CheckState.Unchecked; }
       set { XInputCheckBox.SetChecked(value); }
     }
 
