@@ -299,7 +299,11 @@ namespace Brushes.Framework {
             if ((view == null)) {
                 return false;
             }
-            return view.TrySetFocus(this);
+            if (!view.TrySetFocus(this)) {
+                return false;
+            }
+            view.ScrollElementIntoView(this);
+            return true;
         }
         
         /// <summary>

@@ -347,6 +347,10 @@ namespace Brushes.Framework
         {
             if (element != null)
             {
+                // An element inside a scroll view is scrolled into that view's content area first.
+                ScrollContent content = element.FindAncestor(typeof(ScrollContent)) as ScrollContent;
+                if (content != null)
+                    content.ScrollItemIntoView(element);
                 Rectangle rcAbs = this.GetElementBounds(element);
                 this.ScrollIntoView(rcAbs);
             }
