@@ -116,7 +116,7 @@ namespace CoreSuite.Tests
 		}
 
 		[Fact]
-		public void PanelLargerThanItsViewScrollsByWheelAndScrollBar()
+		public void PanelLargerThanItsViewScrollsByWheelScrollBarAndTab()
 		{
 			C1InputPanel panel = Panel(Enumerable.Range(0, 30).Select(i => (InputComponent)Button("B" + i)).ToArray());
 			InputComponent first = panel.Items[0];
@@ -132,6 +132,12 @@ namespace CoreSuite.Tests
 				Rectangle barBounds = PanelInput.Bounds(panel, bar);
 				PanelInput.Click(panel, new Point(barBounds.X + barBounds.Width / 2, barBounds.Bottom - 3));
 				Assert.True(PanelInput.Bounds(first).Top < top);
+				// Tab onto a button below the view scrolls it in.
+				PanelInput.Wheel(panel, new Point(200, 100), 50);
+				panel.Items[27].Focus();
+				LoopKey(panel, Keys.Tab);
+				Rectangle focused = PanelInput.Bounds(panel.Items[28]);
+				Assert.True(panel.Items[28].Focused && focused.Top >= 0 && focused.Bottom <= panel.ClientSize.Height);
 			}
 		}
 
