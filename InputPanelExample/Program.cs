@@ -62,12 +62,12 @@ namespace InputPanelExample
 
 		private void AddComponents()
 		{
-			Add(new InputGroupHeader { Text = "Group header" }).CollapsedChanged += (s, e) => Print("Group header collapsed changed");
+			Add(new InputGroupHeader { Text = "Group header", Collapsible = true }).CollapsedChanged += (s, e) => Print("Group header collapsed changed");
 			Add(new InputLabel { Text = "Label:", Break = BreakType.None });
 			Add(new InputHtmlLabel { Text = "<b>HTML</b> label with a <a href='link1'>link</a>" }).LinkClicked += (s, e) => Print("HTML label link clicked");
 			Add(new InputSeparator());
 			Add(new InputImage { Image = SystemIcons.Information.ToBitmap(), Break = BreakType.None });
-			InputButton button = Add(new InputButton { Text = "Button", Break = BreakType.None });
+			InputButton button = Add(new InputButton { Text = "&Button", Break = BreakType.None });
 			button.Click += (s, e) => Print("Button clicked");
 			InputCheckBox check = Add(new InputCheckBox { Text = "Check box" });
 			check.CheckedChanged += (s, e) => Print("Check box checked: " + check.Checked);
