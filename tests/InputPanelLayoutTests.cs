@@ -344,6 +344,47 @@ namespace CoreSuite.Tests
 			}
 		}
 
+		private static bool Paints(Control panel, Rectangle r, Color color)
+		{
+			using (var bitmap = new Bitmap(panel.Width, panel.Height))
+			{
+				panel.DrawToBitmap(bitmap, new Rectangle(Point.Empty, panel.Size));
+				for (int x = r.Left; x < r.Right; x++)
+					for (int y = r.Top; y < r.Bottom; y++)
+						if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
+							return true;
+				return false;
+			}
+		}
+
+		private static Bitmap Filled(Color color)
+		{
+			var bitmap = new Bitmap(24, 24);
+			using (Graphics g = Graphics.FromImage(bitmap))
+				g.Clear(color);
+			return bitmap;
+		}
+
+		[Fact]
+		public void ImagesShowFromTheComponentOrFromThePanelsImageList()
+		{
+			InputImage image = new InputImage { Image = Filled(Color.Red), Break = BreakType.None };
+			InputButton listed = new InputButton { Text = "Listed", ImageKey = "blue", Break = BreakType.None };
+			InputGroupHeader header = new InputGroupHeader { Text = "Header", ImageIndex = 0 };
+			var images = new ImageList();
+			images.Images.Add("green", Filled(Color.Lime));
+			images.Images.Add("blue", Filled(Color.Blue));
+			C1InputPanel panel = Panel(header, image, listed);
+			panel.ImageList = images;
+			using (PanelInput.Host(panel))
+			{
+				Assert.Equal(new Size(28, 28), image.Bounds.Size);
+				Assert.True(Paints(panel, image.Bounds, Color.Red));
+				Assert.True(Paints(panel, listed.Bounds, Color.Blue));
+				Assert.True(Paints(panel, header.Bounds, Color.Lime));
+			}
+		}
+
 		[Fact]
 		public void BreaksStartRowsColumnsAndGroupsWithTheChildSpacingAndGroupIndent()
 		{
