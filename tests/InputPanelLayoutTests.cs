@@ -1,3 +1,5 @@
+// Tests of the input panel's layout and of its plain components (labels, images, group headers,
+// buttons, check boxes, radio buttons, progress bar, control host), driven on a shown form.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -71,20 +73,79 @@ namespace CoreSuite.Tests
 			Ui.Pump();
 		}
 
+		private static Bitmap Snapshot(Control panel)
+		{
+			var bitmap = new Bitmap(panel.Width, panel.Height);
+			panel.DrawToBitmap(bitmap, new Rectangle(Point.Empty, panel.Size));
+			return bitmap;
+		}
+
 		/// <summary>The darkest pixel the panel paints inside the rectangle, as the sum of its red, green and blue.</summary>
 		private static int Darkest(Control panel, Rectangle r)
 		{
-			using (var bitmap = new Bitmap(panel.Width, panel.Height))
+			using (Bitmap bitmap = Snapshot(panel))
+				return Enumerable.Range(r.Left, r.Width).SelectMany(x => Enumerable.Range(r.Top, r.Height).Select(y => bitmap.GetPixel(x, y))).Min(p => p.R + p.G + p.B);
+		}
+
+		private static bool Paints(Control panel, Rectangle r, Color color)
+		{
+			using (Bitmap bitmap = Snapshot(panel))
+				return Enumerable.Range(r.Left, r.Width).Any(x => Enumerable.Range(r.Top, r.Height).Any(y => bitmap.GetPixel(x, y).ToArgb() == color.ToArgb()));
+		}
+
+		private static Bitmap Filled(Color color)
+		{
+			var bitmap = new Bitmap(24, 24);
+			using (Graphics g = Graphics.FromImage(bitmap))
+				g.Clear(color);
+			return bitmap;
+		}
+
+		[Fact]
+		public void BreaksStartRowsColumnsAndGroupsWithTheChildSpacingAndGroupIndent()
+		{
+			InputButton a = Button("A", BreakType.None), b = Button("B", BreakType.Column), c = Button("C", BreakType.Group), d = Button("D"), e = Button("E");
+			InputGroupHeader header = new InputGroupHeader { Text = "Group" };
+			C1InputPanel panel = Panel(a, b, c, d, header, e);
+			panel.ChildSpacing = new Size(10, 8);
+			panel.GroupIndent = 20;
+			using (PanelInput.Host(panel))
 			{
-				panel.DrawToBitmap(bitmap, new Rectangle(Point.Empty, panel.Size));
-				int darkest = 765;
-				for (int x = r.Left; x < r.Right; x++)
-					for (int y = r.Top; y < r.Bottom; y++)
-					{
-						Color p = bitmap.GetPixel(x, y);
-						darkest = Math.Min(darkest, p.R + p.G + p.B);
-					}
-				return darkest;
+				int h = a.Bounds.Height;
+				Assert.Equal(new Point(20, 0), a.Bounds.Location);
+				Assert.Equal(new Point(80, 0), b.Bounds.Location);
+				// A column starts right of everything in the columns before, at their top.
+				Assert.Equal(new Point(80 + 50 + 10 + 20, 0), c.Bounds.Location);
+				// A group starts below everything, back at the left.
+				Assert.Equal(new Point(20, h), d.Bounds.Location);
+				// A header opens a section below the row the item before it ends, half the indent further down, at the panel's left edge.
+				Assert.Equal(new Point(0, h + h + 8 + 10), header.Bounds.Location);
+				Assert.Equal(new Point(20, header.Bounds.Bottom + 8), e.Bounds.Location);
+			}
+		}
+
+		[Fact]
+		public void WidthHeightAndAlignmentsPlaceTheComponentsInnerPart()
+		{
+			InputButton near = Button("Near", BreakType.Row, 150), center = Button("Center", BreakType.Row, 150), far = Button("Far", BreakType.None, 150);
+			near.HorizontalAlign = InputContentAlignment.Near;
+			center.HorizontalAlign = InputContentAlignment.Center;
+			far.HorizontalAlign = InputContentAlignment.Far;
+			far.Height = 60;
+			far.VerticalAlign = InputContentAlignment.Far;
+			InputButton spread = Button("Spread", BreakType.Row, 150);
+			C1InputPanel panel = Panel(near, center, far, spread);
+			using (PanelInput.Host(panel))
+			{
+				Func<InputComponent, Rectangle> inner = c => PanelInput.Bounds(panel, Call(Element(c), "GetElement"));
+				Assert.All(new[] { near, center, far, spread }, c => Assert.Equal(150, c.Bounds.Width));
+				Assert.Equal(60, far.Bounds.Height);
+				Assert.Equal(near.Bounds.Left, inner(near).Left);
+				Assert.True(inner(near).Width < 100);
+				Assert.Equal(center.Bounds.Left + center.Bounds.Right, inner(center).Left + inner(center).Right, 1.0);
+				Assert.Equal(far.Bounds.Right, inner(far).Right);
+				Assert.Equal(far.Bounds.Bottom, inner(far).Bottom);
+				Assert.Equal(spread.Bounds.Width, inner(spread).Width);
 			}
 		}
 
@@ -142,6 +203,44 @@ namespace CoreSuite.Tests
 		}
 
 		[Fact]
+		public void TabMovesTheFocusOneComponentAtATimeInTheirOrder()
+		{
+			InputButton first = Button("First", BreakType.None), second = Button("Second");
+			InputCheckBox check = new InputCheckBox { Text = "Check" };
+			InputLabel label = new InputLabel { Text = "Not a stop" };
+			InputButton last = Button("Last");
+			C1InputPanel panel = Panel(first, second, label, check, last);
+			using (PanelInput.Host(panel))
+			{
+				first.Focus();
+				foreach (InputComponent next in new InputComponent[] { second, check, last, first })
+				{
+					LoopKey(panel, Keys.Tab);
+					Assert.True(next.Focused, "Tab did not go to " + next.Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void ReadOnlyPanelKeepsValuesFromClicks()
+		{
+			InputCheckBox check = new InputCheckBox { Text = "Check" };
+			InputRadioButton radio = new InputRadioButton { Text = "Radio" };
+			C1InputPanel panel = Panel(check, radio);
+			using (PanelInput.Host(panel))
+			{
+				panel.ReadOnly = true;
+				PanelInput.Click(check);
+				PanelInput.Click(radio);
+				Assert.False(check.Checked || radio.Checked);
+				panel.ReadOnly = false;
+				PanelInput.Click(check);
+				PanelInput.Click(radio);
+				Assert.True(check.Checked && radio.Checked);
+			}
+		}
+
+		[Fact]
 		public void ClickOnACollapsibleHeadersButtonCollapsesAndExpandsOnlyItsGroup()
 		{
 			InputGroupHeader first = new InputGroupHeader { Text = "First", Collapsible = true }, plain = new InputGroupHeader { Text = "Plain" };
@@ -169,6 +268,42 @@ namespace CoreSuite.Tests
 				PanelInput.Click(panel, new Point(collapse.X, plain.Bounds.Top + button.Height / 2), true);
 				Assert.False(plain.Collapsed);
 				Assert.Equal(2, changes);
+			}
+		}
+
+		[Fact]
+		public void ImagesShowFromTheComponentOrFromThePanelsImageList()
+		{
+			InputImage image = new InputImage { Image = Filled(Color.Red), Break = BreakType.None };
+			InputButton listed = new InputButton { Text = "Listed", ImageKey = "blue", Break = BreakType.None };
+			InputGroupHeader header = new InputGroupHeader { Text = "Header", ImageIndex = 0 };
+			var images = new ImageList();
+			images.Images.Add("green", Filled(Color.Lime));
+			images.Images.Add("blue", Filled(Color.Blue));
+			C1InputPanel panel = Panel(header, image, listed);
+			panel.ImageList = images;
+			using (PanelInput.Host(panel))
+			{
+				Assert.Equal(new Size(28, 28), image.Bounds.Size);
+				Assert.True(Paints(panel, image.Bounds, Color.Red));
+				Assert.True(Paints(panel, listed.Bounds, Color.Blue));
+				Assert.True(Paints(panel, header.Bounds, Color.Lime));
+			}
+		}
+
+		[Fact]
+		public void LabelMnemonicFocusesTheComponentAfterIt()
+		{
+			InputButton before = Button("Before");
+			InputLabel label = new InputLabel { Text = "&Name:" };
+			InputCheckBox check = new InputCheckBox { Text = "Check" };
+			C1InputPanel panel = Panel(before, label, check);
+			using (PanelInput.Host(panel))
+			{
+				before.Focus();
+				LoopChar(panel, 'n');
+				Assert.True(check.Focused);
+				Assert.False(check.Checked);
 			}
 		}
 
@@ -287,149 +422,6 @@ namespace CoreSuite.Tests
 				Assert.True(hosted.Visible);
 				Assert.True(PanelInput.Bounds(host).Contains(hosted.Bounds));
 				Assert.True(hosted.Width > 110 && hosted.Height > 30);
-			}
-		}
-
-		[Fact]
-		public void ReadOnlyPanelKeepsValuesFromClicks()
-		{
-			InputCheckBox check = new InputCheckBox { Text = "Check" };
-			InputRadioButton radio = new InputRadioButton { Text = "Radio" };
-			C1InputPanel panel = Panel(check, radio);
-			using (PanelInput.Host(panel))
-			{
-				panel.ReadOnly = true;
-				PanelInput.Click(check);
-				PanelInput.Click(radio);
-				Assert.False(check.Checked || radio.Checked);
-				panel.ReadOnly = false;
-				PanelInput.Click(check);
-				PanelInput.Click(radio);
-				Assert.True(check.Checked && radio.Checked);
-			}
-		}
-
-		[Fact]
-		public void TabMovesTheFocusOneComponentAtATimeInTheirOrder()
-		{
-			InputButton first = Button("First", BreakType.None), second = Button("Second");
-			InputCheckBox check = new InputCheckBox { Text = "Check" };
-			InputLabel label = new InputLabel { Text = "Not a stop" };
-			InputButton last = Button("Last");
-			C1InputPanel panel = Panel(first, second, label, check, last);
-			using (PanelInput.Host(panel))
-			{
-				first.Focus();
-				foreach (InputComponent next in new InputComponent[] { second, check, last, first })
-				{
-					LoopKey(panel, Keys.Tab);
-					Assert.True(next.Focused, "Tab did not go to " + next.Text);
-				}
-			}
-		}
-
-		[Fact]
-		public void LabelMnemonicFocusesTheComponentAfterIt()
-		{
-			InputButton before = Button("Before");
-			InputLabel label = new InputLabel { Text = "&Name:" };
-			InputCheckBox check = new InputCheckBox { Text = "Check" };
-			C1InputPanel panel = Panel(before, label, check);
-			using (PanelInput.Host(panel))
-			{
-				before.Focus();
-				LoopChar(panel, 'n');
-				Assert.True(check.Focused);
-				Assert.False(check.Checked);
-			}
-		}
-
-		private static bool Paints(Control panel, Rectangle r, Color color)
-		{
-			using (var bitmap = new Bitmap(panel.Width, panel.Height))
-			{
-				panel.DrawToBitmap(bitmap, new Rectangle(Point.Empty, panel.Size));
-				for (int x = r.Left; x < r.Right; x++)
-					for (int y = r.Top; y < r.Bottom; y++)
-						if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
-							return true;
-				return false;
-			}
-		}
-
-		private static Bitmap Filled(Color color)
-		{
-			var bitmap = new Bitmap(24, 24);
-			using (Graphics g = Graphics.FromImage(bitmap))
-				g.Clear(color);
-			return bitmap;
-		}
-
-		[Fact]
-		public void ImagesShowFromTheComponentOrFromThePanelsImageList()
-		{
-			InputImage image = new InputImage { Image = Filled(Color.Red), Break = BreakType.None };
-			InputButton listed = new InputButton { Text = "Listed", ImageKey = "blue", Break = BreakType.None };
-			InputGroupHeader header = new InputGroupHeader { Text = "Header", ImageIndex = 0 };
-			var images = new ImageList();
-			images.Images.Add("green", Filled(Color.Lime));
-			images.Images.Add("blue", Filled(Color.Blue));
-			C1InputPanel panel = Panel(header, image, listed);
-			panel.ImageList = images;
-			using (PanelInput.Host(panel))
-			{
-				Assert.Equal(new Size(28, 28), image.Bounds.Size);
-				Assert.True(Paints(panel, image.Bounds, Color.Red));
-				Assert.True(Paints(panel, listed.Bounds, Color.Blue));
-				Assert.True(Paints(panel, header.Bounds, Color.Lime));
-			}
-		}
-
-		[Fact]
-		public void BreaksStartRowsColumnsAndGroupsWithTheChildSpacingAndGroupIndent()
-		{
-			InputButton a = Button("A", BreakType.None), b = Button("B", BreakType.Column), c = Button("C", BreakType.Group), d = Button("D"), e = Button("E");
-			InputGroupHeader header = new InputGroupHeader { Text = "Group" };
-			C1InputPanel panel = Panel(a, b, c, d, header, e);
-			panel.ChildSpacing = new Size(10, 8);
-			panel.GroupIndent = 20;
-			using (PanelInput.Host(panel))
-			{
-				int h = a.Bounds.Height;
-				Assert.Equal(new Point(20, 0), a.Bounds.Location);
-				Assert.Equal(new Point(80, 0), b.Bounds.Location);
-				// A column starts right of everything in the columns before, at their top.
-				Assert.Equal(new Point(80 + 50 + 10 + 20, 0), c.Bounds.Location);
-				// A group starts below everything, back at the left.
-				Assert.Equal(new Point(20, h), d.Bounds.Location);
-				// A header opens a section below the row the item before it ends, half the indent further down, at the panel's left edge.
-				Assert.Equal(new Point(0, h + h + 8 + 10), header.Bounds.Location);
-				Assert.Equal(new Point(20, header.Bounds.Bottom + 8), e.Bounds.Location);
-			}
-		}
-
-		[Fact]
-		public void WidthHeightAndAlignmentsPlaceTheComponentsInnerPart()
-		{
-			InputButton near = Button("Near", BreakType.Row, 150), center = Button("Center", BreakType.Row, 150), far = Button("Far", BreakType.None, 150);
-			near.HorizontalAlign = InputContentAlignment.Near;
-			center.HorizontalAlign = InputContentAlignment.Center;
-			far.HorizontalAlign = InputContentAlignment.Far;
-			far.Height = 60;
-			far.VerticalAlign = InputContentAlignment.Far;
-			InputButton spread = Button("Spread", BreakType.Row, 150);
-			C1InputPanel panel = Panel(near, center, far, spread);
-			using (PanelInput.Host(panel))
-			{
-				Func<InputComponent, Rectangle> inner = c => PanelInput.Bounds(panel, Call(Element(c), "GetElement"));
-				Assert.All(new[] { near, center, far, spread }, c => Assert.Equal(150, c.Bounds.Width));
-				Assert.Equal(60, far.Bounds.Height);
-				Assert.Equal(near.Bounds.Left, inner(near).Left);
-				Assert.True(inner(near).Width < 100);
-				Assert.Equal(center.Bounds.Left + center.Bounds.Right, inner(center).Left + inner(center).Right, 1.0);
-				Assert.Equal(far.Bounds.Right, inner(far).Right);
-				Assert.Equal(far.Bounds.Bottom, inner(far).Bottom);
-				Assert.Equal(spread.Bounds.Width, inner(spread).Width);
 			}
 		}
 	}
