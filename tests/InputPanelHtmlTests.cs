@@ -147,37 +147,44 @@ namespace CoreSuite.Tests
 		[Fact]
 		public void HtmlLabelLaysOutItsMarkupAndTakesItsSize()
 		{
-			string png = System.IO.Path.GetTempFileName();
+			// An image is named by its file, relative to the library's folder.
+			string png = Guid.NewGuid() + ".png", file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Library.Location), png);
 			using (var image = new Bitmap(24, 16))
-				image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+				image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
 			var label = new InputHtmlLabel { Text = "<style>.g { color: green }</style><b>Bold</b> <i>italic</i> <u>under</u> <font face='Courier New' size=4 color=red>font</font> <span class=g style='font-size:12pt'>span</span>"
 				+ "<p>A paragraph<br>broken</p><ul><li>one<li>two</ul><table border=1><tr><td>a<td>b</table><hr><img src='" + png + "'>" };
 			var panel = new C1InputPanel();
 			panel.Items.Add(label);
-			using (PanelInput.Host(panel))
+			try
 			{
-				object document = LabelDocument(label);
-				Assert.Equal("HtmlDocument(ParagraphElement('Bold' ' ' 'italic' ' ' 'under' ' ' 'font' ' ' 'span') ParagraphElement('A ' 'paragraph\r\n' 'broken') "
-					+ "ListElement(ListItem('one') ListItem('two')) TableElement(TableView(Row(TableCellElement('a') TableCellElement('b')))) ParagraphElement(HorizontalRule(Element2) ImageItem))", Outline(document));
-				string courier = new Font("Courier New", 10).FontFamily.Name;
-				Assert.Equal(new[] { FontStyle.Bold, FontStyle.Italic, FontStyle.Underline }, new[] { "Bold", "italic", "under" }.Select(t => FontOf(Run(document, t)).Style).ToArray());
-				object font = Run(document, "font"), span = Run(document, "span");
-				Assert.Equal("Regular 14 " + courier + " #FF0000", FontOf(font).Style + " " + FontOf(font).SizeInPoints + " " + FontOf(font).FontFamily.Name + " " + ColorOf(font));
-				Assert.Equal("12 #008000", FontOf(span).SizeInPoints + " " + ColorOf(span));
-				// Words follow each other with a space between them; the line break starts one more line.
-				Rectangle a = Bounds(Run(document, "A")), paragraph = Bounds(Run(document, "paragraph")), broken = Bounds(Run(document, "broken"));
-				Assert.Equal(a.Right, paragraph.X);
-				Assert.True(paragraph.X > TextRenderer.MeasureText("A", FontOf(Run(document, "A")), Size.Empty, TextFormatFlags.NoPadding).Width, "no space after A");
-				Assert.Equal(new Point(0, paragraph.Bottom), broken.Location);
-				Assert.Equal(new Size(24, 16), Bounds(All(document).First(e => e.GetType().Name == "ImageItem")).Size);
-				// The label takes the size of its laid-out content, and follows it when the text changes.
-				Assert.Equal(Bounds(document).Size, PanelInput.Bounds(label).Size);
-				label.Text = "<b>Short</b>";
-				Ui.Pump();
-				Assert.Equal(Bounds(LabelDocument(label)).Size, PanelInput.Bounds(label).Size);
-				Assert.True(PanelInput.Bounds(label).Width < 60);
+				using (PanelInput.Host(panel))
+				{
+					object document = LabelDocument(label);
+					Assert.Equal("HtmlDocument(ParagraphElement('Bold' ' ' 'italic' ' ' 'under' ' ' 'font' ' ' 'span') ParagraphElement('A ' 'paragraph\r\n' 'broken') "
+						+ "ListElement(ListItem('one') ListItem('two')) TableElement(TableView(Row(TableCellElement('a') TableCellElement('b')))) ParagraphElement(HorizontalRule(Element2) ImageItem))", Outline(document));
+					string courier = new Font("Courier New", 10).FontFamily.Name;
+					Assert.Equal(new[] { FontStyle.Bold, FontStyle.Italic, FontStyle.Underline }, new[] { "Bold", "italic", "under" }.Select(t => FontOf(Run(document, t)).Style).ToArray());
+					object font = Run(document, "font"), span = Run(document, "span");
+					Assert.Equal("Regular 14 " + courier + " #FF0000", FontOf(font).Style + " " + FontOf(font).SizeInPoints + " " + FontOf(font).FontFamily.Name + " " + ColorOf(font));
+					Assert.Equal("12 #008000", FontOf(span).SizeInPoints + " " + ColorOf(span));
+					// Words follow each other with a space between them; the line break starts one more line.
+					Rectangle a = Bounds(Run(document, "A")), paragraph = Bounds(Run(document, "paragraph")), broken = Bounds(Run(document, "broken"));
+					Assert.Equal(a.Right, paragraph.X);
+					Assert.True(paragraph.X > TextRenderer.MeasureText("A", FontOf(Run(document, "A")), Size.Empty, TextFormatFlags.NoPadding).Width, "no space after A");
+					Assert.Equal(new Point(0, paragraph.Bottom), broken.Location);
+					Assert.Equal(new Size(24, 16), Bounds(All(document).First(e => e.GetType().Name == "ImageItem")).Size);
+					// The label takes the size of its laid-out content, and follows it when the text changes.
+					Assert.Equal(Bounds(document).Size, PanelInput.Bounds(label).Size);
+					label.Text = "<b>Short</b>";
+					Ui.Pump();
+					Assert.Equal(Bounds(LabelDocument(label)).Size, PanelInput.Bounds(label).Size);
+					Assert.True(PanelInput.Bounds(label).Width < 60);
+				}
 			}
-			System.IO.File.Delete(png);
+			finally
+			{
+				System.IO.File.Delete(file);
+			}
 		}
 
 		[Fact]
