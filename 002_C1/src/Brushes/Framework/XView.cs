@@ -932,6 +932,26 @@ namespace Brushes.Framework
             base.OnDoubleClick(e);
 		}
 
+        /// <summary>
+        /// Mono's control selects itself on a left button press also while a child (an element's
+        /// text box) has the focus; Windows' default handling does not, so the focus stays there
+        /// and OnMouseDown moves it only to another element.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            m_keepChildFocus = m.Msg == 0x201 && this.ContainsFocus && !this.Focused;
+            base.WndProc(ref m);
+            m_keepChildFocus = false;
+        }
+
+        private bool m_keepChildFocus;
+
+        protected override void Select(bool directed, bool forward)
+        {
+            if (!m_keepChildFocus)
+                base.Select(directed, forward);
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
 		{
             Element2 elem = this.GetElementUnderMouse();
