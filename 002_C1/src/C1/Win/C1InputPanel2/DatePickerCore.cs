@@ -1939,8 +1939,13 @@ namespace C1.Win.C1InputPanel
 								}
 								// An unconsumed character that matches the start of the next
 								// segment moves past it. So typing the separator after one digit,
-								// as in "5/", ends the day early.
-								if (activeIndex + 1 < segments.Count &&
+								// as in "5/", ends the day early. The one in front of a segment
+								// the typing has just moved to, with no digit yet, was passed
+								// already and is dropped, so "3/5" gives March 5.
+								if (!activeSegment.IsPending() && activeIndex > 0 &&
+									segments[activeIndex - 1].MatchesChar(e.KeyChar))
+									e.Handled = true;
+								else if (activeIndex + 1 < segments.Count &&
 									segments[activeIndex + 1].MatchesChar(e.KeyChar))
 								{
 									this.ActivateNextSegment(false);

@@ -1244,8 +1244,13 @@ namespace C1.Win.C1InputPanel
 									return;
 								}
 								// A refused character that the next field accepts, such as a typed
-								// separator, moves there.
-								if (activeIndex + 1 < fields.Count && fields[activeIndex + 1].AcceptsChar(e.KeyChar))
+								// separator, moves there. The one in front of a field the typing has
+								// just moved to, with no digit yet, was passed already and is dropped.
+								if (!activeField.Editable && activeIndex > 0 && fields[activeIndex - 1].AcceptsChar(e.KeyChar))
+								{
+									e.Handled = true;
+								}
+								else if (activeIndex + 1 < fields.Count && fields[activeIndex + 1].AcceptsChar(e.KeyChar))
 								{
 									ActivateNextField(false);
 									e.Handled = true;
