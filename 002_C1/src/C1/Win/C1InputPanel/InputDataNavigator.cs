@@ -805,6 +805,11 @@ namespace C1.Win.C1InputPanel
 			// The UI is updated before PositionChanged is raised, so handlers read the new
 			// position and button states.
 			this._shownPosition = this._cm.Position;
+			// Mono's CurrencyManager begins no edit on the row it moves to (.NET's does),
+			// so Cancel could not take back the changes made there.
+			IEditableObject current = (this._cm.Position >= 0 && this._cm.Position < this._cm.Count) ? this._cm.Current as IEditableObject : null;
+			if (current != null)
+				current.BeginEdit();
 			this.XInputDataNavigator.UpdateButtonStates();
 			this.XInputDataNavigator.UpdatePosition();
 			this.RaisePositionChanged();
