@@ -1644,6 +1644,20 @@ namespace C1.Win.C1InputPanel
 					this.ApplyValue();
 			}
 		}
+		/// <summary>
+		/// Alt+Down reaches the text box's key handler, which opens the calendar, also as a dialog
+		/// key: under Mono the form takes an arrow key with Alt before the text box sees it.
+		/// </summary>
+		public override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == (Keys.Alt | Keys.Down))
+			{
+				KeyEventArgs e = new KeyEventArgs(keyData);
+				this.OnTextBoxKeyDown(this.GetTextBox(), e);
+				return e.Handled;
+			}
+			return base.ProcessDialogKey(keyData);
+		}
 		public override bool IsInputKey(Keys keyData)
 		{
 			if (!this.IsReadOnly())
