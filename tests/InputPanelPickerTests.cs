@@ -80,8 +80,9 @@ namespace CoreSuite.Tests
 		{
 			var table = new DataTable("People");
 			table.Columns.Add("Name", typeof(string));
+			table.Columns.Add("Age", typeof(int));
 			foreach (string name in new[] { "Ada", "Grace", "Linus" })
-				table.Rows.Add(name);
+				table.Rows.Add(name, name.Length);
 			table.AcceptChanges();
 			return table;
 		}
@@ -344,8 +345,14 @@ namespace CoreSuite.Tests
 				PanelInput.Click(name);
 				((TextBox)PanelInput.Focused(form)).SelectAll();
 				PanelInput.Type(PanelInput.Focused(form), "Zed");
+				// A whole-number column takes as many digits as are typed.
+				var age = panel.Items.OfType<InputNumericBox>().First();
+				PanelInput.Click(age);
+				((TextBox)PanelInput.Focused(form)).SelectAll();
+				PanelInput.Type(PanelInput.Focused(form), "50");
 				Click(navigator, "moveNextButton");
 				Assert.Equal("Zed", table.Rows[0]["Name"]);
+				Assert.Equal(50, table.Rows[0]["Age"]);
 				Assert.Equal("Grace", name.Text);
 			}
 		}

@@ -802,9 +802,13 @@ namespace C1.Win.C1InputPanel
 			}
 
 			// In exponential output the mantissa always fills every integer placeholder. For
-			// example, "00.0E+0" shows 123 as 12.3E+0.
+			// example, "00.0E+0" shows 123 as 12.3E+0. Otherwise the placeholders set only the
+			// digits shown at least, as in .NET's formatting ("0" shows 36 as 36), so as many
+			// integer digits can be typed as a decimal holds.
 			if (hasExponent) 
 				this.digitCount = maxDigits;
+			else
+				maxDigits = 29;
 
 			int sghi;
 			if(this.hasNegativeSign) 
