@@ -347,6 +347,10 @@ namespace Brushes.Framework
         {
             if (element != null)
             {
+                // An element inside a scroll view is scrolled into that view's content area first.
+                ScrollContent content = element.FindAncestor(typeof(ScrollContent)) as ScrollContent;
+                if (content != null)
+                    content.ScrollItemIntoView(element);
                 Rectangle rcAbs = this.GetElementBounds(element);
                 this.ScrollIntoView(rcAbs);
             }
@@ -512,7 +516,8 @@ namespace Brushes.Framework
         /// </summary>
         private void UpdateToolTip()
         {
-            if (ShowToolTips)
+            // The mouse that moves onto the hint window (to click a link in it) keeps that hint.
+            if (ShowToolTips && !(m_toolTip != null && m_toolTip.IsMouseOverHint()))
             {
                 string s = string.Empty;
                 for (Element2 element = m_hoveredElement; element != null; element = element.Parent)
@@ -620,7 +625,42 @@ namespace Brushes.Framework
 			}
 		}
 
+        // Mono asks IsInputKey once more, after PreProcessMessage, about the key that
+        // PreProcessMessage has just asked about (.NET asks once). Asking moves the element focus,
+        // so the second question gets the first answer; the key's KeyDown ends the wait for it.
+        private bool m_preProcessing;
+        private Keys m_askedKey;
+        private bool m_askedAnswer;
+
+        public override bool PreProcessMessage(ref Message msg)
+        {
+            m_askedKey = Keys.None;
+            m_preProcessing = true;
+            bool processed = base.PreProcessMessage(ref msg);
+            m_preProcessing = false;
+            // A key that was processed here is not asked about again.
+            if (processed)
+                m_askedKey = Keys.None;
+            return processed;
+        }
+
 		protected override bool IsInputKey(Keys keyData)
+		{
+            if (!m_preProcessing && keyData == m_askedKey && keyData != Keys.None)
+            {
+                m_askedKey = Keys.None;
+                return m_askedAnswer;
+            }
+            bool answer = this.IsElementInputKey(keyData);
+            if (m_preProcessing)
+            {
+                m_askedKey = keyData;
+                m_askedAnswer = answer;
+            }
+            return answer;
+        }
+
+		private bool IsElementInputKey(Keys keyData)
 		{
             if (!HandleElementFocus)
             {
@@ -828,6 +868,7 @@ namespace Brushes.Framework
 
         protected override void OnKeyDown(KeyEventArgs e)
 		{
+            m_askedKey = Keys.None;
             if (m_focusedElement != null)
             {
                 m_focusedElement.OnKeyDown2(e);
@@ -931,6 +972,26 @@ namespace Brushes.Framework
 
             base.OnDoubleClick(e);
 		}
+
+        /// <summary>
+        /// Mono's control selects itself on a left button press also while a child (an element's
+        /// text box) has the focus; Windows' default handling does not, so the focus stays there
+        /// and OnMouseDown moves it only to another element.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            m_keepChildFocus = m.Msg == 0x201 && this.ContainsFocus && !this.Focused;
+            base.WndProc(ref m);
+            m_keepChildFocus = false;
+        }
+
+        private bool m_keepChildFocus;
+
+        protected override void Select(bool directed, bool forward)
+        {
+            if (!m_keepChildFocus)
+                base.Select(directed, forward);
+        }
 
         protected override void OnMouseDown(MouseEventArgs e)
 		{

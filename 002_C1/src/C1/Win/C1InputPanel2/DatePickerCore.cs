@@ -1644,6 +1644,20 @@ namespace C1.Win.C1InputPanel
 					this.ApplyValue();
 			}
 		}
+		/// <summary>
+		/// Alt+Down reaches the text box's key handler, which opens the calendar, also as a dialog
+		/// key: under Mono the form takes an arrow key with Alt before the text box sees it.
+		/// </summary>
+		public override bool ProcessDialogKey(Keys keyData)
+		{
+			if (keyData == (Keys.Alt | Keys.Down))
+			{
+				KeyEventArgs e = new KeyEventArgs(keyData);
+				this.OnTextBoxKeyDown(this.GetTextBox(), e);
+				return e.Handled;
+			}
+			return base.ProcessDialogKey(keyData);
+		}
 		public override bool IsInputKey(Keys keyData)
 		{
 			if (!this.IsReadOnly())
@@ -1939,8 +1953,13 @@ namespace C1.Win.C1InputPanel
 								}
 								// An unconsumed character that matches the start of the next
 								// segment moves past it. So typing the separator after one digit,
-								// as in "5/", ends the day early.
-								if (activeIndex + 1 < segments.Count &&
+								// as in "5/", ends the day early. The one in front of a segment
+								// the typing has just moved to, with no digit yet, was passed
+								// already and is dropped, so "3/5" gives March 5.
+								if (!activeSegment.IsPending() && activeIndex > 0 &&
+									segments[activeIndex - 1].MatchesChar(e.KeyChar))
+									e.Handled = true;
+								else if (activeIndex + 1 < segments.Count &&
 									segments[activeIndex + 1].MatchesChar(e.KeyChar))
 								{
 									this.ActivateNextSegment(false);
