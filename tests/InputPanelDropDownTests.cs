@@ -21,11 +21,6 @@ namespace CoreSuite.Tests
 		private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 		private const int WmKeyDown = 0x100, WmLButtonDown = 0x201, WmLButtonUp = 0x202;
 
-		private static object Element(InputComponent component)
-		{
-			return typeof(InputComponent).GetProperty("XInputElement", Any).GetValue(component);
-		}
-
 		private static object Call(object target, string method)
 		{
 			return target.GetType().GetMethods(Any).First(m => m.Name == method && m.GetParameters().Length == 0).Invoke(target, null);
@@ -34,30 +29,19 @@ namespace CoreSuite.Tests
 		/// <summary>The view of the drop-down's popup window.</summary>
 		private static XView View(InputDropDown dropDown)
 		{
-			return (XView)((Control)Call(Element(dropDown), "GetPopup")).Controls[0];
-		}
-
-		private static Point Middle(Rectangle r)
-		{
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
-
-		private static Rectangle BoundsIn(XView view, object element)
-		{
-			return (Rectangle)typeof(XView).GetMethod("GetElementBoundsInView", Any).Invoke(view, new[] { element, false, false });
+			return (XView)((Control)Call(PanelInput.Element(dropDown), "GetPopup")).Controls[0];
 		}
 
 		/// <summary>Clicks the item in the popup of the drop-down.</summary>
 		private static void ClickItem(InputDropDown dropDown, InputComponent item)
 		{
-			XView view = View(dropDown);
-			PanelInput.Click(view, Middle(BoundsIn(view, Element(item))));
+			PanelInput.Click(View(dropDown), PanelInput.Element(item));
 		}
 
 		/// <summary>Clicks the drop-down button of a combo box or the arrow of a split button.</summary>
 		private static void ClickButton(InputDropDown dropDown)
 		{
-			PanelInput.Click(dropDown.InputPanel, Middle(PanelInput.Bounds(dropDown.InputPanel, Call(Element(dropDown), "GetPanel"))));
+			PanelInput.Click(dropDown.InputPanel, Call(PanelInput.Element(dropDown), "GetPanel"));
 		}
 
 		/// <summary>
@@ -258,7 +242,7 @@ namespace CoreSuite.Tests
 			{
 				PanelInput.Click(menu);
 				XView view = View(menu);
-				Rectangle[] rows = menu.Items.Cast<InputComponent>().Select(c => BoundsIn(view, Element(c))).ToArray();
+				Rectangle[] rows = menu.Items.Cast<InputComponent>().Select(c => PanelInput.Bounds(view, PanelInput.Element(c))).ToArray();
 				Assert.All(rows.Skip(1), r => Assert.Equal(rows[0].X, r.X));
 				Assert.True(rows[0].Bottom <= rows[1].Top && rows[1].Bottom <= rows[2].Top && rows[2].Bottom <= rows[3].Top);
 				ClickItem(menu, bold);
@@ -288,7 +272,7 @@ namespace CoreSuite.Tests
 			panel.Items.Add(split);
 			using (PanelInput.Host(panel))
 			{
-				PanelInput.Click(split.InputPanel, Middle(PanelInput.Bounds(panel, Call(Element(split), "GetMenuPanel"))));
+				PanelInput.Click(panel, Call(PanelInput.Element(split), "GetMenuPanel"));
 				Assert.False(split.DroppedDown);
 				ClickButton(split);
 				Assert.True(split.DroppedDown);
@@ -330,7 +314,7 @@ namespace CoreSuite.Tests
 				step(Keys.Down, "White");
 				step(Keys.Down, "White");
 				step(Keys.Home, "Red");
-				Point middle = Middle(PanelInput.Bounds(combo));
+				Point middle = PanelInput.Middle(PanelInput.Bounds(combo));
 				PanelInput.Wheel(panel, middle, -1);
 				Assert.Equal("Green", combo.Text);
 				PanelInput.Wheel(panel, middle, 1);

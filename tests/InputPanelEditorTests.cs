@@ -36,7 +36,7 @@ namespace CoreSuite.Tests
 		/// <summary>A part (internal element) of the component's element, by its field name.</summary>
 		private static object Part(InputComponent component, string field)
 		{
-			object element = typeof(InputComponent).GetProperty("XInputElement", Any).GetValue(component);
+			object element = PanelInput.Element(component);
 			for (Type type = element.GetType(); type != null; type = type.BaseType)
 			{
 				FieldInfo info = type.GetField(field, Any);
@@ -44,24 +44,6 @@ namespace CoreSuite.Tests
 					return info.GetValue(element);
 			}
 			throw new MissingFieldException(element.GetType().Name, field);
-		}
-
-		private static Point Middle(Rectangle r)
-		{
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
-
-		/// <summary>
-		/// Clicks a repeat button of the panel (spin or track bar button): these act only while
-		/// Control.MouseButtons says the left button is down, which under Mono is the X11 driver's
-		/// state, so it is set for the click.
-		/// </summary>
-		private static void PressButton(C1InputPanel panel, object button)
-		{
-			FieldInfo state = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", Any);
-			state.SetValue(null, MouseButtons.Left);
-			try { PanelInput.Click(panel, Middle(PanelInput.Bounds(panel, button))); }
-			finally { state.SetValue(null, MouseButtons.None); }
 		}
 
 		/// <summary>Presses the left button at one point of the panel, moves to another and releases it there.</summary>
@@ -188,9 +170,9 @@ namespace CoreSuite.Tests
 				PanelInput.Click(box);
 				Control editor = PanelInput.Focused(form);
 				PanelInput.Key(editor, Keys.Up);
-				PressButton(panel, Part(box, "m_spinUpButton"));
-				PressButton(panel, Part(box, "m_spinUpButton"));
-				PressButton(panel, Part(box, "m_spinDownButton"));
+				PanelInput.Click(panel, Part(box, "m_spinUpButton"), true);
+				PanelInput.Click(panel, Part(box, "m_spinUpButton"), true);
+				PanelInput.Click(panel, Part(box, "m_spinDownButton"), true);
 				for (int i = 0; i < 3; i++)
 					PanelInput.Key(editor, Keys.Down);
 				PanelInput.Wheel(panel, new Point(10, 10), 1);
@@ -211,10 +193,10 @@ namespace CoreSuite.Tests
 			using (Form form = PanelInput.Host(panel))
 			{
 				Rectangle thumb = PanelInput.Bounds(panel, Part(track, "thumb")), slider = PanelInput.Bounds(panel, Part(track, "slider"));
-				Drag(panel, Middle(thumb), new Point(slider.Right - 1, Middle(thumb).Y));
-				PressButton(panel, Part(track, "minusButton"));
+				Drag(panel, PanelInput.Middle(thumb), new Point(slider.Right - 1, PanelInput.Middle(thumb).Y));
+				PanelInput.Click(panel, Part(track, "minusButton"), true);
 				PanelInput.Key(panel, Keys.Home);
-				PressButton(panel, Part(track, "plusButton"));
+				PanelInput.Click(panel, Part(track, "plusButton"), true);
 				foreach (Keys key in new[] { Keys.Right, Keys.PageUp, Keys.Left, Keys.PageDown, Keys.End })
 					PanelInput.Key(panel, key);
 				Assert.Equal(new[] { 20, 19, 1, 4, 7, 20, 19, 4, 20 }, scrolled);

@@ -116,13 +116,6 @@ namespace CoreSuite.Tests
 			return Get(Get(label, "XInputElement"), "_label");
 		}
 
-		/// <summary>The middle of an element of the panel, in the panel's coordinates.</summary>
-		private static Point Middle(C1InputPanel panel, object element)
-		{
-			Rectangle r = PanelInput.Bounds(panel, element);
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
-
 		private static void Wait(int milliseconds)
 		{
 			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
@@ -198,7 +191,7 @@ namespace CoreSuite.Tests
 			using (PanelInput.Host(panel))
 			{
 				object document = LabelDocument(label);
-				Point link = Middle(panel, Run(document, "there")), text = Middle(panel, Run(document, "now"));
+				Point link = PanelInput.Middle(PanelInput.Bounds(panel, Run(document, "there"))), text = PanelInput.Middle(PanelInput.Bounds(panel, Run(document, "now")));
 				PanelInput.MoveTo(panel, link);
 				Assert.Equal(Cursors.Hand, panel.Cursor);
 				PanelInput.Click(panel, link);
@@ -224,12 +217,12 @@ namespace CoreSuite.Tests
 			using (PanelInput.Host(panel))
 			{
 				var tip = (Control)Get(Get(panel, "ToolTip"), "popup");
-				PanelInput.MoveTo(panel, Middle(panel, Get(button, "XInputElement")));
+				PanelInput.MoveTo(panel, PanelInput.Middle(PanelInput.Bounds(button)));
 				Wait(800);
 				Assert.True(tip.Visible, "no tip over the button");
 				Assert.Equal("Plain tip", tip.Text);
 				Assert.Equal(Color.LightGreen, tip.BackColor);
-				PanelInput.MoveTo(panel, Middle(panel, Get(label, "XInputElement")));
+				PanelInput.MoveTo(panel, PanelInput.Middle(PanelInput.Bounds(label)));
 				Wait(800);
 				Assert.Equal("<b>Html</b> tip, <a href='more'>more</a>", tip.Visible ? tip.Text : null);
 				Rectangle more = (Rectangle)Call(Run(Get(tip, "_repaint"), "more"), "GetBoundsIn", new object[] { null });
@@ -295,15 +288,6 @@ namespace CoreSuite.Tests
 			Assert.Equal(new Point(3, 3), Bounds(Run(document, "d")).Location);
 		}
 
-		/// <summary>The panel as it paints itself.</summary>
-		private static Bitmap Paint(Control panel)
-		{
-			var bitmap = new Bitmap(panel.Width, panel.Height);
-			using (Graphics g = Graphics.FromImage(bitmap))
-				Call(panel, "OnPaint", new PaintEventArgs(g, new Rectangle(Point.Empty, panel.Size)));
-			return bitmap;
-		}
-
 		private static bool SamePixels(Bitmap a, Bitmap b, Rectangle r)
 		{
 			for (int x = r.Left; x < r.Right; x++)
@@ -329,7 +313,7 @@ namespace CoreSuite.Tests
 				Assert.InRange(r.Right, bounds.Right - 2, bounds.Right);
 				Assert.Equal(StringTrimming.EllipsisCharacter, Get(Get(cut, "Style"), "Trimming"));
 				// What is painted there is the start of the run's text and an ellipsis, whole.
-				using (Bitmap painted = Paint(panel))
+				using (Bitmap painted = PanelInput.Paint(panel))
 				{
 					string text = (string)Get(cut, "Text");
 					Font font = FontOf(cut);

@@ -33,11 +33,6 @@ namespace CoreSuite.Tests
 			throw new MissingMemberException(target.GetType().Name, name);
 		}
 
-		private static object Element(InputComponent component)
-		{
-			return typeof(InputComponent).GetProperty("XInputElement", Any).GetValue(component);
-		}
-
 		private static C1InputPanel Panel(params InputComponent[] items)
 		{
 			var panel = new C1InputPanel();
@@ -53,7 +48,7 @@ namespace CoreSuite.Tests
 
 		private static bool Shown(InputComponent component)
 		{
-			return (bool)Call(Element(component), "IsVisible");
+			return (bool)Call(PanelInput.Element(component), "IsVisible");
 		}
 
 		/// <summary>A key as Mono's message loop hands it over: PreProcessControlMessage, then the control's own handling.</summary>
@@ -137,7 +132,7 @@ namespace CoreSuite.Tests
 			C1InputPanel panel = Panel(near, center, far, spread);
 			using (PanelInput.Host(panel))
 			{
-				Func<InputComponent, Rectangle> inner = c => PanelInput.Bounds(panel, Call(Element(c), "GetElement"));
+				Func<InputComponent, Rectangle> inner = c => PanelInput.Bounds(panel, Call(PanelInput.Element(c), "GetElement"));
 				Assert.All(new[] { near, center, far, spread }, c => Assert.Equal(150, c.Bounds.Width));
 				Assert.Equal(60, far.Bounds.Height);
 				Assert.Equal(near.Bounds.Left, inner(near).Left);
@@ -251,7 +246,7 @@ namespace CoreSuite.Tests
 			C1InputPanel panel = Panel(first, inFirst, alsoInFirst, plain, inPlain);
 			using (PanelInput.Host(panel))
 			{
-				Rectangle button = PanelInput.Bounds(panel, Call(Element(first), "_collapseDecorator"));
+				Rectangle button = PanelInput.Bounds(panel, Call(PanelInput.Element(first), "_collapseDecorator"));
 				Point collapse = new Point(button.X + button.Width / 2, button.Y + button.Height / 2);
 				int plainTop = plain.Bounds.Top;
 				PanelInput.Click(panel, collapse);

@@ -56,24 +56,9 @@ namespace CoreSuite.Tests
 			return Get(Get(component, "XInputElement"), member);
 		}
 
-		private static Point Middle(Control view, object element)
-		{
-			var r = (Rectangle)view.GetType().GetMethod("GetElementBoundsInView", Any).Invoke(view, new[] { element, false, false });
-			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-		}
-
-		/// <summary>Clicks an element of the view; with hold, the left button counts as down meanwhile, as spin buttons read it (Mono keeps it in XplatUIX11.MouseState).</summary>
-		private static void Click(Control view, object element, bool hold = false)
-		{
-			FieldInfo state = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", Any);
-			if (hold) state.SetValue(null, MouseButtons.Left);
-			try { PanelInput.Click(view, Middle(view, element)); }
-			finally { state.SetValue(null, MouseButtons.None); }
-		}
-
 		private static void Click(InputComponent component, string part, bool hold = false)
 		{
-			Click(component.InputPanel, Part(component, part), hold);
+			PanelInput.Click(component.InputPanel, Part(component, part), hold);
 		}
 
 		private static DataTable People()
@@ -124,13 +109,13 @@ namespace CoreSuite.Tests
 				var view = (Control)Get(Part(date, "GetPopup"), "GetView");
 				Assert.True(view.Visible);
 				object calendar = Get(Part(date, "GetContent"), "GetCalendar");
-				Click(view, Get(calendar, "_btnNextMonth"));
-				Click(view, Get(calendar, "_btnNextYear"));
+				PanelInput.Click(view, Get(calendar, "_btnNextMonth"));
+				PanelInput.Click(view, Get(calendar, "_btnNextYear"));
 				Assert.Equal("2021 April", Get(Get(calendar, "_monthHeader"), "Text"));
 				Assert.Equal(new DateTime(2020, 3, 1), date.Value);
 				// Rows 2 to 7 of the calendar's table hold the days, each in a cell of its own.
 				Func<int, object> day = i => Get(Get(calendar.GetType().GetProperty("Item").GetValue(calendar, new object[] { i / 7, i % 7 }), "GetCell"), "Children");
-				Click(view, Enumerable.Range(14, 42).Select(i => day(i).GetType().GetMethod("GetAt").Invoke(day(i), new object[] { 0 }))
+				PanelInput.Click(view, Enumerable.Range(14, 42).Select(i => day(i).GetType().GetMethod("GetAt").Invoke(day(i), new object[] { 0 }))
 					.Single(cell => (DateTime)Get(cell, "GetDate") == new DateTime(2021, 4, 15)));
 				Assert.Equal(new DateTime(2021, 4, 15), date.Value);
 				Assert.Equal(date.Value, changed);
@@ -140,7 +125,7 @@ namespace CoreSuite.Tests
 				Thread.Sleep(150);
 				typeof(Control).GetMethod("ProcessDialogKey", Any).Invoke(date.InputPanel, new object[] { Keys.Alt | Keys.Down });
 				Assert.True(view.Visible);
-				Click(view, Get(calendar, "_btnToday"));
+				PanelInput.Click(view, Get(calendar, "_btnToday"));
 				Assert.Equal(DateTime.Today, date.Value);
 			}
 		}
@@ -268,7 +253,7 @@ namespace CoreSuite.Tests
 				navigator.DataSource = People();
 				Func<string, bool> enabled = button => (bool)Get(Part(navigator, button), "IsEnabled");
 				Assert.Equal(new[] { false, false, true, true }, new[] { "moveFirstButton", "movePreviousButton", "moveNextButton", "moveLastButton" }.Select(enabled));
-				PanelInput.Click(navigator.InputPanel, Middle(navigator.InputPanel, Part(navigator, "positionBox")));
+				PanelInput.Click(navigator.InputPanel, Part(navigator, "positionBox"));
 				PanelInput.Key(navigator.TextBox, Keys.Up);
 				Assert.Equal(0, navigator.Position);
 				PanelInput.Key(navigator.TextBox, Keys.Next);

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1InputPanel;
 using CoreSuite.Tests.Support;
@@ -12,18 +11,6 @@ namespace CoreSuite.Tests
 {
 	public class InputPanelTests
 	{
-		/// <summary>Paints the panel into a bitmap through its own OnPaint.</summary>
-		private static void Paint(Control panel)
-		{
-			using (var bitmap = new Bitmap(panel.Width, panel.Height))
-			using (Graphics graphics = Graphics.FromImage(bitmap))
-			{
-				MethodInfo onPaint = typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic);
-				try { onPaint.Invoke(panel, new object[] { new PaintEventArgs(graphics, new Rectangle(Point.Empty, panel.Size)) }); }
-				catch (TargetInvocationException e) { throw e.InnerException; }
-			}
-		}
-
 		[Fact]
 		public void TheExamplePanelLaysOutAndPaintsEveryComponent()
 		{
@@ -31,8 +18,8 @@ namespace CoreSuite.Tests
 			{
 				form.Show();
 				Ui.Pump();
-				Paint(form.Panel);
-				Paint(form.BoundPanel);
+				PanelInput.Paint(form.Panel).Dispose();
+				PanelInput.Paint(form.BoundPanel).Dispose();
 				InputComponent[] items = form.Panel.Items.Cast<InputComponent>().ToArray();
 				Assert.Equal(new[] { "InputButton", "InputCheckBox", "InputComboBox", "InputControlHost", "InputDataNavigator", "InputDatePicker", "InputGroupHeader",
 					"InputHtmlLabel", "InputImage", "InputLabel", "InputMaskedTextBox", "InputMenu", "InputNumericBox", "InputProgressBar", "InputRadioButton",

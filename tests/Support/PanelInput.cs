@@ -103,25 +103,60 @@ namespace CoreSuite.Tests.Support
 			Ui.Pump();
 		}
 
+		/// <summary>The component's element (an internal element object).</summary>
+		public static object Element(InputComponent component)
+		{
+			return typeof(InputComponent).GetProperty("XInputElement", Any).GetValue(component);
+		}
+
+		public static Point Middle(Rectangle r)
+		{
+			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+		}
+
 		/// <summary>The bounds of the component's element in the panel, as painted.</summary>
 		public static Rectangle Bounds(InputComponent component)
 		{
-			object element = typeof(InputComponent).GetProperty("XInputElement", Any).GetValue(component);
-			return Bounds(component.InputPanel, element);
+			return Bounds(component.InputPanel, Element(component));
 		}
 
-		/// <summary>The bounds of an element of the panel (an internal element object), as painted.</summary>
-		public static Rectangle Bounds(C1InputPanel panel, object element)
+		/// <summary>The bounds of an element of a view (the panel or a popup's view), as painted.</summary>
+		public static Rectangle Bounds(Control view, object element)
 		{
-			MethodInfo bounds = panel.GetType().GetMethod("GetElementBoundsInView", Any);
-			return (Rectangle)bounds.Invoke(panel, new[] { element, false, false });
+			MethodInfo bounds = view.GetType().GetMethod("GetElementBoundsInView", Any);
+			return (Rectangle)bounds.Invoke(view, new[] { element, false, false });
 		}
 
 		/// <summary>Clicks the middle of the component.</summary>
 		public static void Click(InputComponent component)
 		{
-			Rectangle r = Bounds(component);
-			Click(component.InputPanel, new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+			Click(component.InputPanel, Element(component));
+		}
+
+		/// <summary>
+		/// Clicks the middle of an element of a view. With <paramref name="holdButton"/> the left
+		/// button counts as down meanwhile, as repeat buttons (spin, track bar) read it through
+		/// Control.MouseButtons, which under Mono is the X11 driver's state.
+		/// </summary>
+		public static void Click(Control view, object element, bool holdButton = false)
+		{
+			FieldInfo state = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", Any);
+			if (holdButton)
+				state.SetValue(null, MouseButtons.Left);
+			try { Click(view, Middle(Bounds(view, element))); }
+			finally { if (holdButton) state.SetValue(null, MouseButtons.None); }
+		}
+
+		/// <summary>The control as it paints itself through its own OnPaint.</summary>
+		public static Bitmap Paint(Control control)
+		{
+			var bitmap = new Bitmap(control.Width, control.Height);
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				try { typeof(Control).GetMethod("OnPaint", Any).Invoke(control, new object[] { new PaintEventArgs(g, new Rectangle(System.Drawing.Point.Empty, control.Size)) }); }
+				catch (TargetInvocationException e) { throw e.InnerException; }
+			}
+			return bitmap;
 		}
 	}
 }
