@@ -6,14 +6,12 @@ namespace Brushes.Framework
 	using System.Drawing;
 	using System.Windows.Forms;
 	using C1.Win.C1InputPanel;
-	using global::Framework.Html;
 
 	internal static class AccessorMethods
 	{
 		public static Rectangle BoundsRect(this Element2 o) { return o.BoundsRect; }
 		public static Rectangle ClientBounds(this Element2 o) { return o.ClientBounds; }
 		public static TextStyle EffectiveStyle(this Element2 o) { return o.EffectiveStyle; }
-		public static bool HasChildren(this Element2 o) { return o.HasChildren; }
 		public static int Height(this Element2 o) { return o.Height; }
 		public static bool IsEnabledInTree(this Element2 o) { return o.IsEnabledInTree; }
 		public static bool IsFixedSize(this Element2 o) { return o.IsFixedSize; }
@@ -87,21 +85,17 @@ namespace Brushes.Framework
 		public static void Border(this TextStyle o, Thickness value) { o.Border = value; }
 		public static TextStyle BottomStyle(this TextStyle o) { return o.BottomStyle; }
 		public static void BottomStyle(this TextStyle o, TextStyle value) { o.BottomStyle = value; }
-		public static void Clip(this TextStyle o, bool value) { o.Clip = value; }
 		public static void Cursor(this TextStyle o, Cursor value) { o.Cursor = value; }
 		public static Brush FillBrush(this TextStyle o) { return o.FillBrush; }
 		public static void FillBrush(this TextStyle o, Brush value) { o.FillBrush = value; }
 		public static Color FillColor(this TextStyle o) { return o.FillColor; }
 		public static void FillColor(this TextStyle o, Color value) { o.FillColor = value; }
 		public static void FillPattern(this TextStyle o, Placement value) { o.FillPattern = value; }
-		public static Font Font(this TextStyle o) { return o.Font; }
 		public static void Font(this TextStyle o, Font value) { o.Font = value; }
 		public static Brush ForeBrush(this TextStyle o) { return o.ForeBrush; }
 		public static void ForeBrush(this TextStyle o, Brush value) { o.ForeBrush = value; }
 		public static void ForeColor(this TextStyle o, Color value) { o.ForeColor = value; }
 		public static void HorizontalAlign(this TextStyle o, BorderStyle2 value) { o.HorizontalAlign = value; }
-		public static TextEffects Host(this TextStyle o) { return o.Host; }
-		public static void Host(this TextStyle o, TextEffects value) { o.Host = value; }
 		public static void HotkeyPrefix(this TextStyle o, System.Drawing.Text.HotkeyPrefix value) { o.HotkeyPrefix = value; }
 		public static Image Image(this TextStyle o) { return o.Image; }
 		public static void Image(this TextStyle o, Image value) { o.Image = value; }
@@ -118,25 +112,12 @@ namespace Brushes.Framework
 		public static void OuterMargin(this TextStyle o, Thickness value) { o.OuterMargin = value; }
 		public static TextStyle RightStyle(this TextStyle o) { return o.RightStyle; }
 		public static void RightStyle(this TextStyle o, TextStyle value) { o.RightStyle = value; }
-		public static void RightToLeft(this TextStyle o, RightToLeft value) { o.RightToLeft = value; }
-		public static int SelectionLength(this TextStyle o) { return o.SelectionLength; }
-		public static void SelectionLength(this TextStyle o, int value) { o.SelectionLength = value; }
-		public static void SelectionStart(this TextStyle o, int value) { o.SelectionStart = value; }
 		public static void Text(this TextStyle o, string value) { o.Text = value; }
 		public static void TextPadding(this TextStyle o, Corners value) { o.TextPadding = value; }
 		public static TextStyle TopStyle(this TextStyle o) { return o.TopStyle; }
 		public static void TopStyle(this TextStyle o, TextStyle value) { o.TopStyle = value; }
 		public static void VerticalAlign(this TextStyle o, BorderStyle2 value) { o.VerticalAlign = value; }
-		public static void WidthLimit(this TextStyle o, int value) { o.WidthLimit = value; }
 		public static void WordWrap(this TextStyle o, bool value) { o.WordWrap = value; }
-
-		public static void Bottom(this Thickness o, int value) { o.Bottom = value; }
-		// Thickness.Empty is static and is read as Thickness.Empty(), which an extension cannot give.
-		public static void Left(this Thickness o, int value) { o.Left = value; }
-		public static int Right(this Thickness o) { return o.Right; }
-		public static void Right(this Thickness o, int value) { o.Right = value; }
-		public static int Top(this Thickness o) { return o.Top; }
-		public static void Top(this Thickness o, int value) { o.Top = value; }
 
 		public static bool IsEmpty(this DecimalValue o) { return o.IsEmpty; }
 		public static bool IsInvalid(this DecimalValue o) { return o.IsInvalid; }
@@ -159,10 +140,5 @@ namespace Brushes.Framework
 		public static string PositiveExponentMark(this NumberFormatter o) { return o.PositiveExponentMark; }
 		public static int ScaleShift(this NumberFormatter o) { return o.ScaleShift; }
 		public static bool ScientificFlag(this NumberFormatter o) { return o.ScientificFlag; }
-
-		public static InputButton Owner(this PanelButton2 o) { return o.Owner; }
-
-		public static UnitType Unit(this CssUnit o) { return o.Unit; }
-		public static double Value(this CssUnit o) { return o.Value; }
 	}
 }
