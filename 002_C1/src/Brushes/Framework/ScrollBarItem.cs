@@ -46,10 +46,6 @@ namespace Brushes.Framework {
       this.SetHitTestable(true);
     }
 
-    public bool IsHorizontal {
-      get { return this.horizontal; }
-    }
-
     public RepeatButtonItem PreviousButton() {
       return this.previousButton;
     }
@@ -88,10 +84,6 @@ namespace Brushes.Framework {
       }
     }
 
-    public int GetMaximum() {
-      return this.maximum;
-    }
-
     public void SetMaximum(int value) {
       value = Math.Max(0, value);
       if (value != this.maximum) {
@@ -100,10 +92,6 @@ namespace Brushes.Framework {
         if (this.value > this.maximum)
           this.SetValue(this.maximum);
       }
-    }
-
-    public int GetSelectedIndex() {
-      return this.selectedIndex;
     }
 
     public void SetSelectedIndex(int value) {
@@ -129,10 +117,6 @@ namespace Brushes.Framework {
     /// <summary>
     /// Whether the bar's parts are drawn by the styles a theme gave them.
     /// </summary>
-    public bool IsThemed() {
-      return this.themed;
-    }
-
     public void SetThemed(bool value) {
       if (value != this.themed) {
         this.themed = value;

@@ -25,11 +25,6 @@ namespace C1.Win.C1InputPanel
 			return this.selectAllSuppressed;
 		}
 
-		internal void SetSelectAllSuppressed(bool value)
-		{
-			this.selectAllSuppressed = value;
-		}
-
 		/// <summary>True between a left press in the editor and its release.</summary>
 		internal bool IsMouseDown()
 		{

@@ -84,12 +84,7 @@ namespace C1.Win.C1InputPanel
 			return panel == null || panel.IsDisposed || panel.Disposing;
 		}
 
-		/// <summary>The element that was last active in a popup menu; the menus share it.</summary>
-		internal static InputElement GetLastActive()
-		{
-			return lastActive;
-		}
-
+		/// <summary>Remembers the element that was last active in a popup menu; the menus share it.</summary>
 		internal static void SetLastActive(InputElement element)
 		{
 			lastActive = element;
