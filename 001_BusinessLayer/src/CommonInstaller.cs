@@ -40,10 +40,12 @@ namespace BusinessLayer
                 DirectoryInfo[] dirCollection =
                     parentDirectory.GetDirectories("Drivers" + Path.DirectorySeparatorChar + Utils.GetAPPFolder(),
                                                    SearchOption.AllDirectories);
-                // If no folder matches, the search path stays empty and the DirectoryInfo below
-                // rejects it.
+                // If no folder matches, there is nothing to rewrite and the method returns.
                 if (dirCollection.Length != 0) {
                     strSearchPath = dirCollection[0].FullName;
+                }
+                else {
+                    return;
                 }
             }
             else {
