@@ -111,6 +111,8 @@ namespace BusinessLayer
 
             // If the log already exists it is reloaded and saved back unchanged; only a missing
             // file gets a new declaration and an empty root.
+            lock (theLock)
+            {
             if (File.Exists(strPathToWrite))
             {
                 lock (theLock)
@@ -133,6 +135,7 @@ namespace BusinessLayer
             {
                 theXmlDocument.Save(strPathToWrite);
             }
+            }
         }
 
         /// <summary>
@@ -141,6 +144,8 @@ namespace BusinessLayer
         public static void SampleSuccesful()
         {
             if (theLock == null) theLock = new object();
+            lock (theLock)
+            {
             
             string strPath = Utils.DataBaseLocation();
             string strPathToWrite = strPath + "/runs.txt";
@@ -161,8 +166,7 @@ namespace BusinessLayer
                 value = 0;
             }
 
-            // Read and write use two separate lock blocks, so the increment happens between them
-            // outside the lock.
+            // The read, the increment and the write all happen under one outer lock.
             value++;
             lock (theLock)
             {
@@ -175,6 +179,7 @@ namespace BusinessLayer
                     // A failed write is logged and the count stays at its previous value.
                     ErrorLog.WriteErrorToFile("Could not log error", "SparkLink", "ErrorLog");
                 }
+            }
             }
         }
 
