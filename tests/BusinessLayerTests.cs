@@ -167,6 +167,8 @@ namespace CoreSuite.Tests
 
                 File.WriteAllText(Path.Combine(folders.DataFolder, "System.active"), "<?xml version=\"1.0\"?><Active>Gone</Active>");
                 Assert.Equal("None", Utils.GetActivatedConfig());
+                File.Delete(Path.Combine(folders.DataFolder, "System.active"));
+                Assert.Equal("None", Utils.GetActivatedConfig());
             }
         }
 

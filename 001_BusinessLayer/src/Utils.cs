@@ -218,10 +218,17 @@ namespace BusinessLayer
 
             // Nested search patterns are matched as a relative path, so the product GUID folder
             // must sit directly inside the Database or Drivers folder.
+            try
+            {
             if (!bFromDrivers)
                 diList = dirInfoParentFolder.GetDirectories(PORTABLEDRIVE_DATABASE_FOLDER_NAME + Path.DirectorySeparatorChar + appFolder, SearchOption.AllDirectories);
             else
                 diList = dirInfoParentFolder.GetDirectories(PORTABLEDRIVE_FOLDER_NAME + Path.DirectorySeparatorChar + appFolder, SearchOption.AllDirectories);
+            }
+            catch (DirectoryNotFoundException)
+            {
+                return string.Empty;
+            }
 
 
             if (diList.Length > 0)
@@ -359,11 +366,10 @@ namespace BusinessLayer
                 else
                     return "None";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // Any load failure returns the exception text instead of a configuration name, so
-                // callers cannot tell it apart from a name by type.
-                return ex.Message;
+                // Any load failure is treated like a missing configuration.
+                return "None";
             }
         }
 
