@@ -58,7 +58,7 @@ namespace Brushes.Framework
 							// A line breaks only after at least one element is on it, so an
 							// element larger than the client area still starts a line instead of
 							// being pushed down.
-							if(max_on_line > 0 && pt.X + node.Width > rect.Width)
+							if(max_on_line > 0 && pt.X + node.Width > rect.Right)
 							{
 								max_on_line = 0;
 								pt.Y += max_height + spacing.Height;
@@ -68,7 +68,7 @@ namespace Brushes.Framework
 						}
 						else
 						{
-							if(max_on_line > 0 && pt.Y + node.Height > rect.Height)
+							if(max_on_line > 0 && pt.Y + node.Height > rect.Bottom)
 							{
 								max_on_line = 0;
 								pt.X += max_width + spacing.Width;
