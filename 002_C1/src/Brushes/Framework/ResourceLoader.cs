@@ -207,12 +207,10 @@ namespace Brushes.Framework
 		static public Image DecodeImage(string data)
 		{
 			byte[] bytes = Convert.FromBase64String(data);
-			// GDI+ needs the source stream to stay open for the image's lifetime, and this one is
-			// disposed on return.
-			using (MemoryStream ms = new MemoryStream(bytes))
-			{
-				return Image.FromStream(ms);
-			}
+			// GDI+ needs the source stream to stay open for the image's lifetime, so this one is
+			// left open.
+			MemoryStream ms = new MemoryStream(bytes);
+			return Image.FromStream(ms);
 		}
 	}
 }
