@@ -114,8 +114,9 @@ namespace Brushes.Framework
 				}
 				if(Columns.Count > 0)
 				{
-					Rectangle rect = Rows.Last.BoundsRect;
-					bounds.Width = rect.Right - bounds.X + this.spacing;
+					// Columns are placed from 0, not from the client's left edge.
+					Rectangle rect = Columns.Last.BoundsRect;
+					bounds.Width = rect.Right + this.spacing;
 				}
 				bounds = EffectiveStyle.InflateBounds(bounds);
 				SetFixedSizeFromSize(bounds.Size);
