@@ -94,8 +94,7 @@ namespace Brushes.Framework
       this.Border = borders = margins;
       this.OuterMargin = borders;
       this.TextPadding = Corners.Empty;
-      // Created after Border and TextPadding are set. Draw and Clone use effect without a null
-      // check.
+      // Created after Border and TextPadding are set. Draw and Clone skip a null effect.
       this.effect = new BorderFill(this);
       // Computed last so the cached TextRenderer flags match every format flag set above.
       this.textFormatFlags = TextStyle.ToTextFormatFlags(this.stringFormat, this.includePadding);
@@ -755,10 +754,10 @@ namespace Brushes.Framework
       TextStyle style = (TextStyle) this.MemberwiseClone();
       style.fill = this.fill.Clone();
       style.stringFormat = new StringFormat(this.stringFormat);
-      style.effect = this.effect.Clone();
+      style.effect = this.effect == null ? null : this.effect.Clone();
       // Unlocked before the sub-style setters below, because those setters run Refresh and would
       // throw on a locked clone.
-      style.Locked = false;
+      style.locked = false;
       if (style.TopStyle != null)
         style.TopStyle = style.TopStyle.Clone();
       if (style.LeftStyle != null)
@@ -828,7 +827,7 @@ namespace Brushes.Framework
           using (GraphicsPath graphicsPath = this.CreateBorderPath(bounds))
             g.FillPath(this.backBrush, graphicsPath);
         }
-        if (!this.effect.IsEmpty)
+        if (this.effect != null && !this.effect.IsEmpty)
           this.effect.DrawEdges(g, bounds, this.textPadding, this.border);
         bounds = this.border.Deflate(bounds);
       }
@@ -1071,7 +1070,7 @@ namespace Brushes.Framework
         {
           if (!enabled && style == element.Style)
             return SystemColors.GrayText;
-          return style.ForeColor;
+          return style.foreColor;
         }
         element = element.Parent;
       }
@@ -1127,11 +1126,11 @@ namespace Brushes.Framework
           case ResizeMode.Auto:
             using (Matrix matrix = new Matrix())
             {
-              // The previous transform is restored after drawing. The rotation replaces the
-              // transform rather than being added to it.
+              // The previous transform is restored after drawing. The rotation is added to the
+              // existing transform.
               Matrix transform = g.Transform;
               matrix.RotateAt(180f, (PointF) new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
-              g.Transform = matrix;
+              g.MultiplyTransform(matrix);
               g.DrawString(str, TextStyle.GetFont(element), TextStyle.GetForeBrush(element), (RectangleF) bounds, this.stringFormat);
               g.Transform = transform;
             }
@@ -1144,20 +1143,28 @@ namespace Brushes.Framework
       else
       {
         Image image = value as Image;
+        Image created = null;
         if (image == null)
         {
           byte[] data = value as byte[];
           if (data != null)
-            image = TextStyle.ImageFromBytes(data);
+            image = created = TextStyle.ImageFromBytes(data);
         }
         if (image != null)
         {
           // Disabled elements get a greyed copy, which is a new Bitmap on every paint.
           if (!element.IsEnabledInTree)
+          {
             image = TextStyle.CreateDisabledImage(image);
+            if (created != null)
+              created.Dispose();
+            created = image;
+          }
           // Content images use the Background layout and alignment. Image and ImageAlign are for
           // the style's own image.
           TextStyle.DrawImage(g, image, bounds, this.BackgroundLayout, this.BackgroundAlign);
+          if (created != null)
+            created.Dispose();
         }
         else
         {
@@ -1364,7 +1371,7 @@ namespace Brushes.Framework
     }
 
     /// <summary>
-    /// Copies every public read/write instance property by reflection, except "Name" and those
+    /// Copies every public read/write instance property by reflection, except "Name", "Locked" and those
     /// hidden from designer serialisation. Each assignment runs its setter, so a locked target
     /// throws and Changed fires once per changed property.
     /// </summary>
@@ -1373,7 +1380,7 @@ namespace Brushes.Framework
       object[] objArray = new object[0];
       foreach (PropertyInfo propertyInfo in typeof (TextStyle).GetProperties(BindingFlags.Instance | BindingFlags.Public))
       {
-        if (!(propertyInfo.Name == "Name") && TextStyle.IsCopyable(propertyInfo))
+        if (!(propertyInfo.Name == "Name") && propertyInfo.Name != "Locked" && TextStyle.IsCopyable(propertyInfo))
         {
           object obj1 = propertyInfo.GetValue((object) source, objArray);
           if (skipDefaults)
@@ -1429,7 +1436,7 @@ namespace Brushes.Framework
           for (; index < data.Length - 1 && ((int) data[index] != 66 || (int) data[index + 1] != 77); ++index)
             ;
         }
-        if ((int) data[index] != 66 || (int) data[index + 1] != 77)
+        if (index >= data.Length - 1 || (int) data[index] != 66 || (int) data[index + 1] != 77)
           return (Image) null;
       }
       try
