@@ -299,9 +299,9 @@ namespace Brushes.Framework
 			for (int i = start; i < end; i++)
 			{
 				Element2 ui = Children().GetAt(i);
-				// Mirrors about the client width: the new X is rec.Width - X - Width - trailing.
-				// For example, with width 100, an element at X 10 and 20 wide moves by 60 to X 70.
-				int dx = rec.Width - 2 * ui.X - ui.Width - trailing;
+				// Mirrors about the client area: the new X is rec.Left + rec.Right - X - Width - trailing.
+				// For example, with left 0 and width 100, an element at X 10 and 20 wide moves by 60 to X 70.
+				int dx = rec.Left + rec.Right - 2 * ui.X - ui.Width - trailing;
 				TextRun run = ui as TextRun;
 				// A run ending in spaces is moved right by the width of its trailing whitespace,
 				// and every later element in the line is moved left by that width. The value is
