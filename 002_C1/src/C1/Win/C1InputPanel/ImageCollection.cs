@@ -82,9 +82,9 @@ namespace C1.Win.C1InputPanel
 		{
 			// Keys are taken from the image list; the images are added in key order under those
 			// names.
-			foreach (string key in list.Images.Keys)
+			for (int i = 0; i < list.Images.Count; i++)
 			{
-				Add(key, list.Images[key]);
+				Add(list.Images.Keys[i], list.Images[i]);
 			}
 		}
 		/// <summary>
