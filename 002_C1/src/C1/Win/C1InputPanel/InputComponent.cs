@@ -520,7 +520,7 @@ namespace C1.Win.C1InputPanel
 
 		ControlBindingsCollection IBindableComponent.DataBindings
 		{
-			get { return _dataBindings; }
+			get { return this.DataBindings; }
 		}
 
 		/// <summary>
