@@ -367,9 +367,9 @@ namespace C1.Win.C1InputPanel
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public string Content
 		{
-			// Both arguments are false, so with MaskedTextProvider.ToString(includePrompt,
-			// includeLiterals) the result leaves out prompt characters and literals.
-			get { return MaskedTextProvider.ToString(false, false); }
+			// Both arguments are true, so with MaskedTextProvider.ToString(includePrompt,
+			// includeLiterals) the result includes prompt characters and literals.
+			get { return MaskedTextProvider.ToString(true, true); }
 		}
 
 		[Browsable(false)]
