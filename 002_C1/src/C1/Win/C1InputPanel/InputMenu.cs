@@ -85,6 +85,7 @@ namespace C1.Win.C1InputPanel
 			NewItemType[] types = new NewItemType[5];
 
 			types[0] = NewItemType.InputGroupHeader;
+			types[1] = NewItemType.InputButton;
 			types[2] = NewItemType.InputMenu;
 			types[3] = NewItemType.InputSeparator;
 			types[4] = NewItemType.InputSplitButton;
