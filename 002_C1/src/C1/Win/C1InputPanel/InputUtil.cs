@@ -641,6 +641,7 @@ namespace C1.Win.C1InputPanel
 				if (html && ch == '<')
 				{
 					i = text.IndexOf('>', i);
+					if (i < 0) break;
 				}
 				else if (Char.IsLetterOrDigit(ch) && Char.IsUpper(ch) && !used.ContainsKey(ch))
 				{
@@ -655,6 +656,7 @@ namespace C1.Win.C1InputPanel
 				if (html && ch == '<')
 				{
 					i = text.IndexOf('>', i);
+					if (i < 0) break;
 				}
 				else if (Char.IsLetterOrDigit(ch) && (i == 0 || !Char.IsLetter(text[i - 1])) && !used.ContainsKey(ch))
 				{
@@ -669,6 +671,7 @@ namespace C1.Win.C1InputPanel
 				if (html && ch == '<')
 				{
 					i = text.IndexOf('>', i);
+					if (i < 0) break;
 				}
 				else if (Char.IsLetter(ch) && !used.ContainsKey(ch))
 				{
