@@ -227,7 +227,7 @@ namespace C1.Win.C1InputPanel
 					case WM_CONTEXTMENU:
 						// On 64-bit, LParam is cut to its low 32 bits, which hold both
 						// coordinates.
-						if (HandleContextMenu((uint)(int)msg.LParam))
+						if (HandleContextMenu(unchecked((uint)msg.LParam.ToInt64())))
 							return;
 						break;
 
