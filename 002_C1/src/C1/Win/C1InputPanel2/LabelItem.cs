@@ -139,7 +139,7 @@ namespace C1.Win.C1InputPanel
 				}
 
 				// try element before label
-				if (index > 1)
+				if (index > 0)
 				{
 					InputElement component = items.GetAt(index - 1) as InputElement;
 					if (component != null
