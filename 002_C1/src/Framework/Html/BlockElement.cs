@@ -167,9 +167,9 @@ namespace Framework.Html
 					{
 						return 0;
 					}
-					// By default the gap is two thirds of the next block's font height, so a
-					// 15-pixel font gives 10.
-					return (TextStyle.GetFont(nextBlock).Height * 2) / 3;
+					// By default the gap is two thirds of the next block's font height (the previous
+					// block's when the next is not a block), so a 15-pixel font gives 10.
+					return (TextStyle.GetFont(nextBlock ?? previousBlock).Height * 2) / 3;
 				}
 			}
 			// With no sibling pair, a set minimum height adds the space left over above one line
