@@ -27,6 +27,8 @@ namespace CoreConfig.Controls
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            base.OnFormClosed(e);
+
             // The status bar entry is found by this form's Name through the factory, so a form the
             // factory doesn't return leaves its entry in place.
             SHForms aForm = FormFactory.ShowUserControl(Name);
@@ -38,8 +40,8 @@ namespace CoreConfig.Controls
             }
 
             // The status bar entry is cleared only when the factory gives back a form with a
-            // non-blank title and this form sits two levels below a parent; otherwise closing does
-            // nothing.
+            // non-blank title and this form sits two levels below a parent; otherwise the status
+            // bar is left as it is.
             if (strTitle.Trim() == string.Empty || Parent == null || Parent.Parent == null)
                 return;
 
