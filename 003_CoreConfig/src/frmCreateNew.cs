@@ -1672,6 +1672,7 @@ namespace CoreConfig
                     throw;
                 }
                 var xmlNode = xml.SelectSingleNode("SystemConfiguration");
+                var theAvailableDeviceTable = ((DataTable)(lbxAvailableDevices.DataSource)).Copy();
                 if (xmlNode != null)
                 {
                     foreach (XmlNode deviceConfigNode in xmlNode)
@@ -1680,12 +1681,11 @@ namespace CoreConfig
                         {
                             string guidStr = deviceConfigNode.Attributes["Guid"].InnerText.ToUpper();
                             int inst = int.Parse(deviceConfigNode.Attributes["instance"].InnerText);
-							var deviceLocalName = deviceConfigNode.LocalName;
-                            for (int i = 0; i < theListBoxDataCollection.Count; i++)
+                            for (int i = 0; i < theAvailableDeviceTable.Rows.Count; i++)
                             {
                                 if (string.Compare(fGuidList[i].ToString(), guidStr, StringComparison.OrdinalIgnoreCase) == 0)
                                 {
-                                    MoveIntoSelectedDevice(deviceLocalName, deviceConfigNode.InnerXml, inst);
+                                    MoveIntoSelectedDevice(theAvailableDeviceTable.Rows[i]["Text"].ToString(), deviceConfigNode.InnerXml, inst);
                                 }
                             }
                         }
