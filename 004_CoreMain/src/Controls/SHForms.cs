@@ -80,6 +80,9 @@ namespace CoreMain.Controls
                 BusinessLayer.ErrorLog.WriteErrorToFile(ex);
                 CustomUIControls.SHMessageBox.Show(ex.Message, FormFactory.PrjName, CustomUIControls.SHMessageBox.MessageBoxButtons.OK, CustomUIControls.SHMessageBox.MessageBoxIcons.Information);
             }
+
+            //Call base function
+            base.OnFormClosed(e);
         }
 
         /// <summary>
