@@ -428,6 +428,12 @@ namespace CoreMain
             {
                 components.Dispose();
             }
+            if (disposing && (watcher != null))
+            {
+                watcher.EnableRaisingEvents = false;
+                watcher.Dispose();
+                watcher = null;
+            }
             base.Dispose(disposing);
         }
 
