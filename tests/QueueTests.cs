@@ -280,6 +280,9 @@ namespace CoreSuite.Tests
             Assert.Matches(@"^Twice-\d{4}-\d{2}-\d{2}_\d{6}\.result$", second);
             Assert.Contains("<Name>Twice</Name>", File.ReadAllText(Path.Combine(q.Results, "Twice.result")));
             Assert.Contains("<Name>" + second.Replace(".result", "") + "</Name>", File.ReadAllText(Path.Combine(q.Results, second)));
+            // A name that is also the project's name is time-stamped in the file name only.
+            files.SaveInXML("P1", Xml, false);
+            Assert.True(File.Exists(Path.Combine(q.Results, files.SaveInXML("P1", Xml, false))));
         }
     
         private void WriteResult(string name, string sampleId)

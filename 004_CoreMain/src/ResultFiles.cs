@@ -42,8 +42,9 @@ namespace CoreMain
                     // timestamp suffix added by an earlier save is dropped before the name is
                     // reused; any other '-' in the base name cuts it there as well. For example,
                     // "Run1-2020-01-01_101010.result" becomes "Run1.result".
-                    string[] arrStr = strfileName.Split( '-' );
-                    strfileName = arrStr[ 0 ] + ".result";
+                    int dirLength = strfileName.Length - Path.GetFileName( strfileName ).Length;
+                    string[] arrStr = strfileName.Substring( dirLength ).Split( '-' );
+                    strfileName = strfileName.Substring( 0 , dirLength ) + arrStr[ 0 ] + ".result";
                 }
 
                 if ( isPathPresentInSysName ) {
@@ -94,7 +95,7 @@ namespace CoreMain
                         // Adding the substring ".result" to the updated filename
                         tempVarFileName += ".result";
                         // Updating the full name with the latest filename.
-                        resultFile = resultFile.Replace( strfileName , tempVarFileName );                        
+                        resultFile = resultFile.Substring( 0 , resultFile.Length - strfileName.Length ) + tempVarFileName;
                         // $_DATAFILEFULLNAME must be replaced after resultFile has been renamed,
                         // so that the XML names the file actually written rather than the existing
                         // one it avoids.
