@@ -121,6 +121,19 @@ namespace CoreSuite.Tests
             Assert.Equal("Add samples", title);
             Assert.Equal(new[] { "A1", "A2", "B1", "B2" }, Column("Sample position"));
             Assert.Equal(new[] { "001", "002", "003", "004" }, Column("Sample ID"));
+
+            // Samples past the plate's last position are left out with a message.
+            using (var modals = Answer("frmRunTableCreateDialog", f =>
+            {
+                ((NumericUpDown)Named(f, "nudNumberOfSamples")).Value = 3;
+                ((ComboBox)Named(f, "cbxSamplePosition")).SelectedItem = "H11";
+                f.BeginInvoke((MethodInvoker)(() => CoreMainSupport.Click(f, "OK")));
+            }))
+            {
+                Press("ButAddSamplesClick", RunTable);
+                Assert.Equal(new[] { "2 samples added. Could not add all of the 3 samples." }, modals.Messages);
+            }
+            Assert.Equal(new[] { "A1", "A2", "B1", "B2", "H11", "H12" }, Column("Sample position"));
         }
 
         [Fact]

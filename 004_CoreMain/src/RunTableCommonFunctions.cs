@@ -282,9 +282,8 @@ namespace CoreMain
                                                         SHMessageBox.Show(numSamplesFit + " samples added. Could not add all of the " + iNoOfSamplestoBeCreate + " samples.",
                                                                           FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                                                         // The card values are cleared only when a warning
-                                                        // was shown. They are then written to the row that
-                                                        // has just been deleted, so no further row receives
-                                                        // them.
+                                                        // was shown. The rows from here on have just been
+                                                        // deleted, so no further row receives them.
                                                         curFilterCard = string.Empty;
                                                         curCardRack = string.Empty;
                                                     }
@@ -314,9 +313,10 @@ namespace CoreMain
                                         }
                                     }
 
-                                    // This also runs after DeleteRowsFromflexGrid has removed
-                                    // rowIndex. The loop condition then stops further rows, but
-                                    // this write still targets the removed index.
+                                    // When DeleteRowsFromflexGrid has removed rowIndex, no sample
+                                    // row is left to write (at most the grid's new-row line), so
+                                    // the fill of this column stops here.
+                                    if (rowIndex >= FlxgrdRuntable.Rows.Count - 1) break;
                                     FlxgrdRuntable.Rows[rowIndex][curColName] = runTableColumn.DoIncrement(strDefaultValue, false);
                                     // Filter card and card rack are written here together with the
                                     // spot. The later branch for those columns leaves them alone
