@@ -94,9 +94,8 @@ namespace CoreMain
                                 }
                                 else
                                 {
-                                    // A TypeLoadException is not caught by the inner
-                                    // NullReferenceException handler. It goes to the outer catch
-                                    // and stops loading every driver after this one.
+                                    // A TypeLoadException is caught by the inner handler below,
+                                    // so only this driver's controller is left out.
                                     throw new TypeLoadException("Type '" + sControllerCland +
                                                                 "' could not be obtained from " +
                                                                 Path.GetFileName(sControllerAssembly) + ".");
@@ -147,6 +146,11 @@ namespace CoreMain
                                 ErrorLog.WriteErrorToFile(nex);
                                 SHMessageBox.Show(nex.Source + ":" + nex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                             }
+                            catch (TypeLoadException tex)
+                            {
+                                ErrorLog.WriteErrorToFile(tex);
+                                SHMessageBox.Show(tex.Source + ":" + tex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
+                            }
 
                             // Treat the driver as a 'Shared Resource'...
                             SystemController.AddFromDriverInfo(deviceDriver, controller, configHtmlDisplay);
@@ -180,6 +184,11 @@ namespace CoreMain
                             {
                                 ErrorLog.WriteErrorToFile(nex);
                                 SHMessageBox.Show(nex.Source + ":" + nex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
+                            }
+                            catch (TypeLoadException tex)
+                            {
+                                ErrorLog.WriteErrorToFile(tex);
+                                SHMessageBox.Show(tex.Source + ":" + tex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                             }
 
                             // share out the method editor...  (only ONE method editor for ALL the devices of the same type that's used in this project..)
