@@ -557,7 +557,17 @@ namespace CoreMain
 				var status = controller.GetStatus;
 				var frmQueue = MdiChildren.FirstOrDefault(f => f.Name == "frmQueue") as frmQueue;  
 
-                string currentStatus = GetTheDeviceStatus(status);
+                string currentStatus;
+                bool timerWasEnabled = theTimer.Enabled;
+                theTimer.Enabled = false;
+                try
+                {
+                    currentStatus = GetTheDeviceStatus(status);
+                }
+                finally
+                {
+                    theTimer.Enabled = timerWasEnabled;
+                }
                 // Error entries go to the log table only while a frmQueue child is open, and only
                 // for statuses that contain neither "idle" nor "init".
                 if (frmQueue != null)
@@ -732,15 +742,14 @@ namespace CoreMain
 						{
 							string syncNodeText = "//Guid";
 							// SelectNodes with an XPath returns an empty list when nothing
-							// matches, so the lowercase fallback below is not reached and a "guid"
-							// target sends to no one.
+							// matches, so an empty list also falls back to the lowercase name.
 							var nodeList = targetNode.SelectNodes(syncNodeText);
-							if (nodeList == null)
+							if (nodeList == null || nodeList.Count == 0)
 							{
 								syncNodeText = "//guid";
-								targetNode.SelectNodes(syncNodeText);
+								nodeList = targetNode.SelectNodes(syncNodeText);
 							}
-							else
+							if (nodeList != null)
 							{
 								foreach (XmlNode node in nodeList)
 								{
@@ -769,12 +778,12 @@ namespace CoreMain
 						{
 							string syncNodeText = "//DeviceName";
 							var nodeList = targetNode.SelectNodes(syncNodeText);
-							if (nodeList == null)
+							if (nodeList == null || nodeList.Count == 0)
 							{
 								syncNodeText = "//Name";
-								targetNode.SelectNodes(syncNodeText);
+								nodeList = targetNode.SelectNodes(syncNodeText);
 							}
-							else
+							if (nodeList != null)
 							{
 								foreach (XmlNode node in nodeList)
 								{
@@ -803,12 +812,12 @@ namespace CoreMain
 						{
 							string syncNodeText = "//DeviceType";
 							var nodeList = targetNode.SelectNodes(syncNodeText);
-							if (nodeList == null)
+							if (nodeList == null || nodeList.Count == 0)
 							{
 								syncNodeText = "//Type";
-								targetNode.SelectNodes(syncNodeText);
+								nodeList = targetNode.SelectNodes(syncNodeText);
 							}
-							else
+							if (nodeList != null)
 							{
 								foreach (XmlNode node in nodeList)
 								{
