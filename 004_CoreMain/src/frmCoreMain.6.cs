@@ -141,6 +141,12 @@ namespace CoreMain
             // Only reached when no open child has this name; a null result is returned unchanged
             // and nothing is added to the status bar.
             SHForms oSHForms = ShowUserControl(strFormName);
+            if (object.ReferenceEquals(oSHForms, mdiParent))
+            {
+                oSHForms.Show();
+                oSHForms.Focus();
+                return oSHForms;
+            }
             if (oSHForms != null)
             {
                 oSHForms.MdiParent = mdiParent;
