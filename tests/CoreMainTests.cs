@@ -455,10 +455,16 @@ namespace CoreSuite.Tests
             Assert.Equal("first", Convert.ToString(grid[1, "Message"]));
 
             string xls = Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N") + ".xls");
+            string again = Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N") + ".xls");
             using (new Modals().SaveAs(xls))
                 CoreMainSupport.Call(viewer, "ButExportClick", viewer, EventArgs.Empty);
             Assert.True(new FileInfo(xls).Length > 0);
+            // A second export writes the same columns.
+            using (new Modals().SaveAs(again))
+                CoreMainSupport.Call(viewer, "ButExportClick", viewer, EventArgs.Empty);
+            Assert.Equal(File.ReadAllLines(xls)[0], File.ReadAllLines(again)[0]);
             File.Delete(xls);
+            File.Delete(again);
             viewer.Dispose();
         }
 

@@ -166,9 +166,9 @@ namespace CoreMain
                         filter += " AND ";
                     }
 
-                    // For a from-date of 5 Oct 2012, this appends Date >= '#10/05/2012#'. The date
+                    // For a from-date of 5 Oct 2012, this appends Date >= #10/05/2012#. The date
                     // is written month first, whatever the display format.
-                    filter = filter + "Date >= '#" + ((DateTime)this.dateFrom.Value).ToString("MM/dd/yyyy") + "#'";
+                    filter = filter + "Date >= #" + ((DateTime)this.dateFrom.Value).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "#";
                 }
 
                 if (this.cbxShowUntil.Checked)
@@ -178,7 +178,7 @@ namespace CoreMain
                         filter += " AND ";
                     }
 
-                    filter = filter + "Date <= '#" + ((DateTime)this.dateTo.Value).ToString("MM/dd/yyyy") + "#'";
+                    filter = filter + "Date <= #" + ((DateTime)this.dateTo.Value).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "#";
                 }
 
                 // The log file is read again on every call, so each filter sees entries written
@@ -329,10 +329,10 @@ namespace CoreMain
                     // A cancelled dialog leaves the path empty and nothing is written.
                     if (strCompletePath != string.Empty)
                     {
-                        // The first grid column is removed so it does not appear in the file. It
-                        // stays removed from the grid after the export.
-                        this.flxErrorViewer.Cols.Remove(0);
-                        this.flxErrorViewer.SaveExcel(strCompletePath, FileFlags.IncludeFixedCells);
+                        // The first grid column is hidden so it does not appear in the file. It
+                        // stays hidden in the grid after the export.
+                        this.flxErrorViewer.Cols[0].Visible = false;
+                        this.flxErrorViewer.SaveExcel(strCompletePath, FileFlags.IncludeFixedCells | FileFlags.VisibleOnly);
                     }
                 }
                 else
