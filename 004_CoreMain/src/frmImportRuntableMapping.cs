@@ -185,7 +185,7 @@ namespace CoreMain
                     {
                         throw new TypeLoadException("Type '" + extension + "' has no implementation for IFileFilter.");
                     }
-                    theImportFileStream = new FileStream(filePath, FileMode.Open);
+                    theImportFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     theFileDataCollection = fileFilter.Import(theImportFileStream);
                     AddControlsFromGrid();
                 }
