@@ -124,9 +124,9 @@ namespace CoreMain
                 statusTabPage.Anchor = AnchorStyles.Top;
                 statusTabPage.Anchor = AnchorStyles.Right;
 
-                // UpdateStatus looks up this array by tab position, so slot tabNumber must match
-                // the order in which pages are docked. If the control does not implement IStatus,
-                // the slot stays null.
+                // Slot tabNumber follows the order in which pages are docked. UpdateStatus takes the
+                // control from its tab page instead, because the user can move tabs. If the control
+                // does not implement IStatus, the slot stays null.
                 statusInfoControl[tabNumber] = instance1 as IStatus;
             }
             catch (FileNotFoundException fnfex)
@@ -183,7 +183,7 @@ namespace CoreMain
                 if (statusinfo != string.Empty)
                 {
                     if (statusIndex >= 0)
-                        statusInfoControl[statusIndex].SetStatus(statusinfo);
+                        (dtDevices.TabPages[statusIndex].Controls[0] as IStatus).SetStatus(statusinfo);
                 }
             }
             catch (Exception ex)
@@ -215,8 +215,10 @@ namespace CoreMain
         /// <param name="e"></param>
         private void frmInstrumentStatusDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The close is cancelled whatever the close reason. This keeps the form and its loaded
+            // The close is cancelled only when the user closes the form. This keeps the form and its loaded
             // panels alive so they can be shown again.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             Hide();
             e.Cancel = true;
         }
