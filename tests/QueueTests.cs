@@ -328,6 +328,12 @@ namespace CoreSuite.Tests
 
                 CoreMainSupport.Call(dialog, "PicBackClick", dialog, EventArgs.Empty);
                 Assert.Equal("Old", names()[0]);
+
+                // Open on a folder row goes into the folder, as a double-click does.
+                grid.Select(1, 1);
+                using (new Dialogs())
+                    CoreMainSupport.Call(dialog, "ButOpenProjectClick", dialog, EventArgs.Empty);
+                Assert.Equal(new[] { "X1", "X2" }, names().OrderBy(n => n));
             }
         }
 

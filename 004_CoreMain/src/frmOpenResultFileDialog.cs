@@ -69,7 +69,7 @@ namespace CoreMain
                     flxgrdProjectDetails.Focus();
                     return;
                 }
-                ViewResults();
+                FlxgrdProjectDetailsDoubleClick(sender, e);
 
 
             }
