@@ -325,7 +325,7 @@ namespace CoreMain
 		private void ClearMethod()
 		{
 			var currDate = DateTime.Today;
-			dateFrom.Value = new DateTime( currDate.Year - 1, currDate.Month, currDate.Day);
+			dateFrom.Value = currDate.AddYears(-1);
 			dateTo.Value = currDate;
 			
 			cbxShowFrom.Checked = false;
@@ -357,13 +357,13 @@ namespace CoreMain
 				var condition = string.Empty;
 
 				if(cbxShowFrom.Checked) 
-					condition = "Date >= '#" + ((DateTime)dateFrom.Value).ToString("MM/dd/yyyy") +"#'";
+					condition = "Date >= #" + ((DateTime)dateFrom.Value).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) +"#";
         	
 				if(cbxShowUntil.Checked) 
 				{
 					if(!string.IsNullOrEmpty(condition))
 						condition = condition + " AND ";
-            		condition = condition + "Date <= '#" + ((DateTime)dateTo.Value).ToString("MM/dd/yyyy") + "#'";            	            		
+            		condition = condition + "Date <= #" + ((DateTime)dateTo.Value).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#";            	            		
         		}
 
         		// This also resets failedCount, which the count labels read afterwards.
