@@ -203,6 +203,19 @@ namespace CoreSuite.Tests
         }
 
         [Fact]
+        public void TheQueueHoldingSamplesStaysOpenWhenTheUserClosesIt()
+        {
+            q.Submit("Held", false, "K1");
+            using (var dialogs = new Dialogs(Dialogs.Press("Ok"), Dialogs.Press("Yes")))
+            {
+                q.Queue.Close();
+                CoreMainSupport.Pump();
+                Assert.Equal(new[] { "The queue cannot be closed." }, dialogs.Said);
+            }
+            Assert.False(q.Queue.IsDisposed);
+        }
+
+        [Fact]
         public void WaitingTablesMoveUpAndDown()
         {
             q.Submit("First", false, "F1");

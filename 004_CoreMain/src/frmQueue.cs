@@ -169,6 +169,7 @@ namespace CoreMain
                 // ProgressChanged is raised on the thread that calls RunWorkerAsync, here the UI
                 // thread, so the handler may touch the main form directly.
                 sampleSequencer.ProgressChanged += sampleSequencer_ProgressChanged;
+                sampleSequencer.RunWorkerCompleted += sampleSequencer_RunWorkerCompleted;
                 // The worker starts at once but stays in CheckPaused, because isSequencerPaused
                 // starts as true.
                 sampleSequencer.RunWorkerAsync();
@@ -216,6 +217,11 @@ namespace CoreMain
         /// </summary>
         private void SetQueueDataTableSampleState(DataTable table, int row, string aState)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<DataTable, int, string>(SetQueueDataTableSampleState), table, row, aState);
+                return;
+            }
             if (table.Rows[row]["Status"].ToString().Is(aState) == false)
             {
                 DebugWriteLn(
@@ -227,6 +233,11 @@ namespace CoreMain
 
         private void SetQueueDataTableSampleState(DataRow row, string aState)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<DataRow, string>(SetQueueDataTableSampleState), row, aState);
+                return;
+            }
             if (row["Status"].ToString().Is(aState) == false)
             {
                 DebugWriteLn(
@@ -337,9 +348,8 @@ namespace CoreMain
         // searches the grid with a given datatable, since we cannot put datatables as tags
         private SHFlexGrid GridForDataTable(DataTable sampleData)
         {
-            // Matches by reference against each grid's DataSource, and the last match is kept. If
-            // any tab has no grid or no data source, null is returned at once, even when a later
-            // tab would match.
+            // Matches by reference against each grid's DataSource, and the last match is kept.
+            // Tabs with no grid or no data source are skipped.
             SHFlexGrid result = null;
             foreach (Control myControl in panRuntables.Controls)
             {
@@ -350,7 +360,7 @@ namespace CoreMain
                     {
                         DebugWriteLn(
                             " private SHFlexGrid GridForDataTable(DataTable sampleData): theGrid or theGrid.DataSource == null");
-                        return null;
+                        continue;
                     }
                     DataTable dt = theGrid.DataSource as DataTable;
                     if (object.ReferenceEquals(dt, sampleData))
@@ -538,6 +548,16 @@ namespace CoreMain
                 frmCoreMain.Instance.EnableDirectControl();
             else frmCoreMain.Instance.DisableDirectControl();
 
+        }
+
+        private void sampleSequencer_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error == null)
+                return;
+            ErrorLog.WriteErrorToFile(e.Error);
+            SHMessageBox.Show(e.Error.Message, FormFactory.PrjName);
+            isSequencerPaused = true;
+            sampleSequencer.RunWorkerAsync();
         }
 
         private void SampleSequencer_DoWork(object sender, DoWorkEventArgs e)
@@ -2063,7 +2083,10 @@ namespace CoreMain
             // Direct control is switched off while a sample is run; the progress reports turn it
             // on again when the queue is paused.
             IsDirectControlEnabled = false;
-            frmCoreMain.Instance.rbnCoreMain.Tabs["rbnTabDirectControl"].Enabled = false;
+            if (InvokeRequired)
+                Invoke(new MethodInvoker(delegate { frmCoreMain.Instance.rbnCoreMain.Tabs["rbnTabDirectControl"].Enabled = false; }));
+            else
+                frmCoreMain.Instance.rbnCoreMain.Tabs["rbnTabDirectControl"].Enabled = false;
 
             // Maps each device guid to its type. With several instances of one device, the first
             // row's type is kept.
@@ -2237,10 +2260,10 @@ namespace CoreMain
                 e.Cancel = true;
             }
 
-            // The answer overwrites any e.Cancel set above. Only No keeps the form open; Yes and
-            // Cancel both let the close go on.
+            // The question is asked only when the close was not refused above. Only No keeps the
+            // form open; Yes and Cancel both let the close go on.
             DataTable wasNextRunTableRow = FindNextRuntableToExecute();
-            if (wasNextRunTableRow != null)
+            if (!e.Cancel && wasNextRunTableRow != null)
                 e.Cancel = (SHMessageBox.Show("The queue contains samples that have not been fully acquired. Do you still want to quit?", FormFactory.PrjName,
                                               SHMessageBox.MessageBoxButtons.YesNoCancel, SHMessageBox.MessageBoxIcons.Information) ==
                             DialogResult.No);
@@ -2333,7 +2356,7 @@ namespace CoreMain
                                 XmlDocument xmlMethod = new XmlDocument();
                                 xmlMethod.Load(methodFileName);
                                 XmlNode methodDataNode = xmlMethod.SelectSingleNode("//SystemMethod");
-                                if (methodDataNode != null) methodData = methodDataNode.OuterXml;
+                                methodData = methodDataNode != null ? methodDataNode.OuterXml : "";
                             }
                             else
                             {
