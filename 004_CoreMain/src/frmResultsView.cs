@@ -154,20 +154,34 @@ namespace CoreMain
             int iReleaseIndex = CurrentIndexOfList;
 
             //Collecting the data of all the Result Files
-            for (CurrentIndexOfList = 0; CurrentIndexOfList < LstResultFileName.Count; CurrentIndexOfList++)
+            try
             {
-                // Print All reads only the .result data, even where a saved .htm exists.
-                string strPath = strResultsXMLFilePath + ResultFileName + ".result";
-                XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.XmlResolver = null;
-                xmlDoc.Load(strPath);
-                // The name passed here includes the extension, e.g. "Run1.result", whereas
-                // LoadData passes "Run1".
-                sb.Append(FileParser.TraverseXMLNew(xmlDoc.SelectSingleNode("//ResultData"), Path.GetFileName(strPath)));
+                for (CurrentIndexOfList = 0; CurrentIndexOfList < LstResultFileName.Count; CurrentIndexOfList++)
+                {
+                    // Print All reads only the .result data, even where a saved .htm exists.
+                    string strPath = strResultsXMLFilePath + ResultFileName + ".result";
+                    XmlDocument xmlDoc = new XmlDocument();
+                    xmlDoc.XmlResolver = null;
+                    xmlDoc.Load(strPath);
+                    // The name passed here includes the extension, e.g. "Run1.result", whereas
+                    // LoadData passes "Run1".
+                    sb.Append(FileParser.TraverseXMLNew(xmlDoc.SelectSingleNode("//ResultData"), Path.GetFileName(strPath)));
+                }
+            }
+            catch
+            {
+                CurrentIndexOfList = iReleaseIndex;
+                throw;
             }
             // The combined page replaces the current view and stays after the print dialog closes.
+            WebBrowserDocumentCompletedEventHandler printHandler = null;
+            printHandler = delegate
+            {
+                wbResults.DocumentCompleted -= printHandler;
+                wbResults.ShowPrintDialog();
+            };
+            wbResults.DocumentCompleted += printHandler;
             wbResults.DocumentText = sb.ToString();
-            wbResults.ShowPrintDialog();
             // Restores the index so Back, Next and ResultFileName continue from the result shown
             // before.
             CurrentIndexOfList = iReleaseIndex;
