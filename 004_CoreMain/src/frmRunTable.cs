@@ -205,10 +205,14 @@ namespace CoreMain
                             return;
                         }
                     }
+                    else if (buttonPressed == DialogResult.Cancel)
+                    {
+                        return;
+                    }
                     else
                     {
 
-                        // Every answer other than Yes, Cancel included, drops the changes and
+                        // Every answer other than Yes and Cancel drops the changes and
                         // continues to the new table.
                         FormStatus = String.Empty;
                     }
@@ -1428,6 +1432,8 @@ namespace CoreMain
             // A named table, or an untitled one with EditFileName set, is saved under the label
             // text without asking.
             SaveDataInToXML(lblRuntableName.Text, false);
+            if (!File.Exists(fileLocation + lblRuntableName.Text + ".runtable"))
+                return false;
             EnableAllOnRuntableSave((frmCoreMain)MdiParent, true);
             EnableRuntableButtons((frmCoreMain)MdiParent, false);
             return true;
@@ -2675,13 +2681,17 @@ namespace CoreMain
                     if (isAnyValidationError)
                     {
                         SHMessageBox.Show(ValidationMessage, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.InformationRes);
+                        e.Cancel = true;
+                        frmCoreMain.BAlreadyAskedForExit = true;
                         return;
                     }
                     if (ValidateRuntableAndSave(false))
                     {
                         frmCoreMain.BAlreadyAskedForExit = true;
-                        SaveWithValidation();
-                        DeleteTempFile();
+                        if (SaveWithValidation())
+                            DeleteTempFile();
+                        else
+                            e.Cancel = true;
                     }
                     else
                     {
