@@ -1359,7 +1359,7 @@ namespace CoreMain
                 // A Hashtable indexer returns null for a missing key. A sample with no entry is
                 // therefore offered as unchecked, while a sample taken by another position gets no
                 // item at all.
-                if (theSelectedList[i] != null)
+                if (theSelectedList != null && theSelectedList[i] != null)
                 {
                     if (theSelectedList[i].ToString() == vialPosition)
                     {
@@ -1405,7 +1405,7 @@ namespace CoreMain
             for (int i = 1; i < theRuntableGrid.Rows.Count - 1; i++)
             {
                 string strSelected = cbxPlateposition.Text;
-                if (theSelectedList[i] != null)
+                if (theSelectedList != null && theSelectedList[i] != null)
                 {
                     string strSource = strSelected + ":" + vialPosition;
                     // In autosampler mode the stored value carries the plate prefix, so an item is
@@ -1495,6 +1495,8 @@ namespace CoreMain
             for (int i = 0; i < panVialPosition.Controls.Count; i++)
             {
                 Control theControl = panVialPosition.Controls[i];
+                if (theControl.Tag == null || theControl.ContextMenu == null)
+                    continue;
 
                 // The position that owns the clicked menu keeps its item. Every other control is
                 // matched by menu item name, which is the row number.
@@ -1511,7 +1513,8 @@ namespace CoreMain
         {
             for (int i = 0; i < panVialPosition.Controls.Count; i++)
             {
-
+                if (panVialPosition.Controls[i].ContextMenu == null)
+                    continue;
                 // Contains compares item instances, not names.
                 if (!panVialPosition.Controls[i].ContextMenu.MenuItems.Contains(menuItemToBeAdded))
                 {
