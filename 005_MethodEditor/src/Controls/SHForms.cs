@@ -32,6 +32,7 @@ namespace MethodEditor.Controls
         {
             try
             {
+                base.OnFormClosed(e);
                 SHForms theSHForms = null;
                 // Get Panel Name from FormFactory
                 theSHForms = FormFactory.ShowUserControl(this.Name);
