@@ -1443,12 +1443,17 @@ namespace MethodEditor
                             // Show the Rename/Save As dialog only if the xml configuration is able to be saved.
                             if (sysPath == string.Empty || !File.Exists(ConfigFilePath))
                             {
-                                ShowSaveAsdlg();
+                                if (ShowSaveAsdlg() != DialogResult.OK)
+                                    e.Cancel = true;
                             }
                             else
                             {
                                 SaveData(sysPath, false, false); 
                             }
+                        }
+                        else
+                        {
+                            e.Cancel = true;
                         }
                     }
                     else if (dlgResult == DialogResult.No)
