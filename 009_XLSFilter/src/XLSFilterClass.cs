@@ -99,8 +99,7 @@ namespace XLSFilter
 
                 int j;
 
-                // The first row fixes the column count for every row written, so each later row
-                // must have at least as many cells as the first.
+                // Each row is written with as many cells as it holds.
                 List<string> styleRow = ExportTable[0];
 
                 for (j = 0; j < ExportTable.Count; j++)
@@ -108,7 +107,7 @@ namespace XLSFilter
                     if (i <= ExportTable.Count)
                         i++;
 
-                    for (int ColIndex = 0; ColIndex < styleRow.Count; ColIndex++)
+                    for (int ColIndex = 0; ColIndex < ExportTable[j].Count; ColIndex++)
                         theBook.Sheets[0][j, ColIndex].Value = ExportTable[j][ColIndex].ToString();
 
                 }
