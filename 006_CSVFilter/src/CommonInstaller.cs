@@ -84,6 +84,11 @@ namespace  CSVFilter
                         // Only the first matching folder is used.
                         strAssembliesDirectoryPath = arrDirectories[0].FullName;
                     }
+                    else
+                    {
+                        // No matching folder: there is nothing to rewrite.
+                        return;
+                    }
                 }
                 else
                 {
