@@ -18,8 +18,8 @@ namespace CoreConfig
         /// <returns></returns>
         public static string GetActivatedConfig()
         {
-            // Returns the config Id, "None" when the activation file or the named config file is
-            // absent, or the exception message on any failure.
+            // Returns the config Id, or "None" when the activation file or the named config file is
+            // absent or cannot be read.
             var activationFile = Utils.ActiveSystemConfigFileName;
             try
             {
@@ -42,9 +42,9 @@ namespace CoreConfig
                 else
                     return "None";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                return "None";
             }
         }
     }
