@@ -166,7 +166,7 @@ namespace C1.Win.C1InputPanel
 				}
 
 				// try previous element
-				if (index > 1)
+				if (index > 0)
 				{
 					InputElement component = items.GetAt(index - 1) as InputElement;
 					if (component != null
