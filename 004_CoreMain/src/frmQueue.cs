@@ -988,7 +988,7 @@ namespace CoreMain
                         SetQueueDataTableSampleState(sampleRow, "Preparing");
                         // system is idle, so send run data (initial entry in result file too)
                         SetRunDataCommandToAllDevices(sampleTable, sampleRow);
-                        UpdateCompleteStatus(); // test 7.1.1
+                        UpdateCompleteStatus();
                         // Statuses are read again right after run data was sent. An Error aborts
                         // the other active devices and returns Error. A Failed device skips
                         // Prepare and leads to FailedHandling.
