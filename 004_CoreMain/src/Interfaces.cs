@@ -1,5 +1,5 @@
 // The namespaces Interfaces and Interfaces.Interface are named in usings
-// (frmCoreMain.5.cs, FrmMethods.cs) but none of their types is used.
+// (frmCoreMain.ErrorsAndQueueButtons.cs, FrmMethods.cs) but none of their types is used.
 namespace Interfaces.Interface
 {
 }
