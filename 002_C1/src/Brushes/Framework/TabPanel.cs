@@ -1,4 +1,4 @@
-// TabPanel and TabItem, which TabArea (Brushes_Framework.cs) is built from: the panels of its header
+// TabPanel and TabItem, which TabArea (ScrollStripAndTabArea.cs) is built from: the panels of its header
 // and content, and the header items that choose which content it shows.
 namespace Brushes.Framework
 {
