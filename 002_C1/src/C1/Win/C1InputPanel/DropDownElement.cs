@@ -14,7 +14,7 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// Stores the owner button
         /// </summary>
-        private PanelButton2 owner;
+        private InputButtonElement owner;
 
         /// <summary>
         /// Stores a boolean value indicating whether the drop-down is open or not
@@ -34,7 +34,7 @@ namespace C1.Win.C1InputPanel
         /// Default constructor
         /// </summary>
         /// <param name="owner">Owner button</param>
-        internal DropDownElement(PanelButton2 owner)            
+        internal DropDownElement(InputButtonElement owner)            
         {
             this.owner = owner;
         }
@@ -46,7 +46,7 @@ namespace C1.Win.C1InputPanel
         /// <summary>
         /// Gets the owner button
         /// </summary>
-        internal PanelButton2 Owner
+        internal InputButtonElement Owner
         {
             get
             {

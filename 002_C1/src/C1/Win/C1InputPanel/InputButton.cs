@@ -33,7 +33,7 @@ namespace C1.Win.C1InputPanel
     {
       // Most property getters and setters forward to this element, so it must exist before any of
       // them is touched.
-      XInputElement = new PanelButton2(this);
+      XInputElement = new InputButtonElement(this);
     }
 
     internal override void InitializeNewItem(InputComponentCollection collection)
@@ -530,9 +530,9 @@ namespace C1.Win.C1InputPanel
       get { return false; }
     }
 
-    internal PanelButton2 XInputButton
+    internal InputButtonElement XInputButton
     {
-      get { return (PanelButton2)XInputElement; }
+      get { return (InputButtonElement)XInputElement; }
     }
   }
 }

@@ -49,9 +49,9 @@ namespace C1.Win.C1InputPanel
 		private OrientedPanelBase GetPanelElement(InputElement element)
 		{
 			OrientedPanelBase panel = null;
-			if (element is PanelButton2)
+			if (element is InputButtonElement)
 			{
-				panel = ((PanelButton2)element).GetContainer();
+				panel = ((InputButtonElement)element).GetContainer();
 			}
 			else if (element is SplitButtonElement)
 			{
@@ -141,7 +141,7 @@ namespace C1.Win.C1InputPanel
 				{
 					// Only buttons and submenus can take the keyboard highlight; other item kinds
 					// are skipped by arrow keys.
-					if (element is PanelButton2 || element is InputMenuElement)
+					if (element is InputButtonElement || element is InputMenuElement)
 					{
 						_activeElements.Add(element);
 					}

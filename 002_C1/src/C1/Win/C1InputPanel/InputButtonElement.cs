@@ -5,9 +5,9 @@ using Brushes.Framework;
 
 namespace C1.Win.C1InputPanel
 {
-    internal class PanelButton2 : InputElement, IImageLayoutProvider
+    internal class InputButtonElement : InputElement, IImageLayoutProvider
     {
-        internal PanelButton2(InputButton owner)
+        internal InputButtonElement(InputButton owner)
             : base(owner)
         {
         }
