@@ -123,8 +123,6 @@ namespace Brushes.Framework
 		public static bool IsInvalid(this DecimalValue o) { return o.IsInvalid; }
 		public static bool IsNegative(this DecimalValue o) { return o.IsNegative; }
 
-		public static bool Expanded(this GroupHeaderElement o) { return o.Expanded; }
-
 		public static System.Text.StringBuilder Buffer(this NumberFormatter o) { return o.Buffer; }
 		public static string DecimalSeparator(this NumberFormatter o) { return o.DecimalSeparator; }
 		public static int FractionCount(this NumberFormatter o) { return o.FractionCount; }

@@ -18,8 +18,8 @@ namespace C1.Win.C1InputPanel
 		private System.Drawing.Point _mouseDownLocation;
 		private System.Windows.Forms.HorizontalAlignment _textAlign = System.Windows.Forms.HorizontalAlignment.Left;
 		private System.Drawing.Image _image;
+		private bool _collapsible;
 		private bool _collapsed;
-		private bool _expanded;
 		private System.Drawing.Text.HotkeyPrefix _hotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 		private System.Drawing.Size _imageSize = InputUtil.NotSetSize;
 		private InputImageAlignment _imageAlignment = InputImageAlignment.MiddleCenter;
@@ -252,6 +252,20 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
+		internal bool Collapsible
+		{
+			get { return _collapsible; }
+			set
+			{
+				if (_collapsible != value)
+				{
+					_collapsible = value;
+					_collapseDecorator.SetVisible(value);
+					PerformLayout();
+				}
+			}
+		}
+
 		internal bool Collapsed
 		{
 			get { return _collapsed; }
@@ -260,21 +274,7 @@ namespace C1.Win.C1InputPanel
 				if (_collapsed != value)
 				{
 					_collapsed = value;
-					_collapseDecorator.SetVisible(value);
-					PerformLayout();
-				}
-			}
-		}
-
-		internal bool Expanded
-		{
-			get { return _expanded; }
-			set
-			{
-				if (_expanded != value)
-				{
-					_expanded = value;
-					// Turning Expanded on clears the panel focus before the layout is refreshed.
+					// Turning Collapsed on clears the panel focus before the layout is refreshed.
 					// The event is raised even when no panel is attached.
 					C1InputPanel pnl = InputOwner.InputPanel;
 					if (pnl != null)
@@ -348,9 +348,9 @@ namespace C1.Win.C1InputPanel
 			}
 			if (isMenu)
 			{
-				// Inside a menu the header is never collapsible, whatever Collapsed was set to,
+				// Inside a menu the header is never collapsible, whatever Collapsible was set to,
 				// and gets a 1-pixel bottom inner margin.
-				_collapsed = false;
+				_collapsible = false;
 				_collapseDecorator.SetVisible(false);
 				Style.InnerMargin = new Thickness(0, 0, 0, 1);
 			}
@@ -379,16 +379,16 @@ namespace C1.Win.C1InputPanel
 					headerAttrs.BottomStyle.Font = font;
 				}
 			}
-			if (!_collapsed)
+			if (!_collapsible)
 			{
 				_imageDecorator.SetStyle(theme.GetGroupStyle(GroupStyles.ImageCell));
 			}
 			else
 			{
 				_collapseDecorator.SetStyle(theme.GetGroupStyle(GroupStyles.CollapseCell));
-				// The collapse glyph follows Expanded: the collapsed image while expanded, the
+				// The collapse glyph follows Collapsed: the collapsed image while collapsed, the
 				// expanded image otherwise.
-				_collapseImage.SetImage(_expanded ? theme.GetGroupCollapsedImage() : theme.GetGroupExpandedImage());
+				_collapseImage.SetImage(_collapsed ? theme.GetGroupCollapsedImage() : theme.GetGroupExpandedImage());
 				_imageDecorator.SetStyle(theme.GetGroupStyle(GroupStyles.ImageCellCollapsible));
 			}
 			_headerImage.Apply(theme);
@@ -403,17 +403,17 @@ namespace C1.Win.C1InputPanel
 		public override void OnMouseUp2(System.Windows.Forms.MouseEventArgs e)
 		{
 			base.OnMouseUp2(e);
-			if (Collapsed)
+			if (Collapsible)
 			{
 				C1InputPanel pnl = InputOwner.InputPanel;
 				if (pnl != null)
 				{
 					System.Drawing.Rectangle buttonRect = pnl.GetElementBounds(_collapseDecorator);
-					// Expanded toggles only when both press and release fall inside the collapse
+					// Collapsed toggles only when both press and release fall inside the collapse
 					// button, so a drag into or out of it does nothing.
 					if (buttonRect.Contains(_mouseDownLocation) && buttonRect.Contains(e.Location))
 					{
-						Expanded = !Expanded;
+						Collapsed = !Collapsed;
 					}
 				}
 			}
@@ -428,19 +428,19 @@ namespace C1.Win.C1InputPanel
 
 		public override void OnDoubleClick2(System.EventArgs e)
 		{
-			// A double click anywhere on the header toggles Expanded, but only while the collapse
-			// button is enabled through Collapsed.
-			if (Collapsed)
+			// A double click anywhere on the header toggles Collapsed, but only while the collapse
+			// button is enabled through Collapsible.
+			if (Collapsible)
 			{
-				Expanded = !Expanded;
+				Collapsed = !Collapsed;
 			}
 		}
 
 		internal override bool MatchMnemonic(char ch)
 		{
-			// No match while Expanded is true. Control.IsMnemonic matches ch against the character
+			// No match while Collapsed is true. Control.IsMnemonic matches ch against the character
 			// after an '&' in Caption.
-			return IsEnabledInTree && IsVisibleInTree && !Expanded && System.Windows.Forms.Control.IsMnemonic(ch, Caption);
+			return IsEnabledInTree && IsVisibleInTree && !Collapsed && System.Windows.Forms.Control.IsMnemonic(ch, Caption);
 		}
 
 		/// <summary>

@@ -314,8 +314,8 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.Collapsible", "Indicates whether the group can be expanded/collapsed.")]
     [LocalizedCategory("Behavior")]
     public bool Collapsible {
-      get { return XInputGroupHeader.Collapsed; }
-      set { XInputGroupHeader.Collapsed = value; }
+      get { return XInputGroupHeader.Collapsible; }
+      set { XInputGroupHeader.Collapsible = value; }
     }
 
     /// <summary>
@@ -325,8 +325,8 @@ namespace C1.Win.C1InputPanel {
     [LocalizedDescription("InputGroupHeader.Collapsed", "Indicates whether the group is in collapsed state.")]
     [LocalizedCategory("Behavior")]
     public bool Collapsed {
-      get { return XInputGroupHeader.Expanded; }
-      set { XInputGroupHeader.Expanded = value; }
+      get { return XInputGroupHeader.Collapsed; }
+      set { XInputGroupHeader.Collapsed = value; }
     }
 
     #endregion // [Properties]

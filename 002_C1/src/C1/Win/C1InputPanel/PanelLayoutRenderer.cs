@@ -102,7 +102,7 @@ namespace C1.Win.C1InputPanel
             rowBottom = columnTop;
             columnX = clientBounds.X;
             columnRight = columnX;
-            hideItems = header.Expanded();
+            hideItems = header.Collapsed;
           }
           else
           {
