@@ -14,11 +14,11 @@ namespace Brushes.Framework
 		public static TextStyle EffectiveStyle(this Element2 o) { return o.EffectiveStyle; }
 		public static int Height(this Element2 o) { return o.Height; }
 		public static bool IsEnabledInTree(this Element2 o) { return o.IsEnabledInTree; }
-		public static bool IsFixedSize(this Element2 o) { return o.IsFixedSize; }
-		public static bool IsHeightFixed(this Element2 o) { return o.IsHeightFixed; }
+		public static bool IsAutoSize(this Element2 o) { return o.IsAutoSize; }
+		public static bool IsHeightAuto(this Element2 o) { return o.IsHeightAuto; }
 		public static bool IsVisible(this Element2 o) { return o.IsVisible; }
 		public static bool IsVisibleInTree(this Element2 o) { return o.IsVisibleInTree; }
-		public static bool IsWidthFixed(this Element2 o) { return o.IsWidthFixed; }
+		public static bool IsWidthAuto(this Element2 o) { return o.IsWidthAuto; }
 		public static bool NeedsLayout(this Element2 o) { return o.NeedsLayout; }
 		public static Element2 Parent(this Element2 o) { return o.Parent; }
 		public static Size Size(this Element2 o) { return o.Size; }

@@ -69,12 +69,12 @@ namespace Brushes.Framework
                     hostedControl.TextChanged += new EventHandler(this.ControlTextChanged);
                     // With a fixed size, the element is resized to fit the control plus the
                     // style's padding and borders.
-                    if (IsFixedSize)
+                    if (IsAutoSize)
                     {
                         Rectangle r = ClientBounds;
                         r.Size = hostedControl.Size;
                         r = EffectiveStyle.InflateBounds(r);
-                        this.SetFixedSizeFromSize(r.Size);
+                        this.SetAutoSizeFromSize(r.Size);
                     }
                 }
             }

@@ -35,9 +35,9 @@ namespace Brushes.Framework {
             
             Visible = 2,
             
-            WidthFixed = 4,
+            WidthAuto = 4,
             
-            HeightFixed = 8,
+            HeightAuto = 8,
             
             Enabled = 16,
             
@@ -74,8 +74,8 @@ namespace Brushes.Framework {
         public Element2(TextStyle style) {
             this.SetStyle(style);
             this.SetState((ElementState.Visible 
-                            | (ElementState.WidthFixed 
-                            | (ElementState.HeightFixed 
+                            | (ElementState.WidthAuto 
+                            | (ElementState.HeightAuto 
                             | (ElementState.Enabled 
                             | (ElementState.Highlighted | ElementState.Reserved256))))), true);
         }
@@ -475,7 +475,7 @@ namespace Brushes.Framework {
         }
         
         public void SetWidth(int value) {
-            this.SetState(ElementState.WidthFixed, (value < 0));
+            this.SetState(ElementState.WidthAuto, (value < 0));
             if ((this.Bounds.Width != value)) {
                 this.Bounds.Width = value;
                 this.MarkLayout(true, true);
@@ -492,7 +492,7 @@ namespace Brushes.Framework {
         }
         
         public void SetHeight(int value) {
-            this.SetState(ElementState.HeightFixed, (value < 0));
+            this.SetState(ElementState.HeightAuto, (value < 0));
             if ((this.Bounds.Height != value)) {
                 this.Bounds.Height = value;
                 this.MarkLayout(true, true);
@@ -988,62 +988,62 @@ namespace Brushes.Framework {
             return false;
         }
         
-        internal bool IsFixedSize {
+        internal bool IsAutoSize {
             get {
-                return (this.IsWidthFixed || this.IsHeightFixed);
+                return (this.IsWidthAuto || this.IsHeightAuto);
             }
         }
         
-        internal bool IsWidthFixed {
+        internal bool IsWidthAuto {
             get {
-                return this.HasState(ElementState.WidthFixed);
+                return this.HasState(ElementState.WidthAuto);
             }
         }
         
-        internal bool IsHeightFixed {
+        internal bool IsHeightAuto {
             get {
-                return this.HasState(ElementState.HeightFixed);
+                return this.HasState(ElementState.HeightAuto);
             }
         }
         
-        internal void SetFixedWidth(int width) {
+        internal void SetAutoWidth(int width) {
             if ((((width > -1) 
                         && (this.Bounds.Width != width)) 
-                        && this.IsWidthFixed)) {
+                        && this.IsWidthAuto)) {
                 this.Bounds.Width = width;
                 this.MarkLayout(true, true);
             }
         }
         
-        internal void SetFixedHeight(int height) {
+        internal void SetAutoHeight(int height) {
             if ((((height > -1) 
                         && (this.Bounds.Height != height)) 
-                        && this.IsHeightFixed)) {
+                        && this.IsHeightAuto)) {
                 this.Bounds.Height = height;
                 this.MarkLayout(true, true);
             }
         }
         
-        internal void SetFixedSize(int width, int height) {
-            this.SetFixedWidth(width);
-            this.SetFixedHeight(height);
+        internal void SetAutoSize(int width, int height) {
+            this.SetAutoWidth(width);
+            this.SetAutoHeight(height);
         }
         
-        internal void SetFixedSizeFromSize(Size size) {
-            this.SetFixedWidth(size.Width);
-            this.SetFixedHeight(size.Height);
+        internal void SetAutoSizeFromSize(Size size) {
+            this.SetAutoWidth(size.Width);
+            this.SetAutoHeight(size.Height);
         }
         
         internal void Arrange(Graphics graphics, Rectangle bounds) {
-            bool widthFixed = this.IsWidthFixed;
-            bool heightFixed = this.IsHeightFixed;
+            bool widthAuto = this.IsWidthAuto;
+            bool heightAuto = this.IsHeightAuto;
             this.SetX(bounds.X);
             this.SetY(bounds.Y);
             this.SetWidth(bounds.Width);
             this.SetHeight(bounds.Height);
             this.OnRender(graphics);
-            this.SetState(ElementState.HeightFixed, heightFixed);
-            this.SetState(ElementState.WidthFixed, widthFixed);
+            this.SetState(ElementState.HeightAuto, heightAuto);
+            this.SetState(ElementState.WidthAuto, widthAuto);
             this.MarkLayoutRequired(false);
         }
         

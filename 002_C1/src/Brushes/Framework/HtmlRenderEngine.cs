@@ -901,15 +901,15 @@ namespace Brushes.Framework {
 
 		public override void OnRender(Graphics graphics) {
 			if (NeedsLayout) {
-				if (IsFixedSize) {
+				if (IsAutoSize) {
 					TextStyle style = this.EffectiveStyle;
 					Rectangle bounds = ClientBounds;
 					// A fixed width is measured without a width limit (-1). Otherwise the content
 					// is measured to wrap within the current width.
-					bounds.Size = style.Measure(this, graphics, GetContent(), (IsWidthFixed) ? -1 : bounds.Width);
+					bounds.Size = style.Measure(this, graphics, GetContent(), (IsWidthAuto) ? -1 : bounds.Width);
 					bounds = style.InflateBounds(bounds);
 
-					SetFixedSizeFromSize(bounds.Size);
+					SetAutoSizeFromSize(bounds.Size);
 				}
 				MarkLayoutRequired(false);
 			}
@@ -1004,7 +1004,7 @@ namespace Brushes.Framework {
 				if (!element.IsVisible)
 					continue;
 
-				if (element.IsFixedSize) {
+				if (element.IsAutoSize) {
 					element.RequestLayout();
 				}
 				if (element.NeedsLayout)

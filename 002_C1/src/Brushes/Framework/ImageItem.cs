@@ -38,7 +38,7 @@ namespace Brushes.Framework
 			{
 				this.image = image;
 				// A fixed-size item needs a new layout pass, otherwise a redraw is enough.
-				if (this.IsFixedSize)
+				if (this.IsAutoSize)
 				{
 					this.RequestLayout();
 				}

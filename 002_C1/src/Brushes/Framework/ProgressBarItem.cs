@@ -20,7 +20,7 @@ namespace Brushes.Framework {
         base(dom) {
       this.currentValue = (this.minimum = 0);
       this.maximum = 100;
-      this.SetFixedSize(100, 0x12);
+      this.SetAutoSize(100, 0x12);
     }
     
     public ProgressBarItem() : 

@@ -29,7 +29,7 @@ namespace Brushes.Framework {
     public override void OnRender(System.Drawing.Graphics graphics) {
       if (this.NeedsLayout) {
         this.PaintChildren(graphics);
-        if (this.IsFixedSize) {
+        if (this.IsAutoSize) {
           this.SetContentSize(this.GetFirstItem().Size);
         }
         System.Drawing.Point maxOffset = new System.Drawing.Point(0, 0);

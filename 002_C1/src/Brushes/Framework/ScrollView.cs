@@ -107,21 +107,21 @@ namespace Brushes.Framework {
         vertBar.SetSelectedIndex(index);
         horzBar.SetSelectedIndex(index);
         // Starts at 200x200, replaced by the content size plus style padding when fixed-size.
-        this.SetFixedSize(200, 200);
+        this.SetAutoSize(200, 200);
         viewSource.OnRender(graphics);
         System.Drawing.Size sourceSize = System.Drawing.Size.Empty;
         if ((this.GetContentItem() != null)) {
           // get source size
           sourceSize = this.GetContentItem().Size;
-          if (this.IsFixedSize) {
+          if (this.IsAutoSize) {
             // adjust my size from my site
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(System.Drawing.Point.Empty, sourceSize);
             rect = this.EffectiveStyle.InflateBounds(rect);
-            this.SetFixedSizeFromSize(rect.Size);
+            this.SetAutoSizeFromSize(rect.Size);
           }
         }
-        vertBar.SetFixedWidth(System.Windows.Forms.SystemInformation.VerticalScrollBarWidth);
-        horzBar.SetFixedHeight(System.Windows.Forms.SystemInformation.HorizontalScrollBarHeight);
+        vertBar.SetAutoWidth(System.Windows.Forms.SystemInformation.VerticalScrollBarWidth);
+        horzBar.SetAutoHeight(System.Windows.Forms.SystemInformation.HorizontalScrollBarHeight);
         System.Drawing.Rectangle sourceSite = this.ClientBounds;
         // hide scrollbars by default
         bool showVert = false;

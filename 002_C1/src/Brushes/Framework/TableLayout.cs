@@ -119,7 +119,7 @@ namespace Brushes.Framework
 					bounds.Width = rect.Right + this.spacing;
 				}
 				bounds = EffectiveStyle.InflateBounds(bounds);
-				SetFixedSizeFromSize(bounds.Size);
+				SetAutoSizeFromSize(bounds.Size);
 				hasSpans = false;
 				maxSpan = 1;
 				for(int i = 0; i < Rows.Count; ++i)
@@ -278,14 +278,14 @@ namespace Brushes.Framework
 		{
 			foreach(Row row in Rows)
 			{
-				if(row.IsVisible && row.IsFixedSize)
+				if(row.IsVisible && row.IsAutoSize)
 					row.SetWidth(-1);
 			}
 			bool adjusted = false;
 			for(int i = 0; i < Columns.Count; ++i)
 			{
 				Column col = Columns[i];
-				if(col.IsVisible && col.IsWidthFixed)
+				if(col.IsVisible && col.IsWidthAuto)
 				{
 					int max = 0;
 					for(int j = 0; j < Rows.Count; ++j)
@@ -294,12 +294,12 @@ namespace Brushes.Framework
 						Element2 child = node.GetCell();
 						if(child != null && child.IsVisible)
 						{
-							if(child.IsWidthFixed)
+							if(child.IsWidthAuto)
 								child.OnRender(g);
 							max = Math.Max(max, child.Width / node.GetHeight());
 						}
 					}
-					col.SetFixedWidth(max);
+					col.SetAutoWidth(max);
 					adjusted = true;
 				}
 			}
@@ -312,21 +312,21 @@ namespace Brushes.Framework
 			}
 		}
 		/// <summary>
-		/// With the table width fixed, every visible IsWidthFixed column takes the widest such
+		/// With the table width automatic, every visible IsWidthAuto column takes the widest such
 		/// width. Otherwise the leftover width is split evenly. For example, client 400, spacing
 		/// 10, three visible columns and one unflagged column of 100 give 400 - 40 - 100 = 260, so
 		/// each of the two flagged columns gets 130.
 		/// </summary>
 		void AdjustColsWithSpans()
 		{
-			if(IsWidthFixed)
+			if(IsWidthAuto)
 			{
 				int max = 0;
 				foreach(Column col in Columns)
-					if(col.IsVisible && col.IsWidthFixed && col.Width > max)
+					if(col.IsVisible && col.IsWidthAuto && col.Width > max)
 						max = col.Width;
 				foreach(Column col in Columns)
-					if(col.IsVisible && col.IsWidthFixed)
+					if(col.IsVisible && col.IsWidthAuto)
 						col.SetWidth(max);
 			}
 			else
@@ -341,7 +341,7 @@ namespace Brushes.Framework
 				int width = ClientBounds.Width - (count + 1) * Spacing;
 				foreach(Column col in Columns)
 				{
-					if(col.IsVisible && !col.IsWidthFixed)
+					if(col.IsVisible && !col.IsWidthAuto)
 					{
 						width -= col.Width;
 						--natural;
@@ -352,7 +352,7 @@ namespace Brushes.Framework
 					width /= natural;
 					foreach(Column col in Columns)
 					{
-						if(col.IsVisible && col.IsWidthFixed)
+						if(col.IsVisible && col.IsWidthAuto)
 							col.SetWidth(width);
 					}
 				}
@@ -360,7 +360,7 @@ namespace Brushes.Framework
 		}
 		void AdjustCols()
 		{
-			if(IsWidthFixed)
+			if(IsWidthAuto)
 			{
 				if(Parent != null)
 				{
@@ -376,7 +376,7 @@ namespace Brushes.Framework
 					{
 						if(col.IsVisible)
 						{
-							if(col.IsWidthFixed && col.Width >= minWidth)
+							if(col.IsWidthAuto && col.Width >= minWidth)
 								min_total += col.Width;
 							else
 								max_total += col.Width;
@@ -390,8 +390,8 @@ namespace Brushes.Framework
 						{
 							foreach(Column col in Columns)
 							{
-								if(col.IsVisible && col.IsWidthFixed && col.Width >= minWidth)
-									col.SetFixedWidth((int)(col.Width * scale));
+								if(col.IsVisible && col.IsWidthAuto && col.Width >= minWidth)
+									col.SetAutoWidth((int)(col.Width * scale));
 							}
 						}
 					}
@@ -406,7 +406,7 @@ namespace Brushes.Framework
 				{
 					if(col.IsVisible)
 					{
-						if(col.IsWidthFixed)
+						if(col.IsWidthAuto)
 							min_total += col.Width;
 						else
 							max_total += col.Width;
@@ -420,8 +420,8 @@ namespace Brushes.Framework
 					float scale = (float)(remaining - max_total) / (float)min_total;
 					foreach(Column col in Columns)
 					{
-						if(col.IsVisible && col.IsWidthFixed)
-							col.SetFixedWidth((int)(col.Width * scale));
+						if(col.IsVisible && col.IsWidthAuto)
+							col.SetAutoWidth((int)(col.Width * scale));
 					}
 				}
 			}
@@ -432,7 +432,7 @@ namespace Brushes.Framework
 			for(int i = 0; i < Rows.Count; ++i)
 			{
 				Row row = Rows[i];
-				if(row.IsVisible && row.IsHeightFixed)
+				if(row.IsVisible && row.IsHeightAuto)
 				{
 					int max = 0;
 					for(int j = 0; j < Columns.Count; ++j)
@@ -442,24 +442,24 @@ namespace Brushes.Framework
 						if(child != null && child.IsVisible && Columns[j].IsVisible)
 						{
 							int width = Columns[j].Width;
-							if(child.IsHeightFixed && width > 0)
+							if(child.IsHeightAuto && width > 0)
 							{
 								for(int k = j + 1; k < j + node.GetHeight() && k < Columns.Count; ++k)
 									width += Columns[k].Width;
 								// The child is measured at the cell width, then its width and
-								// WidthFixed flag are restored, so this pass takes only its
+								// WidthAuto flag are restored, so this pass takes only its
 								// height.
-								bool fixedWidth = child.IsWidthFixed;
+								bool autoWidth = child.IsWidthAuto;
 								int oldWidth = child.Width;
 								child.SetWidth(width);
 								child.OnRender(g);
 								child.SetWidth(oldWidth);
-								child.SetState(ElementState.WidthFixed, fixedWidth);
+								child.SetState(ElementState.WidthAuto, autoWidth);
 							}
 							max = Math.Max(max, child.Height / node.GetWidth());
 						}
 					}
-					row.SetFixedHeight(max);
+					row.SetAutoHeight(max);
 					adjusted = true;
 				}
 			}
@@ -473,14 +473,14 @@ namespace Brushes.Framework
 		}
 		void AdjustRowsWithSpans()
 		{
-			if(IsHeightFixed)
+			if(IsHeightAuto)
 			{
 				int max = 0;
 				foreach(Row row in Rows)
-					if(row.IsVisible && row.IsHeightFixed && row.Height > max)
+					if(row.IsVisible && row.IsHeightAuto && row.Height > max)
 						max = row.Height;
 				foreach(Row row in Rows)
-					if(row.IsVisible && row.IsHeightFixed)
+					if(row.IsVisible && row.IsHeightAuto)
 						row.SetHeight(max);
 			}
 			else
@@ -495,7 +495,7 @@ namespace Brushes.Framework
 				int height = ClientBounds.Height - (count + 1) * Spacing;
 				foreach(Row row in Rows)
 				{
-					if(row.IsVisible && !row.IsHeightFixed)
+					if(row.IsVisible && !row.IsHeightAuto)
 					{
 						height -= row.Height;
 						--natural;
@@ -506,7 +506,7 @@ namespace Brushes.Framework
 					height /= natural;
 					foreach(Row row in Rows)
 					{
-						if(row.IsVisible && row.IsHeightFixed)
+						if(row.IsVisible && row.IsHeightAuto)
 							row.SetHeight(height);
 					}
 				}
@@ -514,7 +514,7 @@ namespace Brushes.Framework
 		}
 		void AdjustRows()
 		{
-			if(!IsHeightFixed)
+			if(!IsHeightAuto)
 			{
 				int remaining = ClientBounds.Height;
 				remaining -= (Rows.Count + 1) * Spacing;
@@ -523,7 +523,7 @@ namespace Brushes.Framework
 				{
 					if(row.IsVisible)
 					{
-						if(row.IsHeightFixed)
+						if(row.IsHeightAuto)
 							min_total += row.Height;
 						else
 							max_total += row.Height;
@@ -534,8 +534,8 @@ namespace Brushes.Framework
 					float scale = (float)(remaining - max_total) / (float)min_total;
 					foreach(Row row in Rows)
 					{
-						if(row.IsVisible && row.IsHeightFixed)
-							row.SetFixedHeight((int)(row.Height * scale));
+						if(row.IsVisible && row.IsHeightAuto)
+							row.SetAutoHeight((int)(row.Height * scale));
 					}
 				}
 			}
@@ -563,7 +563,7 @@ namespace Brushes.Framework
 			{
 				pt.Offset(0, spacing);
 				row.SetLocation(pt);
-				row.SetFixedWidth(max_width);
+				row.SetAutoWidth(max_width);
 				if(row.IsVisible)
 					pt.Offset(0, row.Height);
 			}

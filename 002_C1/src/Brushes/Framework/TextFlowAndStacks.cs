@@ -180,7 +180,7 @@ namespace Brushes.Framework
 			{
 				return;
 			}
-			if (IsWidthFixed)
+			if (IsWidthAuto)
 			{
 				int width = UnlimitedSize;
 				// Falls back to UnlimitedSize when the parent is itself unlimited or has no
@@ -193,7 +193,7 @@ namespace Brushes.Framework
 						width = Parent.ClientBounds.Width;
 					}
 				}
-				SetFixedWidth(width);
+				SetAutoWidth(width);
 			}
 			Rectangle rec = ClientBounds;
 			Point pt = rec.Location;
@@ -528,7 +528,7 @@ namespace Brushes.Framework
 				// stretch, fixed size children must be laid out again.
 				foreach (Element2 ui in Children())
 				{
-					if (ui.IsFixedSize)
+					if (ui.IsAutoSize)
 					{
 						ui.SetState(Element2.ElementState.LayoutDirty, true);
 					}
@@ -785,7 +785,7 @@ namespace Brushes.Framework
 					_text = value;
 					// A fixed-size run needs a new layout when its text changes; otherwise it is
 					// only redrawn, and only while visible in the tree.
-					if (IsFixedSize)
+					if (IsAutoSize)
 					{
 						RequestLayout();
 						return;

@@ -32,7 +32,7 @@ namespace Brushes.Framework
 			{
 				this.itemValue = value;
 				// A fixed-size item needs a new layout pass, otherwise a redraw is enough.
-				if (this.IsFixedSize)
+				if (this.IsAutoSize)
 				{
 					this.RequestLayout();
 				}

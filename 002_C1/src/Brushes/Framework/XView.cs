@@ -1458,12 +1458,12 @@ namespace Brushes.Framework
 
         protected virtual void SyncSizeToParent()
         {
-            if (this.IsFixedSize && this.Parent != null)
+            if (this.IsAutoSize && this.Parent != null)
             {
                 Rectangle r = this.Parent.ClientBounds;
-                if (this.IsWidthFixed)
+                if (this.IsWidthAuto)
                     Bounds.Width = r.Width;
-                if (this.IsHeightFixed)
+                if (this.IsHeightAuto)
                     Bounds.Height = r.Height;
             }
         }
@@ -1481,7 +1481,7 @@ namespace Brushes.Framework
 		// stage 2 - adjust bounds to conform children (relative positions exactly)
         protected virtual void MeasureChildren()
         {
-            if (this.IsFixedSize)
+            if (this.IsAutoSize)
             {
 				Size size = Size.Empty;
                 if (this.Children() != null)
@@ -1511,11 +1511,11 @@ namespace Brushes.Framework
 
         protected void SetContentSize(Size size)
 		{
-            if (this.IsFixedSize)
+            if (this.IsAutoSize)
 			{
                 Rectangle rc = new Rectangle(Point.Empty, size);
                 rc = EffectiveStyle.InflateBounds(rc);
-                SetFixedSizeFromSize(rc.Size);
+                SetAutoSizeFromSize(rc.Size);
             }
         }
 

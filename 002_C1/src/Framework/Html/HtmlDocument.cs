@@ -183,7 +183,7 @@ namespace Framework.Html
 					if (shift > 0)
 					{
 						this.Children().MoveAll(0, shift);
-						if (this.IsHeightFixed)
+						if (this.IsHeightAuto)
 							this.Bounds.Height += shift;
 					}
 				}

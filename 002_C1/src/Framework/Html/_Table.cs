@@ -191,12 +191,12 @@ namespace Framework.Html
             }
             // Width and height that are not fixed move to the grid, and -1 marks them unset on the
             // element.
-            if (!IsWidthFixed)
+            if (!IsWidthAuto)
             {
                 Grid.SetWidth(Width);
                 SetWidth(-1);
             }
-            if (!IsHeightFixed)
+            if (!IsHeightAuto)
             {
                 Grid.SetHeight(Height);
                 SetHeight(-1);

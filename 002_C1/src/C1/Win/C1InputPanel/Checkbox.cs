@@ -124,9 +124,9 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			// Returns -1 while the check box element has a fixed height; otherwise it returns the
+			// Returns -1 while the check box element's height is automatic; otherwise it returns the
 			// current height.
-			return checkBoxElement.IsHeightFixed() ? -1 : checkBoxElement.Height();
+			return checkBoxElement.IsHeightAuto() ? -1 : checkBoxElement.Height();
 		}
 
 		internal override void SetElementHeight(int value)
@@ -139,7 +139,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override int GetElementWidth()
 		{
-			return checkBoxElement.IsWidthFixed() ? -1 : checkBoxElement.Width();
+			return checkBoxElement.IsWidthAuto() ? -1 : checkBoxElement.Width();
 		}
 
 		internal override void SetElementWidth(int value)

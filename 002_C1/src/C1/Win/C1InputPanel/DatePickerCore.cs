@@ -1057,7 +1057,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override int GetElementHeight()
 		{
-			if (!dockPanel.IsHeightFixed())
+			if (!dockPanel.IsHeightAuto())
 				return dockPanel.Height();
 			return -1;
 		}
@@ -1067,7 +1067,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override int GetElementWidth()
 		{
-			if (!dockPanel.IsWidthFixed())
+			if (!dockPanel.IsWidthAuto())
 				return dockPanel.Width();
 			return -1;
 		}

@@ -59,7 +59,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal void SetListWidth(int width)
 		{
-			if (width >= 0 && !this.scrollView.IsHeightFixed && this.scrollView.Height < this.pane.Height)
+			if (width >= 0 && !this.scrollView.IsHeightAuto && this.scrollView.Height < this.pane.Height)
 				width -= SystemInformation.VerticalScrollBarWidth;
 			this.pane.SetWidth(width);
 		}

@@ -398,9 +398,9 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			// Returns -1 while the panel's height is fixed; otherwise it returns the current
+			// Returns -1 while the panel's height is automatic; otherwise it returns the current
 			// height.
-			return GetPanel().IsHeightFixed() ? -1 : GetPanel().Height();
+			return GetPanel().IsHeightAuto() ? -1 : GetPanel().Height();
 		}
 
 		internal override void SetElementHeight(int value)
@@ -410,8 +410,8 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			// Returns -1 while the panel's width is fixed; otherwise it returns the current width.
-			return GetPanel().IsWidthFixed() ? -1 : GetPanel().Width();
+			// Returns -1 while the panel's width is automatic; otherwise it returns the current width.
+			return GetPanel().IsWidthAuto() ? -1 : GetPanel().Width();
 		}
 
 		internal override void SetElementWidth(int value)

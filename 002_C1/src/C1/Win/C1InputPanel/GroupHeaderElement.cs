@@ -292,7 +292,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			if (!_borderDecorator.IsHeightFixed)
+			if (!_borderDecorator.IsHeightAuto)
 			{
 				return _borderDecorator.Height;
 			}

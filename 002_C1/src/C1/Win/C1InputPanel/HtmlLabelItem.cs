@@ -39,11 +39,11 @@ namespace C1.Win.C1InputPanel
 
 		internal void RefreshLayout()
 		{
-			if (!InputOwner.Initializing && _hitArea.IsWidthFixed)
+			if (!InputOwner.Initializing && _hitArea.IsWidthAuto)
 			{
 				// Skipped while the owner is initializing, and under Spread alignment unless this
 				// item's own width is fixed.
-				if (IsWidthFixed || InputOwner.EffectiveHorizontalAlign != InputContentAlignment.Spread)
+				if (IsWidthAuto || InputOwner.EffectiveHorizontalAlign != InputContentAlignment.Spread)
 				{
 					// -1 is always preceded by a pass at width 10000, the same sequence SetElementWidth
 					// and SetElementHeight use for -1.
@@ -55,7 +55,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			if (!_hitArea.IsWidthFixed)
+			if (!_hitArea.IsWidthAuto)
 			{
 				return _hitArea.Width;
 			}
@@ -73,7 +73,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			if (!_hitArea.IsHeightFixed)
+			if (!_hitArea.IsHeightAuto)
 			{
 				return _hitArea.Height;
 			}

@@ -82,7 +82,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			if (!_hitArea.IsHeightFixed)
+			if (!_hitArea.IsHeightAuto)
 			{
 				return _hitArea.Height;
 			}
@@ -96,7 +96,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			if (!_hitArea.IsWidthFixed)
+			if (!_hitArea.IsWidthAuto)
 			{
 				return _hitArea.Width;
 			}
@@ -129,11 +129,11 @@ namespace C1.Win.C1InputPanel
 		public override void OnRender(System.Drawing.Graphics graphics)
 		{
 			// Fixed sizes are reset to -1 before each render.
-			if (_hitArea.IsWidthFixed)
+			if (_hitArea.IsWidthAuto)
 			{
 				_hitArea.SetWidth(-1);
 			}
-			if (_hitArea.IsHeightFixed)
+			if (_hitArea.IsHeightAuto)
 			{
 				_hitArea.SetHeight(-1);
 			}

@@ -108,13 +108,13 @@ namespace C1.Win.C1InputPanel
 		{
 			if (NeedsLayout)
 			{
-				if (IsFixedSize)
+				if (IsAutoSize)
 				{
 					TextStyle style = EffectiveStyle;
 					Rectangle bounds = Rectangle.Empty;
 					bounds.Size = style.Measure(this, graphics, EditRequiredSize, -1);
 					bounds = style.InflateBounds(bounds);
-					SetFixedSizeFromSize(bounds.Size);
+					SetAutoSizeFromSize(bounds.Size);
 				}
 				// Clearing the flag means measuring happens once per layout request, not on every
 				// paint.
@@ -397,8 +397,8 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			// -1 means the height is fixed. GetElementWidth uses the same rule for width.
-			return (!_controlElement.IsHeightFixed) ? _controlElement.Height : -1;
+			// -1 means the height is automatic. GetElementWidth uses the same rule for width.
+			return (!_controlElement.IsHeightAuto) ? _controlElement.Height : -1;
 		}
 
 		internal override void SetElementHeight(int value)
@@ -408,7 +408,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			return (!_controlElement.IsWidthFixed) ? _controlElement.Width : -1;
+			return (!_controlElement.IsWidthAuto) ? _controlElement.Width : -1;
 		}
 
 		internal override void SetElementWidth(int value)
@@ -573,7 +573,7 @@ namespace C1.Win.C1InputPanel
 				// Later bound updates keep the set width and height.
 				if (!hadParent && GetControl().Parent != null)
 				{
-					if (IsFixedSize)
+					if (IsAutoSize)
 					{
 						Rectangle bounds = ClientBounds;
 						bounds.Width = 0;

@@ -281,11 +281,11 @@ namespace C1.Win.C1InputPanel
         }
 
         /// <summary>
-        /// Returns the container height, or -1 when that height is fixed.
+        /// Returns the container height, or -1 when that height is automatic.
         /// </summary>
         internal override int GetElementHeight()
         {
-            return !_btnView.IsHeightFixed
+            return !_btnView.IsHeightAuto
                 ? _btnView.Height
                 : -1;
         }
@@ -296,11 +296,11 @@ namespace C1.Win.C1InputPanel
         }
 
         /// <summary>
-        /// Returns the container width, or -1 when that width is fixed.
+        /// Returns the container width, or -1 when that width is automatic.
         /// </summary>
         internal override int GetElementWidth()
         {
-            return !_btnView.IsWidthFixed
+            return !_btnView.IsWidthAuto
                 ? _btnView.Width
                 : -1;
         }

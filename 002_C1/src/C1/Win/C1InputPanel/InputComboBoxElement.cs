@@ -144,7 +144,7 @@ namespace C1.Win.C1InputPanel
         internal override int GetElementHeight()
         {
             // Returns -1 when dockPanel's height is fixed, otherwise its current height.
-            if (this.dockPanel.IsHeightFixed())
+            if (this.dockPanel.IsHeightAuto())
             {
                 return -1;
             }
@@ -175,7 +175,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementWidth()
         {
-            if (this.dockPanel.IsWidthFixed())
+            if (this.dockPanel.IsWidthAuto())
             {
                 return -1;
             }

@@ -1081,7 +1081,7 @@ namespace C1.Win.C1InputPanel
 		]
 		public virtual int Height
 		{
-			get { return _xElem.IsHeightFixed() ? -1 : _xElem.Height(); }
+			get { return _xElem.IsHeightAuto() ? -1 : _xElem.Height(); }
 			set
 			{
 				bool needsResetEW = false;
@@ -1126,7 +1126,7 @@ namespace C1.Win.C1InputPanel
 		]
 		public virtual int Width
 		{
-			get { return _xElem.IsWidthFixed() ? -1 : _xElem.Width(); }
+			get { return _xElem.IsWidthAuto() ? -1 : _xElem.Width(); }
 			set
 			{
 				bool needsResetEW = false;

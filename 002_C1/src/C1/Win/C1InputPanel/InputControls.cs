@@ -660,7 +660,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal override int GetElementHeight()
         {
-            if (!_progress.IsHeightFixed())
+            if (!_progress.IsHeightAuto())
             {
                 return _progress.Height();
             }
@@ -674,7 +674,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementWidth()
         {
-            if (!_progress.IsWidthFixed())
+            if (!_progress.IsWidthAuto())
             {
                 return _progress.Width();
             }
@@ -875,7 +875,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementHeight()
         {
-            if (!_innerPanel.IsHeightFixed())
+            if (!_innerPanel.IsHeightAuto())
             {
                 return _innerPanel.Height();
             }
@@ -889,7 +889,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementWidth()
         {
-            if (!_innerPanel.IsWidthFixed())
+            if (!_innerPanel.IsWidthAuto())
             {
                 return _innerPanel.Width();
             }
@@ -1177,7 +1177,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementHeight()
         {
-            if (!_panel.IsHeightFixed())
+            if (!_panel.IsHeightAuto())
             {
                 return _panel.Height();
             }
@@ -1191,7 +1191,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementWidth()
         {
-            if (!_panel.IsWidthFixed())
+            if (!_panel.IsWidthAuto())
             {
                 return _panel.Width();
             }

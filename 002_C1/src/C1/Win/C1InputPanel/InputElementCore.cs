@@ -127,7 +127,7 @@ namespace C1.Win.C1InputPanel
 		internal virtual int GetElementWidth()
 		{
 			Element2 element = this.GetElement();
-			return element.IsWidthFixed ? -1 : element.Width;
+			return element.IsWidthAuto ? -1 : element.Width;
 		}
 
 		internal virtual void SetElementWidth(int value)
@@ -139,7 +139,7 @@ namespace C1.Win.C1InputPanel
 		internal virtual int GetElementHeight()
 		{
 			Element2 element = this.GetElement();
-			return element.IsHeightFixed ? -1 : element.Height;
+			return element.IsHeightAuto ? -1 : element.Height;
 		}
 
 		internal virtual void SetElementHeight(int value)

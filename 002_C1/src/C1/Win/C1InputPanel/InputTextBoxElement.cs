@@ -308,7 +308,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementHeight()
         {
-            if (!this.editorBox.IsHeightFixed())
+            if (!this.editorBox.IsHeightAuto())
             {
                 return this.editorBox.Height();
             }
@@ -322,7 +322,7 @@ namespace C1.Win.C1InputPanel
 
         internal override int GetElementWidth()
         {
-            if (!this.editorBox.IsWidthFixed())
+            if (!this.editorBox.IsWidthAuto())
             {
                 return this.editorBox.Width();
             }

@@ -28,7 +28,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			if (!_labelItem.IsWidthFixed)
+			if (!_labelItem.IsWidthAuto)
 			{
 				return _labelItem.Width;
 			}
@@ -42,7 +42,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			if (!_labelItem.IsHeightFixed)
+			if (!_labelItem.IsHeightAuto)
 			{
 				return _labelItem.Height;
 			}

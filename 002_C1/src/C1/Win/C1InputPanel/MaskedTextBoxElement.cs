@@ -57,13 +57,13 @@ namespace C1.Win.C1InputPanel
       if (this.NeedsLayout())
       {
         // The fixed size is the style's measure of the sample, inflated by the style's bounds.
-        if (this.IsFixedSize())
+        if (this.IsAutoSize())
         {
           TextStyle style = this.EffectiveStyle();
           Rectangle rectangle = new Rectangle();
           rectangle.Size = style.Measure((Element2) this, A_0, (object) MaskedTextBoxElement.measureText, -1);
           Rectangle bounds = style.InflateBounds(rectangle);
-          this.SetFixedSizeFromSize(bounds.Size);
+          this.SetAutoSizeFromSize(bounds.Size);
         }
         this.MarkLayoutRequired(false);
       }

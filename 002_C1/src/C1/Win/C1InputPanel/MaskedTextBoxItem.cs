@@ -64,11 +64,11 @@ namespace C1.Win.C1InputPanel
     }
 
     /// <summary>
-    /// Returns the text box height, or -1 when the height is fixed.
+    /// Returns the text box height, or -1 when the height is automatic.
     /// </summary>
     internal override int GetElementHeight()
     {
-      if (!this.textBoxElement.IsHeightFixed())
+      if (!this.textBoxElement.IsHeightAuto())
         return this.textBoxElement.Height();
       return -1;
     }
@@ -79,11 +79,11 @@ namespace C1.Win.C1InputPanel
     }
 
     /// <summary>
-    /// Returns the text box width, or -1 when the width is fixed.
+    /// Returns the text box width, or -1 when the width is automatic.
     /// </summary>
     internal override int GetElementWidth()
     {
-      if (!this.textBoxElement.IsWidthFixed())
+      if (!this.textBoxElement.IsWidthAuto())
         return this.textBoxElement.Width();
       return -1;
     }

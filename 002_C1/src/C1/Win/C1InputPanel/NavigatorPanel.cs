@@ -453,11 +453,11 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 		/// <summary>
-		/// -1 is returned when the width is fixed; otherwise the box's current width is returned.
+		/// -1 is returned when the width is automatic; otherwise the box's current width is returned.
 		/// </summary>
 		internal int GetPositionValue()
 		{
-			if (!this.positionBox.IsWidthFixed())
+			if (!this.positionBox.IsWidthAuto())
 			{
 				return this.positionBox.Width();
 			}
@@ -603,7 +603,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override int GetElementWidth()
 		{
-			if (!this.dockPanel.IsWidthFixed())
+			if (!this.dockPanel.IsWidthAuto())
 			{
 				return this.dockPanel.Width();
 			}
@@ -615,7 +615,7 @@ namespace C1.Win.C1InputPanel
 		}
 		internal override int GetElementHeight()
 		{
-			if (!this.dockPanel.IsHeightFixed())
+			if (!this.dockPanel.IsHeightAuto())
 			{
 				return this.dockPanel.Height();
 			}

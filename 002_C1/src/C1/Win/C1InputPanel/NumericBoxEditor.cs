@@ -501,10 +501,10 @@ namespace C1.Win.C1InputPanel
 
 		#region InputElement overrides
 
-		/// <summary>Gets the height of the container, or -1 when it is not fixed.</summary>
+		/// <summary>Gets the height of the container, or -1 when it is automatic.</summary>
 		internal override int GetElementHeight()
 		{
-			if (!this.m_container.IsHeightFixed())
+			if (!this.m_container.IsHeightAuto())
 				return this.m_container.Height();
 
 			return -1;
@@ -516,10 +516,10 @@ namespace C1.Win.C1InputPanel
 			this.m_container.SetHeight(value);
 		}
 
-		/// <summary>Gets the width of the container, or -1 when it is not fixed.</summary>
+		/// <summary>Gets the width of the container, or -1 when it is automatic.</summary>
 		internal override int GetElementWidth()
 		{
-			if (!this.m_container.IsWidthFixed())
+			if (!this.m_container.IsWidthAuto())
 				return this.m_container.Width();
 
 			return -1;

@@ -207,7 +207,7 @@ namespace C1.Win.C1InputPanel
     /// </summary>
     protected override void MeasureChildren()
     {
-      if (!this.IsFixedSize())
+      if (!this.IsAutoSize())
         return;
       Size size1 = Size.Empty;
       bool flag = false;

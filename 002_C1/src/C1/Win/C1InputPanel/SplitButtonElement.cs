@@ -259,7 +259,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal override int GetElementHeight()
         {
-            if (!this.dockPanel.IsHeightFixed())
+            if (!this.dockPanel.IsHeightAuto())
             {
                 return this.dockPanel.Height();
             }
@@ -276,7 +276,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal override int GetElementWidth()
         {
-            if (!this.dockPanel.IsWidthFixed())
+            if (!this.dockPanel.IsWidthAuto())
             {
                 return this.dockPanel.Width();
             }

@@ -261,7 +261,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				if (!rootPanel.IsHeightFixed)
+				if (!rootPanel.IsHeightAuto)
 				{
 					return rootPanel.Height;
 				}
@@ -277,7 +277,7 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				if (!rootPanel.IsWidthFixed)
+				if (!rootPanel.IsWidthAuto)
 				{
 					return rootPanel.Width;
 				}

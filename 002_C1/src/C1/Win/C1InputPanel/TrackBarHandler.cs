@@ -299,7 +299,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementWidth()
 		{
-			return (this.dockPanel.IsWidthFixed() ? -1 : this.dockPanel.Width());
+			return (this.dockPanel.IsWidthAuto() ? -1 : this.dockPanel.Width());
 		}
 
 		internal override void SetElementWidth(int A_0)
@@ -313,7 +313,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override int GetElementHeight()
 		{
-			return (this.dockPanel.IsHeightFixed() ? -1 : this.dockPanel.Height());
+			return (this.dockPanel.IsHeightAuto() ? -1 : this.dockPanel.Height());
 		}
 
 		internal override void SetElementHeight(int A_0)
@@ -908,14 +908,14 @@ namespace C1.Win.C1InputPanel
 			protected override void PaintChildren(Graphics A_0)
 			{
 				// The fixed-size flags are cleared only while children paint, then restored.
-				bool _pBackImg = this.HasState(ElementState.WidthFixed),
-					_pBackImgStretch = this.HasState(ElementState.HeightFixed);
+				bool _pBackImg = this.HasState(ElementState.WidthAuto),
+					_pBackImgStretch = this.HasState(ElementState.HeightAuto);
 
-				base.SetState(ElementState.WidthFixed, false);
-				base.SetState(ElementState.HeightFixed, false);
+				base.SetState(ElementState.WidthAuto, false);
+				base.SetState(ElementState.HeightAuto, false);
 				base.PaintChildren(A_0);
-				base.SetState(ElementState.WidthFixed, _pBackImg);
-				base.SetState(ElementState.HeightFixed, _pBackImgStretch);
+				base.SetState(ElementState.WidthAuto, _pBackImg);
+				base.SetState(ElementState.HeightAuto, _pBackImgStretch);
 			}
 
 			/// <summary>
