@@ -47,7 +47,7 @@ namespace Brushes.Framework {
             
             Highlighted = 128,
             
-            Reserved256 = 256,
+            TabStop = 256,
             
             Hovered = 512,
             
@@ -55,7 +55,7 @@ namespace Brushes.Framework {
             
             StopPropagation = 2048,
             
-            Reserved4096 = 4096,
+            Horizontal = 4096,
         }
         
         protected Element2 ParentElement;
@@ -77,7 +77,7 @@ namespace Brushes.Framework {
                             | (ElementState.WidthAuto 
                             | (ElementState.HeightAuto 
                             | (ElementState.Enabled 
-                            | (ElementState.Highlighted | ElementState.Reserved256))))), true);
+                            | (ElementState.Highlighted | ElementState.TabStop))))), true);
         }
         
         /// <summary>

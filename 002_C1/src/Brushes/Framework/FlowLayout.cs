@@ -5,7 +5,7 @@ using System.Drawing;
 namespace Brushes.Framework
 {
 	/// <summary>
-	/// Flows visible children into lines that wrap. The Reserved4096 state flag holds the
+	/// Flows visible children into lines that wrap. The Horizontal state flag holds the
 	/// orientation: set means horizontal lines, clear means vertical columns.
 	/// </summary>
 	class FlowLayout : ElementContainer
@@ -13,7 +13,7 @@ namespace Brushes.Framework
 		public FlowLayout(TextStyle style, bool horizontal)
 		{
 			SetStyle(style);
-			SetState(ElementState.Reserved4096, horizontal);
+			SetState(ElementState.Horizontal, horizontal);
 		}
 		public FlowLayout(TextStyle style) : this(style, false)
 		{
@@ -28,13 +28,13 @@ namespace Brushes.Framework
 		{
 			get
 			{
-				return HasState(ElementState.Reserved4096) ?
+				return HasState(ElementState.Horizontal) ?
 					Orientation.Horizontal : Orientation.Vertical;
 			}
 			set
 			{
 				// Layout is requested only when SetState returns true.
-				if(SetState(ElementState.Reserved4096, value == Orientation.Horizontal))
+				if(SetState(ElementState.Horizontal, value == Orientation.Horizontal))
 					RequestLayout();
 			}
 		}
@@ -44,7 +44,7 @@ namespace Brushes.Framework
 			{
 				Rectangle rect = ClientBounds;
 				Point pt = rect.Location;
-				bool horz = HasState(ElementState.Reserved4096);
+				bool horz = HasState(ElementState.Horizontal);
 				Size spacing = EffectiveStyle.MinimumSize;
 				int max_on_line = 0, max_width = 0, max_height = 0;
 				foreach(Element2 node in Children())
@@ -109,7 +109,7 @@ namespace Brushes.Framework
 				++i;
 			if(i < Children().Count)
 			{
-				if(HasState(ElementState.Reserved4096))
+				if(HasState(ElementState.Horizontal))
 				{
 					BorderStyle2 align = style.HorizontalAlign;
 					// None and Solid leave children where PaintChildren placed them.

@@ -456,8 +456,8 @@ namespace Brushes.Framework
 		public OrientedStack(TextStyle style, bool horz)
 		{
 			SetStyle(style);
-			// Reserved4096 holds the horizontal flag; when it is clear the stack is vertical.
-			SetState(Element2.ElementState.Reserved4096, horz);
+			// With the Horizontal flag clear the stack is vertical.
+			SetState(Element2.ElementState.Horizontal, horz);
 		}
 		/// <summary>
 		/// Initializes a new instance of the <see cref="OrientedStack"/> class.
@@ -484,13 +484,13 @@ namespace Brushes.Framework
 		{
 			get
 			{
-				return (HasState(Element2.ElementState.Reserved4096) ? System.Windows.Forms.Orientation.Horizontal : System.Windows.Forms.Orientation.Vertical);
+				return (HasState(Element2.ElementState.Horizontal) ? System.Windows.Forms.Orientation.Horizontal : System.Windows.Forms.Orientation.Vertical);
 			}
 			set
 			{
 				// RequestLayout is called only when SetState returns true for the orientation
 				// flag.
-				if (SetState(Element2.ElementState.Reserved4096, value == System.Windows.Forms.Orientation.Horizontal)) RequestLayout();
+				if (SetState(Element2.ElementState.Horizontal, value == System.Windows.Forms.Orientation.Horizontal)) RequestLayout();
 			}
 		}
 
@@ -521,7 +521,7 @@ namespace Brushes.Framework
 			System.Drawing.Size sz = System.Drawing.Size.Empty;
 			TextStyle settings = EffectiveStyle;
 			System.Drawing.Size innerSp = settings.MinimumSize;
-			bool horz = HasState(Element2.ElementState.Reserved4096);
+			bool horz = HasState(Element2.ElementState.Horizontal);
 			if (horz && settings.VerticalAlign == BorderStyle2.Double ||
 				!horz && settings.HorizontalAlign == BorderStyle2.Double)
 			{
@@ -607,7 +607,7 @@ namespace Brushes.Framework
 			}
 			TextStyle settings = EffectiveStyle;
 			System.Drawing.Rectangle rec = this.ClientBounds;
-			if (HasState(Element2.ElementState.Reserved4096))
+			if (HasState(Element2.ElementState.Horizontal))
 			{
 				BorderStyle2 align = settings.VerticalAlign;
 				if (align != BorderStyle2.None && align != BorderStyle2.Solid)

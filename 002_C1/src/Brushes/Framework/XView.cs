@@ -737,9 +737,9 @@ namespace Brushes.Framework
 				{
                     if (elem.IsVisible && elem.IsEnabled() && elem.IsFocusable)
 					{
-                        // With tabStopOnly set, only elements that have the Reserved256 state
+                        // With tabStopOnly set, only elements that have the TabStop state
                         // qualify.
-                        if (!tabStopOnly || elem.HasState(Element2.ElementState.Reserved256))
+                        if (!tabStopOnly || elem.HasState(Element2.ElementState.TabStop))
 						{
 							return elem;
 						}
@@ -767,7 +767,7 @@ namespace Brushes.Framework
 				{
                     if (elem.IsVisible && elem.IsEnabled() && elem.IsFocusable)
 					{
-                        if (!tabStopOnly || elem.HasState(Element2.ElementState.Reserved256))
+                        if (!tabStopOnly || elem.HasState(Element2.ElementState.TabStop))
 							return elem;
 					}
                     if (nested && elem.HasChildren)

@@ -780,7 +780,7 @@ namespace C1.Win.C1InputPanel
             base.CreateChildElements();
             this.SetTabStop(true);
             // This state flag is kept in step with the SetTabStop(bool) setter.
-            this.SetState(Common.Element2.ElementState.Reserved256, false);
+            this.SetState(Common.Element2.ElementState.TabStop, false);
             _innerPanel = new RadioButtonBehavior(this);
             _outerPanel = new Common.DockPanel();
             _imagePanel = new Common.HorizontalStack();
@@ -855,7 +855,7 @@ namespace C1.Win.C1InputPanel
 
         internal override void SetTabStop(bool value)
         {
-            this.SetState(Common.Element2.ElementState.Reserved256, value);
+            this.SetState(Common.Element2.ElementState.TabStop, value);
             _focusable = value;
         }
 

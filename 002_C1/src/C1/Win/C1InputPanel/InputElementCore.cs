@@ -400,12 +400,12 @@ namespace C1.Win.C1InputPanel
 
 		internal virtual bool GetTabStop()
 		{
-			return this.HasState(ElementState.Reserved256);
+			return this.HasState(ElementState.TabStop);
 		}
 
 		internal virtual void SetTabStop(bool value)
 		{
-			this.SetState(ElementState.Reserved256, value);
+			this.SetState(ElementState.TabStop, value);
 		}
 
 		#endregion
