@@ -634,7 +634,7 @@ namespace Brushes.Framework
       {
         TextStyle.defaultStyle = new TextStyle();
         TextStyle.defaultStyle.Font = new Font("Tahoma", 8f);
-        TextStyle.defaultStyle.ForeBrush = (Brush) SystemBrushes.WindowText;
+        TextStyle.defaultStyle.ForeBrush = SystemBrushes.WindowText;
         TextStyle.defaultStyle.Locked = true;
       }
       return TextStyle.defaultStyle;
@@ -786,7 +786,7 @@ namespace Brushes.Framework
     {
       if (this.Changed == null)
         return;
-      this.Changed((object) this, e);
+      this.Changed(this, e);
     }
 
     /// <summary>
@@ -810,7 +810,7 @@ namespace Brushes.Framework
             {
               using (Region region = new Region(path))
               {
-                using (Brush brush = (Brush) new SolidBrush(Color.FromArgb(140 - index * 30, Color.Black)))
+                using (Brush brush = new SolidBrush(Color.FromArgb(140 - index * 30, Color.Black)))
                 {
                   region.Exclude(graphicsPath);
                   g.FillRegion(brush, region);
@@ -895,8 +895,8 @@ namespace Brushes.Framework
             bounds.Width = Math.Min(bounds.Width, image.Width);
           using (TextureBrush textureBrush = new TextureBrush(image, WrapMode.Tile))
           {
-            textureBrush.TranslateTransform((float) bounds.X, (float) bounds.Y);
-            g.FillRectangle((Brush) textureBrush, bounds);
+            textureBrush.TranslateTransform(bounds.X, bounds.Y);
+            g.FillRectangle(textureBrush, bounds);
           }
           return;
         case ImageLayout2.Slice:
@@ -929,7 +929,7 @@ namespace Brushes.Framework
       }
       // A Metafile is rasterised to a Bitmap before the clipped draw.
       if (image is Metafile)
-        image = (Image) new Bitmap(image);
+        image = new Bitmap(image);
       Region clip = g.Clip;
       g.IntersectClip(bounds);
       g.DrawImage(image, dest);
@@ -1050,13 +1050,13 @@ namespace Brushes.Framework
         if (style != null && style.foreBrush != null)
         {
           if (!enabled && style == element.Style)
-            return (Brush) SystemBrushes.GrayText;
+            return SystemBrushes.GrayText;
           return style.foreBrush;
         }
         element = element.Parent;
       }
       if (!enabled)
-        return (Brush) SystemBrushes.GrayText;
+        return SystemBrushes.GrayText;
       return TextStyle.GetDefault().foreBrush;
     }
 
@@ -1129,14 +1129,14 @@ namespace Brushes.Framework
               // The previous transform is restored after drawing. The rotation is added to the
               // existing transform.
               Matrix transform = g.Transform;
-              matrix.RotateAt(180f, (PointF) new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+              matrix.RotateAt(180f, new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
               g.MultiplyTransform(matrix);
-              g.DrawString(str, TextStyle.GetFont(element), TextStyle.GetForeBrush(element), (RectangleF) bounds, this.stringFormat);
+              g.DrawString(str, TextStyle.GetFont(element), TextStyle.GetForeBrush(element), bounds, this.stringFormat);
               g.Transform = transform;
             }
             break;
           case ResizeMode.Fixed:
-            g.DrawString(str, TextStyle.GetFont(element), TextStyle.GetForeBrush(element), (RectangleF) bounds, this.stringFormat);
+            g.DrawString(str, TextStyle.GetFont(element), TextStyle.GetForeBrush(element), bounds, this.stringFormat);
             break;
         }
       }
@@ -1382,10 +1382,10 @@ namespace Brushes.Framework
       {
         if (!(propertyInfo.Name == "Name") && propertyInfo.Name != "Locked" && TextStyle.IsCopyable(propertyInfo))
         {
-          object obj1 = propertyInfo.GetValue((object) source, objArray);
+          object obj1 = propertyInfo.GetValue(source, objArray);
           if (skipDefaults)
           {
-            object obj2 = (object) null;
+            object obj2 = null;
             object[] customAttributes = propertyInfo.GetCustomAttributes(typeof (DefaultValueAttribute), true);
             if (customAttributes.Length > 0)
               obj2 = ((DefaultValueAttribute) customAttributes[0]).Value;
@@ -1400,7 +1400,7 @@ namespace Brushes.Framework
             if (iCloneable != null)
               obj1 = iCloneable.Clone();
           }
-          propertyInfo.SetValue((object) this, obj1, objArray);
+          propertyInfo.SetValue(this, obj1, objArray);
         }
       }
     }
@@ -1423,32 +1423,32 @@ namespace Brushes.Framework
     private static Image ImageFromBytes(byte[] data)
     {
       if (data == null)
-        return (Image) null;
+        return null;
       int index = 0;
-      if (data.Length >= 80 && (int) data[0] == 21 && (int) data[1] == 28)
+      if (data.Length >= 80 && data[0] == 21 && data[1] == 28)
       {
         index = 78;
-        if ((int) data[index] != 66 || (int) data[index + 1] != 77)
+        if (data[index] != 66 || data[index + 1] != 77)
         {
           // The search start comes from two header bytes added together. It stops one byte before
           // the end so the pair read stays in range.
-          index = (int) data[2] + (int) data[14];
-          for (; index < data.Length - 1 && ((int) data[index] != 66 || (int) data[index + 1] != 77); ++index)
+          index = data[2] + data[14];
+          for (; index < data.Length - 1 && (data[index] != 66 || data[index + 1] != 77); ++index)
             ;
         }
-        if (index >= data.Length - 1 || (int) data[index] != 66 || (int) data[index + 1] != 77)
-          return (Image) null;
+        if (index >= data.Length - 1 || data[index] != 66 || data[index + 1] != 77)
+          return null;
       }
       try
       {
         // The stream is not disposed, because Image.FromStream needs it kept open for the lifetime
         // of the image.
         MemoryStream memoryStream = new MemoryStream(data, index, data.Length - index);
-        return Image.FromStream((Stream) memoryStream);
+        return Image.FromStream(memoryStream);
       }
       catch
       {
-        return (Image) null;
+        return null;
       }
     }
 
@@ -1561,17 +1561,17 @@ namespace Brushes.Framework
     {
       // Transparent maps to no brush at all, which ToColor reads back as Transparent. A new brush
       // is created on every call.
-      if (!object.Equals((object) color, (object) Color.Transparent))
-        return (Brush) new SolidBrush(color);
-      return (Brush) null;
+      if (!object.Equals(color, Color.Transparent))
+        return new SolidBrush(color);
+      return null;
     }
 
     private static Image CreateDisabledImage(Image image)
     {
       Bitmap bitmap = new Bitmap(image);
-      using (Graphics graphics = Graphics.FromImage((Image) bitmap))
+      using (Graphics graphics = Graphics.FromImage(bitmap))
         ControlPaint.DrawImageDisabled(graphics, image, 0, 0, Color.Transparent);
-      return (Image) bitmap;
+      return bitmap;
     }
   }
 }
