@@ -37,7 +37,7 @@ namespace C1.Win.C1InputPanel
         private bool openedByKeyboard;
         private bool errorShown;
 
-        internal InputComboBoxElement(InputComboBox A_0) : base(A_0)
+        internal InputComboBoxElement(InputComboBox owner) : base(owner)
         {
             // The fields that CreateChildElements sets start null in their declarations, since
             // the base constructor calls it before this body runs.
@@ -104,11 +104,11 @@ namespace C1.Win.C1InputPanel
         /// when the state already matches. The popup is disposed first because the hosted content
         /// changes.
         /// </summary>
-        internal void ApplyEditableLayout(bool A_0)
+        internal void ApplyEditableLayout(bool editable)
         {
-            if (this.IsEditable() != A_0)
+            if (this.IsEditable() != editable)
             {
-                this.SetEditable(A_0);
+                this.SetEditable(editable);
                 this.DisposePopup();
                 this.dockPanel.Children().Clear();
                 this.GetPanel().Children().Clear();
@@ -156,14 +156,14 @@ namespace C1.Win.C1InputPanel
             return this.dockPanel;
         }
 
-        internal void OnTextBoxMouseWheel(object A_0, MouseEventArgs A_1)
+        internal void OnTextBoxMouseWheel(object sender, MouseEventArgs e)
         {
             ListPopup g = this.GetListPopup();
             if ((g != null) && g.Visible && (this.items.Count > 0))
             {
                 // Each wheel notch scrolls the open list by 20 pixels, with the sign of Delta.
                 // Ctrl multiplies by dropDownItemCount, so with the default 8 a notch scrolls 160.
-                int y = (A_1.Delta < 0) ? -20 : 20;
+                int y = (e.Delta < 0) ? -20 : 20;
                 if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
                 {
                     y *= this.dropDownItemCount;
@@ -182,14 +182,14 @@ namespace C1.Win.C1InputPanel
             return this.dockPanel.Width();
         }
 
-        internal override void SetElementHeight(int A_0)
+        internal override void SetElementHeight(int value)
         {
-            this.dockPanel.SetHeight(A_0);
+            this.dockPanel.SetHeight(value);
         }
 
-        internal override void SetElementWidth(int A_0)
+        internal override void SetElementWidth(int value)
         {
-            this.dockPanel.SetWidth(A_0);
+            this.dockPanel.SetWidth(value);
         }
 
         internal override ItemsPanelBase CreateDropDownContent()
@@ -217,51 +217,51 @@ namespace C1.Win.C1InputPanel
             return (InputComboBox) this.GetComponent();
         }
 
-        internal override void ApplyStyle(VisualStyleTheme A_0)
+        internal override void ApplyStyle(VisualStyleTheme theme)
         {
             BorderStyle2 alignment;
             InputStyle style = this.GetComponent().Style;
-            this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TopAlignedElement)));
+            this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TopAlignedElement)));
             this.ApplyDefaultMargin();
             if (this.IsEditable())
             {
-                this.dockPanel.SetStyle(A_0.GetCoreStyle(CoreStyles.OuterElement));
-                InputStyle r2 = style.Clone();
-                r2.VerticalAlignment(InputContentAlignment.Near);
+                this.dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
+                InputStyle textAreaStyle = style.Clone();
+                textAreaStyle.VerticalAlignment(InputContentAlignment.Near);
                 // Left, Center and Right map to Near, Center and Far.
                 switch (this.textAlignment)
                 {
                     case System.Windows.Forms.HorizontalAlignment.Left:
-                        r2.HorizontalAlignment(InputContentAlignment.Near);
+                        textAreaStyle.HorizontalAlignment(InputContentAlignment.Near);
                         break;
 
                     case System.Windows.Forms.HorizontalAlignment.Center:
-                        r2.HorizontalAlignment(InputContentAlignment.Center);
+                        textAreaStyle.HorizontalAlignment(InputContentAlignment.Center);
                         break;
 
                     case System.Windows.Forms.HorizontalAlignment.Right:
-                        r2.HorizontalAlignment(InputContentAlignment.Far);
+                        textAreaStyle.HorizontalAlignment(InputContentAlignment.Far);
                         break;
                 }
-                TextStyle frameworkElement = r2.ReadStyleFrom(A_0.GetComboBoxStyle(ComboBoxStyles.TextArea));
-                frameworkElement.Image(A_0.GetComboBoxTextArea());
-                frameworkElement.BottomStyle().Image(A_0.GetComboBoxTextAreaDisabled());
-                frameworkElement.TopStyle().Image(A_0.GetComboBoxTextAreaHot());
+                TextStyle frameworkElement = textAreaStyle.ReadStyleFrom(theme.GetComboBoxStyle(ComboBoxStyles.TextArea));
+                frameworkElement.Image(theme.GetComboBoxTextArea());
+                frameworkElement.BottomStyle().Image(theme.GetComboBoxTextAreaDisabled());
+                frameworkElement.TopStyle().Image(theme.GetComboBoxTextAreaHot());
                 this.editor.SetStyle(frameworkElement);
-                frameworkElement = A_0.GetComboBoxStyle(ComboBoxStyles.DropDownEditable).Clone();
-                frameworkElement.Image(A_0.GetComboBoxDropDown());
-                frameworkElement.TopStyle().Image(A_0.GetComboBoxDropDownHot());
-                frameworkElement.LeftStyle().Image(A_0.GetComboBoxDropDownPressed());
-                frameworkElement.BottomStyle().Image(A_0.GetComboBoxDropDownDisabled());
+                frameworkElement = theme.GetComboBoxStyle(ComboBoxStyles.DropDownEditable).Clone();
+                frameworkElement.Image(theme.GetComboBoxDropDown());
+                frameworkElement.TopStyle().Image(theme.GetComboBoxDropDownHot());
+                frameworkElement.LeftStyle().Image(theme.GetComboBoxDropDownPressed());
+                frameworkElement.BottomStyle().Image(theme.GetComboBoxDropDownDisabled());
                 this.GetPanel().SetStyle(frameworkElement);
             }
             else
             {
-                TextStyle frameworkElement3 = A_0.GetComboBoxStyle(ComboBoxStyles.DropDownNotEditable);
+                TextStyle frameworkElement3 = theme.GetComboBoxStyle(ComboBoxStyles.DropDownNotEditable);
                 this.GetPanel().SetStyle(frameworkElement3);
-                this.dockPanel.SetStyle(A_0.GetComboBoxStyle(ComboBoxStyles.DockPanel));
-                this.textCell.SetStyle(A_0.GetComboBoxStyle(ComboBoxStyles.TextCell));
-                TextStyle DockStyle = style.CreateElement(A_0, this, false);
+                this.dockPanel.SetStyle(theme.GetComboBoxStyle(ComboBoxStyles.DockPanel));
+                this.textCell.SetStyle(theme.GetComboBoxStyle(ComboBoxStyles.TextCell));
+                TextStyle DockStyle = style.CreateElement(theme, this, false);
                 // textAlignment maps Left to Solid and Right to Dotted; Center and any other value
                 // map to Dashed. These are passed as the HorizontalAlign value.
                 switch (this.textAlignment)
@@ -289,32 +289,32 @@ namespace C1.Win.C1InputPanel
                     this.textRun.Style().BottomStyle().HorizontalAlign(alignment);
                 }
             }
-            this.dropDownCell.SetStyle(A_0.GetComboBoxStyle(ComboBoxStyles.DropDownCell));
+            this.dropDownCell.SetStyle(theme.GetComboBoxStyle(ComboBoxStyles.DropDownCell));
             // The arrow cell is 16 pixels wide, and the arrow takes the size of its style image.
             this.dropDownCell.SetWidth(0x10);
-            this.dropDownArrow.SetStyle(A_0.GetComboBoxStyle(ComboBoxStyles.DropDownArrow));
+            this.dropDownArrow.SetStyle(theme.GetComboBoxStyle(ComboBoxStyles.DropDownArrow));
             this.dropDownArrow.SetSize(this.dropDownArrow.Style().Image().Size);
         }
 
-        internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
+        internal override void DrawFocusRectangle(Graphics graphics, C1InputPanel panel)
         {
             if (!this.IsEditable())
             {
-                Rectangle bounds = A_1.GetElementBounds(this.dockPanel);
-                Rectangle rectangle2 = A_1.GetElementBounds(this.textCell);
+                Rectangle bounds = panel.GetElementBounds(this.dockPanel);
+                Rectangle rectangle2 = panel.GetElementBounds(this.textCell);
                 // The focus rectangle runs from the left of dockPanel to 3 pixels past the right
                 // of textCell, then shrinks 2 pixels per side. With dockPanel at X 10 and textCell
                 // at X 12, width 100, the width is 105 before and 101 after, starting at X 12.
                 bounds.Width = ((rectangle2.X - bounds.X) + rectangle2.Width) + 3;
                 bounds.Inflate(-2, -2);
-                System.Windows.Forms.ControlPaint.DrawFocusRectangle(A_0, bounds, Color.Black, Color.White);
+                System.Windows.Forms.ControlPaint.DrawFocusRectangle(graphics, bounds, Color.Black, Color.White);
             }
         }
 
-        protected override void OnStateChanged(Element2.ElementState A_0)
+        protected override void OnStateChanged(Element2.ElementState state)
         {
-            // Runs only when the enabled flag in A_0 differs from the current enabled state.
-            if ((this.editor != null) && (this.IsEnabled() != ((A_0 & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
+            // Runs only when the enabled flag in state differs from the current enabled state.
+            if ((this.editor != null) && (this.IsEnabled() != ((state & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)))
             {
                 this.SetControlEnabled(this.editor.GetTextBox(), this.IsEnabled());
             }
@@ -357,23 +357,23 @@ namespace C1.Win.C1InputPanel
             this.OpenDropDown(false);
         }
 
-        internal override void OnElementChanged(Element2 A_0)
+        internal override void OnElementChanged(Element2 element)
         {
-            InputOptionElement item = A_0 as InputOptionElement;
+            InputOptionElement item = element as InputOptionElement;
             // Only elements in items, the visible enabled options, trigger a commit.
             if ((item != null) && (this.items.IndexOf(item) >= 0))
             {
                 this.CommitSelection(item, false, true);
             }
             // The list closes also when the chosen option was selected already.
-            base.OnElementChanged(A_0);
+            base.OnElementChanged(element);
         }
 
-        public override bool IsInputKey(Keys A_0)
+        public override bool IsInputKey(Keys keyData)
         {
             // Return and Escape are claimed while the popup is visible or IsEditing() is true, so
             // HandleKeyDown receives them.
-            if ((this.IsPopupVisible() || this.IsEditing()) && ((A_0 == Keys.Return) || (A_0 == Keys.Escape)))
+            if ((this.IsPopupVisible() || this.IsEditing()) && ((keyData == Keys.Return) || (keyData == Keys.Escape)))
             {
                 return true;
             }
@@ -381,12 +381,12 @@ namespace C1.Win.C1InputPanel
             {
                 // When IsEditable() is false and the TextBox is writable, Up and Down are claimed so they
                 // move the selection.
-                if ((A_0 == Keys.Up) || (A_0 == Keys.Down))
+                if ((keyData == Keys.Up) || (keyData == Keys.Down))
                 {
                     return true;
                 }
             }
-            return base.IsInputKey(A_0);
+            return base.IsInputKey(keyData);
         }
 
         /// <summary>
@@ -417,13 +417,13 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public override void OnEnter(EventArgs A_0)
+        public override void OnEnter(EventArgs e)
         {
             if (!this.IsEditable())
             {
                 this.GetPanel().SetHovered(true);
             }
-            base.OnEnter(A_0);
+            base.OnEnter(e);
             // The snapshot is retaken only when not suppressed and the popup is not suspended, so
             // focus returning during a suspended popup keeps the earlier snapshot.
             if (!this.IsSuppressed() && ((this.GetPopup() == null) || !this.GetPopup().GetSuspended()))
@@ -443,17 +443,17 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        private void OnTextBoxMouseUp(object A_0, MouseEventArgs A_1)
+        private void OnTextBoxMouseUp(object sender, MouseEventArgs e)
         {
-            this.ForwardMouseUp(A_1, this.GetTextBox());
-            if ((A_1.Button == System.Windows.Forms.MouseButtons.Left) && this.IsSelectAllOnMouseUp())
+            this.ForwardMouseUp(e, this.GetTextBox());
+            if ((e.Button == System.Windows.Forms.MouseButtons.Left) && this.IsSelectAllOnMouseUp())
             {
                 this.editor.GetTextBox().SelectAll();
             }
             this.SetSelectAllOnMouseUp(false);
         }
 
-        public override void OnValidating(CancelEventArgs A_0)
+        public override void OnValidating(CancelEventArgs e)
         {
             if (this.IsEditing() || this.IsCommitPending())
             {
@@ -461,13 +461,13 @@ namespace C1.Win.C1InputPanel
                 // handler cancels, SetActive(true) is restored.
                 if (!this.ValidateText())
                 {
-                    A_0.Cancel = true;
+                    e.Cancel = true;
                 }
                 else
                 {
                     this.SetActive(false);
-                    base.OnValidating(A_0);
-                    if (A_0.Cancel)
+                    base.OnValidating(e);
+                    if (e.Cancel)
                     {
                         this.SetActive(true);
                     }
@@ -479,53 +479,53 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public override void OnKeyDown(KeyEventArgs A_0)
+        public override void OnKeyDown(KeyEventArgs e)
         {
             if (!this.IsEditable())
             {
-                this.GetComponent().RaiseKeyDown(A_0);
-                if (!A_0.Handled)
+                this.GetComponent().RaiseKeyDown(e);
+                if (!e.Handled)
                 {
-                    this.HandleKeyDown(A_0);
+                    this.HandleKeyDown(e);
                 }
             }
         }
 
-        private void OnTextBoxKeyPress(object A_0, KeyPressEventArgs A_1)
+        private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
         {
-            this.GetComponent().RaiseKeyPress(A_1);
-            if (!A_1.Handled)
+            this.GetComponent().RaiseKeyPress(e);
+            if (!e.Handled)
             {
-                this.HandleKeyPress(A_1);
+                this.HandleKeyPress(e);
             }
         }
 
-        private void OnTextBoxKeyUp(object A_0, KeyEventArgs A_1)
+        private void OnTextBoxKeyUp(object sender, KeyEventArgs e)
         {
-            this.GetComponent().RaiseKeyUp(A_1);
+            this.GetComponent().RaiseKeyUp(e);
         }
 
-        private void OnTextBoxMouseDown(object A_0, MouseEventArgs A_1)
+        private void OnTextBoxMouseDown(object sender, MouseEventArgs e)
         {
-            this.ForwardMouseDown(A_1, this.GetTextBox());
+            this.ForwardMouseDown(e, this.GetTextBox());
         }
 
-        private void OnTextBoxDoubleClick(object A_0, EventArgs A_1)
+        private void OnTextBoxDoubleClick(object sender, EventArgs e)
         {
             this.GetComponent().RaiseDoubleClick(true);
         }
 
-        private void OnTextBoxClick(object A_0, EventArgs A_1)
+        private void OnTextBoxClick(object sender, EventArgs e)
         {
             this.GetComponent().RaiseClick(true);
         }
 
-        private void OnTextBoxMouseMove(object A_0, MouseEventArgs A_1)
+        private void OnTextBoxMouseMove(object sender, MouseEventArgs e)
         {
-            this.ForwardMouseMove(A_1, this.GetTextBox());
+            this.ForwardMouseMove(e, this.GetTextBox());
         }
 
-        private void OnTextBoxTextChanged(object A_0, EventArgs A_1)
+        private void OnTextBoxTextChanged(object sender, EventArgs e)
         {
             if (!this.IsSettingText())
             {
@@ -550,12 +550,12 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        private void OnTextBoxKeyDown(object A_0, KeyEventArgs A_1)
+        private void OnTextBoxKeyDown(object sender, KeyEventArgs e)
         {
-            this.GetComponent().RaiseKeyDown(A_1);
-            if (!A_1.Handled)
+            this.GetComponent().RaiseKeyDown(e);
+            if (!e.Handled)
             {
-                if (this.IsEditable() && (A_1.KeyData == Keys.Delete))
+                if (this.IsEditable() && (e.KeyData == Keys.Delete))
                 {
                     TextBox box = this.GetTextBox();
                     // Delete with no selection selects the one character after the caret, so the
@@ -566,11 +566,11 @@ namespace C1.Win.C1InputPanel
                         box.Select(box.SelectionStart, 1);
                     }
                 }
-                this.HandleKeyDown(A_1);
+                this.HandleKeyDown(e);
             }
         }
 
-        private void OnTextBoxGotFocus(object A_0, EventArgs A_1)
+        private void OnTextBoxGotFocus(object sender, EventArgs e)
         {
             if (!this.IsDisposing() && !this.IsSuppressed())
             {
@@ -597,7 +597,7 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        private void OnTextBoxLostFocus(object A_0, EventArgs A_1)
+        private void OnTextBoxLostFocus(object sender, EventArgs e)
         {
             if (!this.IsSuppressed() && ((this.GetPopup() == null) || !this.GetPopup().GetSuspended()))
             {
@@ -627,22 +627,22 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public override void OnKeyUp(KeyEventArgs A_0)
+        public override void OnKeyUp(KeyEventArgs e)
         {
             if (!this.IsEditable())
             {
-                this.GetComponent().RaiseKeyUp(A_0);
+                this.GetComponent().RaiseKeyUp(e);
             }
         }
 
-        public override void OnKeyPress(KeyPressEventArgs A_0)
+        public override void OnKeyPress(KeyPressEventArgs e)
         {
             if (!this.IsEditable())
             {
-                this.GetComponent().RaiseKeyPress(A_0);
-                if (!A_0.Handled)
+                this.GetComponent().RaiseKeyPress(e);
+                if (!e.Handled)
                 {
-                    this.HandleKeyPress(A_0);
+                    this.HandleKeyPress(e);
                 }
             }
         }
@@ -656,13 +656,13 @@ namespace C1.Win.C1InputPanel
             return null;
         }
 
-        internal override bool ProcessMouseWheel(MouseEventArgs A_0)
+        internal override bool ProcessMouseWheel(MouseEventArgs e)
         {
-            if (A_0.Delta < 0)
+            if (e.Delta < 0)
             {
                 return this.SelectNextItem();
             }
-            return ((A_0.Delta > 0) && this.SelectPreviousItem());
+            return ((e.Delta > 0) && this.SelectPreviousItem());
         }
 
         internal override void HideToolTipsBeforeShow()
@@ -676,7 +676,7 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        private void CommitValue(bool A_0)
+        private void CommitValue(bool close)
         {
             // ao is cleared before the cancelable event and set again if it is cancelled. The
             // event after it fires only on success.
@@ -685,7 +685,7 @@ namespace C1.Win.C1InputPanel
             this.GetComponent().RaiseValidating(e);
             if (!e.Cancel)
             {
-                if (A_0)
+                if (close)
                 {
                     this.CloseDropDown(true);
                     this.editor.SelectAllText();
@@ -740,7 +740,7 @@ namespace C1.Win.C1InputPanel
             return flag;
         }
 
-        internal void CloseDropDown(bool A_0)
+        internal void CloseDropDown(bool raiseChangeCommitted)
         {
             this.SetPopupVisible(false);
             if (this.IsEditing())
@@ -753,7 +753,7 @@ namespace C1.Win.C1InputPanel
                 // Each close takes a new snapshot, so a later Escape reverts only to the value at
                 // this close, not to the value on entry.
                 this.savedText = this.GetTextBox().Text;
-                if (A_0)
+                if (raiseChangeCommitted)
                 {
                     this.GetComponent().RaiseChangeCommitted();
                 }
@@ -812,9 +812,9 @@ namespace C1.Win.C1InputPanel
             return this.selectedItem;
         }
 
-        internal void SetSelectedItem(InputOptionElement A_0)
+        internal void SetSelectedItem(InputOptionElement value)
         {
-            this.selectedItem = A_0;
+            this.selectedItem = value;
         }
 
         internal int GetHighlightedIndex()
@@ -833,12 +833,12 @@ namespace C1.Win.C1InputPanel
             return this.highlightedItem;
         }
 
-        internal void SetHighlightedItem(InputOptionElement A_0)
+        internal void SetHighlightedItem(InputOptionElement value)
         {
             // Highlighting the same item again raises no event.
-            if (!object.ReferenceEquals(this.highlightedItem, A_0))
+            if (!object.ReferenceEquals(this.highlightedItem, value))
             {
-                this.HighlightItem(A_0, true);
+                this.HighlightItem(value, true);
                 this.GetComboBox().RaiseHighlightedIndexChanged();
             }
         }
@@ -848,9 +848,9 @@ namespace C1.Win.C1InputPanel
             return this.dataMappingFormat;
         }
 
-        internal void SetDataMappingFormat(string A_0)
+        internal void SetDataMappingFormat(string value)
         {
-            this.dataMappingFormat = A_0;
+            this.dataMappingFormat = value;
         }
 
         internal System.Windows.Forms.TextBox GetTextBox()
@@ -868,20 +868,20 @@ namespace C1.Win.C1InputPanel
             return this.GetTextBox().Text;
         }
 
-        internal void SetText(string A_0)
+        internal void SetText(string text)
         {
             C1InputPanel inputPanel = this.GetComponent().InputPanel;
             // Without a panel, or while it initializes, only the displayed text is set. No events
             // fire and no item lookup happens.
             if ((inputPanel == null) || inputPanel.Initializing)
             {
-                this.SetDisplayText(A_0);
+                this.SetDisplayText(text);
                 return;
             }
             this.OpenDropDown(false);
-            if (this.GetText() != A_0)
+            if (this.GetText() != text)
             {
-                this.SetDisplayText(A_0);
+                this.SetDisplayText(text);
                 this.SetModified(true);
                 this.SetTextFromSelection(false);
                 this.GetComponent().RaiseTextChanged();
@@ -903,23 +903,23 @@ namespace C1.Win.C1InputPanel
             return this.lastInputTicks;
         }
 
-        internal void SetLastInputTicks(long A_0)
+        internal void SetLastInputTicks(long value)
         {
-            this.lastInputTicks = A_0;
+            this.lastInputTicks = value;
         }
 
-        internal void SetDisplayText(string A_0)
+        internal void SetDisplayText(string text)
         {
             this.ClearError();
             this.SetSettingText(true);
-            this.GetTextBox().Text = A_0;
-            this.textRun.Text(A_0);
+            this.GetTextBox().Text = text;
+            this.textRun.Text(text);
             this.SetSettingText(false);
         }
 
-        internal void OpenDropDown(bool A_0)
+        internal void OpenDropDown(bool syncSelection)
         {
-            // Rebuilds items from the data manager and, when A_0 is true, matches the selection to
+            // Rebuilds items from the data manager and, when syncSelection is true, matches the selection to
             // the text again. Most getters and selection methods call it first so the list
             // reflects current data. Skipped while the panel initializes or is in design mode, and
             // ResetTypedPrefix runs whenever the guard passes.
@@ -934,7 +934,7 @@ namespace C1.Win.C1InputPanel
                     {
                         this.RebuildItemList();
                     }
-                    if (A_0)
+                    if (syncSelection)
                     {
                         this.SyncSelectionWithText();
                     }
@@ -991,39 +991,39 @@ namespace C1.Win.C1InputPanel
             this.SetItemListValid(true);
         }
 
-        internal void SelectItem(InputOptionElement A_0, bool A_1)
+        internal void SelectItem(InputOptionElement item, bool close)
         {
-            this.CommitSelection(A_0, A_1, false);
+            this.CommitSelection(item, close, false);
         }
 
-        internal void CommitSelection(InputOptionElement A_0, bool A_1, bool A_2)
+        internal void CommitSelection(InputOptionElement item, bool close, bool commit)
         {
             this.OpenDropDown(false);
             if (!this.IsAutoCompletePending())
             {
                 this.ResetTypedPrefix();
             }
-            if (!object.ReferenceEquals(this.selectedItem, A_0))
+            if (!object.ReferenceEquals(this.selectedItem, item))
             {
                 InputComboBox inputComboBox = this.GetComboBox();
-                if (!object.ReferenceEquals(this.highlightedItem, A_0))
+                if (!object.ReferenceEquals(this.highlightedItem, item))
                 {
                     if (this.highlightedItem != null)
                     {
                         this.highlightedItem.SetExpanded(false);
                     }
-                    this.HighlightItem(A_0, true);
+                    this.HighlightItem(item, true);
                     inputComboBox.RaiseHighlightedIndexChanged();
                 }
-                this.selectedItem = A_0;
+                this.selectedItem = item;
                 this.SetTextFromSelection(false);
                 // Closing is requested only for a selection that is not a commit. A commit closes
                 // the list through CommitValue(true) instead.
-                this.UpdateTextFromSelection(A_1 && (!A_2), true);
+                this.UpdateTextFromSelection(close && (!commit), true);
                 inputComboBox.RaiseSelectedIndexChanged();
                 inputComboBox.CheckSelectedValueChanged();
                 inputComboBox.SyncDataPosition();
-                if (A_2)
+                if (commit)
                 {
                     this.CommitValue(true);
                 }
@@ -1032,14 +1032,14 @@ namespace C1.Win.C1InputPanel
             {
                 // Re-selecting the current item still restores its text if the user edited it. A
                 // null item restores empty text.
-                string text = (A_0 != null) ? A_0.Text() : string.Empty;
+                string text = (item != null) ? item.Text() : string.Empty;
                 if (this.GetTextBox().Text != text)
                 {
                     this.SetTextFromSelection(false);
-                    this.UpdateTextFromSelection(A_1 && (!A_2), true);
+                    this.UpdateTextFromSelection(close && (!commit), true);
                 }
                 // When the item is the same, the commit happens only if IsEditing() is true.
-                if (A_2 && this.IsEditing())
+                if (commit && this.IsEditing())
                 {
                     this.CommitValue(true);
                 }
@@ -1048,11 +1048,11 @@ namespace C1.Win.C1InputPanel
 
         internal void SyncSelectionWithText()
         {
-            InputOptionElement abq = this.selectedItem;
-            InputOptionElement abr = this.highlightedItem;
-            if (abr != null)
+            InputOptionElement previousSelectedItem = this.selectedItem;
+            InputOptionElement previousHighlightedItem = this.highlightedItem;
+            if (previousHighlightedItem != null)
             {
-                abr.SetExpanded(false);
+                previousHighlightedItem.SetExpanded(false);
                 this.highlightedItem = null;
             }
             string text = this.GetTextBox().Text;
@@ -1108,11 +1108,11 @@ namespace C1.Win.C1InputPanel
             }
             // Events fire only when the reference changed, and only after both fields hold their
             // final values. The highlighted change is raised before the selected change.
-            if (!object.ReferenceEquals(abr, this.highlightedItem))
+            if (!object.ReferenceEquals(previousHighlightedItem, this.highlightedItem))
             {
                 inputComboBox.RaiseHighlightedIndexChanged();
             }
-            if (!object.ReferenceEquals(abq, this.selectedItem))
+            if (!object.ReferenceEquals(previousSelectedItem, this.selectedItem))
             {
                 inputComboBox.RaiseSelectedIndexChanged();
                 inputComboBox.CheckSelectedValueChanged();
@@ -1120,23 +1120,23 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        internal void HighlightItem(InputOptionElement A_0, bool A_1)
+        internal void HighlightItem(InputOptionElement item, bool scrollIntoView)
         {
             if (this.highlightedItem != null)
             {
                 this.highlightedItem.SetExpanded(false);
             }
-            this.highlightedItem = A_0;
-            if (A_0 != null)
+            this.highlightedItem = item;
+            if (item != null)
             {
                 if (this.IsPopupVisible())
                 {
-                    if (A_1)
+                    if (scrollIntoView)
                     {
                         ScrollContent frameworkServices = this.GetDropDownContent().GetScrollContent();
-                        Rectangle r = A_0.GetBoundsIn(frameworkServices);
+                        Rectangle r = item.GetBoundsIn(frameworkServices);
                         ElementCollection arrangedItems = this.GetDropDownContent().GetItems();
-                        int index = arrangedItems.IndexOf(A_0);
+                        int index = arrangedItems.IndexOf(item);
                         // Walks back to the nearest visible element before the item. If it is a
                         // GroupHeaderElement, its bounds join the scroll target, so the header
                         // scrolls into view with the first item of its group. Hidden elements are
@@ -1144,27 +1144,27 @@ namespace C1.Win.C1InputPanel
                         while (index > 0)
                         {
                             index--;
-                            Element2 dt2 = arrangedItems.GetAt(index);
-                            if (dt2.IsVisible())
+                            Element2 previousElement = arrangedItems.GetAt(index);
+                            if (previousElement.IsVisible())
                             {
-                                if (!(dt2 is GroupHeaderElement))
+                                if (!(previousElement is GroupHeaderElement))
                                 {
                                     break;
                                 }
-                                r = Rectangle.Union(r, dt2.GetBoundsIn(frameworkServices));
+                                r = Rectangle.Union(r, previousElement.GetBoundsIn(frameworkServices));
                                 break;
                             }
                         }
-                        // Scrolls only while the popup is visible and A_1 is true. The item is
+                        // Scrolls only while the popup is visible and scrollIntoView is true. The item is
                         // still marked expanded below in every case.
                         frameworkServices.EnsureVisible(r);
                     }
                 }
-                A_0.SetExpanded(true);
+                item.SetExpanded(true);
             }
         }
 
-        private void UpdateTextFromSelection(bool A_0, bool A_1)
+        private void UpdateTextFromSelection(bool close, bool clearWhenNoSelection)
         {
             if (!this.IsTextFromSelection())
             {
@@ -1179,7 +1179,7 @@ namespace C1.Win.C1InputPanel
                         this.GetComponent().RaiseTextChanged();
                     }
                 }
-                else if (A_1 && (this.GetTextBox().Text != string.Empty))
+                else if (clearWhenNoSelection && (this.GetTextBox().Text != string.Empty))
                 {
                     this.SetDisplayText(string.Empty);
                     this.SetModified(true);
@@ -1187,7 +1187,7 @@ namespace C1.Win.C1InputPanel
                 }
             }
             // The close request runs even when IsTextFromSelection() skips the text update.
-            if (A_0)
+            if (close)
             {
                 this.CloseDropDown(true);
             }
@@ -1198,20 +1198,20 @@ namespace C1.Win.C1InputPanel
             this.typedPrefix = string.Empty;
         }
 
-        private InputOptionElement FindItem(string A_0, bool A_1)
+        private InputOptionElement FindItem(string prefix, bool fromSelection)
         {
-            if (!string.IsNullOrEmpty(A_0))
+            if (!string.IsNullOrEmpty(prefix))
             {
                 this.OpenDropDown(true);
                 int index = 0;
-                if (A_1 && (this.selectedItem != null))
+                if (fromSelection && (this.selectedItem != null))
                 {
                     index = this.items.IndexOf(this.selectedItem);
                 }
                 for (int i = index; i < this.items.Count; i++)
                 {
                     InputOptionElement a = this.items[i];
-                    if (string.Compare(a.Text(), 0, A_0, 0, A_0.Length, true) == 0)
+                    if (string.Compare(a.Text(), 0, prefix, 0, prefix.Length, true) == 0)
                     {
                         return a;
                     }
@@ -1222,19 +1222,19 @@ namespace C1.Win.C1InputPanel
 
         private bool TryAutoComplete()
         {
-            string A_ = this.GetTextBox().Text;
+            string typedText = this.GetTextBox().Text;
             // Searches from the current selection first, so repeated completion stays on the
             // current entry. It falls back to a search from the start of the list.
-            InputOptionElement item = this.FindItem(A_, true);
+            InputOptionElement item = this.FindItem(typedText, true);
             if (item == null)
             {
-                item = this.FindItem(A_, false);
+                item = this.FindItem(typedText, false);
             }
             if (item != null)
             {
                 // Selects the completed tail so the next keystroke replaces it. Typed "ap"
                 // completing to "Apple" selects from 2 for 3 characters, "ple".
-                int start = A_.Length;
+                int start = typedText.Length;
                 this.SelectItem(item, false);
                 this.GetTextBox().Select(start, this.GetTextBox().Text.Length - start);
                 return true;
@@ -1242,14 +1242,14 @@ namespace C1.Win.C1InputPanel
             return false;
         }
 
-        private void SelectByPrefix(string A_0)
+        private void SelectByPrefix(string prefix)
         {
-            InputOptionElement item = this.FindItem(A_0, false);
+            InputOptionElement item = this.FindItem(prefix, false);
             if (item != null)
             {
                 // The prefix is stored only when an item matches, so a keystroke that matches
                 // nothing is dropped from the search.
-                this.typedPrefix = A_0;
+                this.typedPrefix = prefix;
                 this.SetAutoCompletePending(true);
                 this.SelectItem(item, false);
                 this.SetAutoCompletePending(false);
@@ -1299,26 +1299,26 @@ namespace C1.Win.C1InputPanel
             return 0;
         }
 
-        internal InputOptionElement MoveItemBy(InputOptionElement A_0, int A_1)
+        internal InputOptionElement MoveItemBy(InputOptionElement item, int offset)
         {
             bool flag = false;
             if (this.items.Count > 0)
             {
-                // A step outside the list leaves the highlight unchanged and only marks A_0
+                // A step outside the list leaves the highlight unchanged and only marks item
                 // expanded again.
-                int index = this.items.IndexOf(A_0) + A_1;
+                int index = this.items.IndexOf(item) + offset;
                 if ((index >= 0) && (index < this.items.Count))
                 {
-                    A_0 = this.items[index];
-                    this.SetHighlightedItem(A_0);
+                    item = this.items[index];
+                    this.SetHighlightedItem(item);
                     flag = true;
                 }
             }
             if (!flag)
             {
-                A_0.SetExpanded(true);
+                item.SetExpanded(true);
             }
-            return A_0;
+            return item;
         }
 
         internal void SelectFirstItem()
@@ -1451,11 +1451,11 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        internal void HandleKeyDown(KeyEventArgs A_0)
+        internal void HandleKeyDown(KeyEventArgs e)
         {
-            if (A_0.Modifiers == Keys.None)
+            if (e.Modifiers == Keys.None)
             {
-                switch (A_0.KeyCode)
+                switch (e.KeyCode)
                 {
                     case Keys.Return:
                         this.UpdateTextFromSelection(false, false);
@@ -1468,45 +1468,45 @@ namespace C1.Win.C1InputPanel
                         {
                             this.CommitValue(true);
                         }
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.Escape:
                         this.SetPopupVisible(false);
                         this.OnInitialize();
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.F4:
                         this.SetPopupVisible(!this.IsPopupVisible());
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.Up:
                         this.SelectPreviousItem();
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.Down:
                         this.SelectNextItem();
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.PageUp:
                         this.PageUp();
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.PageDown:
                         this.PageDown();
-                        A_0.Handled = true;
+                        e.Handled = true;
                         break;
 
                     case Keys.Home:
                         if (!this.IsEditable())
                         {
                             this.SelectFirstItem();
-                            A_0.Handled = true;
+                            e.Handled = true;
                         }
                         break;
 
@@ -1514,41 +1514,41 @@ namespace C1.Win.C1InputPanel
                         if (!this.IsEditable())
                         {
                             this.SelectLastItem();
-                            A_0.Handled = true;
+                            e.Handled = true;
                         }
                         break;
                 }
             }
-            else if (A_0.Modifiers == Keys.Alt)
+            else if (e.Modifiers == Keys.Alt)
             {
                 if (this.IsPopupVisible())
                 {
-                    if (A_0.KeyCode == Keys.Up)
+                    if (e.KeyCode == Keys.Up)
                     {
                         this.SetPopupVisible(false);
-                        A_0.Handled = true;
+                        e.Handled = true;
                     }
                 }
-                else if (A_0.KeyCode == Keys.Down)
+                else if (e.KeyCode == Keys.Down)
                 {
                     this.SetOpenedByKeyboard(true);
                     this.SetPopupVisible(true);
                     this.SetOpenedByKeyboard(false);
-                    A_0.Handled = true;
+                    e.Handled = true;
                 }
             }
         }
 
-        internal void HandleKeyPress(KeyPressEventArgs A_0)
+        internal void HandleKeyPress(KeyPressEventArgs e)
         {
-            int keyChar = A_0.KeyChar;
+            int keyChar = e.KeyChar;
             // KeyChar 8 is Backspace. When it applies, it trims the typed prefix by one character
             // and re-searches. Trimming to empty goes back to the first item.
             if (keyChar != 8)
             {
                 if (keyChar == 0x263b)
                 {
-                    A_0.Handled = true;
+                    e.Handled = true;
                     return;
                 }
             }
@@ -1563,20 +1563,20 @@ namespace C1.Win.C1InputPanel
                 {
                     this.SelectByPrefix(this.typedPrefix);
                 }
-                A_0.Handled = true;
+                e.Handled = true;
                 return;
             }
             // Space opens the list only when no prefix has been typed. After a prefix exists,
             // space is a search character, as in "new york".
-            if (((A_0.KeyChar == ' ') && !this.IsEditable()) && (this.typedPrefix.Length == 0))
+            if (((e.KeyChar == ' ') && !this.IsEditable()) && (this.typedPrefix.Length == 0))
             {
                 if (!this.IsPopupVisible())
                 {
                     this.SetPopupVisible(true);
                 }
-                A_0.Handled = true;
+                e.Handled = true;
             }
-            else if (!this.IsReadOnly() && (A_0.KeyChar >= ' '))
+            else if (!this.IsReadOnly() && (e.KeyChar >= ' '))
             {
                 // When IsEditable() is true, the selected text is removed and the key is left unhandled,
                 // so the TextBox inserts the character itself.
@@ -1591,13 +1591,13 @@ namespace C1.Win.C1InputPanel
                 {
                     // When IsEditable() is false, a key never edits text directly; it extends the prefix
                     // and jumps to the first matching item.
-                    this.SelectByPrefix(this.typedPrefix + A_0.KeyChar.ToString());
-                    A_0.Handled = true;
+                    this.SelectByPrefix(this.typedPrefix + e.KeyChar.ToString());
+                    e.Handled = true;
                 }
             }
         }
 
-        public override void OnLeave(EventArgs A_0)
+        public override void OnLeave(EventArgs e)
         {
             if (!this.IsEditable())
             {
@@ -1614,9 +1614,9 @@ namespace C1.Win.C1InputPanel
             return this.autoCompleteMode;
         }
 
-        internal void SetAutoCompleteMode(InputAutoCompleteMode A_0)
+        internal void SetAutoCompleteMode(InputAutoCompleteMode value)
         {
-            if (this.autoCompleteMode != A_0)
+            if (this.autoCompleteMode != value)
             {
                 System.Windows.Forms.TextBox textBox = this.editor.GetTextBox();
                 // Suggest uses the TextBox's built-in autocomplete over autoCompleteSource; every
@@ -1629,7 +1629,7 @@ namespace C1.Win.C1InputPanel
                     textBox.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.None;
                     textBox.AutoCompleteCustomSource = null;
                 }
-                this.autoCompleteMode = A_0;
+                this.autoCompleteMode = value;
                 if (this.autoCompleteMode == InputAutoCompleteMode.Suggest)
                 {
                     textBox.AutoCompleteCustomSource = this.autoCompleteSource;
@@ -1648,9 +1648,9 @@ namespace C1.Win.C1InputPanel
         /// No range check. PageUp, PageDown, Ctrl+wheel and GetDropDownHeight all use this value
         /// directly.
         /// </summary>
-        internal void SetDropDownItemCount(int A_0)
+        internal void SetDropDownItemCount(int value)
         {
-            this.dropDownItemCount = A_0;
+            this.dropDownItemCount = value;
         }
 
         internal System.Windows.Forms.HorizontalAlignment GetTextAlignment()
@@ -1658,11 +1658,11 @@ namespace C1.Win.C1InputPanel
             return this.textAlignment;
         }
 
-        internal void SetTextAlignment(System.Windows.Forms.HorizontalAlignment A_0)
+        internal void SetTextAlignment(System.Windows.Forms.HorizontalAlignment value)
         {
-            if (this.textAlignment != A_0)
+            if (this.textAlignment != value)
             {
-                this.textAlignment = A_0;
+                this.textAlignment = value;
                 this.ResetStyleCache();
             }
         }
