@@ -25,8 +25,8 @@ namespace C1.Win.C1InputPanel
     protected HorizontalStack arrowCell;
     protected HorizontalStack arrowElement;
 
-    internal InputMenuElement(InputMenu A_0)
-      : base(A_0)
+    internal InputMenuElement(InputMenu owner)
+      : base(owner)
     {
     }
 
@@ -100,12 +100,12 @@ namespace C1.Win.C1InputPanel
       return this.textElement.Text();
     }
 
-    internal void SetText(string A_0)
+    internal void SetText(string value)
     {
-      this.textElement.Text(A_0);
-      // A_0 must not be null. The text cell is shown only for non-empty text.
+      this.textElement.Text(value);
+      // value must not be null. The text cell is shown only for non-empty text.
       if (!this.IsMenuLayout())
-        this.textCell.SetVisible(A_0.Length > 0);
+        this.textCell.SetVisible(value.Length > 0);
       this.RequestLayout();
     }
 
@@ -114,14 +114,14 @@ namespace C1.Win.C1InputPanel
       return this.imageElement.GetImage();
     }
 
-    internal void SetImage(Image A_0)
+    internal void SetImage(Image value)
     {
       // A null image hides the image cell.
-      if (this.imageElement.GetImage() == A_0)
+      if (this.imageElement.GetImage() == value)
         return;
-      this.imageElement.SetImage(A_0);
+      this.imageElement.SetImage(value);
       if (!this.IsMenuLayout())
-        this.imageCell.SetVisible(A_0 != null);
+        this.imageCell.SetVisible(value != null);
       this.RequestLayout();
     }
 
@@ -130,11 +130,11 @@ namespace C1.Win.C1InputPanel
       return this.customImage;
     }
 
-    internal void SetCustomImage(Image A_0)
+    internal void SetCustomImage(Image value)
     {
-      if (object.ReferenceEquals((object) this.customImage, (object) A_0))
+      if (object.ReferenceEquals((object) this.customImage, (object) value))
         return;
-      this.customImage = A_0;
+      this.customImage = value;
       this.ResetStyleCache();
     }
 
@@ -143,15 +143,15 @@ namespace C1.Win.C1InputPanel
       return this.imageIndex;
     }
 
-    internal void SetImageIndex(int A_0)
+    internal void SetImageIndex(int value)
     {
-      if (A_0 == this.imageIndex)
+      if (value == this.imageIndex)
         return;
       // Index and key exclude each other. A non-negative index clears the key, while a negative
       // index leaves it as it is.
-      if (A_0 >= 0)
+      if (value >= 0)
         this.imageKey = string.Empty;
-      this.imageIndex = A_0;
+      this.imageIndex = value;
       this.ResetStyleCache();
     }
 
@@ -160,15 +160,15 @@ namespace C1.Win.C1InputPanel
       return this.imageKey;
     }
 
-    internal void SetImageKey(string A_0)
+    internal void SetImageKey(string value)
     {
-      if (!(A_0 != this.imageKey))
+      if (!(value != this.imageKey))
         return;
-      // A_0 must not be null. A non-empty key resets the index to -1, and an empty key leaves it
+      // value must not be null. A non-empty key resets the index to -1, and an empty key leaves it
       // unchanged.
-      if (A_0.Length > 0)
+      if (value.Length > 0)
         this.imageIndex = -1;
-      this.imageKey = A_0;
+      this.imageKey = value;
       this.ResetStyleCache();
     }
 
@@ -177,11 +177,11 @@ namespace C1.Win.C1InputPanel
       return this.imageSize;
     }
 
-    internal void SetImageSize(Size A_0)
+    internal void SetImageSize(Size value)
     {
-      if (this.imageSize.Width == A_0.Width && this.imageSize.Height == A_0.Height)
+      if (this.imageSize.Width == value.Width && this.imageSize.Height == value.Height)
         return;
-      this.imageSize = A_0;
+      this.imageSize = value;
       this.ResetStyleCache();
     }
 
@@ -190,11 +190,11 @@ namespace C1.Win.C1InputPanel
       return this.imageAlignment;
     }
 
-    internal void SetImageAlignment(InputImageAlignment A_0)
+    internal void SetImageAlignment(InputImageAlignment value)
     {
-      if (this.imageAlignment == A_0)
+      if (this.imageAlignment == value)
         return;
-      this.imageAlignment = A_0;
+      this.imageAlignment = value;
       this.ResetStyleCache();
     }
 
@@ -203,11 +203,11 @@ namespace C1.Win.C1InputPanel
       return this.imageScaling;
     }
 
-    internal void SetImageScaling(InputImageScaling A_0)
+    internal void SetImageScaling(InputImageScaling value)
     {
-      if (this.imageScaling == A_0)
+      if (this.imageScaling == value)
         return;
-      this.imageScaling = A_0;
+      this.imageScaling = value;
       this.ResetStyleCache();
     }
 
@@ -279,24 +279,24 @@ namespace C1.Win.C1InputPanel
       return new InputPanelNavigator(this);
     }
 
-    internal override void ApplyStyle(VisualStyleTheme A_0)
+    internal override void ApplyStyle(VisualStyleTheme theme)
     {
       // The image is resolved before styling so that the branch below can rescale it.
       this.SetImage(this.ResolveImage(this.GetCustomImage(), this.GetImageIndex(), this.GetImageKey()));
       InputStyle style = this.GetComponent().Style;
-      this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.OuterElement)));
+      this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.OuterElement)));
       if (this.IsInMenu())
       {
         this.OnPopupHidden();
-        this.GetPanel().SetStyle(A_0.GetMenuStyle(MenuStyles.ItemInner));
-        this.dockPanel.SetStyle(A_0.GetCoreStyle(CoreStyles.OuterElement));
-        this.imageCell.SetStyle(A_0.GetMenuStyle(MenuStyles.ItemImageCell));
+        this.GetPanel().SetStyle(theme.GetMenuStyle(MenuStyles.ItemInner));
+        this.dockPanel.SetStyle(theme.GetCoreStyle(CoreStyles.OuterElement));
+        this.imageCell.SetStyle(theme.GetMenuStyle(MenuStyles.ItemImageCell));
         // Fixed 25x24 cell. The image is scaled to 16x16 once the styles are set.
         this.imageCell.SetSize(new Size(25, 24));
-        this.textCell.SetStyle(A_0.GetMenuStyle(MenuStyles.ItemTextCell));
-        this.textElement.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.InnerText)));
-        this.arrowCell.SetStyle(A_0.GetMenuStyle(MenuStyles.ItemArrowCell));
-        TextStyle textStyle = A_0.GetMenuStyle(MenuStyles.ArrowElement);
+        this.textCell.SetStyle(theme.GetMenuStyle(MenuStyles.ItemTextCell));
+        this.textElement.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.InnerText)));
+        this.arrowCell.SetStyle(theme.GetMenuStyle(MenuStyles.ItemArrowCell));
+        TextStyle textStyle = theme.GetMenuStyle(MenuStyles.ArrowElement);
         this.arrowElement.SetStyle(textStyle);
         // The arrow element takes the size of the arrow image.
         this.arrowElement.SetSize(textStyle.Image().Size);
@@ -305,20 +305,20 @@ namespace C1.Win.C1InputPanel
       else
       {
         this.ApplyDefaultMargin();
-        TextStyle textStyle = A_0.GetMenuStyle(MenuStyles.DropDownElement);
+        TextStyle textStyle = theme.GetMenuStyle(MenuStyles.DropDownElement);
         this.GetPanel().SetStyle(textStyle);
-        this.dockPanel.SetStyle(A_0.GetMenuStyle(MenuStyles.DockPanel));
-        this.imageCell.SetStyle(A_0.GetMenuStyle(MenuStyles.ImageCell));
-        this.textCell.SetStyle(A_0.GetMenuStyle(MenuStyles.TextCell));
-        this.textElement.SetStyle(style.CreateElement(A_0, (InputElement) this, false));
-        this.arrowCell.SetStyle(A_0.GetComboBoxStyle(ComboBoxStyles.DropDownCell));
+        this.dockPanel.SetStyle(theme.GetMenuStyle(MenuStyles.DockPanel));
+        this.imageCell.SetStyle(theme.GetMenuStyle(MenuStyles.ImageCell));
+        this.textCell.SetStyle(theme.GetMenuStyle(MenuStyles.TextCell));
+        this.textElement.SetStyle(style.CreateElement(theme, (InputElement) this, false));
+        this.arrowCell.SetStyle(theme.GetComboBoxStyle(ComboBoxStyles.DropDownCell));
         // The drop-down arrow cell is a fixed 16 px wide.
         this.arrowCell.SetWidth(16);
-        textStyle = A_0.GetMenuStyle(MenuStyles.DropDownArrow);
+        textStyle = theme.GetMenuStyle(MenuStyles.DropDownArrow);
         this.arrowElement.SetStyle(textStyle);
         this.arrowElement.SetSize(textStyle.Image().Size);
       }
-      this.imageElement.Apply(A_0);
+      this.imageElement.Apply(theme);
     }
 
     internal override void UpdateLayout()
@@ -328,36 +328,36 @@ namespace C1.Win.C1InputPanel
       this.SetHovered(this.GetPanel().IsHovered());
     }
 
-    protected override void OnStateChanged(Element2.ElementState A_0)
+    protected override void OnStateChanged(Element2.ElementState previousState)
     {
-      if (this.IsMenuLayout() && !this.GetComponent().Initializing && this.IsHovered() ^ (A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
+      if (this.IsMenuLayout() && !this.GetComponent().Initializing && this.IsHovered() ^ (previousState & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
         this.imageCell.SetStateFlag(Element2.ElementState.Hovered, this.IsHovered(), false);
     }
 
-    internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
+    internal override void DrawFocusRectangle(Graphics g, C1InputPanel panel)
     {
       if (this.IsMenuLayout())
         return;
-      Rectangle focusBounds = A_1.GetElementBounds(this.dockPanel);
-      Rectangle rectangle = A_1.GetElementBounds(this.textCell);
+      Rectangle focusBounds = panel.GetElementBounds(this.dockPanel);
+      Rectangle rectangle = panel.GetElementBounds(this.textCell);
       // Spans from the dock panel's left to 3 px past the text cell, then shrinks by 2 px per
       // side. For example, dock X 0 and text X 25, W 60 give width 88, which becomes 84 at X 2.
       focusBounds.Width = rectangle.X - focusBounds.X + rectangle.Width + 3;
       focusBounds.Inflate(-2, -2);
-      ControlPaint.DrawFocusRectangle(A_0, focusBounds, Color.Black, Color.White);
+      ControlPaint.DrawFocusRectangle(g, focusBounds, Color.Black, Color.White);
     }
 
-    public override void OnGotFocus2(EventArgs A_0)
+    public override void OnGotFocus2(EventArgs e)
     {
       this.SetDropDownOpen(true);
-      base.OnGotFocus2(A_0);
+      base.OnGotFocus2(e);
       // While the popup is suspended, no focus events are raised to the component.
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
         return;
       this.GetComponent().RaiseGotFocus();
     }
 
-    public override void OnLostFocus(EventArgs A_0)
+    public override void OnLostFocus(EventArgs e)
     {
       this.SetDropDownOpen(false);
       if (this.GetPopup() != null && this.GetPopup().GetSuspended())
@@ -365,12 +365,12 @@ namespace C1.Win.C1InputPanel
       this.GetComponent().RaiseLostFocus();
     }
 
-    public override bool OnPreviewKey(Keys A_0)
+    public override bool OnPreviewKey(Keys keyData)
     {
       // Return is claimed so that the KeyDown handler can open the item.
-      if (A_0 == Keys.Return)
+      if (keyData == Keys.Return)
         return true;
-      return base.OnPreviewKey(A_0);
+      return base.OnPreviewKey(keyData);
     }
 
     /// <summary>
@@ -382,25 +382,25 @@ namespace C1.Win.C1InputPanel
       return keyData == (Keys.Alt | Keys.Down) || base.IsInputKey(keyData);
     }
 
-    public override void OnKeyDown2(KeyEventArgs A_0)
+    public override void OnKeyDown2(KeyEventArgs e)
     {
-      this.GetComponent().RaiseKeyDown(A_0);
-      if (A_0.Handled)
+      this.GetComponent().RaiseKeyDown(e);
+      if (e.Handled)
         return;
-      this.HandleOpenKey(A_0);
+      this.HandleOpenKey(e);
     }
 
-    public override void OnKeyUp2(KeyEventArgs A_0)
+    public override void OnKeyUp2(KeyEventArgs e)
     {
-      this.GetComponent().RaiseKeyUp(A_0);
-      if (A_0.Handled)
+      this.GetComponent().RaiseKeyUp(e);
+      if (e.Handled)
         return;
-      this.HandleNavigationKey(A_0);
+      this.HandleNavigationKey(e);
     }
 
-    public override void OnKeyPress2(KeyPressEventArgs A_0)
+    public override void OnKeyPress2(KeyPressEventArgs e)
     {
-      this.GetComponent().RaiseKeyPress(A_0);
+      this.GetComponent().RaiseKeyPress(e);
     }
 
     internal MenuItemsPanel GetDropDownElement()
@@ -413,37 +413,37 @@ namespace C1.Win.C1InputPanel
       return (InputPanelNavigator) this.GetPopup();
     }
 
-    internal virtual void SetDropDownOpen(bool A_0)
+    internal virtual void SetDropDownOpen(bool open)
     {
-      this.GetPanel().SetHovered(A_0);
+      this.GetPanel().SetHovered(open);
     }
 
-    protected virtual void HandleOpenKey(KeyEventArgs A_0)
+    protected virtual void HandleOpenKey(KeyEventArgs e)
     {
       // Only exact Return, Space, F4 or Alt+Down open the item, so Shift+Return does nothing here.
-      if (A_0.KeyData != Keys.Return && A_0.KeyData != Keys.Space && (A_0.KeyData != Keys.F4 && (A_0.KeyCode != Keys.Down || A_0.Modifiers != Keys.Alt)))
+      if (e.KeyData != Keys.Return && e.KeyData != Keys.Space && (e.KeyData != Keys.F4 && (e.KeyCode != Keys.Down || e.Modifiers != Keys.Alt)))
         return;
       this.GetPanel().PerformClick();
-      A_0.Handled = true;
+      e.Handled = true;
     }
 
     /// <summary>
     /// Empty hook for subclasses.
     /// </summary>
-    protected virtual void HandleNavigationKey(KeyEventArgs A_0)
+    protected virtual void HandleNavigationKey(KeyEventArgs e)
     {
     }
 
-    internal override bool MatchMnemonic(char A_0)
+    internal override bool MatchMnemonic(char charCode)
     {
       // Matches only when visible and enabled in the tree, using the &-prefixed character in the
       // text.
       if (this.IsVisibleInTree() && this.IsEnabledInTree())
-        return System.Windows.Forms.Control.IsMnemonic(A_0, this.GetText());
+        return System.Windows.Forms.Control.IsMnemonic(charCode, this.GetText());
       return false;
     }
 
-    internal override bool ProcessMnemonic(char A_0)
+    internal override bool ProcessMnemonic(char charCode)
     {
       // Always reports the mnemonic as handled.
       this.GetPanel().PerformClick();

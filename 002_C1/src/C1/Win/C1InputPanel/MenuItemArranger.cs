@@ -2,8 +2,8 @@ namespace C1.Win.C1InputPanel
 {
   internal class MenuItemArranger : InputPanelButtonState
   {
-    internal MenuItemArranger(InputMenuElement A_0)
-      : base(A_0)
+    internal MenuItemArranger(InputMenuElement owner)
+      : base(owner)
     {
     }
 

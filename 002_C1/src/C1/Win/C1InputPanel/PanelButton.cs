@@ -58,21 +58,21 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		protected override void OnStateChanged(Element2.ElementState A_0)
+		protected override void OnStateChanged(Element2.ElementState previousState)
 		{
 			// The owner is updated only when the current pressed or hovered flag differs from the
-			// one in A_0, so other state changes cause no refresh or relayout.
+			// one in previousState, so other state changes cause no refresh or relayout.
 			if (owner != null)
 			{
 				// capture has changed
-				if (IsPressed() ^ (((A_0 & Element2.ElementState.Pressed) == Element2.ElementState.Pressed)))
+				if (IsPressed() ^ (((previousState & Element2.ElementState.Pressed) == Element2.ElementState.Pressed)))
 				{
 					owner.SetPressed(IsPressed());
 					owner.RefreshMenu();
 				}
 
 				// hot has changed
-				if (IsHovered() ^ (((A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
+				if (IsHovered() ^ (((previousState & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)))
 				{
 					owner.SetHovered(IsHovered());
 					owner.UpdateLayout();

@@ -12,9 +12,9 @@ namespace C1.Win.C1InputPanel
   {
     private PanelElement panelElement;
 
-    internal PanelLayoutRenderer(PanelElement A_0)
+    internal PanelLayoutRenderer(PanelElement owner)
     {
-      this.panelElement = A_0;
+      this.panelElement = owner;
       this.SetHitTestable(true);
     }
 
@@ -22,18 +22,18 @@ namespace C1.Win.C1InputPanel
     /// Layout runs only when flagged. The order matters: items are positioned first, AlignRowItems
     /// then reads those positions, and only then is the flag cleared.
     /// </summary>
-    public override void OnRender(Graphics A_0)
+    public override void OnRender(Graphics g)
     {
       if (!this.NeedsLayout())
         return;
-      this.PaintChildren(A_0);
+      this.PaintChildren(g);
       this.AlignRowItems();
       this.MarkLayoutRequired(false);
     }
 
-    public override void PaintSelf(Graphics A_0, Rectangle A_1)
+    public override void PaintSelf(Graphics g, Rectangle clippingBounds)
     {
-      base.PaintSelf(A_0, A_1);
+      base.PaintSelf(g, clippingBounds);
       C1InputPanel controller = this.panelElement.Panel();
       int frameThickness = controller.errorFrameThicknessValue;
       if (!controller.Visible || controller.InDesignMode || frameThickness == 0)
@@ -49,12 +49,12 @@ namespace C1.Win.C1InputPanel
         {
           Rectangle rectangle = element.GetElement().GetBoundsIn((Element2) null);
           rectangle.Inflate(frameThickness, frameThickness);
-          frameStyle.Draw(A_0, (Element2) null, (object) null, rectangle);
+          frameStyle.Draw(g, (Element2) null, (object) null, rectangle);
         }
       }
     }
 
-    protected override void PaintChildren(Graphics A_0)
+    protected override void PaintChildren(Graphics g)
     {
       // The style's minimum size doubles as spacing. Its width separates items in a row, and its
       // height separates rows.
@@ -116,7 +116,7 @@ namespace C1.Win.C1InputPanel
           }
           first = false;
           if (item.NeedsLayout())
-            item.OnRender(A_0);
+            item.OnRender(g);
           item.SetLocation(point);
           maxBottom = Math.Max(maxBottom, point.Y + item.Height());
           rowBottom = Math.Max(rowBottom, point.Y + item.Height());
@@ -191,14 +191,14 @@ namespace C1.Win.C1InputPanel
           if (headerWidth < 0)
             headerWidth = bounds.Width;
           element.SetWidth(headerWidth);
-          element.OnRender(A_0);
+          element.OnRender(g);
         }
       }
       // Widening the headers can change the content size, so it is measured again before the final
       // render of every child.
       this.MeasureChildren();
       foreach (Element2 child in this.Children())
-        child.OnRender(A_0);
+        child.OnRender(g);
     }
 
     /// <summary>
@@ -289,15 +289,15 @@ namespace C1.Win.C1InputPanel
     }
 
     /// <summary>
-    /// True when the first child after A_1 that is not collapsed (any child in design mode) is a
+    /// True when the first child after currentIndex that is not collapsed (any child in design mode) is a
     /// group header. False when no such child exists.
     /// </summary>
-    private static bool IsNextVisibleGroupHeader(ElementCollection A_0, int A_1, bool A_2)
+    private static bool IsNextVisibleGroupHeader(ElementCollection children, int currentIndex, bool inDesignMode)
     {
-      for (int index = A_1 + 1; index < A_0.Count; ++index)
+      for (int index = currentIndex + 1; index < children.Count; ++index)
       {
-        InputElement element = (InputElement) A_0.GetAt(index);
-        if (A_2 || element.GetComponent().Visibility != Visibility.Collapsed)
+        InputElement element = (InputElement) children.GetAt(index);
+        if (inDesignMode || element.GetComponent().Visibility != Visibility.Collapsed)
           return element is GroupHeaderElement;
       }
       return false;
