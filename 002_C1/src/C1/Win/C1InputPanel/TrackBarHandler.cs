@@ -30,8 +30,8 @@ namespace C1.Win.C1InputPanel
 			stepFrequency = 1,
 			tickFrequency = 5;
 
-		internal TrackBarHandler(InputTrackBar A_0) :
-			base(A_0)
+		internal TrackBarHandler(InputTrackBar owner) :
+			base(owner)
 		{
 		}
 
@@ -84,13 +84,13 @@ namespace C1.Win.C1InputPanel
 		/// While initializing only the orientation flips. Otherwise both alignments and the size
 		/// are swapped so the bar turns in place, e.g. a 150 x 30 bar becomes 30 x 150.
 		/// </summary>
-		internal void SetOrientation(Orientation A_0)
+		internal void SetOrientation(Orientation orientation)
 		{
-			if (this.Orientation != A_0)
+			if (this.Orientation != orientation)
 			{
 				if (this.GetComponent().Initializing)
 				{
-					base.Orientation = A_0;
+					base.Orientation = orientation;
 				}
 				else
 				{
@@ -104,7 +104,7 @@ namespace C1.Win.C1InputPanel
 						_ix = Width,
 						_iy = Height;
 
-					base.Orientation = A_0;
+					base.Orientation = orientation;
 
 					_inputStyle.HorizontalAlignment(_vcla);
 					_inputStyle.VerticalAlignment(_hcla);
@@ -127,10 +127,10 @@ namespace C1.Win.C1InputPanel
 			return this.plusButton.InitialDelay();
 		}
 
-		internal void SetInterval(int A_0)
+		internal void SetInterval(int initialDelay)
 		{
-			this.minusButton.InitialDelay(A_0);
-			this.plusButton.InitialDelay(A_0);
+			this.minusButton.InitialDelay(initialDelay);
+			this.plusButton.InitialDelay(initialDelay);
 		}
 
 		internal int GetDelay()
@@ -138,10 +138,10 @@ namespace C1.Win.C1InputPanel
 			return this.plusButton.Interval();
 		}
 
-		internal void SetDelay(int A_0)
+		internal void SetDelay(int interval)
 		{
-			this.minusButton.Interval(A_0);
-			this.plusButton.Interval(A_0);
+			this.minusButton.Interval(interval);
+			this.plusButton.Interval(interval);
 		}
 
 		internal int GetValue() { return this.value; }
@@ -149,19 +149,19 @@ namespace C1.Win.C1InputPanel
 		/// No-op when unchanged, so nothing is laid out or notified. Out-of-range values go to the
 		/// InputUtil checks before the value is stored.
 		/// </summary>
-		internal void SetValue(int A_0)
+		internal void SetValue(int newValue)
 		{
-			if (this.value != A_0)
+			if (this.value != newValue)
 			{
-				if (A_0 < this.minimum)
+				if (newValue < this.minimum)
 				{
-					InputUtil.ConstraintGE(A_0, this.minimum, "InputTrackBar.Value");
+					InputUtil.ConstraintGE(newValue, this.minimum, "InputTrackBar.Value");
 				}
-				if (A_0 > this.maximum)
+				if (newValue > this.maximum)
 				{
-					InputUtil.ConstraintLE(A_0, this.maximum, "InputTrackBar.Value");
+					InputUtil.ConstraintLE(newValue, this.maximum, "InputTrackBar.Value");
 				}
-				this.value = A_0;
+				this.value = newValue;
 				this.RequestLayout();
 				this.GetTrackBar().NotifyValueChanged();
 			}
@@ -173,18 +173,18 @@ namespace C1.Win.C1InputPanel
 		/// its range check sees the new bounds. E.g. range 0..10 with value 3, then SetMinimum(12),
 		/// gives 12..12 with value 12.
 		/// </summary>
-		internal void SetMinimum(int A_0)
+		internal void SetMinimum(int newMinimum)
 		{
-			if (this.minimum != A_0)
+			if (this.minimum != newMinimum)
 			{
-				this.minimum = A_0;
-				if (this.maximum < A_0)
+				this.minimum = newMinimum;
+				if (this.maximum < newMinimum)
 				{
-					this.maximum = A_0;
+					this.maximum = newMinimum;
 				}
-				if (this.value < A_0)
+				if (this.value < newMinimum)
 				{
-					this.SetValue(A_0);
+					this.SetValue(newMinimum);
 				}
 				else
 				{
@@ -198,18 +198,18 @@ namespace C1.Win.C1InputPanel
 		/// Mirror of SetMinimum: the minimum follows down and a larger value is pulled down to the
 		/// new maximum.
 		/// </summary>
-		internal void SetMaximum(int A_0)
+		internal void SetMaximum(int newMaximum)
 		{
-			if (this.maximum != A_0)
+			if (this.maximum != newMaximum)
 			{
-				this.maximum = A_0;
-				if (this.minimum > A_0)
+				this.maximum = newMaximum;
+				if (this.minimum > newMaximum)
 				{
-					this.minimum = A_0;
+					this.minimum = newMaximum;
 				}
-				if (this.value > A_0)
+				if (this.value > newMaximum)
 				{
-					this.SetValue(A_0);
+					this.SetValue(newMaximum);
 				}
 				else
 				{
@@ -223,15 +223,15 @@ namespace C1.Win.C1InputPanel
 		/// Must be positive because the stepping methods divide by it. No layout is requested
 		/// because stepping does not change drawing.
 		/// </summary>
-		internal void SetStepFrequency(int A_0)
+		internal void SetStepFrequency(int newStepFrequency)
 		{
-			if (this.stepFrequency != A_0)
+			if (this.stepFrequency != newStepFrequency)
 			{
-				if (A_0 <= 0)
+				if (newStepFrequency <= 0)
 				{
 					InputUtil.ConstraintPositive("InputTrackBar.StepFrequency");
 				}
-				this.stepFrequency = A_0;
+				this.stepFrequency = newStepFrequency;
 			}
 		}
 
@@ -239,15 +239,15 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// Zero is allowed and turns tick drawing off.
 		/// </summary>
-		internal void SetTickFrequency(int A_0)
+		internal void SetTickFrequency(int newTickFrequency)
 		{
-			if (this.tickFrequency != A_0)
+			if (this.tickFrequency != newTickFrequency)
 			{
-				if (A_0 < 0)
+				if (newTickFrequency < 0)
 				{
-					InputUtil.ConstraintGE(A_0, 0, "InputTrackBar.TickFrequency");
+					InputUtil.ConstraintGE(newTickFrequency, 0, "InputTrackBar.TickFrequency");
 				}
-				this.tickFrequency = A_0;
+				this.tickFrequency = newTickFrequency;
 				this.RequestLayout();
 			}
 		}
@@ -302,11 +302,11 @@ namespace C1.Win.C1InputPanel
 			return (this.dockPanel.IsWidthAuto() ? -1 : this.dockPanel.Width());
 		}
 
-		internal override void SetElementWidth(int A_0)
+		internal override void SetElementWidth(int width)
 		{
-			if (this.GetElementWidth() != A_0)
+			if (this.GetElementWidth() != width)
 			{
-				this.dockPanel.SetWidth(A_0);
+				this.dockPanel.SetWidth(width);
 				this.ResetStyleCache();
 			}
 		}
@@ -316,11 +316,11 @@ namespace C1.Win.C1InputPanel
 			return (this.dockPanel.IsHeightAuto() ? -1 : this.dockPanel.Height());
 		}
 
-		internal override void SetElementHeight(int A_0)
+		internal override void SetElementHeight(int height)
 		{
-			if (this.GetElementHeight() != A_0)
+			if (this.GetElementHeight() != height)
 			{
-				this.dockPanel.SetHeight(A_0);
+				this.dockPanel.SetHeight(height);
 				this.ResetStyleCache();
 			}
 		}
@@ -335,40 +335,40 @@ namespace C1.Win.C1InputPanel
 			return this.slider;
 		}
 
-		internal override void ApplyStyle(VisualStyleTheme A_0)
+		internal override void ApplyStyle(VisualStyleTheme theme)
 		{
 			InputStyle _inputStyle = GetComponent().Style;
 
-			this.minusButton.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.MinusButton));
+			this.minusButton.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.MinusButton));
 			// Buttons are 2 px larger than the style size in each direction. The plus button
 			// reuses the minus button's size.
 			Size _btnSize = minusButton.Style.Image.Size;
 			_btnSize.Width += 2;
 			_btnSize.Height += 2;
 			minusButton.SetSize(_btnSize);
-			plusButton.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.PlusButton));
+			plusButton.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.PlusButton));
 			plusButton.SetSize(_btnSize);
 
 			if (this.Orientation == System.Windows.Forms.Orientation.Horizontal)
 			{
-				this.SetStyle(_inputStyle.ReadStyleFrom(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalBar)));
+				this.SetStyle(_inputStyle.ReadStyleFrom(theme.GetTrackBarStyle(TrackBarStyles.HorizontalBar)));
 
-				this.dockPanel.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalDockPanel));
-				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalSlider).Clone());
+				this.dockPanel.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.HorizontalDockPanel));
+				this.slider.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.HorizontalSlider).Clone());
 				this.slider.SetHeight(slider.Style.Image.Height);
 
-				this.thumb.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.HorizontalThumb));
+				this.thumb.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.HorizontalThumb));
 				this.thumb.SetSize(this.thumb.Style.Image.Size);
 			}
 			else
 			{
-				this.SetStyle(_inputStyle.ReadStyleFrom(A_0.GetTrackBarStyle(TrackBarStyles.VerticalBar)));
+				this.SetStyle(_inputStyle.ReadStyleFrom(theme.GetTrackBarStyle(TrackBarStyles.VerticalBar)));
 
-				this.dockPanel.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalDockPanel));
-				this.slider.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalSlider).Clone());
+				this.dockPanel.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.VerticalDockPanel));
+				this.slider.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.VerticalSlider).Clone());
 				this.slider.SetWidth(this.slider.Style.Image.Width);
 
-				this.thumb.SetStyle(A_0.GetTrackBarStyle(TrackBarStyles.VerticalThumb));
+				this.thumb.SetStyle(theme.GetTrackBarStyle(TrackBarStyles.VerticalThumb));
 				this.thumb.SetSize(this.thumb.Style.Image.Size);
 			}
 
@@ -380,7 +380,7 @@ namespace C1.Win.C1InputPanel
 		/// 100 px of free travel, range 0..10 and value 3 give a left padding of 30. Vertically the
 		/// offset is measured from the maximum, so the maximum is at the top.
 		/// </summary>
-		public override void Paint(Graphics A_0, Rectangle A_1)
+		public override void Paint(Graphics graphics, Rectangle clippingBounds)
 		{
 			double _bound = maximum - minimum;
 			double _trackW;
@@ -416,11 +416,11 @@ namespace C1.Win.C1InputPanel
 					{
 						_fcw = _fcw.Parent();
 					}
-					_fcw.OnRender(A_0);
+					_fcw.OnRender(graphics);
 				}
 			}
 
-			base.Paint(A_0, A_1);
+			base.Paint(graphics, clippingBounds);
 
 			// Show ticks...
 
@@ -469,7 +469,7 @@ namespace C1.Win.C1InputPanel
 								// A tick under the thumb is not drawn.
 								if (!_sliderRect.Contains(X, _center))
 								{
-									A_0.DrawImage(_tickImg, X, Y, _tickW, _tickH);
+									graphics.DrawImage(_tickImg, X, Y, _tickW, _tickH);
 								}
 
 								i += tickFrequency;
@@ -497,7 +497,7 @@ namespace C1.Win.C1InputPanel
 
 								if (!_sliderRect.Contains(_center, Y))
 								{
-									A_0.DrawImage(_tickImg, X, Y, _tickW, _tickH);
+									graphics.DrawImage(_tickImg, X, Y, _tickW, _tickH);
 								}
 
 								i += tickFrequency;
@@ -508,24 +508,24 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal override void DrawFocusRectangle(Graphics A_0, C1InputPanel A_1)
+		internal override void DrawFocusRectangle(Graphics graphics, C1InputPanel panel)
 		{
-			Color _borderClr = A_1.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor,
-						_bgClr = A_1.XInputPanel.Style().GetCoreStyle(CoreStyles.InputPanel).FillColor;
+			Color _borderClr = panel.XInputPanel.Style().GetCoreStyle(CoreStyles.OuterText).ForeColor,
+						_bgClr = panel.XInputPanel.Style().GetCoreStyle(CoreStyles.InputPanel).FillColor;
 
-			Rectangle _focusR = A_1.GetElementBounds(this.dockPanel);
+			Rectangle _focusR = panel.GetElementBounds(this.dockPanel);
 			// Drawn 2 px outside the dock panel. OnLostFocus invalidates the same inflated
 			// rectangle, so both must change together.
 			_focusR.Inflate(2, 2);
 
-			ControlPaint.DrawFocusRectangle(A_0, _focusR, _borderClr, _bgClr);
+			ControlPaint.DrawFocusRectangle(graphics, _focusR, _borderClr, _bgClr);
 		}
 
-		public override bool IsInputKey(Keys A_0)
+		public override bool IsInputKey(Keys keyData)
 		{
 			// Claims the arrow, Home, End and page keys for the track bar. Other keys go to the
 			// base handling.
-			switch (A_0)
+			switch (keyData)
 			{
 				case Keys.Left:
 				case Keys.Right:
@@ -538,19 +538,19 @@ namespace C1.Win.C1InputPanel
 					return true;
 			}
 
-			return base.IsInputKey(A_0);
+			return base.IsInputKey(keyData);
 		}
 
-		public override void OnEnter(EventArgs A_0)
+		public override void OnEnter(EventArgs e)
 		{
 			this.thumb.SetHovered(true);
 
-			base.OnGotFocus(A_0);
+			base.OnGotFocus(e);
 
 			this.GetComponent().RaiseGotFocus();
 		}
 
-		public override void OnLeave(EventArgs A_0)
+		public override void OnLeave(EventArgs e)
 		{
 			this.thumb.SetHovered(false);
 
@@ -565,67 +565,67 @@ namespace C1.Win.C1InputPanel
 			GetComponent().RaiseLostFocus();
 		}
 
-		public override void OnKeyDown(KeyEventArgs A_0)
+		public override void OnKeyDown(KeyEventArgs e)
 		{
 			// Forwarded first. If that marks the key handled, no stepping happens.
-			this.GetComponent().RaiseKeyDown(A_0);
+			this.GetComponent().RaiseKeyDown(e);
 
-			if (!A_0.Handled)
+			if (!e.Handled)
 			{
 				// KeyData includes modifiers, so Shift+Left and the like match no case.
-				switch (A_0.KeyData)
+				switch (e.KeyData)
 				{
 					case Keys.Left:
 					case Keys.Down:
 						this.DecrementSmall();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 					case Keys.Up:
 					case Keys.Right:
 						this.IncrementSmall();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 					case Keys.PageDown:
 						this.DecrementLarge();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 					case Keys.PageUp:
 						this.IncrementLarge();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 					case Keys.Home:
 						this.MoveToMinimum();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 					case Keys.End:
 						this.MoveToMaximum();
-						A_0.Handled = true;
+						e.Handled = true;
 						break;
 				}
 			}
 		}
 
-		public override void OnKeyUp(KeyEventArgs A_0)
+		public override void OnKeyUp(KeyEventArgs e)
 		{
-			this.GetComponent().RaiseKeyUp(A_0);
+			this.GetComponent().RaiseKeyUp(e);
 		}
 
-		public override void OnKeyPress(KeyPressEventArgs A_0)
+		public override void OnKeyPress(KeyPressEventArgs e)
 		{
-			this.GetComponent().RaiseKeyPress(A_0);
+			this.GetComponent().RaiseKeyPress(e);
 		}
 
-		internal override bool ProcessMouseWheel(MouseEventArgs A_0)
+		internal override bool ProcessMouseWheel(MouseEventArgs e)
 		{
 			// Wheel down decreases. Ctrl alone gives a large step, any other modifier mix a small
 			// one. A zero delta returns false.
-			if (A_0.Delta < 0)
+			if (e.Delta < 0)
 			{
 				return Control.ModifierKeys == Keys.Control ?
 							this.DecrementLarge() :
 							this.DecrementSmall();
 			}
-			else if (A_0.Delta > 0)
+			else if (e.Delta > 0)
 			{
 				return Control.ModifierKeys == Keys.Control ?
 							this.IncrementLarge() :
@@ -660,7 +660,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		private void OnPlusActivated(Object A_0, EventArgs A_1)
+		private void OnPlusActivated(Object sender, EventArgs e)
 		{
 			if (!this.IsFocusable || this.SetFocus(false))
 			{
@@ -668,7 +668,7 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		private void OnMinusActivated(Object A_0, EventArgs A_1)
+		private void OnMinusActivated(Object sender, EventArgs e)
 		{
 			if (!this.IsFocusable || this.SetFocus(false))
 			{
@@ -805,47 +805,47 @@ namespace C1.Win.C1InputPanel
 			TrackBarHandler owner;
 			bool suppressFocus;
 
-			internal ThumbHandler(TrackBarHandler A_0)
+			internal ThumbHandler(TrackBarHandler trackBarHandler)
 			{
-				owner = A_0;
+				owner = trackBarHandler;
 			}
 
-			internal void SetSuppressFocus(bool A_0)
+			internal void SetSuppressFocus(bool suppress)
 			{
-				this.suppressFocus = A_0;
+				this.suppressFocus = suppress;
 			}
 
-			public override void OnGotFocus2(EventArgs A_0)
+			public override void OnGotFocus2(EventArgs e)
 			{
 				if (!this.suppressFocus)
 				{
-					base.OnGotFocus2(A_0);
+					base.OnGotFocus2(e);
 				}
 			}
 
-			public override void OnMouseDown(MouseEventArgs A_0)
+			public override void OnMouseDown(MouseEventArgs e)
 			{
-				base.OnMouseDown(A_0);
-				if (A_0.Button == MouseButtons.Left)
+				base.OnMouseDown(e);
+				if (e.Button == MouseButtons.Left)
 				{
 					this.owner.SetFocus(true);
 				}
 			}
 
-			public override void OnMouseUp(MouseEventArgs A_0)
+			public override void OnMouseUp(MouseEventArgs e)
 			{
-				base.OnMouseUp(A_0);
-				if (A_0.Button == MouseButtons.Left)
+				base.OnMouseUp(e);
+				if (e.Button == MouseButtons.Left)
 				{
 					// On left release the value follows the release point.
 					if (!this.owner.IsFocusable || this.owner.HasFocus())
 					{
-						this.owner.GetSliderHandler().SetValueFromPoint(A_0.X, A_0.Y);
+						this.owner.GetSliderHandler().SetValueFromPoint(e.X, e.Y);
 					}
 				}
 			}
 
-			public override void OnMouseEnter(EventArgs A_0)
+			public override void OnMouseEnter(EventArgs e)
 			{
 				this.SetHovered(true);
 			}
@@ -853,7 +853,7 @@ namespace C1.Win.C1InputPanel
 			/// <summary>
 			/// Keeps the hovered look while the track bar has focus, matching OnGotFocus.
 			/// </summary>
-			public override void OnMouseLeave(EventArgs A_0)
+			public override void OnMouseLeave(EventArgs e)
 			{
 				if (!this.owner.HasFocus())
 				{
@@ -865,57 +865,57 @@ namespace C1.Win.C1InputPanel
 		{
 			TrackBarHandler owner;
 
-			internal SliderHandler(TrackBarHandler A_0)
+			internal SliderHandler(TrackBarHandler trackBarHandler)
 			{
-				owner = A_0;
+				owner = trackBarHandler;
 				this.SetHitTestable(true);
 			}
 
-			public override void OnMouseDown2(MouseEventArgs A_0)
+			public override void OnMouseDown2(MouseEventArgs e)
 			{
-				base.OnMouseDown2(A_0);
+				base.OnMouseDown2(e);
 
-				if (A_0.Button == MouseButtons.Left)
+				if (e.Button == MouseButtons.Left)
 				{
 					if (!this.owner.IsFocusable || this.owner.SetFocus(true))
 					{
 						this.owner.GetThumbHandler().SetSuppressFocus(true);
-						this.SetValueFromPoint(A_0.X, A_0.Y);
+						this.SetValueFromPoint(e.X, e.Y);
 					}
 				}
 			}
 
-			public override void OnMouseUp2(MouseEventArgs A_0)
+			public override void OnMouseUp2(MouseEventArgs e)
 			{
-				if (A_0.Button == MouseButtons.Left)
+				if (e.Button == MouseButtons.Left)
 				{
 					this.owner.GetThumbHandler().SetSuppressFocus(false);
 				}
 
-				base.OnMouseUp2(A_0);
+				base.OnMouseUp2(e);
 			}
 
-			protected override void OnStateChanged(ElementState A_0)
+			protected override void OnStateChanged(ElementState previousState)
 			{
 				// Acts only when the current hovered state differs from the one in the flags, and
 				// not while focused.
-				if (this.IsHovered() ^ (A_0 & ElementState.Hovered) == ElementState.Hovered && !owner.HasFocus())
+				if (this.IsHovered() ^ (previousState & ElementState.Hovered) == ElementState.Hovered && !owner.HasFocus())
 				{
 					owner.GetThumbHandler().SetHovered(IsHovered());
 				}
 			}
 
-			protected override void PaintChildren(Graphics A_0)
+			protected override void PaintChildren(Graphics g)
 			{
 				// The fixed-size flags are cleared only while children paint, then restored.
-				bool _pBackImg = this.HasState(ElementState.WidthAuto),
-					_pBackImgStretch = this.HasState(ElementState.HeightAuto);
+				bool widthAuto = this.HasState(ElementState.WidthAuto),
+					heightAuto = this.HasState(ElementState.HeightAuto);
 
 				base.SetState(ElementState.WidthAuto, false);
 				base.SetState(ElementState.HeightAuto, false);
-				base.PaintChildren(A_0);
-				base.SetState(ElementState.WidthAuto, _pBackImg);
-				base.SetState(ElementState.HeightAuto, _pBackImgStretch);
+				base.PaintChildren(g);
+				base.SetState(ElementState.WidthAuto, widthAuto);
+				base.SetState(ElementState.HeightAuto, heightAuto);
 			}
 
 			/// <summary>
@@ -924,26 +924,26 @@ namespace C1.Win.C1InputPanel
 			/// wide, thumb 10, x = 55: (55 - 5) / 100 = 0.5, which gives 5 for range 0..10. The
 			/// result is rounded and clamped.
 			/// </summary>
-			internal void SetValueFromPoint(int A_0, int A_1)
+			internal void SetValueFromPoint(int x, int y)
 			{
 				C1InputPanel _inputPanel = this.owner.GetComponent().InputPanel;
 				if (_inputPanel != null && !_inputPanel.ReadOnly)
 				{
 					Rectangle _trackR = _inputPanel.GetElementBounds(this),
 										_sldrR = _inputPanel.GetElementBounds(this.owner.GetThumbHandler());
-					if (_trackR.Contains(A_0, A_1))
+					if (_trackR.Contains(x, y))
 					{
 						double _calc;
 						int _sldrW;
 						if (owner.Orientation == System.Windows.Forms.Orientation.Horizontal)
 						{
 							_sldrW = _sldrR.Width / 2;
-							_calc = (double)(A_0 - _trackR.X - _sldrW) / (_trackR.Width - _sldrW - _sldrW);
+							_calc = (double)(x - _trackR.X - _sldrW) / (_trackR.Width - _sldrW - _sldrW);
 						}
 						else
 						{
 							_sldrW = _sldrR.Height / 2;
-							_calc = (double)(A_1 - _trackR.Y - _sldrW) / (_trackR.Height - _sldrW - _sldrW);
+							_calc = (double)(y - _trackR.Y - _sldrW) / (_trackR.Height - _sldrW - _sldrW);
 							_calc = 1 - _calc;
 						}
 

@@ -24,9 +24,9 @@ namespace C1.Win.C1InputPanel
 			return this._blurColor;
 		}
 
-		internal void SetPrimaryText(string A_0)
+		internal void SetPrimaryText(string value)
 		{
-			this._blurColor = A_0;
+			this._blurColor = value;
 		}
 
 		internal string GetSecondaryText()
@@ -34,9 +34,9 @@ namespace C1.Win.C1InputPanel
 			return this._hoverColor;
 		}
 
-		internal void SetSecondaryText(string A_0)
+		internal void SetSecondaryText(string value)
 		{
-			this._hoverColor = A_0;
+			this._hoverColor = value;
 		}
 
 		internal string GetTertiaryText()
@@ -44,9 +44,9 @@ namespace C1.Win.C1InputPanel
 			return this._mouseDownColor;
 		}
 
-		internal void SetTertiaryText(string A_0)
+		internal void SetTertiaryText(string value)
 		{
-			this._mouseDownColor = A_0;
+			this._mouseDownColor = value;
 		}
 
 		internal int GetPosition()
@@ -54,9 +54,9 @@ namespace C1.Win.C1InputPanel
 			return this._borderWidth;
 		}
 
-		internal void SetPosition(int A_0)
+		internal void SetPosition(int value)
 		{
-			this._borderWidth = A_0;
+			this._borderWidth = value;
 		}
 
 		internal bool IsRetained()
@@ -64,9 +64,9 @@ namespace C1.Win.C1InputPanel
 			return this._blockBlurColor;
 		}
 
-		internal void SetIsRetained(bool A_0)
+		internal void SetIsRetained(bool value)
 		{
-			this._blockBlurColor = A_0;
+			this._blockBlurColor = value;
 		}
 
 		internal bool IsSelected()
@@ -74,9 +74,9 @@ namespace C1.Win.C1InputPanel
 			return this._blockValueChanged;
 		}
 
-		internal void SetIsSelected(bool A_0)
+		internal void SetIsSelected(bool value)
 		{
-			this._blockValueChanged = A_0;
+			this._blockValueChanged = value;
 		}
 
 		internal bool IsEnabled()
@@ -84,29 +84,29 @@ namespace C1.Win.C1InputPanel
 			return this._useBlurColor;
 		}
 
-		internal void SetIsEnabled(bool A_0)
+		internal void SetIsEnabled(bool value)
 		{
-			this._useBlurColor = A_0;
+			this._useBlurColor = value;
 		}
 
 		/// <summary>
 		/// Empties the strings and clears the selected flag. The retained flag is cleared only when
-		/// A_1 is false. Position and enabled come from the formatter.
+		/// keepRetained is false. Position and enabled come from the formatter.
 		/// </summary>
-		internal void CopyFrom(NumberFormatter A_0, bool A_1)
+		internal void CopyFrom(NumberFormatter formatter, bool keepRetained)
 		{
 			_blurColor = string.Empty;
 			_hoverColor = string.Empty;
 			_mouseDownColor = string.Empty;
 
-			if (!A_1)
+			if (!keepRetained)
 			{
 				this._blockBlurColor = false;
 			}
 
 			this._blockValueChanged = false;
-			this._borderWidth = A_0.ScaleShift();
-			this._useBlurColor = A_0.ScientificFlag();
+			this._borderWidth = formatter.ScaleShift();
+			this._useBlurColor = formatter.ScientificFlag();
 		}
 	}
 }
