@@ -122,23 +122,23 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal int GetInterval()
+		internal int GetDelay()
 		{
 			return this.plusButton.InitialDelay();
 		}
 
-		internal void SetInterval(int initialDelay)
+		internal void SetDelay(int initialDelay)
 		{
 			this.minusButton.InitialDelay(initialDelay);
 			this.plusButton.InitialDelay(initialDelay);
 		}
 
-		internal int GetDelay()
+		internal int GetInterval()
 		{
 			return this.plusButton.Interval();
 		}
 
-		internal void SetDelay(int interval)
+		internal void SetInterval(int interval)
 		{
 			this.minusButton.Interval(interval);
 			this.plusButton.Interval(interval);
@@ -253,8 +253,7 @@ namespace C1.Win.C1InputPanel
 		}
 
 		// The properties InputTrackBar reads and sets, on the methods above. ButtonPressDelay is
-		// the buttons' initial delay (GetInterval) and ButtonPressInterval their repeat interval
-		// (GetDelay).
+		// the buttons' initial delay and ButtonPressInterval their repeat interval.
 		internal int Value
 		{
 			get { return this.GetValue(); }
@@ -287,14 +286,14 @@ namespace C1.Win.C1InputPanel
 
 		internal int ButtonPressDelay
 		{
-			get { return this.GetInterval(); }
-			set { this.SetInterval(value); }
+			get { return this.GetDelay(); }
+			set { this.SetDelay(value); }
 		}
 
 		internal int ButtonPressInterval
 		{
-			get { return this.GetDelay(); }
-			set { this.SetDelay(value); }
+			get { return this.GetInterval(); }
+			set { this.SetInterval(value); }
 		}
 
 		internal override int GetElementWidth()
