@@ -69,14 +69,14 @@ namespace C1.Win.C1InputPanel
 		/// Changes the stored source and member without rebuilding items; existing items are only
 		/// retargeted.
 		/// </summary>
-		internal void BindData(object A_0, string A_1)
+		internal void BindData(object dataSource, string dataMember)
 		{
-			if( this._dataSource != A_0 || this._dataMember != A_1 )
+			if( this._dataSource != dataSource || this._dataMember != dataMember )
 			{
 				object previousDataSource = this._dataSource;
 
-				this._dataSource = A_0;
-				this._dataMember = A_1;
+				this._dataSource = dataSource;
+				this._dataMember = dataMember;
 			
 				if( this.panel.Items.Count > 0 )
 				{
@@ -89,10 +89,10 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// Always discards current items, then regenerates them only when a source is set.
 		/// </summary>
-		internal void ReplaceBinding(object A_0, string A_1)
+		internal void ReplaceBinding(object dataSource, string dataMember)
 		{
-			this._dataSource = A_0;
-			this._dataMember = A_1;
+			this._dataSource = dataSource;
+			this._dataMember = dataMember;
 			
 			// clear:
 			this.panel.Items.Clear(true);
@@ -103,12 +103,12 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		internal void UpdateBinding(object A_0, string A_1)
+		internal void UpdateBinding(object dataSource, string dataMember)
 		{
 			object previousDataSource = this._dataSource;
 
-			this._dataSource = A_0;
-			this._dataMember = A_1;
+			this._dataSource = dataSource;
+			this._dataMember = dataMember;
 
 			// While the panel is initializing, only the fields are stored and no items are
 			// touched.

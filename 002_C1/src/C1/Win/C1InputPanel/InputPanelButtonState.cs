@@ -9,12 +9,12 @@ namespace C1.Win.C1InputPanel
 	{
 		protected DropDownHost Owner;
 
-		internal InputPanelButtonState(DropDownHost A_0)
+		internal InputPanelButtonState(DropDownHost owner)
 		{
-			this.Owner = A_0;
+			this.Owner = owner;
 		}
 
-		public override void OnActivated(EventArgs A_0)
+		public override void OnActivated(EventArgs e)
 		{
 			if (this.Owner is SplitButtonElement)
 			{
@@ -24,10 +24,10 @@ namespace C1.Win.C1InputPanel
 				bh.GetMenuPanel().SetHovered(false);
 				bh.SetDropDownOpen(bh.IsPopupVisible());
 			}
-			base.OnActivated(A_0);
+			base.OnActivated(e);
 		}
 
-		public override void OnDeactivated(EventArgs A_0)
+		public override void OnDeactivated(EventArgs e)
 		{
 			// Hover is kept only while the panel is active and the owner's drop-down is open; otherwise
 			// it is cleared, or handed to the drop-down button when the owner still has focus.
@@ -46,24 +46,24 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		public override void OnMouseEnter2(EventArgs A_0)
+		public override void OnMouseEnter2(EventArgs e)
 		{
 		}
 
-		public override void OnMouseLeave2(EventArgs A_0)
+		public override void OnMouseLeave2(EventArgs e)
 		{
 		}
 
-		public override void OnMouseDown2(MouseEventArgs A_0)
+		public override void OnMouseDown2(MouseEventArgs e)
 		{
 			// Only the left button activates; other buttons are ignored.
-			if (A_0.Button == MouseButtons.Left)
+			if (e.Button == MouseButtons.Left)
 			{
 				this.RefreshState();
 			}
 		}
 
-		public override void OnMouseUp2(MouseEventArgs A_0)
+		public override void OnMouseUp2(MouseEventArgs e)
 		{
 		}
 
@@ -77,16 +77,16 @@ namespace C1.Win.C1InputPanel
 			}
 		}
 
-		protected override void OnStateChanged(Element2.ElementState A_0)
+		protected override void OnStateChanged(Element2.ElementState state)
 		{
 			// The argument is the previous state, so XOR is true only when the Pressed bit
 			// actually changed; the owner is then synced and notified once per transition.
-			if (this.IsPressed() ^ ((A_0 & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
+			if (this.IsPressed() ^ ((state & Element2.ElementState.Pressed) == Element2.ElementState.Pressed))
 			{
 				this.Owner.GetElement().SetPressed(this.IsPressed());
 				this.Owner.UpdateLayout();
 			}
-			if (this.IsHovered() ^ ((A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
+			if (this.IsHovered() ^ ((state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered))
 			{
 				this.Owner.GetElement().SetHovered(this.IsHovered());
 				this.Owner.UpdateLayout();

@@ -18,10 +18,10 @@ namespace C1.Win.C1InputPanel
     /// </summary>
     private static readonly string measureText = "00000000";
 
-    public MaskedTextBoxElement(MaskedTextBoxItem A_0)
+    public MaskedTextBoxElement(MaskedTextBoxItem owner)
       : base((TextStyle) null, (Control) new MaskedTextBoxElement.MaskHostTextBox())
     {
-      this.ownerItem = A_0;
+      this.ownerItem = owner;
       this.SetHitTestable(true);
       this.GetTextBox().Visible = false;
       this.GetTextBox().AcceptsTab = false;
@@ -52,7 +52,7 @@ namespace C1.Win.C1InputPanel
       this.GetTextBox().SelectAll();
     }
 
-    public override void OnRender(Graphics A_0)
+    public override void OnRender(Graphics graphics)
     {
       if (this.NeedsLayout())
       {
@@ -61,7 +61,7 @@ namespace C1.Win.C1InputPanel
         {
           TextStyle style = this.EffectiveStyle();
           Rectangle rectangle = new Rectangle();
-          rectangle.Size = style.Measure((Element2) this, A_0, (object) MaskedTextBoxElement.measureText, -1);
+          rectangle.Size = style.Measure((Element2) this, graphics, (object) MaskedTextBoxElement.measureText, -1);
           Rectangle bounds = style.InflateBounds(rectangle);
           this.SetAutoSizeFromSize(bounds.Size);
         }
@@ -107,36 +107,36 @@ namespace C1.Win.C1InputPanel
       }
     }
 
-    public override void OnGotFocus2(EventArgs A_0)
+    public override void OnGotFocus2(EventArgs e)
     {
       // Redraws only when Hovered was newly set and a top style exists to show it.
       if (!this.IsHovered() && this.SetState(Element2.ElementState.Hovered, true) && (this.Style() != null && this.Style().TopStyle() != null))
         this.RequestRedraw();
-      base.OnGotFocus2(A_0);
+      base.OnGotFocus2(e);
     }
 
-    public override void OnLostFocus(EventArgs A_0)
+    public override void OnLostFocus(EventArgs e)
     {
       bool flag;
       this.SetPressed(flag = false);
       this.SetHovered(flag);
     }
 
-    public override void OnActivated(EventArgs A_0)
+    public override void OnActivated(EventArgs e)
     {
       this.SetHovered(true);
     }
 
-    public override void OnDeactivated(EventArgs A_0)
+    public override void OnDeactivated(EventArgs e)
     {
       this.SetHovered(false);
     }
 
-    protected override void OnStateChanged(Element2.ElementState A_0)
+    protected override void OnStateChanged(Element2.ElementState state)
     {
-      base.OnStateChanged(A_0);
+      base.OnStateChanged(state);
       // The owner restyles only when the Hovered flag actually changed.
-      if (this.IsHovered() ^ (A_0 & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
+      if (this.IsHovered() ^ (state & Element2.ElementState.Hovered) == Element2.ElementState.Hovered)
         this.ownerItem.UpdateLayout();
     }
 
@@ -146,76 +146,76 @@ namespace C1.Win.C1InputPanel
     /// </summary>
     private class MaskHostTextBox : MaskedTextBox
     {
-      protected override bool IsInputKey(Keys A_0)
+      protected override bool IsInputKey(Keys keyData)
       {
         // When the parent view handles element focus, that view decides whether Return and
         // Escape count as input keys.
         if (this.Parent is XView parent && parent.HandleElementFocus)
         {
-          switch (A_0)
+          switch (keyData)
           {
             case Keys.Return:
             case Keys.Escape:
-              return parent.IsInputKey((Control) this, A_0);
+              return parent.IsInputKey((Control) this, keyData);
           }
         }
-        return base.IsInputKey(A_0);
+        return base.IsInputKey(keyData);
       }
 
       // Tab and Shift+Tab are passed to the view here rather than as input keys: asking the view
       // moves the focus, and Mono asks IsInputKey twice for a key that is one.
-      protected override bool ProcessDialogKey(Keys A_0)
+      protected override bool ProcessDialogKey(Keys keyData)
       {
-        if (this.Parent is XView parent && parent.HandleElementFocus && (A_0 == Keys.Tab || A_0 == (Keys.Tab | Keys.Shift))
-          && parent.IsInputKey((Control) this, A_0))
+        if (this.Parent is XView parent && parent.HandleElementFocus && (keyData == Keys.Tab || keyData == (Keys.Tab | Keys.Shift))
+          && parent.IsInputKey((Control) this, keyData))
           return true;
-        return base.ProcessDialogKey(A_0);
+        return base.ProcessDialogKey(keyData);
       }
 
       private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
 
-      protected override void OnKeyDown(KeyEventArgs A_0)
+      protected override void OnKeyDown(KeyEventArgs e)
       {
         if (this.Tag is MaskedTextBoxElement owner)
-          owner.OnKeyDown2(A_0);
+          owner.OnKeyDown2(e);
         // Mono's MaskedTextBox deletes in a read-only box too (in its OnKeyDown).
-        if (this.ReadOnly && MaskHostTextBox.IsMono && A_0.KeyCode == Keys.Delete)
-          A_0.SuppressKeyPress = A_0.Handled = true;
+        if (this.ReadOnly && MaskHostTextBox.IsMono && e.KeyCode == Keys.Delete)
+          e.SuppressKeyPress = e.Handled = true;
         // Tab and Shift+Tab are never typed into the mask.
-        if (A_0.KeyData == Keys.Tab || A_0.KeyData == (Keys.Tab | Keys.Shift))
-          A_0.SuppressKeyPress = true;
-        base.OnKeyDown(A_0);
+        if (e.KeyData == Keys.Tab || e.KeyData == (Keys.Tab | Keys.Shift))
+          e.SuppressKeyPress = true;
+        base.OnKeyDown(e);
       }
 
-      protected override void OnKeyPress(KeyPressEventArgs A_0)
+      protected override void OnKeyPress(KeyPressEventArgs e)
       {
         if (this.Tag is MaskedTextBoxElement owner)
-          owner.OnKeyPress2(A_0);
+          owner.OnKeyPress2(e);
         // Mono's MaskedTextBox edits a read-only box in its OnKeyPress (typing, Backspace), so
         // there the key goes no further.
         if (this.ReadOnly && MaskHostTextBox.IsMono)
           return;
-        base.OnKeyPress(A_0);
+        base.OnKeyPress(e);
       }
 
-      protected override void OnKeyUp(KeyEventArgs A_0)
+      protected override void OnKeyUp(KeyEventArgs e)
       {
         if (this.Tag is MaskedTextBoxElement owner)
-          owner.OnKeyUp2(A_0);
-        base.OnKeyUp(A_0);
+          owner.OnKeyUp2(e);
+        base.OnKeyUp(e);
       }
 
       [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
-      protected override void WndProc(ref Message A_0)
+      protected override void WndProc(ref Message msg)
       {
         // When the panel shows its menu, base processing is skipped, so the text box's default
         // menu does not appear.
-        if (A_0.Msg == 123 && this.TryShowContextMenu((uint) A_0.LParam.ToInt64()))
+        if (msg.Msg == 123 && this.TryShowContextMenu((uint) msg.LParam.ToInt64()))
           return;
-        base.WndProc(ref A_0);
+        base.WndProc(ref msg);
       }
 
-      private bool TryShowContextMenu(uint A_0)
+      private bool TryShowContextMenu(uint lParam)
       {
         if (this.Tag is MaskedTextBoxElement owner)
         {
@@ -225,8 +225,8 @@ namespace C1.Win.C1InputPanel
           {
             // Both halves are cast through short so negative coordinates stay negative. For
             // example, 0xFFFF0010 gives x 16 and y -1.
-            int num1 = (int) (short) (A_0 & (uint) ushort.MaxValue);
-            int num2 = (int) (short) (A_0 >> 16);
+            int num1 = (int) (short) (lParam & (uint) ushort.MaxValue);
+            int num2 = (int) (short) (lParam >> 16);
             return inputPanel.ShowContextMenu(component, num1, num2);
           }
         }

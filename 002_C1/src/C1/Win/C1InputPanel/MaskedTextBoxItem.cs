@@ -16,8 +16,8 @@ namespace C1.Win.C1InputPanel
     private System.Windows.Forms.HorizontalAlignment textAlignment;
     private string committedText;
 
-    internal MaskedTextBoxItem(InputMaskedTextBox A_0)
-      : base((InputComponent) A_0)
+    internal MaskedTextBoxItem(InputMaskedTextBox owner)
+      : base((InputComponent) owner)
     {
     }
 
@@ -49,12 +49,12 @@ namespace C1.Win.C1InputPanel
       return this.textAlignment;
     }
 
-    internal void SetTextAlignment(System.Windows.Forms.HorizontalAlignment A_0)
+    internal void SetTextAlignment(System.Windows.Forms.HorizontalAlignment value)
     {
       // An unchanged value skips ResetStyleCache().
-      if (this.textAlignment == A_0)
+      if (this.textAlignment == value)
         return;
-      this.textAlignment = A_0;
+      this.textAlignment = value;
       this.ResetStyleCache();
     }
 
@@ -73,9 +73,9 @@ namespace C1.Win.C1InputPanel
       return -1;
     }
 
-    internal override void SetElementHeight(int A_0)
+    internal override void SetElementHeight(int value)
     {
-      this.textBoxElement.SetHeight(A_0);
+      this.textBoxElement.SetHeight(value);
     }
 
     /// <summary>
@@ -88,9 +88,9 @@ namespace C1.Win.C1InputPanel
       return -1;
     }
 
-    internal override void SetElementWidth(int A_0)
+    internal override void SetElementWidth(int value)
     {
-      this.textBoxElement.SetWidth(A_0);
+      this.textBoxElement.SetWidth(value);
     }
 
     internal override Element2 GetElement()
@@ -98,10 +98,10 @@ namespace C1.Win.C1InputPanel
       return this.textBoxElement;
     }
 
-    internal override void ApplyStyle(VisualStyleTheme A_0)
+    internal override void ApplyStyle(VisualStyleTheme theme)
     {
       InputStyle style = this.GetComponent().Style;
-      this.SetStyle(style.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TopAlignedElement)));
+      this.SetStyle(style.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TopAlignedElement)));
       this.ApplyDefaultMargin();
       InputStyle alignedStyle = style.Clone();
       alignedStyle.VerticalAlignment(InputContentAlignment.Near);
@@ -119,7 +119,7 @@ namespace C1.Win.C1InputPanel
           alignedStyle.HorizontalAlignment(InputContentAlignment.Far);
           break;
       }
-      this.textBoxElement.SetStyle(alignedStyle.ReadStyleFrom(A_0.GetCoreStyle(CoreStyles.TextBoxElement)));
+      this.textBoxElement.SetStyle(alignedStyle.ReadStyleFrom(theme.GetCoreStyle(CoreStyles.TextBoxElement)));
     }
 
     internal override void UpdateLayout()
@@ -144,23 +144,23 @@ namespace C1.Win.C1InputPanel
       this.RequestRedraw();
     }
 
-    protected override void OnStateChanged(Element2.ElementState A_0)
+    protected override void OnStateChanged(Element2.ElementState previousState)
     {
-      // Acts only when the Enabled flag differs between the current state and A_0, so the hosted
-      // control follows the element.
-      if (this.textBoxElement != null && this.IsEnabled() ^ (A_0 & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)
+      // Acts only when the Enabled flag differs between the current and the previous state, so the
+      // hosted control follows the element.
+      if (this.textBoxElement != null && this.IsEnabled() ^ (previousState & Element2.ElementState.Enabled) == Element2.ElementState.Enabled)
         this.SetControlEnabled((Control) this.textBoxElement.GetTextBox(), this.IsEnabled());
     }
 
-    public override void OnValidating2(CancelEventArgs A_0)
+    public override void OnValidating2(CancelEventArgs e)
     {
       // Does nothing unless editing or a commit is pending. SetActive(false) comes before validating, and
       // SetActive(true) again if a handler cancels. The text is committed only after validation succeeds.
       if (!this.IsEditing() && !this.IsCommitPending())
         return;
       this.SetActive(false);
-      base.OnValidating2(A_0);
-      if (A_0.Cancel)
+      base.OnValidating2(e);
+      if (e.Cancel)
       {
         this.SetActive(true);
       }
@@ -172,18 +172,18 @@ namespace C1.Win.C1InputPanel
       }
     }
 
-    public override bool OnPreviewKey(Keys A_0)
+    public override bool OnPreviewKey(Keys keyData)
     {
       // While IsEditing() holds, Return and Escape are claimed so that the KeyDown handler can commit or
       // revert.
-      if (this.IsEditing() && (A_0 == Keys.Return || A_0 == Keys.Escape))
+      if (this.IsEditing() && (keyData == Keys.Return || keyData == Keys.Escape))
         return true;
-      return base.OnPreviewKey(A_0);
+      return base.OnPreviewKey(keyData);
     }
 
-    public override void OnGotFocus2(EventArgs A_0)
+    public override void OnGotFocus2(EventArgs e)
     {
-      base.OnGotFocus2(A_0);
+      base.OnGotFocus2(e);
       // Focus is passed on to the hosted text box.
       this.textBoxElement.GetTextBox().Focus();
     }
@@ -215,17 +215,17 @@ namespace C1.Win.C1InputPanel
     }
 
     /// <summary>
-    /// A_0 true commits after validation and selects all, while false only validates. Validated is
+    /// commit true commits after validation and selects all, while false only validates. Validated is
     /// raised on success in both cases, and never after a cancel.
     /// </summary>
-    private void EndEdit(bool A_0)
+    private void EndEdit(bool commit)
     {
       this.SetActive(false);
       CancelEventArgs args = new CancelEventArgs(false);
       this.GetComponent().RaiseValidating(args);
       if (args.Cancel)
         this.SetActive(true);
-      else if (A_0)
+      else if (commit)
       {
         this.CommitText();
         this.textBoxElement.SelectAllText();
@@ -235,47 +235,47 @@ namespace C1.Win.C1InputPanel
         this.GetComponent().RaiseValidated(EventArgs.Empty);
     }
 
-    internal void SetText(string A_0)
+    internal void SetText(string text)
     {
       // The text set here becomes the committed value, so Escape returns to it.
-      this.committedText = A_0;
+      this.committedText = text;
       this.SetModified(false);
       this.SetSettingText(true);
-      this.GetMaskedTextBox().Text = A_0;
+      this.GetMaskedTextBox().Text = text;
       this.SetSettingText(false);
     }
 
-    private void OnMaskChanged(object A_0, EventArgs A_1)
+    private void OnMaskChanged(object sender, EventArgs e)
     {
-      this.GetOwnerComponent().RaiseMaskChanged(A_1);
+      this.GetOwnerComponent().RaiseMaskChanged(e);
     }
 
-    private void OnOverwriteModeChanged(object A_0, EventArgs A_1)
+    private void OnOverwriteModeChanged(object sender, EventArgs e)
     {
-      this.GetOwnerComponent().RaiseOverwriteModeChanged(A_1);
+      this.GetOwnerComponent().RaiseOverwriteModeChanged(e);
     }
 
-    private void OnMaskInputRejected(object A_0, MaskInputRejectedEventArgs A_1)
+    private void OnMaskInputRejected(object sender, MaskInputRejectedEventArgs e)
     {
-      this.GetOwnerComponent().RaiseMaskInputRejected(A_1);
+      this.GetOwnerComponent().RaiseMaskInputRejected(e);
     }
 
-    private void OnTypeValidationCompleted(object A_0, TypeValidationEventArgs A_1)
+    private void OnTypeValidationCompleted(object sender, TypeValidationEventArgs e)
     {
-      this.GetOwnerComponent().RaiseTypeValidationCompleted(A_1);
+      this.GetOwnerComponent().RaiseTypeValidationCompleted(e);
     }
 
-    private void OnTextBoxClick(object A_0, EventArgs A_1)
+    private void OnTextBoxClick(object sender, EventArgs e)
     {
       this.GetComponent().RaiseClick(true);
     }
 
-    private void OnTextBoxDoubleClick(object A_0, EventArgs A_1)
+    private void OnTextBoxDoubleClick(object sender, EventArgs e)
     {
       this.GetComponent().RaiseDoubleClick(true);
     }
 
-    private void OnTextBoxTextChanged(object A_0, EventArgs A_1)
+    private void OnTextBoxTextChanged(object sender, EventArgs e)
     {
       // SetModified(true) runs only when IsSettingText() is false, but TextChanged is always raised.
       if (!this.IsSettingText())
@@ -283,26 +283,26 @@ namespace C1.Win.C1InputPanel
       this.GetComponent().RaiseTextChanged();
     }
 
-    private void OnTextBoxKeyDown(object A_0, KeyEventArgs A_1)
+    private void OnTextBoxKeyDown(object sender, KeyEventArgs e)
     {
       // Component handlers run first, and marking the key Handled suppresses commit and revert.
-      this.GetComponent().RaiseKeyDown(A_1);
-      if (A_1.Handled)
+      this.GetComponent().RaiseKeyDown(e);
+      if (e.Handled)
         return;
-      if (A_1.KeyData == Keys.Return)
+      if (e.KeyData == Keys.Return)
       {
         // Return and Escape are marked handled even when IsEditing() is false, so the text box never
         // processes them itself.
-        A_1.Handled = true;
+        e.Handled = true;
         if (!this.IsEditing())
           return;
         this.EndEdit(true);
       }
       else
       {
-        if (A_1.KeyData != Keys.Escape)
+        if (e.KeyData != Keys.Escape)
           return;
-        A_1.Handled = true;
+        e.Handled = true;
         if (!this.IsEditing())
           return;
         // Escape reverts first. A validation pass without commit follows only when IsCommitPending() holds.
@@ -313,17 +313,17 @@ namespace C1.Win.C1InputPanel
       }
     }
 
-    private void OnTextBoxKeyPress(object A_0, KeyPressEventArgs A_1)
+    private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
     {
-      this.GetComponent().RaiseKeyPress(A_1);
+      this.GetComponent().RaiseKeyPress(e);
     }
 
-    private void OnTextBoxKeyUp(object A_0, KeyEventArgs A_1)
+    private void OnTextBoxKeyUp(object sender, KeyEventArgs e)
     {
-      this.GetComponent().RaiseKeyUp(A_1);
+      this.GetComponent().RaiseKeyUp(e);
     }
 
-    private void OnTextBoxGotFocus(object A_0, EventArgs A_1)
+    private void OnTextBoxGotFocus(object sender, EventArgs e)
     {
       if (this.IsDisposing() || this.IsDesignMode())
         return;
@@ -345,7 +345,7 @@ namespace C1.Win.C1InputPanel
         this.SetSelectAllOnMouseUp(true);
     }
 
-    private void OnTextBoxLostFocus(object A_0, EventArgs A_1)
+    private void OnTextBoxLostFocus(object sender, EventArgs e)
     {
       // Collapses the selection so that no highlight remains after focus leaves.
       this.textBoxElement.GetTextBox().Select(0, 0);
@@ -356,21 +356,21 @@ namespace C1.Win.C1InputPanel
       this.GetComponent().RaiseLostFocus();
     }
 
-    private void OnTextBoxMouseDown(object A_0, MouseEventArgs A_1)
+    private void OnTextBoxMouseDown(object sender, MouseEventArgs e)
     {
-      this.ForwardMouseDown(A_1, (Control) this.GetMaskedTextBox());
+      this.ForwardMouseDown(e, (Control) this.GetMaskedTextBox());
     }
 
-    private void OnTextBoxMouseMove(object A_0, MouseEventArgs A_1)
+    private void OnTextBoxMouseMove(object sender, MouseEventArgs e)
     {
-      this.ForwardMouseMove(A_1, (Control) this.GetMaskedTextBox());
+      this.ForwardMouseMove(e, (Control) this.GetMaskedTextBox());
     }
 
-    private void OnTextBoxMouseUp(object A_0, MouseEventArgs A_1)
+    private void OnTextBoxMouseUp(object sender, MouseEventArgs e)
     {
-      this.ForwardMouseUp(A_1, (Control) this.GetMaskedTextBox());
+      this.ForwardMouseUp(e, (Control) this.GetMaskedTextBox());
       // A left-button release selects all when IsSelectAllOnMouseUp(); the flag is cleared after each release.
-      if (A_1.Button == MouseButtons.Left && this.IsSelectAllOnMouseUp())
+      if (e.Button == MouseButtons.Left && this.IsSelectAllOnMouseUp())
         this.textBoxElement.GetTextBox().SelectAll();
       this.SetSelectAllOnMouseUp(false);
     }
