@@ -168,10 +168,11 @@ namespace CoreMain
                     sb.Append(FileParser.TraverseXMLNew(xmlDoc.SelectSingleNode("//ResultData"), Path.GetFileName(strPath)));
                 }
             }
-            catch
+            finally
             {
+                // Restores the index, also when a file fails, so Back, Next and ResultFileName
+                // continue from the result shown before.
                 CurrentIndexOfList = iReleaseIndex;
-                throw;
             }
             // The combined page replaces the current view and stays after the print dialog closes.
             WebBrowserDocumentCompletedEventHandler printHandler = null;
@@ -182,9 +183,6 @@ namespace CoreMain
             };
             wbResults.DocumentCompleted += printHandler;
             wbResults.DocumentText = sb.ToString();
-            // Restores the index so Back, Next and ResultFileName continue from the result shown
-            // before.
-            CurrentIndexOfList = iReleaseIndex;
         }
 
         /// <summary>
