@@ -139,17 +139,12 @@ namespace CoreMain
                                 theTimer.Tick += TheTimerTick;
                                 this.timerList.Add(theTimer);
                             }
-                            catch (NullReferenceException nex)
+                            catch (Exception nex) when (nex is NullReferenceException || nex is TypeLoadException)
                             {
-                                // A NullReferenceException here leaves controller possibly null.
-                                // The driver is still registered below with that value.
+                                // Either exception here leaves controller possibly null. The
+                                // driver is still registered below with that value.
                                 ErrorLog.WriteErrorToFile(nex);
                                 SHMessageBox.Show(nex.Source + ":" + nex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
-                            }
-                            catch (TypeLoadException tex)
-                            {
-                                ErrorLog.WriteErrorToFile(tex);
-                                SHMessageBox.Show(tex.Source + ":" + tex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                             }
 
                             // Treat the driver as a 'Shared Resource'...
@@ -180,15 +175,10 @@ namespace CoreMain
                                     throw new TypeLoadException("Type '" + sMethodEditorClass + "' could not be obtained from " + Path.GetFileName(sMethodEditorAssembly) + ".");
                                 }
                             }
-                            catch (NullReferenceException nex)
+                            catch (Exception nex) when (nex is NullReferenceException || nex is TypeLoadException)
                             {
                                 ErrorLog.WriteErrorToFile(nex);
                                 SHMessageBox.Show(nex.Source + ":" + nex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
-                            }
-                            catch (TypeLoadException tex)
-                            {
-                                ErrorLog.WriteErrorToFile(tex);
-                                SHMessageBox.Show(tex.Source + ":" + tex.Message, FormFactory.PrjName, SHMessageBox.MessageBoxButtons.OK, SHMessageBox.MessageBoxIcons.Warning);
                             }
 
                             // share out the method editor...  (only ONE method editor for ALL the devices of the same type that's used in this project..)
