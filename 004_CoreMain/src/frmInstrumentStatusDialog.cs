@@ -14,7 +14,6 @@ namespace CoreMain
 {
     public class frmInstrumentStatusDialog : SHForms
     {
-        readonly IStatus[] statusInfoControl;
         private static DataTable dtIControllers;
         private SHDockingTab dtDevices;
         public DataTable IControllers
@@ -29,11 +28,9 @@ namespace CoreMain
         public frmInstrumentStatusDialog()
         {
             InitializeComponent();
-            string activeConfig = Utils.GetActivatedConfig();
-            int nControllers = Utils.GetConfiguredDrivers(activeConfig).Count;
-            // The array has one slot per configured driver. AddDevicesInTabs fills one slot per
-            // matching controller row.
-            statusInfoControl = new IStatus[nControllers];
+            // Reading the configured drivers throws when no configuration is active, which stops
+            // CoreMain's start before its Load.
+            Utils.GetConfiguredDrivers(Utils.GetActivatedConfig());
         }
 
         private void FrmInstrumentStatusDialogLoad(object sender, EventArgs e)
@@ -77,7 +74,7 @@ namespace CoreMain
         /// Creates new status tab and add controls to the tab
         /// </summary>
         /// <returns>The status tab page</returns>
-        private C1DockingTabPage NewStatusTabPage(DeviceDriverInfo driverInfo, int tabNumber, string deviceInstance)
+        private C1DockingTabPage NewStatusTabPage(DeviceDriverInfo driverInfo, string deviceInstance)
         {
             C1DockingTabPage statusTabPage = null;
             try
@@ -123,11 +120,6 @@ namespace CoreMain
                 statusTabPage.Anchor = AnchorStyles.Left;
                 statusTabPage.Anchor = AnchorStyles.Top;
                 statusTabPage.Anchor = AnchorStyles.Right;
-
-                // Slot tabNumber follows the order in which pages are docked. UpdateStatus takes the
-                // control from its tab page instead, because the user can move tabs. If the control
-                // does not implement IStatus, the slot stays null.
-                statusInfoControl[tabNumber] = instance1 as IStatus;
             }
             catch (FileNotFoundException fnfex)
             {
@@ -145,8 +137,6 @@ namespace CoreMain
         {
             DriverFinder df = DriverFinder.Instance;
 
-            int j = 0;
-
             dtDevices.CanMoveTabs = true;
             dtDevices.CanAutoHide = true;
             foreach (DataRow dataRow in dtIControllers.Rows)
@@ -156,15 +146,12 @@ namespace CoreMain
                     // GUIDs are compared as text, ignoring case.
                     if (string.Compare(rDriverInfo.General.DeviceGuid.ToString(), dataRow["DeviceGuid"].ToString(), StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        C1DockingTabPage page = NewStatusTabPage(rDriverInfo, j, dataRow["DeviceInstance"].ToString());
+                        C1DockingTabPage page = NewStatusTabPage(rDriverInfo, dataRow["DeviceInstance"].ToString());
                         dtDevices.Controls.Add(page);
 
                         dtDevices.TabStyle = TabStyleEnum.Office2007;
                         dtDevices.ShowCaption = false;
                         dtDevices.CanCloseTabs = false;
-
-                        // The slot index advances only when a row matches a driver.
-                        j++;
                     }
                 }
             }
