@@ -215,6 +215,14 @@ namespace CoreSuite.Tests
             return node;
         }
 
+        /// <summary>Right-clicks a project node as the tree reports it and gives the menu the node gets.</summary>
+        private ContextMenu RightClick(frmViewProjects view, string project)
+        {
+            TreeNode node = window.Main.trvError.Nodes[project];
+            CoreMainSupport.Call(view, "frmViewProjectsProjectNodeMouseClickEvent", view, new TreeNodeMouseClickEventArgs(node, MouseButtons.Right, 1, 0, 0));
+            return node.ContextMenu;
+        }
+
         [Fact]
         public void StartLoadsTheDevicesPlugInsAndTheirRibbonGroups()
         {
@@ -265,6 +273,16 @@ namespace CoreSuite.Tests
                 CoreMainSupport.Call(view, "frmViewProjectsDeleteProject", view, EventArgs.Empty);
                 Assert.False(Directory.Exists(Path.Combine(root, "P4")));
                 Assert.Contains(modals.Messages, m => m.Contains("Are you sure"));
+
+                // The project menu acts on the project right-clicked while a folder node is selected.
+                modals.ProjectName("P5");
+                Node("P1", "Methods");
+                RightClick(view, "P2").MenuItems["Save As"].PerformClick();
+                Assert.True(File.Exists(Path.Combine(root, "P5", "Methods", "A.method")));
+                modals.ProjectName("P6");
+                Node("P1", "Methods");
+                RightClick(view, "P5").MenuItems["Rename"].PerformClick();
+                Assert.True(Directory.Exists(Path.Combine(root, "P6")) && !Directory.Exists(Path.Combine(root, "P5")));
             }
         }
 

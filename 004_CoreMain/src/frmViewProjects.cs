@@ -959,10 +959,10 @@ namespace CoreMain
                                                                     Text = "Rename Project"
                                                                 };
 
-                        // The dialog is shown only when a top-level project node is selected. For
-                        // a folder node it is created and disposed without being shown. The
-                        // decision rests on SelectedNode, not on projectName.
-                        if (this.trvProject.SelectedNode.Parent == null)
+                        // The dialog is shown only when projectName names a top-level project node,
+                        // whichever node is selected (the project menu passes the right-clicked
+                        // project). For a folder name it is created and disposed without being shown.
+                        if (this.trvProject.Nodes.ContainsKey(projectName))
                         {
                             theCreateProject.ProjectName = projectName;
                             theCreateProject.ShowDialog();
@@ -1010,7 +1010,7 @@ namespace CoreMain
 
                     // Shown only for a top-level project node, as in EditProject; the tree is
                     // reloaded only when the dialog returns OK.
-                    if (this.trvProject.SelectedNode.Parent == null)
+                    if (this.trvProject.Nodes.ContainsKey(projectName))
                     {
                         theCreateProject.ProjectName = projectName;
                         DialogResult result = theCreateProject.ShowDialog();
