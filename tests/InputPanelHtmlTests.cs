@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -263,6 +264,18 @@ namespace CoreSuite.Tests
 			Assert.Equal(new[] { "#FF0000 Regular", "#008000 Regular", "#008000 Bold", "#0000FF Regular", "#808000 Regular", "#FF0000 Italic", "#0000FF Underline", "#FF0000 Bold, Italic 12 " + courier },
 				new[] { "red", "green", "both", "blue", "olive", "it", "ln", "f" }.Select(t => ColorOf(Run(document, t)) + " " + FontOf(Run(document, t)).Style
 					+ (t == "f" ? " " + FontOf(Run(document, t)).SizeInPoints + " " + FontOf(Run(document, t)).FontFamily.Name : "")));
+			// An imported sheet is read first and the rules after the import still apply; a sheet that imports itself is read once.
+			string sheet = Path.Combine(Path.GetTempPath(), "imports-itself.css");
+			File.WriteAllText(sheet, "@import \"" + sheet + "\"; b { color: green }");
+			try
+			{
+				object imported = Document("<style>@import \"" + sheet + "\"; p { color: red }</style><p>r</p><b>g</b>");
+				Assert.Equal(new[] { "#FF0000", "#008000" }, new[] { "r", "g" }.Select(t => ColorOf(Run(imported, t))));
+			}
+			finally
+			{
+				File.Delete(sheet);
+			}
 		}
 
 		[Fact]

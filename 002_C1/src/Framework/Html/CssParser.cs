@@ -46,6 +46,9 @@ namespace Framework.Html
 		static Regex r2;
 
 		Hashtable rules;
+		// The imports being read, so that a sheet importing itself, directly or through another
+		// sheet, is not read again.
+		ArrayList importing = new ArrayList();
 		string baseUrl;
 		bool resourceFlag;
 
@@ -304,16 +307,17 @@ namespace Framework.Html
 			// parsing.
 			css = r1.Replace(css, string.Empty);
 			// Imports are loaded before this sheet's own rules, so on a conflict the local rules
-			// overwrite the imported ones.
+			// overwrite the imported ones. The rules start after the last import's ';'.
+			int pos = 0;
 			if (css.IndexOf("@import") > -1)
 			{
 				foreach (Match match in r2.Matches(css))
 				{
 					string url = match.Groups[1].Value;
 					LoadImport(url);
+					pos = css.IndexOf(';', match.Index + match.Length) + 1;
 				}
 			}
-			int pos = 0;
 			while (pos < css.Length)
 			{
 				int end = css.IndexOf('{', pos);
@@ -358,10 +362,15 @@ namespace Framework.Html
 
 		/// <summary>
 		/// Any failure to load or parse the import is swallowed, so a missing file does not stop
-		/// the sheet that imports it.
+		/// the sheet that imports it. An import of a sheet that is being read is skipped.
 		/// </summary>
 		public void LoadImport(string url)
 		{
+			if (importing.Contains(url))
+			{
+				return;
+			}
+			importing.Add(url);
 			try
 			{
 				string css = ResourceFetcher.LoadTextRelative(this.baseUrl, url, this.resourceFlag);
@@ -370,6 +379,7 @@ namespace Framework.Html
 			catch (Exception)
 			{
 			}
+			importing.Remove(url);
 		}
 
 		public static Hashtable ParseDeclarations(string text)
