@@ -160,6 +160,14 @@ namespace CoreSuite.Tests
 				Assert.Equal("Grace", ((DataRowView)combo.SelectedItem)["Name"]);
 				Assert.Equal("Grace", combo.Text);
 				Assert.Equal(45, values.Last());
+				// Typing completes from the list also when the kept selection is no longer offered in it.
+				combo.DropDownStyle = InputComboBoxStyle.DropDown;
+				combo.Items[1].Enabled = false;
+				Assert.False(combo.Items[1].Enabled);
+				PanelInput.Click(combo);
+				combo.TextBox.SelectAll();
+				PanelInput.Type(combo.TextBox, "L");
+				Assert.Equal("Linus", combo.Text);
 			}
 		}
 

@@ -1206,7 +1206,8 @@ namespace C1.Win.C1InputPanel
                 int index = 0;
                 if (fromSelection && (this.selectedItem != null))
                 {
-                    index = this.items.IndexOf(this.selectedItem);
+                    // A selection the list no longer holds (hidden or disabled) searches from the start.
+                    index = Math.Max(0, this.items.IndexOf(this.selectedItem));
                 }
                 for (int i = index; i < this.items.Count; i++)
                 {
