@@ -4,10 +4,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using C1.Win.C1InputPanel;
 using CoreSuite.Tests.Support;
 using Xunit;
@@ -234,6 +238,26 @@ namespace CoreSuite.Tests
 				Assert.True(tip.Visible, "the tip closed when the mouse moved onto it");
 				PanelInput.Click(tip, link);
 				Assert.Equal(new[] { "more" }, clicked);
+				// The settings saved under one culture read back the same under another.
+				panel.ToolTipSettings.Opacity = 0.5;
+				var xml = new StringBuilder();
+				CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				try
+				{
+					Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+					using (XmlWriter writer = XmlWriter.Create(xml))
+						Call(panel.ToolTipSettings, "SaveSettings", writer);
+					Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+					var saved = new XmlDocument();
+					saved.LoadXml(xml.ToString());
+					panel.ToolTipSettings.Opacity = 1;
+					Call(panel.ToolTipSettings, "LoadSettings", saved.DocumentElement);
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
+				Assert.Equal(0.5, panel.ToolTipSettings.Opacity);
 			}
 		}
 

@@ -819,9 +819,9 @@ namespace C1.Win.C1InputPanel
 			System.Xml.XmlAttribute att = node.Attributes[attName];
 			if (att != null)
 			{
-				// Parsing uses the current culture, the same one the Write overloads use when
-				// formatting.
-				return Decimal.Parse(att.Value);
+				// Parsing uses the invariant culture, the same one the Write overloads use when
+				// formatting, so a layout reads the same under any culture.
+				return Decimal.Parse(att.Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return defVal;
 		}
@@ -831,7 +831,7 @@ namespace C1.Win.C1InputPanel
 			System.Xml.XmlAttribute att = node.Attributes[attName];
 			if (att != null)
 			{
-				return Double.Parse(att.Value);
+				return Double.Parse(att.Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return defVal;
 		}
@@ -916,7 +916,7 @@ namespace C1.Win.C1InputPanel
 		{
 			if (value != defVal)
 			{
-				writer.WriteAttributeString(attName, value.ToString());
+				writer.WriteAttributeString(attName, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -925,7 +925,7 @@ namespace C1.Win.C1InputPanel
 			// Equals is used so that NaN matches a NaN default, which != would not.
 			if (!value.Equals(defVal))
 			{
-				writer.WriteAttributeString(attName, value.ToString());
+				writer.WriteAttributeString(attName, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
