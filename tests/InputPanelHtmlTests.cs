@@ -262,6 +262,16 @@ namespace CoreSuite.Tests
 		}
 
 		[Fact]
+		public void AThemeLoadsTheLockOfEachStyleAsWritten()
+		{
+			object theme = Activator.CreateInstance(Library.GetType("Brushes.Framework.Theme"), "t");
+			Call(theme, "LoadFromString", "<Theme><Styles><Style name='s'><TopStyle><Locked>True</Locked></TopStyle></Style></Styles></Theme>");
+			object style = ((IEnumerable)theme).Cast<object>().Single();
+			Assert.False((bool)Get(style, "Locked"));
+			Assert.True((bool)Get(Get(style, "TopStyle"), "Locked"));
+		}
+
+		[Fact]
 		public void ReaderReadsTagsAttributesAndTextAndNeverThrowsOnMalformedMarkup()
 		{
 			Assert.Equal("b class=x | 'a < b &\u00a0c' | /b | ' 1 < 2 ' | a checked= href=x y id=z title=q'd | 'link' | /a | '' | br | img src=a.png | p align=center | 'para text' | /p | '' | foo bar= | 'unknown' | /foo | i | 'open' | b title=unterminated",

@@ -363,7 +363,12 @@ namespace Brushes.Framework
 						}
 					}
 				}
-				local.Locked = flag;
+			}
+			// A nested style keeps the lock it was saved with. A locked enclosing style pushes its
+			// lock down to its edge styles; an unlocked one leaves theirs.
+			if (flag)
+			{
+				local.Locked = true;
 			}
 			return local;
 		}
