@@ -163,6 +163,7 @@ namespace CoreSuite.Tests
 				// Typing completes from the list also when the kept selection is no longer offered in it.
 				combo.DropDownStyle = InputComboBoxStyle.DropDown;
 				combo.Items[1].Enabled = false;
+				// Reading Items of a bound combo builds its option list again, now without the disabled selection.
 				Assert.False(combo.Items[1].Enabled);
 				PanelInput.Click(combo);
 				combo.TextBox.SelectAll();
